@@ -1,0 +1,823 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Nevron.UI.WinForm.Controls;
+using Nevron.UI.WinForm.Docking;
+using Nevron.UI;
+using Ray;
+using M4.DataFeed;
+using M4.Properties;
+
+namespace GALNOTIA
+{
+    public partial class DDFDataManager : DataManager
+    {
+        #region Queries
+
+        /// <summary>
+        /// Raised by the feed for every index tick, possibly on a worker thread. It feeds the chart
+        /// API, then either inserts a new grid row or refreshes an existing one and forwards the
+        /// row to the spreadsheet.
+        /// </summary>
+        private void CallBackObj_IndexUpdate(Index index)
+        {
+            // Grid and dictionary updates must run on the UI thread, so a call from another thread
+            // is re-posted there with the same index and the current call ends.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new MethodInvoker(() => CallBackObj_IndexUpdate(index)));
+
+                return;
+            }
+            // Ticks for names that neither the grid nor a chart asked for are dropped, as are
+            // ticks that arrive after the grid has been disposed.
+            if ((!m_symbols.Contains(index.StrIndexName) && !chartIndices_symbols.Contains(index.StrIndexName)) || dgvPrices.IsDisposed) return;
+
+            var feedTime = Global.LatestCurrentTime;
+            // Only ticks whose feed time falls within [startTime, endTime] reach the chart data
+            // API, and both bounds are inclusive. Feed values are scaled by 100, so 1234567 is
+            // passed as 12345.67.
+            if (feedTime.TimeOfDay <= endTime && feedTime.TimeOfDay >= startTime)
+            {
+                m_frmMain.DataApi.RealTimeUpdate(index.StrIndexName.ToUpper(), feedTime, (index.LValue / 100.0), 0, true, index.StrExchSeg);
+            }
+            
+
+            // If subscription is only for chart then no need to add it in the datagrid
+            if (!m_symbols.Contains(index.StrIndexName) && chartIndices_symbols.Contains(index.StrIndexName))
+            { return; }
+            
+            #region Workspace load
+            // While a default workspace is loading, rows must appear in the saved order. A tick is
+            // taken only if its name matches the list entry at position RowCount, which is the
+            // next slot to fill.
+            if (m_frmMain.DefaultWorkspace == true && Wrkspaceloadsymbolslist.Count() > 0)
+            {
+                // Once RowCount passes the end of the list, the indexer throws. The empty catch
+                // then lets the tick through instead of dropping it.
+                try
+                {
+                    if (!index.StrIndexName.Contains(Wrkspaceloadsymbolslist[dgvPrices.RowCount]))
+                    {
+                        return;
+                    }
+                }
+                catch
+                {
+
+                }
+                // This short pause slows the loop of re-posted ticks while the workspace rows are
+                // filled in sequence.
+                System.Threading.Thread.Sleep(10);
+            }
+            #endregion
+            // The match is case-insensitive, and -1 means the index has no row yet.
+            int rowNum = -1;
+
+            for (int i = 0; i < dgvPrices.RowCount; i++)
+            {
+                var valueInCell = dgvPrices.Rows[i].Cells["TradingSymbol"].Value;
+                if (valueInCell == null) continue;
+                if (String.Compare(valueInCell.ToString(), index.StrIndexName, StringComparison.OrdinalIgnoreCase) != 0) continue;
+                {
+                    rowNum = i;
+                    break;
+                }
+            }
+            // Feed prices are integers in hundredths. For example, 1834550 / 100 rounded to 2
+            // places gives "18345.50".
+            int exponent = 100; // This should change as per the data feed. Now hardcoding it to 100.
+            int round = 2; // This should change as per the data feed. Now hardcoding it to 2.
+            string formatForIndices = "{0:0.00}";
+
+            if (rowNum < 0)  //row does not exists so new row is inserted
+            {
+                #region New index is fed
+                // This lock serialises row insertion with other writers that use
+                // _objectDatagridWrite.
+                lock (_objectDatagridWrite)
+                {
+                    #region Moving average
+                    // The counter starts at 1 and the average at 0. The first pre-open tick then
+                    // gives ((1-1)*0 + v)/1 = v.
+                    if (!QtyMovingAvg.ContainsKey(index.StrIndexName))
+                        QtyMovingAvg[index.StrIndexName] = 1;
+
+                    if (!IndexMovingAvg.ContainsKey(index.StrIndexName))
+                        IndexMovingAvg[index.StrIndexName] = 0;
+                    #endregion
+
+
+
+
+                    int lvindex = 0;
+                    try
+                    {
+                        // During a workspace load, the insert position is the last row's index
+                        // plus DefaultworkIndex. Because DefaultworkIndex becomes 1 after the
+                        // first insert, each new row lands below the existing ones.
+                        if (m_frmMain.DefaultWorkspace == true && Wrkspaceloadsymbolslist.Count() > 0)
+                        {
+                            foreach (DataGridViewRow row in this.dgvPrices.Rows)
+                            {
+                                lvindex = row.Index;
+                            }
+                            lvindex = lvindex + DefaultworkIndex;
+                            if (DefaultworkIndex == 0)
+                            {
+                                DefaultworkIndex = 1;
+                            }
+                            // The load is treated as finished when the row count reaches one less
+                            // than the list length, before this row is inserted. After that,
+                            // inserts fall back to the selected-row position.
+                            if (dgvPrices.Rows.Count == Wrkspaceloadsymbolslist.Count() - 1)
+                            {
+                                m_frmMain.DefaultWorkspace = false;
+                                DefaultworkIndex = 0;
+                                Wrkspaceloadsymbolslist.Clear();
+                            }
+                        }
+                        else
+                        {
+                            // Outside a workspace load, the new row goes at the index of the last
+                            // selected row, or at 0 when nothing is selected.
+                            foreach (DataGridViewRow row in this.dgvPrices.SelectedRows)
+                            {
+                                lvindex = row.Index;
+                            }
+
+                        }
+
+
+
+                    }
+                    catch
+                    {
+                        // If anything goes wrong while working out the position, the workspace
+                        // load is abandoned, so later ticks no longer wait for the saved order.
+                        m_frmMain.DefaultWorkspace = false;
+                        DefaultworkIndex = 0;
+                        Wrkspaceloadsymbolslist.Clear();
+
+                    }
+
+                    double prevClose = 0;
+                    var insertrow = new DataGridViewRow();
+                    dgvPrices.Rows.Insert(lvindex, insertrow);
+                    dgvPrices.Rows[lvindex].Cells["Symbol"].Value = index.StrIndexName;
+                    dgvPrices.Rows[lvindex].Cells["TradingSymbol"].Value = index.StrIndexName;
+                    // Global.ExchangeMap throws if it has no key for the segment.
+                    dgvPrices.Rows[lvindex].Cells["Exchange"].Value = Global.ExchangeMap[index.StrExchSeg];
+                    DataGridViewRow mRow = dgvPrices.Rows[lvindex];
+
+                    // A colour cell replaces the default text cell so that Last can be coloured.
+                    // N2 gives thousands separators here, while the update path writes "0.00".
+                    dgvPrices.Rows[lvindex].Cells["Last"] = new DataGridViewTextBoxColorCell() { Value = (index.LValue / 100.0).ToString("N2") };
+
+                    // Zero or negative fields mean no value was sent, so those cells stay empty
+                    // rather than showing 0.00.
+                    if (index.LHighValue > 0)
+                    {
+                        mRow.Cells["High"].Value = String.Format(formatForIndices, Math.Round((double)index.LHighValue / exponent, round));
+
+                    }
+
+                    if (index.LLowValue > 0)
+                    {
+                        mRow.Cells["Low"].Value = string.Format(formatForIndices, Math.Round((double)index.LLowValue / exponent, round));
+
+                    }
+
+                    if (index.LOpenValue > 0)
+                    {
+                        mRow.Cells["Open"].Value = string.Format(formatForIndices, Math.Round((double)index.LOpenValue / exponent, round));
+
+                    }
+
+                    if (index.LCloseValue > 0)
+                    {
+                        mRow.Cells["PrevClose"].Value = string.Format(formatForIndices, Math.Round((double)index.LCloseValue / exponent, round));
+                        // prevClose keeps the raw scaled value. LValue is scaled the same way, so
+                        // the ratio is not affected. For example, 18500/18000 - 1 = 0.0278, shown
+                        // as "2.78".
+                        prevClose = index.LCloseValue;
+
+                    }
+                    if (index.LValue > 0 && prevClose > 0)
+                    {
+                        mRow.Cells["ChangePercentage"].Value = ((index.LValue / prevClose - 1) * 100).ToString("N2");
+                    }
+
+
+                    // Adding Ticker chart style corresponding to Workspace Style
+                    DataGridViewTickChartCell chartcell = new DataGridViewTickChartCell(DataGridViewTickChartCell.DisplayStyles.DarkTheme, index.StrIndexName);
+                    dgvPrices.Rows[lvindex].Cells["Chart"] = chartcell;
+                    // The tick-chart colours follow the main window style, and any unlisted style
+                    // falls back to Silver.
+                    switch (m_frmMain.m_Style)
+                    {
+                        case "Office2007Blue": chartcell.DispalyStyle = DataGridViewTickChartCell.DisplayStyles.Silver; break;
+                        case "Office2007Silver": chartcell.DispalyStyle = DataGridViewTickChartCell.DisplayStyles.Silver; break;
+                        case "DarkTheme": chartcell.DispalyStyle = DataGridViewTickChartCell.DisplayStyles.DarkTheme; break;
+                        default: chartcell.DispalyStyle = DataGridViewTickChartCell.DisplayStyles.Silver; break;
+                    }
+
+                    // The previous close is stored in Global.MIndexL so that later ticks without a
+                    // close can still compute the change percentage.
+                    if (index.LCloseValue > 0)
+                    {
+                        if (Global.MIndexL.ContainsKey(index.StrIndexName))
+                        {
+                            Global.MIndexL[index.StrIndexName] = index.LCloseValue;
+                        }
+                        else
+                        {
+
+                            Global.MIndexL.Add(index.StrIndexName, index.LCloseValue);
+                        }
+                    }
+
+                }
+                #endregion
+            }
+            else // row already exists so update it
+            {
+                #region index is fed again - market watch row refresh
+                // This starts from the stored close. A close sent in this tick takes its place
+                // below.
+                double prevClose = 0.00;
+
+                if (Global.MIndexL.ContainsKey(index.StrIndexName))
+                {
+                    prevClose = Global.MIndexL[index.StrIndexName];
+                }
+
+                DataGridViewRow r = dgvPrices.Rows[rowNum];
+
+                // On updates, the exchange segment is appended to Symbol in brackets.
+                // TradingSymbol stays bare because the row lookup compares against it.
+                r.Cells["Symbol"].Value = index.StrIndexName + " [" + index.StrExchSeg + "]";
+                if (index.LValue > 0)
+                {
+                    r.Cells["Last"].Value = string.Format(formatForIndices, Math.Round((double)index.LValue / exponent, round));
+                }
+
+                if (index.LHighValue > 0)
+                {
+                    r.Cells["High"].Value = String.Format(formatForIndices, Math.Round((double)index.LHighValue / exponent, round));
+
+                }
+
+                if (index.LLowValue > 0)
+                {
+                    r.Cells["Low"].Value = string.Format(formatForIndices, Math.Round((double)index.LLowValue / exponent, round));
+
+                }
+
+                if (index.LOpenValue > 0)
+                {
+                    r.Cells["Open"].Value = string.Format(formatForIndices, Math.Round((double)index.LOpenValue / exponent, round));
+
+                }
+
+                if (index.LCloseValue > 0)
+                {
+                    r.Cells["PrevClose"].Value = string.Format(formatForIndices, Math.Round((double)index.LCloseValue / exponent, round));
+                    prevClose = index.LCloseValue;
+
+                }
+                if (index.LValue > 0 && prevClose > 0)
+                {
+                    r.Cells["ChangePercentage"].Value = ((index.LValue / prevClose - 1) * 100).ToString("N2");
+                }
+
+                ((DataGridViewTickChartCell)dgvPrices.Rows[rowNum].Cells["Chart"]).UpdateTickChart(index.LValue);
+
+                // The running mean is kept only inside the predictive window, with both bounds
+                // inclusive. With two earlier ticks averaging 100 and a new value of 103, the
+                // counter is 3, so the result is (2*100 + 103)/3 = 101.
+                if (Global.LatestCurrentTime.TimeOfDay >= _predictivePriceStartTime && Global.LatestCurrentTime.TimeOfDay <= _predictivePriceEndTime)
+                {
+
+                    if (QtyMovingAvg.ContainsKey(index.StrIndexName))
+                    {
+                        // Rounding through decimal and a "0.00" string makes the average use the
+                        // same two-decimal value that the grid shows.
+                        double indexValue = Convert.ToDouble(string.Format("{0:0.00}", Math.Round((decimal)index.LValue / 100, 2)));
+                        int count_tmp = QtyMovingAvg[index.StrIndexName];
+                        // The counter starts at 1 and only grows, so this check guards against
+                        // division by zero.
+                        if (count_tmp > 0)
+                        {
+                            double ma_tmp = (((QtyMovingAvg[index.StrIndexName] - 1) * IndexMovingAvg[index.StrIndexName]) + indexValue) / (count_tmp);
+
+                            r.Cells["movingAvgPrice"].Value = string.Format("{0:0.00}", Math.Round(ma_tmp, 2));
+
+                            IndexMovingAvg[index.StrIndexName] = ma_tmp;
+                            QtyMovingAvg[index.StrIndexName] = count_tmp + 1;
+                        }
+                    }
+
+                }
+                // The spreadsheet gets the values shown in the row after scaling. Empty cells
+                // convert to 0.
+                PriceUpdate t1 = new PriceUpdate();
+                t1.Price = Convert.ToDouble(r.Cells["Last"].Value);
+                t1.TradingSymbol = index.StrIndexName;
+                t1.HighPrice = Convert.ToDouble(r.Cells["High"].Value);
+                t1.LowPrice = Convert.ToDouble(r.Cells["Low"].Value);
+                t1.OpenPrice = Convert.ToDouble(r.Cells["Open"].Value);
+                t1.PrevClose = Convert.ToDouble(r.Cells["PrevClose"].Value);
+                t1.Exchange = index.StrExchSeg;
+                // If ExchangeDateTime does not parse, TryParse leaves dt at DateTime.MinValue, not
+                // 1970.
+                var dt = new DateTime(1970, 1, 1);
+                DateTime.TryParse(index.ExchangeDateTime, out dt);
+                t1.ExchangeTradeTime = dt;
+                t1.TradeDateTime = dt;
+                // The price is already divided by 100 above, so no further scaling is applied.
+                t1.Divisor = 1;      // Index value need not be divided by 100
+
+
+
+
+                m_frmMain.Senddatatoexcel(t1);
+                #endregion
+            }
+        }
+
+        /// <summary>
+        /// This records one index name for an exchange in IndexExchangeList, without duplicates,
+        /// and builds an INDEX contract whose token, symbol and trading symbol are all that name.
+        /// </summary>
+        private void CallBackObj_GetIndexNames(string ExchangeName, string IndexNames)
+        {
+            if (!IndexExchangeList.ContainsKey(ExchangeName))
+            {
+                IndexExchangeList.Add(ExchangeName, new List<string>());
+                if (IndexNames != null)
+                {
+                    if (IndexExchangeList.ContainsKey(ExchangeName))
+                    {
+                        IndexExchangeList[ExchangeName].Add(IndexNames);
+                    }
+                }
+            }
+            else if (IndexExchangeList.ContainsKey(ExchangeName))
+            {
+                if (IndexExchangeList.ContainsKey(ExchangeName))
+                {
+                    if (!IndexExchangeList[ExchangeName].Contains(IndexNames))
+                    {
+                        IndexExchangeList[ExchangeName].Add(IndexNames);
+                    }
+                }
+            }
+            if (m_frmMain != null)
+            {
+                if (!m_frmMain.ContractDictionary.ContainsKey(ExchangeName))
+                {
+                    // The inner dictionary is created only for a non-null name. With a null name
+                    // and no entry, the indexer on the next line throws.
+                    if (IndexNames != null) m_frmMain.ContractDictionary[ExchangeName] = new Dictionary<string, Contract>();
+                }
+                var contract = m_frmMain.ContractDictionary[ExchangeName][IndexNames] = new Contract();
+                contract.Exchange = ExchangeName;
+                contract.Token = IndexNames;
+                contract.StrSymbolName = IndexNames;
+                contract.StrSeries = "INDEX";
+                contract.StrTrdSymbol = IndexNames;
+                contract.LMultiplier = 1;
+                contract.LPrecision = 2;
+                contract.StrSeries = "INDEX";
+                m_frmMain.ContractDictionary[ExchangeName][IndexNames] = contract;
+            }
+        }
+        #endregion
+
+        #region Public controls
+
+        /// <summary>
+        /// This returns the live list itself, so the caller's changes affect what the grid accepts.
+        /// </summary>
+        public List<string> GetSymbols()
+        {
+            return m_symbols;
+        }
+        /// <summary>
+        /// return contract object corresponding to trading symbol
+        /// </summary>
+        public Contract ReturnContractGivenExcgAndTrdSymbol(String exchange, String trdSymbol)
+        {
+            Contract contract = null;
+            if (exchange == null) return null;
+            if (!m_frmMain.ContractDictionary.ContainsKey(exchange)) return null;
+            // ToList takes a snapshot, so the loop does not fail if the dictionary changes while
+            // it runs.
+            foreach (var itemContract in m_frmMain.ContractDictionary[exchange].ToList())
+            {
+                if (itemContract.Value.StrTrdSymbol != trdSymbol) continue;
+                contract = itemContract.Value;
+                return contract;
+            }
+
+            //Co-relate with other exg
+            if(contract == null)
+            contract = this.ReturnContractGivenExcgAndAltTrdSymbol(exchange, trdSymbol);
+
+            return contract;
+        }
+        /// <summary>
+        /// return contract object corresponding to alternate trading symbol
+        /// </summary>
+        public Contract ReturnContractGivenExcgAndAltTrdSymbol(String exchange, String trdSymbol)
+        {
+            Contract contract = null;
+            if (exchange == null) return null;
+            if (!m_frmMain.ContractDictionary.ContainsKey(exchange)) return null;
+            foreach (var itemContract in m_frmMain.ContractDictionary[exchange].ToList())
+            {
+                if (itemContract.Value.AlternateTrdSymbol == null) continue;
+                if (itemContract.Value.AlternateTrdSymbol != trdSymbol) continue;
+                contract = itemContract.Value;
+                return contract;
+            }
+            return contract;
+            
+        }
+        /// <summary>
+        /// return contract object corresponding to trading symbol only
+        /// </summary>
+        public Contract ReturnContractGivenSymbol(string strTrdSymbol)
+        {
+            var contractPair = m_frmMain.ContractDictionary.ToList().SelectMany(exchange => exchange.Value, (exchange, pair) => new { exchange, pair }).Where(a => strTrdSymbol != null && a.pair.Value.StrTrdSymbol.ToUpper() == strTrdSymbol.ToUpper()).Select(a => a.pair);
+            foreach (var itemContractPair in contractPair)
+            {
+                return itemContractPair.Value;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// return contract object corresponding to exchange and token
+        /// </summary>
+        public Contract ReturnContractGivenExchangeAndToken(string exchange, string token)
+        {
+            
+            if (exchange == null) return null;
+            if (!m_frmMain.ContractDictionary.ContainsKey(exchange)) return null;
+            foreach (var itemContract in m_frmMain.ContractDictionary[exchange].ToList())
+            {
+                if (itemContract.Value.Token != token) continue;
+                return itemContract.Value;
+
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// sends request for removing a specific symbol token to server 
+        /// </summary>
+        public void RemoveSymbol(string exngToken)
+        {
+            if (m_Disposed) return;
+
+            string[] contractSplit = exngToken.Split('_');
+            if (this.SIMULATION == true)
+            {
+                var sim = _simulatedSymbols.FirstOrDefault(o => o.Symbol == exngToken);
+                if (sim != null)
+                {
+                    _simulatedSymbols.Remove(sim);
+
+                }
+                return;
+            }
+            if (contractSplit.Length == 2)
+            {
+                //update number of subscriptions
+                Contract token = this.ReturnContractGivenExchangeAndToken(contractSplit[0], contractSplit[1]);
+                if (token != null)
+                {
+                    if (m_frmMain.SymbolAcrossAllMktWtchDictionary.ContainsKey(exngToken))
+                    {
+                        int count = m_frmMain.SymbolAcrossAllMktWtchDictionary[exngToken] - 1;
+                        m_frmMain.SymbolAcrossAllMktWtchDictionary[exngToken] = count;
+                        // The key is removed when the count reaches zero, so the check below sees
+                        // that no subscriber is left.
+                        if (count == 0) m_frmMain.SymbolAcrossAllMktWtchDictionary.Remove(exngToken);
+
+                    }
+                    if (!m_frmMain.SymbolAcrossAllMktWtchDictionary.ContainsKey(exngToken))
+                    {
+                        // Non-numeric tokens, such as index names, were never feed-subscribed by
+                        // number, so they are skipped.
+                        if (Int32.TryParse(token.Token, out int tkn))
+                        {
+                            List<Tuple<int, int>> symlist = new List<Tuple<int, int>>();
+                            symlist.Add(Tuple.Create(Global.ExchangeCodeMap[token.Exchange], Convert.ToInt32(token.Token)));
+                            api.Broadcaster.MarketDataSource.UnSubMktPriceFeed(symlist);
+                        }
+
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// send a request for removing a specific list  of symbol tokens to server 
+        /// </summary>
+        public void RemoveSymbolBasedOnExngToken(string ExchangeToken)
+        {
+            if (m_Disposed) return;
+            if (this.SIMULATION == true)
+            {
+                // Removing simulated symbols
+                var sim = _simulatedSymbols.FirstOrDefault(o => o.Symbol == ExchangeToken);
+                if (sim != null)
+                {
+                    _simulatedSymbols.Remove(sim);
+
+                }
+
+            }
+            else
+            {
+                if (ExchangeToken != null)
+                {
+                    Contract token = null;
+                    string[] contractSplit = ExchangeToken.Split('_');
+                    if (contractSplit.Length == 2)
+                    {
+                        token = this.ReturnContractGivenExchangeAndToken(contractSplit[0], contractSplit[1]);
+                    }
+                    if (token != null)
+                    {
+                        //update number of subscriptions
+                        if (m_frmMain.SymbolAcrossAllMktWtchDictionary.ContainsKey(ExchangeToken))
+                        {
+                            int count = m_frmMain.SymbolAcrossAllMktWtchDictionary[ExchangeToken] - 1;
+                            m_frmMain.SymbolAcrossAllMktWtchDictionary[ExchangeToken] = count;
+                            if (count == 0) m_frmMain.SymbolAcrossAllMktWtchDictionary.Remove(ExchangeToken);
+
+                        }
+                        if (!m_frmMain.SymbolAcrossAllMktWtchDictionary.ContainsKey(ExchangeToken))
+                        {
+                            UnsubscribeScrip(token);
+                        }
+                    }
+                }
+            }
+        }
+
+        internal void UnsubscribeScrip(Contract contract)
+        {
+            if (Int32.TryParse(contract.Token, out int tkn))
+            {
+                List<Tuple<int, int>> symlist = new List<Tuple<int, int>>();
+                symlist.Add(Tuple.Create(Global.ExchangeCodeMap[contract.Exchange], Convert.ToInt32(contract.Token)));
+                api.Broadcaster.MarketDataSource.UnSubMktPriceFeed(symlist);
+            }
+        }
+
+        /// <summary>
+        /// sends a request for subscribing  a specific symbol token to server 
+        /// </summary>
+
+        public void AddSymbol(Contract contract)
+        {
+            if (m_Disposed) return;
+
+            if (contract == null) return;
+            string t = contract.Exchange + "_" + contract.Token;
+            if (this.SIMULATION == true)
+            {
+                _simulatedSymbols.Add(new SimulatedSymbol(t));
+            }
+            else
+            {
+                if (!String.IsNullOrWhiteSpace(t))
+                {
+                    if (!m_frmMain.SymbolAcrossAllMktWtchDictionary.ContainsKey(t))
+                    {
+                        m_frmMain.SymbolAcrossAllMktWtchDictionary.Add(t, 1);
+                    }
+                    else if (m_frmMain.SymbolAcrossAllMktWtchDictionary.ContainsKey(t))
+                    {
+                        int val = m_frmMain.SymbolAcrossAllMktWtchDictionary[t];
+                        m_frmMain.SymbolAcrossAllMktWtchDictionary[t] = val + 1;
+                    }
+
+                    SubscribeScrip(contract);
+                }
+            }
+        }
+
+
+        internal void SubscribeScrip(Contract contract)
+        {
+            // The TryParse result is ignored, so a non-numeric token makes Convert.ToInt32 throw.
+            Int32.TryParse(contract.Token, out int tkn);
+            List<Tuple<int, int>> symlist = new List<Tuple<int, int>>();
+            symlist.Add(Tuple.Create(Global.ExchangeCodeMap[contract.Exchange], Convert.ToInt32(contract.Token)));
+            api.Broadcaster.MarketDataSource.SubscribeMktPriceFeed(symlist);
+        }
+        #endregion
+
+
+
+        #region Add-Remove symbols from market watch
+        /// <summary>
+        /// Adding by hand ends any pending workspace load. Duplicates and the row limit are checked
+        /// before subscribing.
+        /// </summary>
+        private void cmdAdd_Click(object sender, CommandEventArgs e)
+        {
+            if (m_frmMain.DefaultWorkspace == true)
+            {
+                m_frmMain.DefaultWorkspace = false;
+                DefaultworkIndex = 0;
+                Wrkspaceloadsymbolslist.Clear();
+            }
+            if (String.IsNullOrEmpty(this.cboExng.Text)) return;
+
+            if (String.IsNullOrEmpty(this.cboTrdSymbol.Text)) return;
+
+            for (int i = 0; i < dgvPrices.Rows.Count; i++)
+            {
+                // This comparison is exact and case-sensitive against the trimmed combo text, and
+                // a null cell throws.
+                if (dgvPrices.Rows[i].Cells["TradingSymbol"].Value.ToString() == this.cboTrdSymbol.Text.Trim())
+                {
+                    dgvPrices.Rows[i].Cells["TradingSymbol"].Selected = true;
+                    if (!m_frmMain.FindSymbolAdd)
+                    {
+                        MessageBox.Show("Script Already Present", Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                        return;
+                    }
+                    else
+                    {
+                        m_frmMain.nStatusBarPanel1.Text = "Script(s) already present in selected MW.";
+                        m_frmMain.nStatusBarPanel1.ForeColor = Color.Red;
+                        return;
+                    }
+                }
+            }
+            Contract contract = ReturnContractGivenExcgAndTrdSymbol(cboExng.Text.Trim(), cboTrdSymbol.Text.Trim());
+            if (contract == null) return;
+            int RCount = 0;
+            for (int i = 0; i < dgvPrices.RowCount; i++)
+            {
+                if (dgvPrices.Rows[i].Cells["TradingSymbol"].Value.ToString().Trim() != "") RCount++;
+            }
+            // The configured limit is capped at 500 rows for each market watch.
+            if (Global.ScripCount > 500)
+                Global.ScripCount = 500;
+            if (RCount >= Global.ScripCount)
+            {
+                m_frmMain.nStatusBarPanel1.Text = "Max Limit of " + Global.ScripCount + " has reached for scripts in Market Watch";
+                m_frmMain.nStatusBarPanel1.ForeColor = Color.Red;
+
+                return;
+            }
+            m_frmMain.nStatusBarPanel1.Text = "";
+            String symbol = Utils.GetValue(Settings.Default.Symbol, "ACC-EQ");
+            string tradingSymbol = contract.StrTrdSymbol;
+            String exngToken = contract.Exchange + "_" + contract.Token;
+            if (String.IsNullOrEmpty(exngToken)) return;
+
+
+            Settings.Default.Symbol = exngToken;
+            // If the price band or tick size is missing, an asynchronous fetch of the scrip
+            // information is requested.
+            if (contract.Hpr ==0 || contract.Lpr ==0 || contract.LTickSize == 0)
+            {
+                Ray.RayApi.Instance(Global.data_server, Global.feed_server).ScripinfoAsync(contract.Exchange, contract.Token);
+            }
+            // A quote already cached for this token fills the row at once, and is marked as shown
+            // so it is not added again.
+            foreach (var Priceupdate in m_frmMain.m_priceUpdates)
+            {
+                if (Priceupdate.Key == exngToken)
+                {
+                    AddGridRecord(Priceupdate.Value);
+                    Priceupdate.Value.AddedinMW = true;
+                    break;
+                }
+            }
+            
+            OmneWatch(exngToken);
+            // Pending UI messages are pumped so the new row and status text show before the next
+            // command.
+            Application.DoEvents();
+        }
+
+        void cmdRemove_Click(String ExchangeToken)
+        {
+            if (ExchangeToken == null) return;
+
+                if (OmneRemove(ExchangeToken) == false)
+                {
+                    OutputWindow1.DisplayExchangeMessage("Can't remove " + ExchangeToken + " because it is in use.", OutputWindow.OutputIcon.Report);
+                }
+           
+
+        }
+
+
+        void OmneWatch(string exngToken)
+        {
+            if (String.IsNullOrEmpty(exngToken)) return;
+            string[] exngTokenArray = exngToken.Split('_');
+            Contract contract = ReturnContractGivenExchangeAndToken(exngTokenArray[0], exngTokenArray[1]);
+            if (contract == null) return;
+            AddSymbol(contract);
+            int RCount = 0;
+            // The global symbol counter rises only while this grid has fewer than 50 rows, while
+            // m_symbols is still added to.
+            RCount = 50 - dgvPrices.RowCount;
+            
+            if (m_symbols.IndexOf(exngToken) == -1)
+            {
+                m_symbols.Add(exngToken);
+                if (RCount > 0)
+                {
+                    m_frmMain.SymbolCountAcrossAllMw = m_frmMain.SymbolCountAcrossAllMw + 1;
+                    m_frmMain.nStatusBarPanel5.Text = m_frmMain.SymbolCountAcrossAllMw.ToString();
+                }
+            }
+            m_frmMain.WindowSwitchFlag = false;
+
+            // Update status of save workspace button
+            m_frmMain.UpdateSaveWorkspaceEnabledStatus();
+
+
+        }
+
+        /// <summary>
+        /// This returns false without removing anything for a symbol that the system watches. It
+        /// also returns false after removing the row when m_WatchList still holds the token, in
+        /// which case the feed subscription is kept. It returns true only when the subscription
+        /// count is released.
+        /// </summary>
+        private bool OmneRemove(string ExchangeToken)
+        {
+            if (IsWatchedBySystem(ExchangeToken) == true) return false;
+
+            for (int i = 0; i < m_symbols.Count; i++)
+            {
+                if (String.Compare(m_symbols[i], ExchangeToken, true) == 0)
+                {
+                    m_symbols.RemoveAt(i);
+                    m_frmMain.SymbolCountAcrossAllMw = m_frmMain.SymbolCountAcrossAllMw - 1;
+                    m_frmMain.nStatusBarPanel5.Text = m_frmMain.SymbolCountAcrossAllMw.ToString();
+                    break;
+                }
+            }
+            m_frmMain.WindowSwitchFlag = false;
+
+            // Update status of save workspace button
+            m_frmMain.UpdateSaveWorkspaceEnabledStatus();
+
+
+            for (int i = 0; i < dgvPrices.RowCount; i++)
+            {
+                // The row key is built from TradingSymbol plus Token to match the "Exchange_Token"
+                // argument, and a null cell throws.
+                if (String.Compare(this.dgvPrices.Rows[i].Cells["TradingSymbol"].Value.ToString() +
+                    "_" + this.dgvPrices.Rows[i].Cells["Token"].Value.ToString(), ExchangeToken, StringComparison.OrdinalIgnoreCase) == 0)
+                {
+                    dgvPrices.Rows.RemoveAt(i);
+                    break;
+                }
+            }
+
+            m_frmMain.nStatusBarPanel1.Text = "";
+
+            for (int i = 0; i < m_WatchList.Count; i++)
+            {
+                if (m_WatchList[i].Symbol == ExchangeToken)
+                {
+                    return false;
+                }
+            }
+
+            RemoveSymbolBasedOnExngToken(ExchangeToken);
+            return true;
+        }
+        /// <summary>
+        /// Charts release their subscription through the same reference count as the market watch
+        /// windows.
+        /// </summary>
+        public void RemoveAllsubscriptionsChart(string exchangeToken)
+        {
+            RemoveSymbolBasedOnExngToken(exchangeToken);
+        }
+
+
+        #endregion
+    }
+
+}

@@ -1,0 +1,370 @@
+using System;
+using System.Windows.Forms;
+using System.Collections.Generic;
+using DDFDataManager;
+using GALNOTIA.Functions;
+using GALNOTIA.DataFeed;
+using System.Drawing.Text;
+using Nevron.UI.WinForm.Controls;
+using System.Drawing.Design;
+using DdfParser;
+
+namespace GALNOTIA.Forms
+{
+    public partial class frmSticker : NForm
+    {
+        /// <summary>
+        /// Keys are "INST_&lt;exchange&gt;" and "SYM_&lt;exchange&gt;_&lt;instrument&gt;". A key
+        /// marks that its list was already built into _instName or _symbols, so each list is built
+        /// only once.
+        /// </summary>
+        private readonly Dictionary<string, bool> _enabled = new Dictionary<string, bool>();
+        private readonly Dictionary<string, object[]> _instName = new Dictionary<string, object[]>();
+        private readonly Dictionary<string, object[]> _symbols = new Dictionary<string, object[]>();
+        private readonly ctlData _mCtlData;
+        /// <summary>
+        /// Single live instance, handed out by Instance().
+        /// </summary>
+        private static frmSticker _instance;
+
+        private frmMain _main;
+        private Contract _contracObj;
+        private PriceUpdate _priceUpdate;
+
+        /// <summary>
+        /// Private, so the form is created only through Instance(). Exchanges are copied from
+        /// ctlData without duplicates. The price timer starts right away.
+        /// </summary>
+        private frmSticker(ctlData ctlData, frmMain main)
+        {
+        
+            InitializeComponent();
+            _mCtlData = ctlData;
+            _main = main;
+            cboProduct.SelectedIndex = 0;
+            timer1.Start();
+            foreach (string item in _mCtlData.cboExng.Items)
+            {
+                if (!cboExng.Items.Contains(item))
+                    cboExng.Items.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// Builds a new form only when there is none or the last one was closed and disposed.
+        /// Otherwise the arguments are ignored and the existing form is returned.
+        /// </summary>
+        public static frmSticker Instance(ctlData ctlData, frmMain main)
+        {
+            if (_instance == null || _instance.IsDisposed)
+            {
+                _instance = new frmSticker(ctlData, main);
+            }
+
+            return _instance;
+        }
+
+        public void SetContract(Contract contract)
+        {
+            cboExng.SelectedItem = contract.Exchange;
+        }
+
+        private void PopulateStrikePrice()
+        {
+            if (cboSymbol.Text == "") { return; }
+                cboStrike.SelectedIndex = -1;
+                cboStrike.Items.Clear();
+                int i = 0;
+                List<double> list = new List<double>();
+                object[] obj = new object[100000];
+                Array.Resize(ref obj, i);
+                cboStrike.Items.AddRange(obj);
+                if (cboStrike.Items.Count > 0)
+                {
+                    cboStrike.SelectedIndex = 0;
+                }
+        
+        }
+
+        private void PopulateExpiry()
+        {
+      
+            if (cboSymbol.Text == "") { return; }
+               cboExpiry.SelectedIndex = -1;
+                cboExpiry.Items.Clear();
+                int i = 0;
+                List<string> defaultexpdates = new List<string>();
+                object[] obj = new object[100];
+                DateTime dt = DateTime.Now;
+                string currentMonthExpiry = "";
+                Array.Resize(ref obj, i);
+                cboExpiry.Items.AddRange(obj);
+                if (cboExpiry.Items.Count > 0)
+                {
+                    cboExpiry.SelectedItem = currentMonthExpiry;
+                }
+        }
+
+        /// <summary>
+        /// Changing the exchange clears every dependent choice. Strike, type and expiry stay
+        /// disabled until an instrument enables them. Type is reset to index 0.
+        /// </summary>
+        private void PopulateInstrumentComboboxBasedOnExchange()
+        {
+            cboInstName.Enabled = true;
+            cboInstName.SelectedIndex = -1;          
+
+            cboSymbol.Enabled = true;
+            cboSymbol.SelectedIndex = -1;
+
+            cboType.Enabled = false;
+            cboType.SelectedIndex = 0;
+
+            cboStrike.Enabled = false;
+            cboStrike.SelectedIndex = -1;
+
+            cboExpiry.Enabled = false;
+            cboExpiry.SelectedIndex = -1;
+           
+            // The first visit to an exchange builds its instrument list. Later visits reuse the
+            // cached array.
+            if (!_enabled.ContainsKey("INST_" + cboExng.Text))
+            {
+                _enabled.Add("INST_" + cboExng.Text, true);
+                int i = 0;
+                List<string> list = new List<string>();
+                object[] obj = new object[100];
+                Array.Resize(ref obj, i);
+                _instName.Add(cboExng.Text, obj);
+            }
+            cboInstName.Items.Clear();
+            cboSymbol.Items.Clear();
+            cboStrike.Items.Clear();
+            cboExpiry.Items.Clear();
+            cboInstName.Items.AddRange(_instName[cboExng.Text]);
+            if (cboInstName.Items.Count > 0)
+            {
+                cboInstName.SelectedIndex = 0;
+            }
+            // Exchanges whose name contains "cm" then try to select "EQ" over the index-0 default.
+            if (cboExng.Text.Contains("cm"))
+            {
+                cboInstName.SelectedItem = "EQ";
+            }
+           
+        }
+
+        private void cboExng_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            PopulateInstrumentComboboxBasedOnExchange();
+        }
+
+        /// <summary>
+        /// Symbols are cached per exchange and instrument pair, in the same way as instruments.
+        /// </summary>
+        private void cboInstName_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            
+            if (!_enabled.ContainsKey("SYM_" + cboExng.Text + "_" + cboInstName.Text))
+            {
+                _enabled.Add("SYM_" + cboExng.Text + "_" + cboInstName.Text, true);
+                int i = 0;
+                List<string> list = new List<string>();
+                object[] obj = new object[100000];
+                Array.Resize(ref obj, i);
+                _symbols.Add(cboExng.Text + "_" + cboInstName.Text, obj);
+            }
+            cboSymbol.Items.Clear();
+            cboSymbol.Items.AddRange(_symbols[cboExng.Text + "_" + cboInstName.Text]);
+
+            // Option names are tested before future names, so a name matching both takes the
+            // option path. Names matching neither leave the enable states set by the exchange
+            // change.
+            if (cboInstName.Text.StartsWith("OPT") || cboInstName.Text.Contains("IO") || cboInstName.Text.Contains("SO"))
+            {
+                cboStrike.Enabled = true;
+                cboType.Enabled = true;
+                cboExpiry.Enabled = true;
+            }
+            else if (cboInstName.Text.StartsWith("FUT") || cboInstName.Text.Contains("IF") || cboInstName.Text.Contains("SF"))
+            {
+                cboStrike.Enabled = false;
+                cboType.Enabled = false;
+                cboExpiry.Enabled = true;
+            }
+
+        }
+
+        private void FillTrdSymbolComboBox()
+        {
+            cboTrdSymbol.Items.Clear();
+
+            if (cboTrdSymbol.Items.Count > 0)
+            {
+                cboTrdSymbol.SelectedIndex = 0;
+            }
+        }
+            
+
+        /// <summary>
+        /// Futures and options need an expiry. Only options also need a strike. For "cm" exchanges
+        /// the trading symbol follows from the symbol alone.
+        /// </summary>
+        private void cboSymbol_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cboInstName.Text.StartsWith("FUT") 
+                || cboInstName.Text.StartsWith("OPT") 
+                || cboInstName.Text.Contains("IF") 
+                || cboInstName.Text.Contains("SF") 
+                || cboInstName.Text.Contains("IO") 
+                || cboInstName.Text.Contains("SO"))
+            {
+                PopulateExpiry();
+            }
+            if (cboInstName.Text.StartsWith("OPT") || cboInstName.Text.Contains("IO") || cboInstName.Text.Contains("SO"))
+            {
+                PopulateStrikePrice();
+            }
+            if (cboExng.Text.Contains("cm"))
+            {
+                FillTrdSymbolComboBox();
+            }
+        }
+
+        private void cboExpiry_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // Exact "IF"/"SF" match here, unlike the Contains checks used elsewhere.
+            if (cboInstName.Text == "IF" || cboInstName.Text == "SF" || cboInstName.Text.StartsWith("FUT"))
+            {
+                FillTrdSymbolComboBox();
+            }
+        }
+
+        private void cboStrike_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            cboTrdSymbol.Items.Clear();
+            try
+            {
+                Convert.ToDouble(cboStrike.Text);
+            }
+            catch { }
+
+            if (cboTrdSymbol.Items.Count > 0)
+            {
+                cboTrdSymbol.SelectedIndex = 0;
+            }
+            cboType.SelectedItem = cboType.Text;
+        }
+
+        private void cboType_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            cboTrdSymbol.Items.Clear();
+            try
+            {
+                Convert.ToDouble(cboStrike.Text);
+            }
+            catch { }
+
+            if (cboTrdSymbol.Items.Count > 0)
+            {
+                cboTrdSymbol.SelectedIndex = 0;
+            }
+            cboType.SelectedItem = cboType.Text;
+        }
+
+        /// <summary>
+        /// Validates quantity against the lot size, maps the product to a price type and picks the
+        /// limit price. Any exception inside the try, including a zero lot size or no contract,
+        /// shows the integer message and returns.
+        /// </summary>
+        private void PlaceOrder(string buysell)
+        {
+            string pricType = "L";
+            string login = UserProfile.LoginId;
+            int qty = 0;
+            try
+            {
+                qty = Convert.ToInt32(quantityTb.Text);
+                // Integer division, e.g. lot 50 and qty 120 give i = 2 and remainder 20, which is
+                // rejected. Qty 150 passes, and so does 0.
+                int i = qty / _contracObj.LLotSize;
+                if (qty - (i * _contracObj.LLotSize) > 0)
+                {
+                    MessageBox.Show("Quantity must be a multiple of Lot size, Lot size = " + _contracObj.LLotSize, "Order Sticker");
+                    quantityTb.SelectAll();
+                    quantityTb.Focus();
+                    return;
+                }
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("Quantity should be a valid integer");
+                quantityTb.SelectAll();
+                quantityTb.Focus();
+                return;
+            }
+           
+            // Price type stays "L" when the product text is neither "Limit" nor "Market".
+            switch (cboProduct.Text)
+            {
+                case "Limit":
+                    pricType = "L";
+                    break;
+                case "Market":
+                    pricType = "MKT";
+                    break;
+            }
+            double amt=0;
+            // A limit buy takes the ask and a limit sell takes the bid. Market orders keep amt at
+            // 0.
+            if (pricType == "L")
+            {
+                if (buysell == "B")
+                {
+                    amt = _priceUpdate.Ask;
+                }
+                else
+                {
+                    amt = _priceUpdate.Bid;
+                }
+            }
+            MessageBox.Show("Place " + cboProduct.Text + " order with quantity = " + qty, "Order Sticket", MessageBoxButtons.YesNo);
+        }
+          
+        private void buyButton_Click(object sender, EventArgs e)
+        {
+            PlaceOrder("B");
+        }
+
+        private void sellButton_Click(object sender, EventArgs e)
+        {
+            PlaceOrder("S");
+        }
+       
+
+        private void cboTrdSymbol_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            label1.Text = cboTrdSymbol.Text;
+        }
+
+        /// <summary>
+        /// Runs every 500 ms on the UI thread. It skips work when no contract is set, the form is
+        /// hidden or no trading symbol is chosen.
+        /// </summary>
+        private void timer1_Tick(object sender, EventArgs e)
+        {
+            if (_contracObj == null) return;
+            if (!Visible || cboTrdSymbol.Text == "") return;
+            _priceUpdate = _mCtlData.GetLastPriceAndVolume(cboTrdSymbol.Text);
+            
+            // With no format the buttons keep their last text.
+            if (_priceUpdate.DivFormat == null) return;
+            // Raw prices are scaled for display, e.g. Ask 12345 with Divisor 100 and Precision 2
+            // shows 123.45.
+            buyButton.Text = String.Format(_priceUpdate.DivFormat, Math.Round(_priceUpdate.Ask / _priceUpdate.Divisor, _priceUpdate.Precision));
+            sellButton.Text = String.Format(_priceUpdate.DivFormat,Math.Round(_priceUpdate.Bid / _priceUpdate.Divisor, _priceUpdate.Precision));
+        }
+
+      
+    }
+}

@@ -1,0 +1,758 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using AxPiCHARTLib;
+using Modulus.License;
+using Nevron.SchemaDataBinder;
+using Nevron.SchemaDataBinder.WinForm;
+using Nevron.UI;
+using Nevron.UI.WinForm.Controls;
+using Nevron.UI.WinForm.Docking;
+using PiCHARTLib;
+using SqlCEReplicationManager;
+using TradeScriptLib;
+using DataManager = GALNOTIA.Common.DataManager;
+
+namespace GALNOTIA
+{
+	public partial class frmMain : NForm
+	{
+		#region
+
+		/// <summary>
+		/// This function Loads Saved chart from disk
+		/// </summary>
+		private void LoadChartFileFromDisk()
+		{
+
+			if (m_ctlData.chartInitiated == 0)
+				return;
+
+			String _FileName = OpenDialog();
+			if (!File.Exists(_FileName))
+				return;
+
+		
+			// The saved file name carries the chart selection as underscore-separated fields, read
+			// from the end: periodicity, interval, days, symbol, exchange plus a four-character
+			// extension. For example "..._Daily_5_30_ABC_NSE.ext" gives Daily, interval 5, 30
+			// days, symbol ABC, exchange NSE.
+			var FilesFullName = _FileName.Split(Convert.ToChar("_"));
+            // Set before CreateNewChart so that chart creation can tell it is restoring from disk.
+            // It is only cleared on the success path, so a failed parse leaves it set.
+            loadfromChart = true; 
+			int length = FilesFullName.Length - 1;
+			// Fewer than six fields means the name cannot hold all five values plus its leading
+			// part, so the layout is treated as old and nothing is loaded.
+			if (FilesFullName.Length < 6)
+			{
+				MessageBox.Show("Version of the saved chart is old/improper, please save a new chart and load it from disk.", Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+				return;
+			}
+			try
+			{
+				var chartSelection = new ChartSelection();
+				chartSelection.Days = Convert.ToInt32(FilesFullName[length - 2]);
+				chartSelection.Interval = Convert.ToInt16(FilesFullName[length - 3]);
+				chartSelection.Symbol = FilesFullName[length - 1];
+				// Drops the last four characters of the final field, which are taken to be the dot
+				// and a three-letter extension.
+				chartSelection.Exchange = FilesFullName[length].Remove(FilesFullName[length].Length - 4);
+				// An unknown periodicity name matches no case and leaves the Periodicity default
+				// in place, with no error.
+				switch (FilesFullName[length - 4])
+				{
+					case "Minutely":
+						chartSelection.Periodicity = DataManager.Periodicity.Minutely;
+						break;
+					case "Hourly":
+						chartSelection.Periodicity = DataManager.Periodicity.Hourly;
+						break;
+					case "Daily":
+						chartSelection.Periodicity = DataManager.Periodicity.Daily;
+						break;
+					case "Weekly":
+						chartSelection.Periodicity = DataManager.Periodicity.Weekly;
+						break;
+					case "Monthly":
+						chartSelection.Periodicity = DataManager.Periodicity.Monthly;
+						break;
+				}
+
+				CreateNewChart(chartSelection);
+                loadfromChart = false; 
+			}
+			catch
+			{
+				MessageBox.Show("Version of the saved chart is old/improper, please save a new chart and load it from disk.", Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+			}
+		}
+
+		/// <summary>
+		/// This function saves chart to disk
+		/// </summary>
+		private void mnuFileSaveChart_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null)
+				return;
+
+			// The flag is read by SaveTemplateMtFnViesScrip to choose the "LD_" save branch. The
+			// two chart flags are cleared so the multiframe and change-scrip branches, which are
+			// checked first, are not taken.
+			savecharttodisk = true;
+			m_ActiveChart.ChangeScripFlag = false;
+			m_ActiveChart.MultiframeFlag = false;
+			m_ActiveChart.SaveChart("");
+			savecharttodisk = false;
+		}
+
+		private void cmdPrintChart_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null)
+				return;
+
+			m_ActiveChart.StockChartX1.PrintChart();
+		}
+
+		/// <summary>
+		/// Turns off an active crosshair before a drawing tool starts, and marks the chart as being
+		/// user-edited. The crosshair is switched off by clicking its own menu item, so that its
+		/// checked state flips as well.
+		/// </summary>
+		internal void HandleDrawingsCrosshair()
+		{
+			if (m_ActiveChart == null) return;
+			if (m_ActiveChart.menuCrossHair.Checked)
+			{
+				m_ActiveChart.crosshairDrawing = true;
+				m_ActiveChart.menuCrossHair.PerformClick();
+			}
+			m_ActiveChart.m_UserEditing = true;
+
+		}
+		#endregion
+
+
+		#region  File Event Handlers
+		private void mnuText_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+			// The tick count makes the object name unique for each drawing.
+			var templatename = "Text" + DateTime.Now.Ticks;
+			// The second argument selects which drawing tool DrawobjectTool starts. Each menu
+			// handler passes its own code.
+			m_ActiveChart.DrawobjectTool(templatename, 18);
+			m_ActiveChart.StockChartX1.Focus();
+		}
+		private void mnuBuySymbol_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+
+			// Trade markers are numbered by the current symbol-object count, so Buy, Sell and Exit
+			// share one counter. A name can repeat if an object is deleted and a new one is added.
+			var templatename = "Buy " + Convert.ToString(m_ActiveChart.StockChartX1.GetObjectCount(ObjectType.oblChartSym));
+			m_ActiveChart.DrawobjectTool(templatename, 15);
+		}
+		private void mnuSellSymbol_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+
+			var templatename = "Sell " + Convert.ToString(m_ActiveChart.StockChartX1.GetObjectCount(ObjectType.oblChartSym));
+			m_ActiveChart.DrawobjectTool(templatename, 16);
+		}
+		private void mnuExitSymbol_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+
+			var templatename = "Exit " + Convert.ToString(m_ActiveChart.StockChartX1.GetObjectCount(ObjectType.oblChartSym));
+			m_ActiveChart.DrawobjectTool(templatename, 17);
+		}
+		private void mnuTrendLine_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+			// Set for line studies only. Text and trade-marker tools leave this flag unchanged.
+			m_ActiveChart.DrawingLineStudy = true;
+			var templatename = "Trendline" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(templatename, 1);
+		}
+		private void mnuEllipse_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+
+			HandleDrawingsCrosshair();
+
+			m_ActiveChart.DrawingLineStudy = true;
+			var templatename = "Ellipse" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(templatename, 2);
+
+		}
+		private void mnuSpeedLines_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+
+			m_ActiveChart.DrawingLineStudy = true;
+			var templatename = "SpeedLines" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(templatename, 3);
+		}
+		private void mnuGannFan_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+
+			m_ActiveChart.DrawingLineStudy = true;
+
+			var templatename = "GannFan" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(templatename, 4);
+		}
+		private void mnuFibonacciRetracements_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+			m_ActiveChart.DrawingLineStudy = true;
+			var templatename = "FibonacciRetracement" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(templatename, 6);
+		}
+		private void mnuFibonacciArcs_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+			m_ActiveChart.DrawingLineStudy = true;
+			var templatename = "FibonacciArcs" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(templatename, 5);
+
+		}
+		private void mnuFibonacciFan_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+
+			m_ActiveChart.DrawingLineStudy = true;
+			var templatename = "FibonacciFan" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(templatename, 7);
+		}
+		private void mnuFibonacciTimeZones_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+
+			m_ActiveChart.DrawingLineStudy = true;
+
+			var templatename = "FibonacciTimeZones" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(templatename, 8);
+
+		}
+		private void mnuTironeLevels_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+			m_ActiveChart.DrawingLineStudy = true;
+			var templatename = "TironeLevels" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(templatename, 9);
+		}
+		private void mnuQuadrantLines_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+
+			m_ActiveChart.DrawingLineStudy = true;
+			var templatename = "QaudrantLines" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(templatename, 10);
+		}
+		private void mnuRaffRegression_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+
+			m_ActiveChart.DrawingLineStudy = true;
+			var templatename = "RaffRegression" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(templatename, 11);
+		}
+		private void mnuErrorChannels_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+
+			m_ActiveChart.DrawingLineStudy = true;
+			var templatename = "ErrorChannels" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(templatename, 12);
+		}
+		private void mnuRectangle_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+			m_ActiveChart.DrawingLineStudy = true;
+			var templatename = "Rectangle" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(templatename, 13);
+		}
+		private void mnuFreehand_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			HandleDrawingsCrosshair();
+
+			m_ActiveChart.DrawingLineStudy = true;
+			var templatename = "FreehandDrawings" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(templatename, 14);
+		}
+
+
+
+		private void mnuFileExport_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			m_ActiveChart.ExportToExcel();
+		}
+
+
+
+		private void mnuExcel_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			m_ActiveChart.ExportToExcel();
+		}
+
+		private void mnuFileImportExcel_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ctlData == null) return;
+
+			var chart = new ctlChart(this, m_ctlData, "Excel Chart", true);
+
+			// The worksheet stays null when the import produced no data. In that case no document
+			// is added, and the new control is simply dropped.
+			if (chart._objWorksheet != null)
+			{
+				chart.Dock = DockStyle.Fill;
+				// The menu import hides the quick order panel. The toolbar import below leaves it
+				// visible.
+				chart.QuickOrderNPanel.Visible = false;
+
+				var doc = new NUIDocument("Excel Chart", -1, chart);
+				m_DockManager.DocumentManager.AddDocument(doc);
+				chart.document = doc;
+			}
+		}
+
+		private void cmdImportExcel_Click(object sender, CommandEventArgs e)
+		{
+
+			if (m_ctlData == null) return;
+
+			var chart = new ctlChart(this, m_ctlData, "Excel Chart", true);
+
+			if (chart._objWorksheet != null)
+			{
+				chart.Dock = DockStyle.Fill;
+
+				var doc = new NUIDocument("Excel Chart", -1, chart);
+				m_DockManager.DocumentManager.AddDocument(doc);
+				chart.document = doc;
+			}
+		
+
+		}
+
+		private void cmdSearchScripFixed_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			m_ActiveChart.mnuViewScrip.PerformClick();
+		}
+
+		private void cmdMTFCFixed_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			m_ActiveChart.mnuMTFC.PerformClick();
+		}
+
+		private void cmdStudyFixed_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			m_ActiveChart.mnuTechAnalysis.PerformClick();
+		}
+
+		private void cmdChartTypeFixed_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			m_ActiveChart.mnuPriceStyleChart.PerformClick();
+		}
+
+		private void cmdHorzLineFixed_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			m_ActiveChart.DrawHorzLine(true);
+
+		}
+		private void cmdVertLineFixed_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			m_ActiveChart.mnuVertLine.PerformClick();
+
+		}
+		#endregion
+		#region toolbar Methods
+
+
+		internal void DisableToolBarItem()
+		{
+			cmdSearchScripFixed.Enabled = false;
+			cmdMTFCFixed.Enabled = false;
+			cmdDayFixed.Enabled = false;
+			cmdStudyFixed.Enabled = false;
+			cmdChartTypeFixed.Enabled = false;
+
+			cmdTrendLine.Enabled = false;
+			cmdEllipse.Enabled = false;
+			cmdSpeedLines.Enabled = false;
+			cmdGannFan.Enabled = false;
+			cmdFibFan.Enabled = false;
+			cmdFibRetracements.Enabled = false;
+			cmdFibTimeZones.Enabled = false;
+			cmdFibonacciArcs.Enabled = false;
+			cmdTironeLevels.Enabled = false;
+			cmdQuadLines.Enabled = false;
+			cmdFreeHandDrawing.Enabled = false;
+			cmdRaffRegression.Enabled = false;
+			cmdRectangle.Enabled = false;
+			cmdErrorChannel.Enabled = false;
+
+			cmdBuySymbolFixed.Enabled = false;
+			cmdSellSymbolFixed.Enabled = false;
+			cmdExitSymbolFixed.Enabled = false;
+			cmdTextFixed.Enabled = false;
+
+			cmdScrollLeft.Enabled = false;
+			cmdScrollRight.Enabled = false;
+			cmdZoomIn.Enabled = false;
+			cmdZoomOut.Enabled = false;
+			cmdTemplate.Enabled = false;
+			cmdDelete.Enabled = false;
+		}
+		internal void EnableToolBarItem()
+		{
+
+			cmdSearchScripFixed.Enabled = true;
+			cmdMTFCFixed.Enabled = true;
+			cmdDayFixed.Enabled = true;
+			cmdStudyFixed.Enabled = true;
+			cmdChartTypeFixed.Enabled = true;
+
+			cmdTrendLine.Enabled = true;
+			cmdEllipse.Enabled = true;
+			cmdSpeedLines.Enabled = true;
+			cmdGannFan.Enabled = true;
+			cmdFibFan.Enabled = true;
+			cmdFibRetracements.Enabled = true;
+			cmdFibTimeZones.Enabled = true;
+			cmdFibonacciArcs.Enabled = true;
+			cmdTironeLevels.Enabled = true;
+			cmdQuadLines.Enabled = true;
+			cmdFreeHandDrawing.Enabled = true;
+			cmdRaffRegression.Enabled = true;
+			cmdRectangle.Enabled = true;
+			cmdErrorChannel.Enabled = true;
+
+			cmdBuySymbolFixed.Enabled = true;
+			cmdSellSymbolFixed.Enabled = true;
+			cmdExitSymbolFixed.Enabled = true;
+			cmdTextFixed.Enabled = true;
+
+			cmdScrollLeft.Enabled = true;
+			cmdScrollRight.Enabled = true;
+			cmdZoomIn.Enabled = true;
+			cmdZoomOut.Enabled = true;
+			cmdTemplate.Enabled = true;
+			cmdDelete.Enabled = true;
+
+		}
+		#endregion
+
+
+		private void cboPriceStyles_Click(object sender, CommandEventArgs e)
+		{
+
+		}
+		private void cboIndicators_Click(object sender, CommandEventArgs e)
+		{
+		}
+		/// <summary>
+		/// Builds a drawing folder under Res\Drawings named from the chart's current time with '/'
+		/// and ':' removed. The first two space-separated parts give date_time, and the result goes
+		/// into _drawingpath. It also splits the active document title on whitespace; its second
+		/// word is used later as a bar size.
+		/// </summary>
+		private void FolderPath()
+		{
+			NUIDocument doc = m_DockManager.DocumentManager.ActiveDocument;
+			// Index 1 of this title split is read in the multiframe branch, so the title must
+			// contain at least two words.
+			_newbarsize = doc.Text.Split();
+			var datetime = m_ActiveChart.TimeNow.ToString();
+			datetime = datetime.Replace("/", "");
+			datetime = datetime.Replace(":", "");
+			_folderName = datetime.Split();
+
+			_drawingpath = Application.StartupPath + "\\Res\\Drawings\\" + _folderName[0] + "_" + _folderName[1];
+
+
+	  }
+		/// <summary>
+		/// Saves the active chart's general template (.sct), object template and
+		/// horizontal/vertical lines file (.hrz). Multiframe comes first, then change-scrip, then
+		/// save-to-disk. It then appends the added indicator list to whichever .sct path ended up
+		/// in _fileName. Any exception is swallowed.
+		/// </summary>
+		internal void SaveTemplateMtFnViesScrip()
+		{
+			if (m_ActiveChart == null) return;
+			try
+			{
+
+				String MasterDrawpath="";
+
+				if (m_ActiveChart.MultiframeFlag)
+				{
+					FolderPath();
+					if (!Directory.Exists(_drawingpath))
+					{
+
+
+						Directory.CreateDirectory(_drawingpath);
+						// A new folder uses the chart's own bar size in the file name. An existing
+						// folder uses the bar size taken from the document title instead.
+						_pathNamedrawing = _drawingpath + "\\MF_" + m_ActiveChart._contract.Exchange + "_" + m_ActiveChart._contract.Token+"_"+ m_ActiveChart.m_BarSize;
+						// The .hrz file leaves out the bar size, so it is shared by every frame of
+						// the same exchange and token.
+						MasterDrawpath = _drawingpath + "\\MF_" + m_ActiveChart._contract.Exchange + "_" + m_ActiveChart._contract.Token;
+						m_ActiveChart.StockChartX1.SaveGeneralTemplate(_pathNamedrawing + ".sct");
+						_fileName = _pathNamedrawing + ".sct";
+						m_ActiveChart.HorzvertlinesWrite(MasterDrawpath + ".hrz");
+						if (string.IsNullOrEmpty(_pathNamedrawing)) return;
+						m_ActiveChart.StockChartX1.SaveObjectTemplate(_pathNamedrawing);
+
+					}
+					else
+					{
+						
+
+						_pathNamedrawing = _drawingpath + "\\MF_" + m_ActiveChart._contract.Exchange + "_" + m_ActiveChart._contract.Token + "_" + _newbarsize[1];
+						MasterDrawpath = _drawingpath + "\\MF_" + m_ActiveChart._contract.Exchange + "_" + m_ActiveChart._contract.Token;
+						m_ActiveChart.HorzvertlinesWrite(MasterDrawpath + ".hrz");
+						if (string.IsNullOrEmpty(_pathNamedrawing)) return;
+						if (File.Exists(_pathNamedrawing))
+						{
+							m_ActiveChart.StockChartX1.SaveObjectTemplate(_pathNamedrawing);
+						}
+						else
+						{
+							
+							m_ActiveChart.StockChartX1.SaveObjectTemplate(_pathNamedrawing);
+						}
+						if (File.Exists(_pathNamedrawing + ".sct"))
+						{
+							m_ActiveChart.StockChartX1.SaveGeneralTemplate(_pathNamedrawing + ".sct");
+							_fileName = _pathNamedrawing + ".sct";
+
+						}
+						else
+						{
+							m_ActiveChart.StockChartX1.SaveGeneralTemplate(_pathNamedrawing + ".sct");
+							_fileName = _pathNamedrawing + ".sct";
+						}
+
+					}
+
+				}
+				else if(m_ActiveChart.ChangeScripFlag)
+				{
+					FolderPath();
+					if (!Directory.Exists(_drawingpath))
+					{
+
+						Directory.CreateDirectory(_drawingpath);
+						m_ActiveChart.StockChartX1.SaveGeneralTemplate(_drawingpath + "\\Template.sct");
+						_fileName = _drawingpath + "\\Template.sct";
+						_pathNamedrawing = _drawingpath + "\\SC_" + m_ActiveChart._contract.Exchange + "_" + m_ActiveChart._contract.Token;
+						MasterDrawpath = _pathNamedrawing;
+						m_ActiveChart.HorzvertlinesWrite(MasterDrawpath + ".hrz");
+						if (string.IsNullOrEmpty(_pathNamedrawing)) return;
+						m_ActiveChart.StockChartX1.SaveObjectTemplate(_pathNamedrawing);
+					}
+					else
+					{
+
+						m_ActiveChart.StockChartX1.SaveGeneralTemplate(_drawingpath + "\\Template.sct");
+						_fileName = _drawingpath + "\\Template.sct";
+
+						_pathNamedrawing = _drawingpath + "\\SC_" + m_ActiveChart._contract.Exchange + "_" + m_ActiveChart._contract.Token;
+						MasterDrawpath = _pathNamedrawing;
+						m_ActiveChart.HorzvertlinesWrite(MasterDrawpath + ".hrz");
+						if (string.IsNullOrEmpty(_pathNamedrawing)) return;
+						if (File.Exists(_pathNamedrawing))
+						{
+							m_ActiveChart.StockChartX1.SaveObjectTemplate(_pathNamedrawing);
+						}
+						else
+						{
+							m_ActiveChart.StockChartX1.SaveObjectTemplate(_pathNamedrawing);
+						}
+
+					}
+				}
+				else if(savecharttodisk)
+				{
+					// Object drawings and .hrz go under the path without the bar size. The .sct
+					// includes MfBarSize when it is non-zero, otherwise m_BarSize.
+					MasterDrawpath = _savefolder + "\\LD_" + m_ActiveChart._contract.Exchange + "_" + m_ActiveChart._contract.Token;
+                    if (m_ActiveChart.MfBarSize == 0)
+                        _pathNamedrawing = _savefolder + "\\LD_" + m_ActiveChart._contract.Exchange + "_" + m_ActiveChart._contract.Token +"_"+ m_ActiveChart.m_BarSize;
+                    else
+                        _pathNamedrawing = _savefolder + "\\LD_" + m_ActiveChart._contract.Exchange + "_" + m_ActiveChart._contract.Token+"_"+ m_ActiveChart.MfBarSize;
+					if (!Directory.Exists(_savefolder))
+					{
+						Directory.CreateDirectory(_savefolder);
+						m_ActiveChart.StockChartX1.SaveGeneralTemplate(_pathNamedrawing + ".sct");
+						
+						_fileName = _pathNamedrawing + ".sct";
+						m_ActiveChart.HorzvertlinesWrite(MasterDrawpath + ".hrz");
+						if (string.IsNullOrEmpty(_pathNamedrawing)) return;
+						m_ActiveChart.StockChartX1.SaveObjectTemplate(MasterDrawpath);
+
+					}
+					else
+					{
+						m_ActiveChart.HorzvertlinesWrite(MasterDrawpath + ".hrz");
+						if (string.IsNullOrEmpty(_pathNamedrawing)) return;
+						if (File.Exists(MasterDrawpath))
+						{
+							m_ActiveChart.StockChartX1.SaveObjectTemplate(MasterDrawpath);
+						}
+						else
+						{
+							m_ActiveChart.StockChartX1.SaveObjectTemplate(MasterDrawpath);
+						}
+						if (File.Exists(_pathNamedrawing + ".sct"))
+						{
+							m_ActiveChart.StockChartX1.SaveGeneralTemplate(_pathNamedrawing + ".sct");
+
+							_fileName = _pathNamedrawing + ".sct";
+						}
+						else
+						{
+							m_ActiveChart.StockChartX1.SaveGeneralTemplate(_pathNamedrawing + ".sct");
+							
+							_fileName = _pathNamedrawing +".sct";
+						}
+
+
+						
+						
+					}
+
+				}  
+				// If none of the branches ran, _fileName still holds the value from an earlier
+				// save, and the indicators are appended there.
+				using (StreamWriter _testData = File.AppendText(_fileName))
+				{
+					// The block begins with the "AddedIndicatorInTemplate" marker and then has one
+					// indicator key per line. The file is only written when the map is not empty.
+					string filetext = "\r\n";
+					filetext += "AddedIndicatorInTemplate\r\n";
+					var addedIndicatorlist = new List<string>();
+					if (m_ActiveChart.addedIndicatorMap.Count != 0)
+					{
+						foreach (var key in m_ActiveChart.addedIndicatorMap.Keys)
+						{
+							addedIndicatorlist.Add(key); 
+						}
+						for (int i = 0; i < addedIndicatorlist.Count; i++)
+						{
+							filetext = filetext + addedIndicatorlist[i] + "\r\n";
+						}
+						_testData.Write(filetext);
+						_testData.Close();
+					}
+									  
+				}
+			 
+
+			}
+			catch(Exception)
+			{ /*Intentional*/ }
+		}
+
+		/// <summary>
+		/// Saves the general template to a path the user picks, then appends the indicator list.
+		/// Drawings and .hrz are kept separately under Res\Data\Draw, under the template's file
+		/// name, and only when the object-end-record query returns a positive value.
+		/// </summary>
+		private void mnuFileSaveTemplate_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			try
+			{
+				m_ActiveChart.StockChartX1.SaveGeneralTemplate(SaveDialog("Chart Template|*.sct", ""));
+				// The path is taken from templateFileName, not from the dialog's return value. The
+				// later append depends on that field already holding the chosen file.
+				_fileName = templateFileName;
+				if (m_ActiveChart.StockChartX1.GetObjectEndRecord(ObjectType.oblNetEarning, "key") > 0)
+				{
+					// Only the last path segment is kept, so templates with the same file name in
+					// different folders share one drawing file.
+					var _list = _fileName.Split('\\');
+					int _num = (_list.Length - 1);
+					var path = Application.StartupPath + "\\Res\\Data\\Draw\\" + _list[_num];
+					if (!Directory.Exists(Application.StartupPath + "\\Res\\Data\\Draw\\"))
+					{
+						Directory.CreateDirectory(Application.StartupPath + "\\Res\\Data\\Draw\\");
+					}
+					if (string.IsNullOrEmpty(path)) return;
+					m_ActiveChart.StockChartX1.SaveObjectTemplate(path);
+					m_ActiveChart.HorzvertlinesWrite(path + ".hrz");
+				}
+				using (StreamWriter _testData = File.AppendText(_fileName))
+				{
+					string filetext = "\r\n";
+					filetext += "AddedIndicatorInTemplate\r\n";
+					var addedIndicatorlist = new List<string>();
+					if (m_ActiveChart.addedIndicatorMap.Count != 0)
+					{
+						foreach (var key in m_ActiveChart.addedIndicatorMap.Keys)
+						{
+							addedIndicatorlist.Add(key);
+						}
+						for (int i = 0; i < addedIndicatorlist.Count; i++)
+						{
+							filetext = filetext + addedIndicatorlist[i] + "\r\n";
+						}
+						_testData.Write(filetext);
+						_testData.Close();
+					}
+
+				}
+			}
+			catch (Exception)
+			{
+			}
+		}
+
+
+		/// <summary>
+		///  This function loads the saved templates from disk
+		/// </summary>
+		private void cmdTemplate_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			// This loads the general template only. Drawings and the indicator list appended to
+			// the file are not restored here.
+			string fileName = OpenDialog("Chart Template|*.sct", "");
+			if (string.IsNullOrEmpty(fileName)) return;
+			m_ActiveChart.StockChartX1.LoadGeneralTemplate(fileName);
+		}
+	}
+}

@@ -1,0 +1,804 @@
+using M4.DataManager;
+using GALNOTIA.Forms;
+using M4.Properties;
+using M5;
+using Microsoft.VisualBasic.CompilerServices;
+using Nevron.UI.WinForm.Controls;
+using Nevron.UI.WinForm.Docking;
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Data.SqlServerCe;
+using System.Drawing;
+using System.Net.NetworkInformation;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+
+namespace GALNOTIA
+{
+	public partial class frmMain : NForm
+	{
+		private void mnuNifty50_Click(object sender, CommandEventArgs e)
+		{
+			// Every index preset marks the workspace as a default one before loading it by name.
+			// The handlers differ only in the workspace name.
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("Nifty50", false);
+		}
+		
+		private void mnuBankNifty_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyBank", false);
+		}
+		
+		private void mnuNiftyMidCap50_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyMidCap50", false);
+		}
+		
+		private void mnuNiftyNext50_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyNext50", false);
+		}
+		
+		private void mnuNiftyEnergy_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyEnergy", false);
+		}
+		
+		private void mnuNiftyfmcg_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyFMCG", false);
+		}
+		
+		private void mnuNiftyAuto_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyAuto", false);
+		}
+		
+		private void mnuNiftyIT_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyIT", false);
+		}
+		
+		private void mnuNiftyInfra_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyInfra", false);
+		}
+		
+		private void mnuNiftyMetal_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyMetal", false);
+		}
+		
+		private void mnuNiftyPharma_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyPharma", false);
+		}
+		
+		private void mnuNiftyRealty_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyRealty", false);
+		}
+		
+		private void mnuBSEAuto_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("BSEAuto", false);
+		}
+		
+		private void mnuBSEFMC_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("BSEFMC", false);
+		}
+		
+		private void mnuBSEIT_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("BSEIT", false);
+		}
+		
+		private void mnuBSEMetal_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("BSEMetal", false);
+		}
+		
+		private void mnuBSERealty_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("BSERealty", false);
+		}
+		
+		private void mnuBSEPower_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("BSEPower", false);
+		}
+		
+		private void mnuBSEOnG_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("BSEOnG", false);
+		}
+		
+		private void mnuNiftyCommodities_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyCommodities", false);
+		}
+		
+		private void mnuNiftyConsumption_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyConsumption", false);
+		}
+		
+		private void mnuNiftyMedia_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyMedia", false);
+		}
+		
+		private void mnuNiftyMNC_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyMNC", false);
+		}
+		
+		private void mnuNiftyPSE_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyPSE", false);
+		}
+		
+		private void mnuNiftyPSUBank_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyPSUBank", false);
+		}
+		
+		private void mnuNiftyServSector_Click(object sender, CommandEventArgs e)
+		{
+			this.DefaultWorkspace = true;
+			this.LoadStocksWorkSpace("NiftyServSector", false);
+		}
+
+		/// <summary>
+		/// Keeps the fixed price-style button and combo in step with the chart. With no active
+		/// chart, the label comes from the combo's text. Otherwise it comes from the chart's
+		/// PriceStyleMap. Only Line, Bar and Candle Chart leave the day separator alone; every
+		/// other style unchecks it.
+		/// </summary>
+		internal void PriceStyleNameFixed(string chartname)
+		{
+			if (this.m_ActiveChart == null)
+			{
+				string itemText = this.cboPriceStyleChartFixed.GetItemText(this.cboPriceStyleChartFixed.SelectedItem);
+				if (Operators.CompareString(itemText, "Line Chart", false) == 0)
+				{
+					this.cmdChartTypeFixed.Properties.Text = "Line";
+				}
+				else if (Operators.CompareString(itemText, "Bar Chart", false) == 0)
+				{
+					this.cmdChartTypeFixed.Properties.Text = "Bar-Ch";
+				}
+				else if (Operators.CompareString(itemText, "Candle Chart", false) == 0)
+				{
+					this.cmdChartTypeFixed.Properties.Text = "Candle";
+				}
+				else if (Operators.CompareString(itemText, "Candle Volume", false) == 0)
+				{
+					this.cmdChartTypeFixed.Properties.Text = "CanVol";
+				}
+				else if (Operators.CompareString(itemText, "EquiVolume", false) == 0)
+				{
+					// The PadLeft widths differ per label so that labels of different lengths sit
+					// alike on the fixed-width button.
+					this.cmdChartTypeFixed.Properties.Text = "Eq-Vol".PadLeft(7);
+				}
+				else if (Operators.CompareString(itemText, "EquiVolume Shadow", false) == 0)
+				{
+					this.cmdChartTypeFixed.Properties.Text = "E-Shad";
+				}
+				else if (Operators.CompareString(itemText, "Heikin Ashi", false) == 0)
+				{
+					this.cmdChartTypeFixed.Properties.Text = "H-Ashi".PadLeft(7);
+				}
+				else if (Operators.CompareString(itemText, "Kagi", false) == 0)
+				{
+					this.cmdChartTypeFixed.Properties.Text = "KagiCh";
+				}
+				else if (Operators.CompareString(itemText, "Point & Figure", false) == 0)
+				{
+					// The ampersand is doubled so the button shows a single "&" instead of
+					// treating it as a mnemonic marker.
+					this.cmdChartTypeFixed.Properties.Text = "P&&Fig".PadLeft(8);
+				}
+				else if (Operators.CompareString(itemText, "Renko", false) == 0)
+				{
+					this.cmdChartTypeFixed.Properties.Text = "Renko".PadLeft(6);
+				}
+				else if (Operators.CompareString(itemText, "Three Line Break", false) == 0)
+				{
+					this.cmdChartTypeFixed.Properties.Text = "3LBrk".PadLeft(7);
+				}
+			}
+			else if (Operators.CompareString(chartname, "Line Chart", false) == 0)
+			{
+				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
+				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
+				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
+			}
+			else if (Operators.CompareString(chartname, "Bar Chart", false) == 0)
+			{
+				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
+				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
+				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
+			}
+			else if (Operators.CompareString(chartname, "Candle Chart", false) == 0)
+			{
+				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
+				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
+				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
+			}
+			else if (Operators.CompareString(chartname, "Candle Volume", false) == 0)
+			{
+				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
+				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
+				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
+				this.m_ActiveChart.mnuDaySeperator.Checked = false;
+			}
+			else if (Operators.CompareString(chartname, "EquiVolume", false) == 0)
+			{
+				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
+				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(7);
+				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(7);
+				this.m_ActiveChart.mnuDaySeperator.Checked = false;
+			}
+			else if (Operators.CompareString(chartname, "EquiVolume Shadow", false) == 0)
+			{
+				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
+				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
+				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
+				this.m_ActiveChart.mnuDaySeperator.Checked = false;
+			}
+			else if (Operators.CompareString(chartname, "Heikin Ashi", false) == 0)
+			{
+				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
+				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(7);
+				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(7);
+				this.m_ActiveChart.mnuDaySeperator.Checked = false;
+			}
+			else if (Operators.CompareString(chartname, "Kagi", false) == 0)
+			{
+				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
+				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
+				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
+				this.m_ActiveChart.mnuDaySeperator.Checked = false;
+			}
+			else if (Operators.CompareString(chartname, "Point & Figure", false) == 0)
+			{
+				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
+				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(8);
+				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(8);
+				this.m_ActiveChart.mnuDaySeperator.Checked = false;
+			}
+			else if (Operators.CompareString(chartname, "Renko", false) == 0)
+			{
+				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
+				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(6);
+				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(6);
+				this.m_ActiveChart.mnuDaySeperator.Checked = false;
+			}
+			else if (Operators.CompareString(chartname, "Three Line Break", false) == 0)
+			{
+				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
+				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(7);
+				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(7);
+				this.m_ActiveChart.mnuDaySeperator.Checked = false;
+			}
+		}
+
+		private void cboPriceStyleChartFixed_DropDownClosed(object sender, EventArgs e)
+		{
+			if (this.m_ActiveChart != null)
+			{
+				this.m_ActiveChart.Chartpricestyle = this.cboPriceStyleChartFixed.GetItemText(this.cboPriceStyleChartFixed.SelectedItem);
+				// The button text is padded, so it is trimmed before comparing with the map. The
+				// chart is only restyled when the chosen style differs from what is shown.
+				if (Operators.CompareString(this.cmdChartTypeFixed.Properties.Text.Trim(), this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle], false) != 0)
+				{
+					this.m_ActiveChart.ChartPriceStyle(this.m_ActiveChart.Chartpricestyle);
+					this.PriceStyleNameFixed(this.m_ActiveChart.Chartpricestyle);
+				}
+				this.EnableToolBarItem();
+				// This is cleared only after the toolbar has been re-enabled for the new style.
+				this.m_ActiveChart._pricestyle = false;
+			}
+		}
+
+		private void cboTechnicalAnalysisFixed_DropDownClosed(object sender, EventArgs e)
+		{
+            if (this.m_ActiveChart != null)
+			{
+				string itemText = this.cboTechnicalAnalysisFixed.GetItemText(this.cboTechnicalAnalysisFixed.SelectedItem);
+				// Both empty means nothing was picked or typed, so any applied analysis is reset.
+				if (string.IsNullOrEmpty(this.cboTechnicalAnalysisFixed.SelectedText) && string.IsNullOrEmpty(itemText))
+				{
+		        	this.m_ActiveChart.ResetTechAnalysis();
+				}
+				else
+				{
+					// When no list item is selected, the text typed into the combo is used
+					// instead.
+					if (string.IsNullOrEmpty(itemText))
+					{
+						itemText = this.cboTechnicalAnalysisFixed.SelectedText;
+					}
+					// Finds the list entry whose text matches exactly and case-sensitively. If
+					// none matches, SelectedItem keeps whatever it held before.
+					IEnumerator enumerator = this.cboTechnicalAnalysisFixed.Items.GetEnumerator();
+					while (enumerator.MoveNext())
+					{
+						if (Operators.CompareString(RuntimeHelpers.GetObjectValue(RuntimeHelpers.GetObjectValue(enumerator.Current)).ToString(), itemText, false) == 0)
+						{
+							this.cboTechnicalAnalysisFixed.SelectedItem = RuntimeHelpers.GetObjectValue(RuntimeHelpers.GetObjectValue(enumerator.Current));
+							break;
+						}
+					}
+					// The indicator is added only when there is a selected item. While it is
+					// applied, the study button stays disabled and the combo stays hidden.
+					if (this.cboTechnicalAnalysisFixed.SelectedItem != null)
+					{
+						this.m_ActiveChart._techAnalysis = true;
+						this.cmdStudyFixed.Enabled = false;
+						this.m_ActiveChart.AddIndicator(itemText);
+                    	this.cboTechnicalAnalysisFixed.Visible = false;
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Up and Down are swallowed so the arrow keys cannot step the interval without going
+		/// through DropDownClosed.
+		/// </summary>
+		private void cboIntervalFrameFixed_KeyDown(object sender, KeyEventArgs e)
+		{
+			if (e.KeyCode == Keys.Down || e.KeyCode == Keys.Up)
+			{
+				e.Handled = true;
+			}
+		}
+
+        /// <summary>
+        /// Applies the chosen interval to the active document, but only when that document is a
+        /// chart. The button label and the day-range list are then rebuilt to suit the interval.
+        /// </summary>
+        private void cboIntervalFrameFixed_DropDownClosed(object sender, EventArgs e)
+		{
+			ctlChart ctlChart = null;
+			NUIDocument activeDocument = this.m_DockManager.DocumentManager.ActiveDocument;
+			if (Operators.CompareString(activeDocument.Client.Name, "ctlChart", false) == 0)
+			{
+				ctlChart = (ctlChart)activeDocument.Client;
+			}
+			if (ctlChart != null)
+			{
+				// The combo is disabled while the chart reloads and re-enabled once the toolbar is
+				// updated.
+				this.cboIntervalFrameFixed.Enabled = false;
+				this.cboIntervalFrameFixed.Visible = false;
+				// The chart is only reloaded when the chosen interval differs from the trimmed
+				// button text.
+				if (Operators.CompareString(Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).Trim(), this.cmdMTFCFixed.Properties.Text.Trim(), false) != 0)
+				{
+					ctlChart.Multiframetimecall(Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).Trim());
+				}
+				// Splitting on runs of non-digits leaves the count first, so "15M" gives "15". The
+				// result is only read in the minute/hour branch. For "Wkl" or "Day" the first
+				// element is empty.
+				string[] array = Regex.Split(Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).Trim(), "\\D+");
+				if (Operators.CompareString(Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)), "Wkl", false) == 0)
+				{
+					this.cmdMTFCFixed.Properties.Text = "Wkl".PadLeft(4);
+					this.ChangeMonthtoyear(ctlChart.Localvarmonths);
+					this.cboDaysChartFixed.Items.Clear();
+					this.cboDaysChartFixed.Items.AddRange(ctlChart.ChartDailyMonths);
+                }
+				else if (Operators.CompareString(Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)), "Mo", false) == 0)
+				{
+					this.cmdMTFCFixed.Properties.Text = "Mo".PadLeft(4);
+					this.ChangeMonthtoyear(ctlChart.Localvarmonths);
+					this.cboDaysChartFixed.Items.Clear();
+					this.cboDaysChartFixed.Items.AddRange(ctlChart.ChartDailyMonths);
+				}
+				else if (Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).Contains("M") | Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).Contains("H"))
+				{
+					if (Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).Contains("H"))
+					{
+						this.cmdMTFCFixed.Properties.Text = Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).PadLeft(5);
+					}
+					else
+					{
+						// Counts of 5 or less are padded to 4 characters, so "5M" becomes "  5M".
+						// Larger counts are shown as they are. A count that does not fit in a
+						// short throws.
+						this.cmdMTFCFixed.Properties.Text = (Conversions.ToShort(array[0]) > 5) ? Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)) : Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).PadLeft(4);
+					}
+					// 0 days means intraday. Counts of 5 or less are left-padded so the label
+					// keeps its width.
+					if (ctlChart.localvardays > 5)
+					{
+						this.cmdDayFixed.Properties.Text = ctlChart.localvardays + "D";
+					}
+					else if (ctlChart.localvardays <= 5 && ctlChart.localvardays != 0)
+					{
+						this.cmdDayFixed.Properties.Text = ctlChart.localvardays.ToString().PadLeft(4) + "D";
+					}
+					else if (ctlChart.localvardays == 0)
+					{
+						this.cmdDayFixed.Properties.Text = "Intra";
+					}
+					this.cboDaysChartFixed.Items.Clear();
+					this.cboDaysChartFixed.Items.AddRange(ctlChart.ChartMinHourDays);
+				}
+				else if (Operators.CompareString(Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)), "Day", false) == 0)
+				{
+					this.cmdMTFCFixed.Properties.Text = "Day".PadLeft(4);
+					this.ChangeMonthtoyear(ctlChart.Localvarmonths);
+					this.cboDaysChartFixed.Items.Clear();
+					this.cboDaysChartFixed.Items.AddRange(ctlChart.ChartDailyMonths);
+				}
+				this.cboIntervalFrameFixed.Enabled = true;
+				this.EnableToolBarItem();
+			}
+		}
+
+		/// <summary>
+		/// Rebuilds the interval and day-range buttons from the active document's title. The last
+		/// whitespace-separated word names the period.
+		/// </summary>
+		internal void AdvancedChartToolbar()
+		{
+			// An empty separator array makes Split break on whitespace.
+			string[] array = this.m_DockManager.DocumentManager.ActiveDocument.Text.Split(new char[0]);
+			if (this.m_ActiveChart == null)
+			{
+				// These are the defaults shown when no chart is active.
+				this.cmdMTFCFixed.Properties.Text = "1M".PadLeft(4);
+				this.cmdDayFixed.Properties.Text = "1D".PadLeft(5);
+			}
+			else
+			{
+				// The drop-downs are moved back under their fixed toolbar buttons.
+				this.cboDaysChartFixed.Location = new Point(536, 24);
+				this.cboTechnicalAnalysisFixed.Location = new Point(654, 27);
+				this.cboPriceStyleChartFixed.Location = new Point(591, 27);
+				if (Operators.CompareString(array[array.Length - 1], "Daily", false) == 0)
+				{
+					this.cmdMTFCFixed.Properties.Text = "Day".PadLeft(4);
+					this.ChangeMonthtoyear(this.m_ActiveChart.Localvarmonths);
+					this.cboDaysChartFixed.Items.Clear();
+					this.cboDaysChartFixed.Items.AddRange(this.m_ActiveChart.ChartDailyMonths);
+				}
+				else if (Operators.CompareString(array[array.Length - 1], "Weekly", false) == 0)
+				{
+					this.cmdMTFCFixed.Properties.Text = "Wkl".PadLeft(4);
+					this.ChangeMonthtoyear(this.m_ActiveChart.Localvarmonths);
+					this.cboDaysChartFixed.Items.Clear();
+					this.cboDaysChartFixed.Items.AddRange(this.m_ActiveChart.ChartDailyMonths);
+				}
+				else if (Operators.CompareString(array[array.Length - 1], "Monthly", false) == 0)
+				{
+					this.cmdMTFCFixed.Properties.Text = "Mo".PadLeft(4);
+					this.ChangeMonthtoyear(this.m_ActiveChart.Localvarmonths);
+					this.cboDaysChartFixed.Items.Clear();
+					this.cboDaysChartFixed.Items.AddRange(this.m_ActiveChart.ChartDailyMonths);
+				}
+				else if (array.Length >= 3)
+				{
+					int num = this.m_ActiveChart.MfBarSize;
+					if (num == 0)
+					{
+						num = Convert.ToInt16(array[array.Length - 2]);
+					}
+					switch (this.m_ActiveChart.m_Periodicity)
+					{
+					case Periodicity.Minutely:
+						// Minute sizes of 5 or less are padded, so 3 becomes "  3M". For example,
+						// 15 becomes "15M".
+						this.cmdMTFCFixed.Properties.Text = ((num > 5) ? (num + "M") : (num.ToString().PadLeft(3) + "M"));
+						break;
+					case Periodicity.Hourly:
+						this.cmdMTFCFixed.Properties.Text = num.ToString().PadLeft(4) + "H";
+						break;
+					}
+					this.DisplayToolbarDaysMenu(this.m_ActiveChart.localvardays);
+					this.cboDaysChartFixed.Items.Clear();
+					this.cboDaysChartFixed.Items.AddRange(this.m_ActiveChart.ChartMinHourDays);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Refreshes the chart-type label through whichever toolbar is in use. The fixed button
+		/// then copies the chart menu text, so both show the same label.
+		/// </summary>
+		internal void CharttypeText()
+		{
+			if (this.m_ActiveChart != null)
+			{
+				if (this.AppSettings.ChartColorSettings.FloatingToolbar)
+				{
+					this.m_ActiveChart.PriceStyleName(this.m_ActiveChart.Chartpricestyle);
+				}
+				else
+				{
+					this.PriceStyleNameFixed(this.m_ActiveChart.Chartpricestyle);
+				}
+				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.mnuPriceStyleChart.Properties.Text;
+			}
+		}
+
+		/// <summary>
+		/// Enables or disables the interval, day, scrip-search and price-style commands on
+		/// whichever toolbar is active.
+		/// </summary>
+		internal void EnableDisableMtfcnScripsearch()
+		{
+			if (this.m_ActiveChart != null)
+			{
+				if (!this.AppSettings.ChartColorSettings.FloatingToolbar)
+				{
+					// A chart with a consensus report, expert advisors, a visible EA button, an
+					// alert or backtest, or any _data entries has these four commands locked.
+					if (((this.m_ActiveChart._consensusReportRan | this.m_ActiveChart._expertAdvisors.Count >= 1) || this.m_ActiveChart.cmdEAs.Visible) || (this.m_ActiveChart.Genalertchart || this.m_ActiveChart.Backtestchart) || this.m_ActiveChart._data.Count >= 1)
+					{
+						this.cmdMTFCFixed.Enabled = false;
+						this.cmdDayFixed.Enabled = false;
+						this.cmdSearchScripFixed.Enabled = false;
+						this.cboPriceStyleChartFixed.Enabled = false;
+					}
+					else if (this.m_ActiveChart._hidecnt == 0 & this.m_ActiveChart._showcnt == 0 && Operators.CompareString(this.m_ActiveDocumentName, "ctlChart", false) == 0)
+					{
+						this.cmdMTFCFixed.Enabled = true;
+						this.cmdDayFixed.Enabled = true;
+						this.cmdSearchScripFixed.Enabled = true;
+						this.cboPriceStyleChartFixed.Enabled = true;
+					}
+				}
+				else if (((this.m_ActiveChart._consensusReportRan | this.m_ActiveChart._expertAdvisors.Count >= 1) || this.m_ActiveChart.cmdEAs.Visible) || (this.m_ActiveChart.Genalertchart || this.m_ActiveChart.Backtestchart) || this.m_ActiveChart._data.Count >= 1)
+				{
+					this.m_ActiveChart.mnuMTFC.Enabled = false;
+					this.m_ActiveChart.mnuDay.Enabled = false;
+					this.m_ActiveChart.mnuViewScrip.Enabled = false;
+					this.m_ActiveChart.mnuPriceStyleChart.Enabled = false;
+				}
+				else if (this.m_ActiveChart._hidecnt == 0 & this.m_ActiveChart._showcnt == 0)
+				{
+					this.m_ActiveChart.mnuMTFC.Enabled = true;
+					this.m_ActiveChart.mnuDay.Enabled = true;
+					this.m_ActiveChart.mnuViewScrip.Enabled = true;
+					this.m_ActiveChart.mnuPriceStyleChart.Enabled = true;
+				}
+			}
+		}
+
+		private void cmdTextFixed_Click(object sender, CommandEventArgs e)
+		{
+			this.mnuText.PerformClick();
+		}
+
+		private void cmdDayFixed_Click(object sender, CommandEventArgs e)
+		{
+			if (this.m_ActiveChart != null)
+			{
+				this.m_ActiveChart.mnuDay.PerformClick();
+			}
+		}
+
+		/// <summary>
+		/// Applies the chosen day or year range to the active chart. Only chart documents are
+		/// handled.
+		/// </summary>
+		private void cboDaysChartFixed_DropDownClosed(object sender, EventArgs e)
+		{
+			if (this.m_ActiveChart != null)
+			{
+				if (Operators.CompareString(this.m_ActiveDocumentName, "ctlChart", false) != 0)
+				{
+					return;
+				}
+				// With nothing selected, only the toolbar state is refreshed.
+				if (!(this.cboDaysChartFixed.SelectedItem != null))
+				{
+					this.EnableToolBarItem();
+				}
+				else
+				{
+					int num = 0;
+					string[] array = Regex.Split(this.cboDaysChartFixed.SelectedItem.ToString().Trim(), "\\D+");
+					// "Intra" maps to 0. Otherwise the leading digits are used, so "3Y" gives 3.
+					num = (Operators.ConditionalCompareObjectEqual(RuntimeHelpers.GetObjectValue(this.cboDaysChartFixed.SelectedItem), "Intra", false) ? 0 : Convert.ToInt32(array[0]));
+					// For daily, weekly and monthly charts the list holds years, which are turned
+					// into months (1→12 … 5→60, 10→120). Any other number passes through
+					// unchanged.
+					if (this.m_ActiveChart.m_Periodicity == Periodicity.Daily || this.m_ActiveChart.m_Periodicity == Periodicity.Weekly || this.m_ActiveChart.m_Periodicity == Periodicity.Monthly)
+					{
+						 if (num == 1)
+						{
+							num = 12;
+						}
+						else if (num == 2)
+						{
+							num = 24;
+						}
+						else if (num == 3)
+						{
+							num = 36;
+						}
+						else if (num == 4)
+						{
+							num = 48;
+						}
+						else if (num == 5)
+						{
+							num = 60;
+						}
+						else if (num == 10)
+						{
+							num = 120;
+						}
+					}
+					// The chart is only reloaded when the pick differs from the trimmed button
+					// text.
+					if (Operators.CompareString(this.cmdDayFixed.Properties.Text.Trim(), Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboDaysChartFixed.SelectedItem)), false) != 0)
+					{
+						this.m_ActiveChart.Dayschange(num);
+					}
+					// The combo is hidden and closed before the labels are rewritten.
+					this.cboDaysChartFixed.Visible = false;
+					this.cboDaysChartFixed.DroppedDown = false;
+					// Minute and hourly charts show days. The other periodicities show years from
+					// the month count.
+					if (this.m_ActiveChart.m_Periodicity == Periodicity.Minutely || this.m_ActiveChart.m_Periodicity == Periodicity.Hourly)
+					{
+						this.DisplayToolbarDaysMenu(num);
+					}
+					else
+					{
+						this.ChangeMonthtoyear(num);
+					}
+					this.EnableToolBarItem();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Writes the day-range label to the floating menu or the fixed button, whichever is
+		/// active. 7 → "     7D", 45 → "   45D", 150 → "150D", 0 → "Intra". Negative values leave
+		/// the label unchanged.
+		/// </summary>
+		internal void DisplayToolbarDaysMenu(int dayval)
+		{
+			if (this.AppSettings.ChartColorSettings.FloatingToolbar)
+			{
+				if (dayval < 10 && dayval != 0)
+				{
+					this.m_ActiveChart.mnuDay.Properties.Text = dayval.ToString().PadLeft(6) + "D";
+				}
+				else if (dayval >= 10 && dayval < 100)
+				{
+					this.m_ActiveChart.mnuDay.Properties.Text = dayval.ToString().PadLeft(5) + "D";
+				}
+				else if (dayval == 0)
+				{
+					this.m_ActiveChart.mnuDay.Properties.Text = "Intra";
+				}
+				else if (dayval >= 100)
+				{
+					this.m_ActiveChart.mnuDay.Properties.Text = dayval + "D";
+				}
+			}
+			else if (dayval < 10 && dayval != 0)
+			{
+				this.cmdDayFixed.Properties.Text = dayval.ToString().PadLeft(6) + "D";
+			}
+			else if (dayval >= 10 && dayval < 100)
+			{
+				this.cmdDayFixed.Properties.Text = dayval.ToString().PadLeft(5) + "D";
+			}
+			else if (dayval == 0)
+			{
+				this.cmdDayFixed.Properties.Text = "Intra";
+			}
+			else if (dayval >= 100)
+			{
+				this.cmdDayFixed.Properties.Text = dayval + "D";
+			}
+		}
+
+		/// <summary>
+		/// Shows a month count as years on the active toolbar. Any count other than 12, 24, 36, 48,
+		/// 60 or 120 shows as 1Y.
+		/// </summary>
+		internal void ChangeMonthtoyear(int monthval)
+		{
+			if (this.AppSettings.ChartColorSettings.FloatingToolbar)
+			{
+				// The label is cleared before the switch sets it.
+				this.m_ActiveChart.mnuDay.Properties.Text = "";
+				switch (monthval)
+				{
+				case 12:
+					// The floating menu uses wider padding than the fixed button. "10Y" is padded
+					// less because it is one character longer.
+					this.m_ActiveChart.mnuDay.Properties.Text = " 1Y".PadLeft(8);
+					break;
+				case 24:
+					this.m_ActiveChart.mnuDay.Properties.Text = " 2Y".PadLeft(8);
+					break;
+				case 36:
+					this.m_ActiveChart.mnuDay.Properties.Text = " 3Y".PadLeft(8);
+					break;
+				case 48:
+					this.m_ActiveChart.mnuDay.Properties.Text = " 4Y".PadLeft(8);
+					break;
+				case 60:
+					this.m_ActiveChart.mnuDay.Properties.Text = " 5Y".PadLeft(8);
+					break;
+				case 120:
+					this.m_ActiveChart.mnuDay.Properties.Text = "10Y".PadLeft(6);
+					break;
+				default:
+					this.m_ActiveChart.mnuDay.Properties.Text = " 1Y".PadLeft(8);
+					break;
+				}
+			}
+			else
+			{
+				this.cmdDayFixed.Properties.Text = "";
+				switch (monthval)
+				{
+				case 12:
+					this.cmdDayFixed.Properties.Text = "1Y".PadLeft(6);
+					break;
+				case 24:
+					this.cmdDayFixed.Properties.Text = "2Y".PadLeft(6);
+					break;
+				case 36:
+					this.cmdDayFixed.Properties.Text = "3Y".PadLeft(6);
+					break;
+				case 48:
+					this.cmdDayFixed.Properties.Text = "4Y".PadLeft(6);
+					break;
+				case 60:
+					this.cmdDayFixed.Properties.Text = "5Y".PadLeft(6);
+					break;
+				case 120:
+					this.cmdDayFixed.Properties.Text = "10Y".PadLeft(5);
+					break;
+				default:
+					this.cmdDayFixed.Properties.Text = "1Y".PadLeft(6);
+					break;
+				}
+			}
+		}
+	}
+}
