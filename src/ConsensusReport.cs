@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TradeScriptLib;
+using Modulus.TradeScript;
 
 namespace GALNOTIA
 {

@@ -8,8 +8,8 @@ using Nevron.UI.WinForm.Controls;
 using Nevron.UI.WinForm.Docking;
 using Nevron.UI;
 using Ray;
-using M4.DataFeed;
-using M4.Properties;
+using GALNOTIA.DataFeed;
+using GALNOTIA.Properties;
 
 namespace GALNOTIA
 {
@@ -784,10 +784,10 @@ namespace GALNOTIA
 
             for (int i = 0; i < dgvPrices.RowCount; i++)
             {
-                // The row key is built from TradingSymbol plus Token to match the "Exchange_Token"
-                // argument, and a null cell throws.
-                if (String.Compare(this.dgvPrices.Rows[i].Cells["TradingSymbol"].Value.ToString() +
-                    "_" + this.dgvPrices.Rows[i].Cells["Token"].Value.ToString(), ExchangeToken, StringComparison.OrdinalIgnoreCase) == 0)
+                // The row key is built from Exchange plus Token to match the "Exchange_Token"
+                // argument; an empty cell (a separator row has no exchange) reads as "".
+                if (String.Compare(Convert.ToString(this.dgvPrices.Rows[i].Cells["Exchange"].Value) +
+                    "_" + Convert.ToString(this.dgvPrices.Rows[i].Cells["Token"].Value), ExchangeToken, StringComparison.OrdinalIgnoreCase) == 0)
                 {
                     dgvPrices.Rows.RemoveAt(i);
                     break;

@@ -1,4 +1,4 @@
-using M4.DataFeed;
+using GALNOTIA.DataFeed;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -101,6 +101,8 @@ namespace GALNOTIA
 				RemoveSymbolBasedOnExngToken(this.m_symbols[i]);
 			}
 			dgvPrices.Rows.Clear();
+			// The rows are gone, so no symbol counts as already given a row.
+			_addedContractsToDataGrid.Clear();
 			this.m_symbols.Clear();
 			lastIndex = ExngToken.Count - 1;
 			for (int i = 0; i <= lastIndex; i++)
@@ -176,6 +178,7 @@ namespace GALNOTIA
 				RemoveSymbolBasedOnExngToken(m_symbols[j]);
 			}
 			dgvPrices.Rows.Clear();
+			_addedContractsToDataGrid.Clear();
 			m_symbols.Clear();
 			lastIndex = token.Count - 1;
 			for (int k = 0; k <= lastIndex; k++)
@@ -330,7 +333,8 @@ namespace GALNOTIA
 							{
 								dgvPrices.Rows[j].Cells["Exchange"].Value = Global.ExchangeMap[pu.Exchange];
 							}
-							dgvPrices.Rows[j].Cells["ExpiryDate"].Value = ((pu.SeriesExpiry == "NSE" || pu.Exchange == "BSE") ? "" : contract.DtExpiryData);
+							// Equity (series EQ) and BSE rows have no expiry date.
+							dgvPrices.Rows[j].Cells["ExpiryDate"].Value = ((pu.SeriesExpiry == "EQ" || pu.Exchange == "BSE") ? "" : contract.DtExpiryData);
 							dgvPrices.Rows[j].Cells["Market"].Value = pu.MarketType;
 							// The feed's circuit limit wins when positive. Otherwise the
 							// contract's static value is used, and if both are zero the cell keeps
@@ -441,11 +445,22 @@ namespace GALNOTIA
 			}
 			// Row insertion and index arithmetic run under _objectDatagridWrite so concurrent adds
 			// cannot pick the same index.
-			lock (this._objectDatagridWrite)
+			lock (_objectDatagridWrite)
 			{
 				int rowIndex = 0;
 				try
 				{
+					// The contract is looked up before any row is inserted, so an update whose
+					// symbol is unknown adds nothing (a spacer, pu null, needs none).
+					Contract contract = null;
+					if (pu != null)
+					{
+						contract = this.ReturnContractGivenExcgAndTrdSymbol(pu.Exchange, pu.TradingSymbol);
+						if (contract == null)
+						{
+							return;
+						}
+					}
 					if (m_frmMain.DefaultWorkspace && Wrkspaceloadsymbolslist.Count > 0)
 					{
 						foreach (DataGridViewRow dataGridViewRow in dgvPrices.Rows)
@@ -489,11 +504,6 @@ namespace GALNOTIA
 					}
 					else
 					{
-						Contract contract = this.ReturnContractGivenExcgAndTrdSymbol(pu.Exchange, pu.TradingSymbol);
-						if (contract == null)
-						{
-							return;
-						}
 						DataGridViewTickChartCell chartCell;
 						if (text == "DarkTheme")
 						{

@@ -4,16 +4,13 @@ using System.Data;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using ModulusFE;
-using M4.DataFeed;
-using M4.Models;
-using M4.Properties;
+using GALNOTIA.DataFeed;
+using GALNOTIA.Properties;
 
 using AxPiCHARTLib;
 using Ray;
 using Nevron.UI.WinForm.Controls;
 using System.Drawing;
-using Microsoft.SqlServer.Server;
 using GALNOTIA.Forms;
 using Newtonsoft.Json.Linq;
 using ColumnHeader = System.Windows.Forms.ColumnHeader;

@@ -4,9 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using M4.DataFeed;
+using GALNOTIA.DataFeed;
 using Ray;
-using Global = M4.DataFeed.Global;
+using Global = GALNOTIA.Global;
 using Type = System.Type;
 
 namespace GALNOTIA
@@ -45,7 +45,11 @@ namespace GALNOTIA
         }
         public PriceUpdate GetLastPriceAndVolume(string symbol)
         {
-            return null;
+            // The symbol is a trading symbol of any exchange.
+            Contract contract = ReturnContractGivenSymbol(symbol);
+            if (contract != null)
+                return GetLastPriceAndVolume(contract, false);
+            return new PriceUpdate() { TradingSymbol = symbol, TradeDateTime = DateTime.Now };
         }
         public PriceUpdate GetLastPriceAndVolume(Contract contract, bool SystemWatch = false)
         {
@@ -339,6 +343,11 @@ namespace GALNOTIA
                 string val = "";
                 if (cboExpiry.Text.Length > 5)
                 {
+                    val = cboExpiry.Text;
+                }
+                else if (cboExpiry.Text.Length == 3)
+                {
+                    // A three-letter expiry is the month alone and is searched as it is.
                     val = cboExpiry.Text;
                 }
                 else

@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Nevron.UI.WinForm.Controls;
+using GALNOTIA.DataFeed;
 namespace GALNOTIA
 {
 
@@ -105,10 +106,16 @@ namespace GALNOTIA
             {
                 message = "Contract Download for exchange " + exchange + " has ended.";
                 _exchangesDownloadedComplete++;
-                WebsocketMap[exchange].ContractStartEndEvent -= MarketDataSource_ContractStartEndEvent;
-                WebsocketMap[exchange].ContractNewScripEvent -= MarketDataSource_ContractNewScripEvent;
-                WebsocketMap[exchange].ContractRemoveScripEvent -= MarketDataSource_ContractRemoveScripEvent;
-                WebsocketMap.Remove(exchange);
+                // Only an exchange streamed by a ticker of its own is in WebsocketMap; the events
+                // of the shared market data source stay until DeregisterEventsCall.
+                Ray.MarketTicker ticker;
+                if (WebsocketMap.TryGetValue(exchange, out ticker))
+                {
+                    ticker.ContractStartEndEvent -= MarketDataSource_ContractStartEndEvent;
+                    ticker.ContractNewScripEvent -= MarketDataSource_ContractNewScripEvent;
+                    ticker.ContractRemoveScripEvent -= MarketDataSource_ContractRemoveScripEvent;
+                    WebsocketMap.Remove(exchange);
+                }
                 Global.ContractDownloadFlag[exchange] = 1;
 
                 GC.Collect();
@@ -730,6 +737,11 @@ namespace GALNOTIA
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                m_frmMain.DataApi.MarketDataUpdate -= DataApi_MarketDataUpdate;
+                m_frmMain.DataApi.IndexUpdate -= DataApi_IndexUpdate;
+            }
             if (disposing && components != null)
             {
                 components.Dispose();

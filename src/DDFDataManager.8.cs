@@ -8,7 +8,6 @@ using System.Timers;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Microsoft.Office.Interop.Excel;
-using FPTradeSymbol;
 namespace GALNOTIA
 {
 	public partial class DDFDataManager : DataManager

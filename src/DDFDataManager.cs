@@ -19,8 +19,6 @@ using Newtonsoft.Json;
 using Nevron.UI.WinForm.Controls;
 using Nevron.UI.WinForm.Docking;
 using Ray;
-using ChartType = GALNOTIA.DataFeed.ChartType;
-using DataChart = GALNOTIA.DataFeed.DataChart;
 
 namespace GALNOTIA
 {
@@ -202,6 +200,10 @@ namespace GALNOTIA
             dgvPrices.DragDrop += dgvPrices_DragDrop;
             dgvPrices.DragOver += dgvPrices_DragOver;
             dgvPrices.DoubleBuffered(true);
+            // Live ticks and index values reach this grid through the feed hub; Dispose removes
+            // both handlers again.
+            m_frmMain.DataApi.MarketDataUpdate += DataApi_MarketDataUpdate;
+            m_frmMain.DataApi.IndexUpdate += DataApi_IndexUpdate;
 
             foreach (DataGridViewColumn col in dgvPrices.Columns)
             {
@@ -260,6 +262,33 @@ namespace GALNOTIA
             api.Broadcaster.MarketDataSource.ContractRemoveScripEvent -= MarketDataSource_ContractRemoveScripEvent;
             api.Broadcaster.MarketDataSource.ContractNewScripEvent -= MarketDataSource_ContractNewScripEvent;
             api.Broadcaster.MarketDataSource.ExchangeMessageUpdateEvent -= MarketDataSource_ExchangeMessageUpdateEvent;
+        }
+
+        /// <summary>
+        /// Raised by the feed hub for every price tick, possibly on a feed thread. The tick is posted
+        /// to this window's thread and updates the grid when this market watch holds the symbol.
+        /// </summary>
+        private void DataApi_MarketDataUpdate(PriceUpdate pu)
+        {
+            if (m_Disposed || pu == null) return;
+            _asyncOp.Post(state =>
+            {
+                if (IsDisposed || !m_symbols.Contains(pu.Exchange + "_" + pu.Token)) return;
+                UpdateGrid(pu, -1);
+            }, null);
+        }
+
+        /// <summary>
+        /// Raised by the feed hub for every index value; handled on this window's thread.
+        /// </summary>
+        private void DataApi_IndexUpdate(Index index)
+        {
+            if (m_Disposed || index == null) return;
+            _asyncOp.Post(state =>
+            {
+                if (IsDisposed) return;
+                CallBackObj_IndexUpdate(index);
+            }, null);
         }
 
         private void MarketDataSource_MarketStatusUpdateEvent(MarketStatus status)

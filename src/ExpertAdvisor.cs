@@ -14,27 +14,13 @@ using System.Windows.Forms;
 using System.ServiceModel.Configuration;
 using System.ServiceModel.Channels;
 
-using Modulus.EvoAutomation.Script.Context;
-using Modulus.EvoAutomation.Script.Parser;
-using Modulus.EvoAutomation.Script.Assignment;
-using Modulus.EvoAutomation.Script.Formula;
-using Modulus.EvoAutomation.OrderManagement;
-using M4.modulusfe.platform;
-using ModulusFE;
+using GALNOTIA.modulusfe.platform;
 using Newtonsoft.Json;
 using System.Timers;
-using FreshChart;
-using ModulusFE.Controllers;
-using ModulusFE.Views;
 using System.Runtime.CompilerServices;
-using ModulusFE.Ray;
 using Microsoft.Office.Interop.Excel;
 using Nevron.GraphicsCore;
-using Nevron.Chart;
-using ModulusFE.SharedClasses.Blotter;
 
-using Nevron.Shared;
-using Nevron.Data;
 
 namespace GALNOTIA {
   /// <summary>
@@ -268,6 +254,7 @@ namespace GALNOTIA {
 
 					ea.Name = eaName;
 					ea.License = "Public";
+					ea.IsPublic = true;
 
 					if (ea != null)
 					{
@@ -308,6 +295,30 @@ namespace GALNOTIA {
 				throw new ExpertAdvisorIOException(exc.Message);
 			}
 
+		}
+
+		/// <summary>
+		/// Reads the whole advisor (scripts, message, licence) stored under a listed advisor's name;
+		/// null when the service holds nothing under it.
+		/// </summary>
+		public ExpertAdvisor LoadExpertAdvisor(ExpertAdvisor ea)
+		{
+			string xml;
+			try
+			{
+				string license = ea.IsPublic ? "Public" : frmMain.LicenseKey;
+				xml = svc.GetUserData(frmMain.ClientID, frmMain.ClientPassword, license, "Expert Advisor: " + ea.Name);
+			}
+			catch (Exception exc)
+			{
+				throw new ExpertAdvisorIOException(exc.Message);
+			}
+			if (String.IsNullOrEmpty(xml)) return null;
+
+			XmlSerializer ser = new XmlSerializer(typeof(ExpertAdvisor));
+			ExpertAdvisor loaded = (ExpertAdvisor)ser.Deserialize(new StringReader(xml));
+			loaded.Loaded = true;
+			return loaded;
 		}
 
 		public void DeleteExpertAdvisor(ExpertAdvisor ea)

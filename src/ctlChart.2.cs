@@ -1,6 +1,6 @@
 namespace GALNOTIA
 {
-    using ModulusFE.APR;
+    using GALNOTIA.DataFeed;
     using Modulus.TradeScript;
     using Nevron.UI.WinForm.Controls;
     using PiCHARTLib;
@@ -101,9 +101,9 @@ namespace GALNOTIA
         }
 
         /// <summary>
-        /// Starts placing the drawing tool chosen by charttoolpos (1 to 18) under the given key.
+        /// Starts placing the drawing tool chosen by charttoolpos (1 to 19) under the given key.
         /// The tool colour and line thickness are recorded per key so they can be looked up later.
-        /// A charttoolpos outside 1 to 18 draws nothing, but the steps after the switch still run.
+        /// A charttoolpos outside 1 to 19 draws nothing, but the steps after the switch still run.
         /// </summary>
         internal void DrawobjectTool(string key, int charttoolpos)
         {
@@ -185,6 +185,9 @@ namespace GALNOTIA
                     break;
                 case 18:
                     StockChartX1.AddUserDefinedText(key);
+                    break;
+                case 19:
+                    StockChartX1.DrawLineStudy(StudyType.freehand, key);
                     break;
             }
             // Case 1 has already applied the colour and thickness above, so repeating them here is

@@ -4,18 +4,10 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using DataManager;
-using GALNOTIA.Controls;
-using GALNOTIA.Utilities;
-using GALNOTIA.Implementation;
-using GALNOTIA.Interfaces;
-using Modulus.Free.Charts.PriceCharts;
-using NevronSystem;
-using Nevron.Chart;
+using static GALNOTIA.DataManager;
+using GALNOTIA.DataFeed;
 using Nevron.GraphicsCore;
-using Nevron.Chart.WinForm;
 using Nevron.UI.WinForm.Controls;
-using AlgoLab;
 namespace GALNOTIA
 {
     public partial class ctlChart : UserControl, IDataSubscriber, IExpertAdvisorClient
@@ -237,13 +229,14 @@ namespace GALNOTIA
                 foreach (var k in m_horzLines.ToList())
                 {
                     // Record layout is key#panel#value#colour#thickness. HorzvertlinesRead relies
-                    // on these field positions.
-                    outputFile.WriteLine(k.Key + "#" + k.Value.Panel + "#" + k.Value.YValue + "#" + k.Value.co.Name + "#" + k.Value.thickness);
+                    // on these field positions. The colour is written as eight ARGB hex digits,
+                    // which HorzvertlinesRead parses back as "#" + digits, named colours included.
+                    outputFile.WriteLine(k.Key + "#" + k.Value.Panel + "#" + k.Value.YValue + "#" + k.Value.co.ToArgb().ToString("x8") + "#" + k.Value.thickness);
                 }
 
                 foreach (var k in m_vertLines.ToList())
                 {
-                    outputFile.WriteLine(k.Key + "#" + k.Value.Panel + "#" + k.Value.XValue + "#" + k.Value.co.Name + "#" + k.Value.thickness);
+                    outputFile.WriteLine(k.Key + "#" + k.Value.Panel + "#" + k.Value.XValue + "#" + k.Value.co.ToArgb().ToString("x8") + "#" + k.Value.thickness);
                 }
 
                 foreach (var k in ChartToolsColorDictionary.ToList())
@@ -251,7 +244,7 @@ namespace GALNOTIA
                     // Line keys are skipped here because their colour and thickness already travel
                     // inside the line record above.
                     if (!k.Key.Contains("hline") && !k.Key.Contains("vline"))
-                        outputFile.WriteLine("color#" + k.Key + "#" + k.Value.Name);
+                        outputFile.WriteLine("color#" + k.Key + "#" + k.Value.ToArgb().ToString("x8"));
                 }
 
                 foreach (var k in ChartToolsThicknessDictionary.ToList())

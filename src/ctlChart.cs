@@ -1,7 +1,7 @@
 using Microsoft.Office.Interop.Excel;
-using Modulus.License;
 using Modulus.TradeScript;
 using Nevron.GraphicsCore;
+using GALNOTIA.DataFeed;
 using GALNOTIA.Forms;
 using Newtonsoft.Json;
 using PiCHARTLib;
@@ -16,7 +16,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Excel = Microsoft.Office.Interop.Excel;
 using System.Windows.Forms;
-using M4.CustomControls;
 using Nevron.UI.WinForm.Controls;
 using Ray;
 
@@ -64,9 +63,11 @@ namespace GALNOTIA
             int iCellRow = 1;
             int iCellCol = 1;
 
-            // checking the columns
-            if (objSheetRange.Columns.Count < 4)
+            // checking the columns: Date plus Open, High, Low and Close make at least five. A
+            // refused sheet is let go, so the caller docks no empty chart.
+            if (objSheetRange.Columns.Count < 5)
             {
+                _objWorksheet = null;
                 StockChartX1.Visible = false;
                 System.Windows.Forms.MessageBox.Show("Selection must be DateTime, Open, High, Low, Close, and optional volume.", "Invalid Selection", MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
@@ -94,8 +95,8 @@ namespace GALNOTIA
 
             StockChartX1.set_SeriesColor(StockChartX1.Symbol + ".close", ColorTranslator.ToOle(Color.Green));
 
-            // add a custom series for the volume
-            if (objSheetRange.Columns.Count == 6)
+            // add a custom series for the volume (column 6, also when custom columns follow it)
+            if (objSheetRange.Columns.Count >= 6)
             {
                 panelIndex = StockChartX1.AddChartPanel();
                 if (panelIndex == -1)

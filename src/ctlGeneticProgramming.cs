@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Modulus.TradeScript;
-using DataManager;
+using static GALNOTIA.DataManager;
+using GALNOTIA.DataFeed;
 using Modulus.Evo2;
 using System.Globalization;
 using Modulus.Evo2.Interfaces;
@@ -18,7 +19,7 @@ namespace GALNOTIA
     {
         CultureInfo ciEnUs = new CultureInfo("en-us");
         // Readonly fields
-        private readonly ctlData m_ctlData;
+        private readonly DDFDataManager m_ctlData;
         private readonly frmMain m_frmMain;
 
         // Public fields
@@ -53,7 +54,7 @@ namespace GALNOTIA
         private Label label7;
         private Label label9;
 
-        public ctlGeneticProgramming(frmMain main, ctlData data)
+        public ctlGeneticProgramming(frmMain main, DDFDataManager data)
         {
             
             m_ctlData = data;
@@ -104,10 +105,10 @@ namespace GALNOTIA
                 // profit and 22 is risk to reward. A change in the report format shifts these
                 // silently.
                 int.TryParse(arReport[1].Replace("Total number of trades: ", ""), out trades);
-                double.TryParse(arReport[22].Replace("Risk to reward ratio: ", ""), out riskToReward);
-                // The "%" is stripped so "12.5%" parses as 12.5. TryParse uses the current
-                // culture, so a comma decimal separator changes the result.
-                double.TryParse(arReport[7].Replace("Percent profit: ", "").Replace("%", ""), out profitPercent);
+                double.TryParse(arReport[22].Replace("Risk to reward ratio: ", ""), NumberStyles.Float, ciEnUs, out riskToReward);
+                // The "%" is stripped so "12.5%" parses as 12.5. The report writes a period as the
+                // decimal point, so the numbers are read in US English whatever the machine's culture.
+                double.TryParse(arReport[7].Replace("Percent profit: ", "").Replace("%", ""), NumberStyles.Float, ciEnUs, out profitPercent);
                 
                 // Line 0 becomes the date range header without its "Back tested from " prefix.
                 string tempReport = arReport[0].Replace("Back tested from ", "") + "\r\n";
@@ -163,7 +164,7 @@ namespace GALNOTIA
         {
           
             txtSymbol.Text = txtSymbol.Text.Trim();
-            if (m_ctlData.ReturnContractGivenExcgAndTrdSymbol("", txtSymbol.Text) == null)
+            if (m_ctlData.ReturnContractGivenSymbol(txtSymbol.Text) == null)
             {
                 MessageBox.Show("Trading Symbol does not exit.", "Charts");
                 return false;
@@ -259,12 +260,12 @@ namespace GALNOTIA
 
         /// <summary>
         /// Loads history for the form's selection into the given backtest target, replacing any
-        /// records it already holds.
+        /// records it already holds. Returns false when the run is cancelled or no data loaded.
         /// </summary>
-        void AppendData(IDataAppendAble dataAble)
+        bool AppendData(IDataAppendAble dataAble)
         {
-            if (!VerifyForm()) return;
-            if (m_ctlData == null) return;
+            if (!VerifyForm()) return false;
+            if (m_ctlData == null) return false;
 
             
             Periodicity periodicity;
@@ -297,7 +298,7 @@ namespace GALNOTIA
                     Stop = true;
                     ga.Stop = true;
                     cmdRun.Text = "&Run";
-                    return;
+                    return false;
                 }
             }
 
@@ -309,7 +310,7 @@ namespace GALNOTIA
                     Stop = true;
                     ga.Stop = true;
                     cmdRun.Text = "&Run";
-                    return;
+                    return false;
                 }
 
                 // Records are cleared before appending, so repeated runs do not stack data.
@@ -318,7 +319,7 @@ namespace GALNOTIA
 
                     dataAble.AppendRecord(bar.TradeDate, bar.OpenPrice, bar.HighPrice,
                                            bar.LowPrice, bar.ClosePrice, (long)bar.Volume);
-            
+                return true;
         }
 
         /// <summary>
@@ -344,7 +345,7 @@ namespace GALNOTIA
                 // Without genomes there is nothing to evolve, so the button stays as "&Run".
                 if (ga.Genomes.Count == 0) return;
                 oBacktest.ClearRecords();
-                AppendData(oBacktest);
+                if (!AppendData(oBacktest)) return;
                 // The caption is switched before Run so that a later click reaches the stop
                 // branch.
                 cmdRun.Text = "&Stop";
@@ -537,7 +538,7 @@ namespace GALNOTIA
             errorGraph1.Size = new Size(417, 338);
             errorGraph1.TabIndex = 6;
             errorGraph1.Title = "";
-            errorGraph1.Values = (List<List<double>>)resources.GetObject("errorGraph1.Values");
+            errorGraph1.Values = new List<List<double>>();
 
             // lblReport
             lblReport.BackColor = SystemColors.Control;

@@ -79,10 +79,14 @@ namespace GALNOTIA
             // with a new one before each showing. This keeps an earlier result from leaking into
             // this one.
             _genomes = new List<Modulus.Evo2.Genome>();
-            frmCreateGA f = new frmCreateGA();
-            // The caller gets the filled list only when the dialog closes with OK. Any other close
-            // returns null, so callers must check for null.
-            return f.ShowDialog() == DialogResult.OK ? _genomes : null;
+            // The dialog is disposed here: one left to the finalizer detaches from its owner on the
+            // finalizer thread, which brings the program down under Mono.
+            using (frmCreateGA f = new frmCreateGA())
+            {
+                // The caller gets the filled list only when the dialog closes with OK. Any other
+                // close returns null, so callers must check for null.
+                return f.ShowDialog() == DialogResult.OK ? _genomes : null;
+            }
         }
         #endregion
 
@@ -215,9 +219,10 @@ namespace GALNOTIA
             double min = double.NaN;
             double step = double.NaN;
             double tagNumber = 0;
-            double.TryParse(txtMax.Text, out max);
-            double.TryParse(txtMin.Text, out min);
-            double.TryParse(txtStep.Text, out step);
+            // A box that does not hold a number stays NaN and is refused below.
+            if (!double.TryParse(txtMax.Text, out max)) max = double.NaN;
+            if (!double.TryParse(txtMin.Text, out min)) min = double.NaN;
+            if (!double.TryParse(txtStep.Text, out step)) step = double.NaN;
             string tag = txtVarName.Text.ToUpper().Trim();
             // The text after "$N" must parse as a number. An unparsable suffix leaves tagNumber at
             // 0, which is rejected below.
@@ -234,7 +239,7 @@ namespace GALNOTIA
                 MessageBox.Show("Variable name must begin with $N and must be followed by numeric values, e.g. $N1 or $N2.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-            if (max == double.NaN || min == double.NaN || step == double.NaN || max < min || step > max || step < 0)
+            if (double.IsNaN(max) || double.IsNaN(min) || double.IsNaN(step) || max < min || step > max || step <= 0)
             {
                 MessageBox.Show("Invalid values.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
@@ -346,9 +351,10 @@ namespace GALNOTIA
                     currentItem = currentItem.Replace(gene.Tag, gene.Min.ToString());
                 s += currentItem + " ";
             }
-            // Suffixed tags (0 to 29) are replaced before bare ones. If the bare pass ran first,
-            // "$MA1" would become "SMA1" and no longer match.
-            for (int i = 0; i < 30; i += 1)
+            // Suffixed tags (29 down to 0) are replaced before bare ones. If the bare pass ran
+            // first, "$MA1" would become "SMA1" and no longer match; going down keeps "$MA1" from
+            // replacing the start of "$MA10".
+            for (int i = 29; i > -1; i -= 1)
             {
                 s = s.ToUpper()
                 .Replace("$MA" + i.ToString(), "SMA")
@@ -456,8 +462,8 @@ namespace GALNOTIA
                     }
                     g.Add(yy);
                     g.Add(yx);
-                    _genomes.Add(g);
                 }
+                _genomes.Add(g);
                 #endregion
 
                 #region Send chromosome
@@ -486,8 +492,8 @@ namespace GALNOTIA
                     }
                     g.Add(xy);
                     g.Add(xx);
-                    _genomes.Add(g);
                 }
+                _genomes.Add(g);
                 #endregion
             }
         }

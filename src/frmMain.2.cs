@@ -1,5 +1,4 @@
 using System;
-using System.Data.OleDb;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -7,7 +6,6 @@ using System.Linq;
 using System.Net;
 using System.Runtime.InteropServices;
 using System.Threading;
-using System.Web.Services.Protocols;
 using System.Windows.Forms;
 using GALNOTIA.DataFeed;
 using GALNOTIA.Forms;
@@ -273,6 +271,201 @@ namespace GALNOTIA
 
                 }
         }
+
+        /// <summary>
+        /// Notes each key press and mouse action for GetIdleTime, for systems that cannot report
+        /// the last input time themselves.
+        /// </summary>
+        private class InputWatcher : IMessageFilter
+        {
+            private readonly frmMain _main;
+
+            public InputWatcher(frmMain main)
+            {
+                _main = main;
+            }
+
+            public bool PreFilterMessage(ref Message m)
+            {
+                // WM_KEYDOWN..WM_SYSKEYUP and WM_MOUSEMOVE..WM_MOUSEWHEEL
+                if ((m.Msg >= 0x100 && m.Msg <= 0x105) || (m.Msg >= 0x200 && m.Msg <= 0x20A))
+                    _main._lastInput = DateTime.Now;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Reads the user settings file written by the settings dialog. Every section starts at its
+        /// defaults; a value that is missing or unreadable keeps the default, and a missing file gives
+        /// the defaults.
+        /// </summary>
+        internal static AppSettings ReadUserSettings(string sFile)
+        {
+            var settings = new AppSettings
+            {
+                GeneralSettings = new GeneralSettings(),
+                SoundSettings = new SoundSettings(),
+                FontSettings = new FontSettings(),
+                MarketIndicesSettings = new MarketIndicesSettings(),
+                PiBridgeSetting = new PiBridgeSettings(),
+                OrderSettings = new OrderSettings(),
+                ChartColorSettings = new ChartColorSettings()
+            };
+            if (!File.Exists(sFile))
+                return settings;
+            var doc = new System.Xml.XmlDocument { XmlResolver = null };
+            try
+            {
+                doc.Load(sFile);
+            }
+            catch (Exception)
+            {
+                return settings;
+            }
+            if (doc.DocumentElement == null)
+                return settings;
+            var general = settings.GeneralSettings;
+            var font = settings.FontSettings;
+            var chart = settings.ChartColorSettings;
+            var order = settings.OrderSettings;
+            foreach (System.Xml.XmlNode node in doc.DocumentElement.ChildNodes)
+            {
+                var v = node.InnerText;
+                var flag = v == "True";
+                try
+                {
+                    switch (node.Name)
+                    {
+                        case "sessionExpiryTime": general.SessionExpiryTime = v; break;
+                        case "DeActivatePiLockFlag": general.DeActivatePiLock = flag; break;
+                        case "reconcilePromptFlag": general.ReconcilePrompt = flag; break;
+                        case "alertPromptFlag": general.AlertPrompt = flag; break;
+                        case "InQty": general.InQty = flag; break;
+                        case "InLots": general.InLots = flag; break;
+                        case "SnapQuoteResizeAuthorization": general.AuthorizeToResize = flag; break;
+                        case "font": general.Font = v; break;
+                        case "fontSize": general.Size = v; break;
+                        case "fontStyle": general.FontStyle = (System.Drawing.FontStyle)Enum.Parse(typeof(System.Drawing.FontStyle), v, true); break;
+                        case "fontColor": general.Color = System.Drawing.ColorTranslator.FromHtml(v); break;
+                        case "saveChartsFlag": font.SaveCharts = flag; break;
+                        case "SaveLayoutFlag": font.Layout = flag; break;
+                        case "marketWatchFlag": font.MarketWatch = flag; break;
+                        case "UpPrice": font.UpPriceColor = System.Drawing.ColorTranslator.FromHtml(v); break;
+                        case "DownPrice": font.DownPriceColor = System.Drawing.ColorTranslator.FromHtml(v); break;
+                        case "IntraDayInterval": font.IntraDayinterval = Convert.ToInt32(v); break;
+                        case "alerts": settings.SoundSettings.Alerts = flag; break;
+                        case "expertAdvisor": settings.SoundSettings.ExpertAdvisor = flag; break;
+                        case "orderEvent": settings.SoundSettings.OrderEvent = flag; break;
+                        case "showMarketIndices": settings.MarketIndicesSettings.ShowMarketIndices = flag; break;
+                        case "MarketIndicesList":
+                            // "EXCH:Name," repeated, or "null" for none, as the dialog writes it.
+                            var map = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>();
+                            foreach (var entry in v.Split(','))
+                            {
+                                var part = entry.Split(':');
+                                if (part.Length < 2) continue;
+                                if (!map.ContainsKey(part[0])) map[part[0]] = new System.Collections.Generic.List<string>();
+                                map[part[0]].Add(part[1]);
+                            }
+                            settings.MarketIndicesSettings.MarketIndicesMap = map;
+                            break;
+                        case "PiBridgeMode": settings.PiBridgeSetting.Mode = (PiBridgeAccessType)Enum.Parse(typeof(PiBridgeAccessType), v); break;
+                        case "PiBridgeServer": settings.PiBridgeSetting.StartPiBridgeServerAutomatically = flag; break;
+                        case "ProducttypeFO": order.ProducttypeFO = Convert.ToInt32(v); break;
+                        case "ProducttypeCM": order.ProducttypeCM = Convert.ToInt32(v); break;
+                        case "Ordertype": order.Ordertype = Convert.ToInt32(v); break;
+                        case "OrderQty": order.OrderQty = flag; break;
+                        case "DefaultQty": order.DefaultQty = flag; break;
+                        case "DisQty": order.DisclosedQty = Convert.ToDouble(v); break;
+                        case "OrderQtyFnO": order.OrderQtyFnO = Convert.ToDouble(v); break;
+                        case "OrderQtyCM": order.OrderQtyCm = Convert.ToDouble(v); break;
+                        case "ConfirmOrder": order.ConfirmOrder = flag; break;
+                        case "TransactionPassword": order.TransactionPassword = flag; break;
+                        case "UpTick": chart.UpTickColor = System.Drawing.ColorTranslator.FromHtml(v); break;
+                        case "DownTick": chart.DownTickColor = System.Drawing.ColorTranslator.FromHtml(v); break;
+                        case "ToolColor": chart.ToolColor = System.Drawing.ColorTranslator.FromHtml(v); break;
+                        case "SemilogFlag": chart.SemilogScale = flag; break;
+                        case "XGridFlag": chart.XGrid = flag; break;
+                        case "YGridFlag": chart.YGrid = flag; break;
+                        case "PanelSepFlag": chart.PanelSeparator = flag; break;
+                        case "ThreeDFlag": chart.ThreeDStyle = flag; break;
+                        case "DarvasBoxFlag": chart.DarvasBox = flag; break;
+                        case "CrossHairFlag": chart.CrossHair = flag; break;
+                        case "DataBoxFlag": chart.DataBox = flag; break;
+                        case "DaySeparatorFlag": chart.DaySeparator = flag; break;
+                        case "PivotLinesFlag": chart.PivotLines = flag; break;
+                        case "BasicPivotFlag": chart.BasicPivot = flag; break;
+                        case "CamarillaPivotFlag": chart.CamarillaPivot = flag; break;
+                        case "FibonacciPivotFlag": chart.FibonacciPivot = flag; break;
+                        case "WoodiesPivotFlag": chart.WoodiesPivot = flag; break;
+                        case "QuickOrderPanelFlag": chart.QuickOrderPanel = flag; break;
+                        case "ConfirmationQloFlag": chart.QloConfirm = flag; break;
+                        case "DefaultTemplateFlag": chart.DefaultTemplate = flag; break;
+                        case "EnableBtnSearch1Flag": chart.EnableBtnSearch1 = flag; break;
+                        case "EnableBtnSearch2Flag": chart.EnableBtnSearch2 = flag; break;
+                        case "EnableBtnSearch3Flag": chart.EnableBtnSearch3 = flag; break;
+                        case "RboTemplate1Flag": chart.RboTemplate1 = flag; break;
+                        case "RboTemplate2Flag": chart.RboTemplate2 = flag; break;
+                        case "RboTemplate3Flag": chart.RboTemplate3 = flag; break;
+                        case "TemplateAddress1Flag": chart.TemplateAddress1 = v; break;
+                        case "TemplateAddress2Flag": chart.TemplateAddress2 = v; break;
+                        case "TemplateAddress3Flag": chart.TemplateAddress3 = v; break;
+                        case "ChartToolsThick": chart.ThickChartTools = Convert.ToInt32(v); break;
+                        case "FloatingToolbar": chart.FloatingToolbar = flag; break;
+                        case "QLimit": chart.QuickLimitOrder = flag; break;
+                        case "VolumePanelFlag": chart.PanelVolume = flag; break;
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+            return settings;
+        }
+
+        /// <summary>
+        /// Puts the settings to work: the idle-lock time, lots or quantity, the market watch colours
+        /// and font, and the indices menu. At start-up the market watches do not exist yet and read
+        /// the settings themselves.
+        /// </summary>
+        internal void ApplyUserApplSettings(AppSettings settings, bool startup)
+        {
+            AppSettings = settings;
+            double minutes;
+            if (double.TryParse(settings.GeneralSettings.SessionExpiryTime, NumberStyles.Float, CultureInfo.InvariantCulture, out minutes))
+                Global.Timeout = (uint)(minutes * 60 * 1000);
+            Global.InLotsFlag = settings.GeneralSettings.InLots;
+            UpPrice = settings.FontSettings.UpPriceColor;
+            DownPrice = settings.FontSettings.DownPriceColor;
+            Global.MwupPrice = UpPrice;
+            Global.MwdownPrice = DownPrice;
+            mnuViewIndices.Checked = settings.MarketIndicesSettings.ShowMarketIndices;
+            if (startup)
+                return;
+            float size;
+            if (!float.TryParse(settings.GeneralSettings.Size, NumberStyles.Float, CultureInfo.InvariantCulture, out size) || size <= 0)
+                size = 9;
+            var mwFont = new System.Drawing.Font(settings.GeneralSettings.Font, size, settings.GeneralSettings.FontStyle);
+            foreach (var marketWatch in _ddfUserMktWtchDictionary.Values)
+            {
+                marketWatch.dgvPrices.DefaultCellStyle.Font = mwFont;
+                marketWatch.dgvPrices.DefaultCellStyle.ForeColor = settings.GeneralSettings.Color;
+            }
+        }
+
+        /// <summary>
+        /// Re-applies the window style to the market watches and, when charts is set, redraws every
+        /// chart (after a template was applied to them).
+        /// </summary>
+        public void UpdateStyle(bool charts)
+        {
+            foreach (var marketWatch in _ddfUserMktWtchDictionary.Values)
+                marketWatch.UpdateGridColorsAndIcons(m_Style, mnuMWGridLines.Checked);
+            if (!charts)
+                return;
+            foreach (var doc in m_DocMan.Documents.Where(doc => doc.Client != null && doc.Client.Name == "ctlChart"))
+                ((ctlChart)doc.Client).StockChartX1.Update();
+        }
         #endregion
 
 
@@ -295,6 +488,75 @@ namespace GALNOTIA
         private void cmdOrderBook_Click(object sender, CommandEventArgs e)
         {
             mnuOrderbook.PerformClick();
+        }
+
+        /// <summary>
+        /// Shows the order book as a document; when it is already open its tab is brought forward.
+        /// </summary>
+        private void mnuOrderbook_Click(object sender, CommandEventArgs e)
+        {
+            mnuOrderbook.Enabled = false;
+            var control = OrderBook.GetInstance(this, m_ctlData);
+            control.Dock = DockStyle.Fill;
+            var orderBookFlag = false;
+            NUIDocument orderBookDoc = null;
+            foreach (var doc in m_DocMan.Documents.Where(doc => doc.Text == "Order Book"))
+            {
+                orderBookDoc = doc;
+                orderBookFlag = true;
+                break;
+            }
+            if (orderBookFlag)
+            {
+                m_DocMan.ActiveDocument = orderBookDoc;
+                mnuOrderbook.Enabled = true;
+                return;
+            }
+            var newDoc = new NUIDocument("Order Book", -1, control);
+            m_DockManager.DocumentManager.AddDocument(newDoc);
+            mnuOrderbook.Enabled = true;
+        }
+
+        /// <summary>
+        /// Shows the positions window as a document; when it is already open its tab is brought
+        /// forward.
+        /// </summary>
+        private void mnuRmsHoldings_Click(object sender, CommandEventArgs e)
+        {
+            mnuRmsHoldings.Enabled = false;
+            var control = ctlHoldings.GetInstance(this, m_ctlData);
+            control.Dock = DockStyle.Fill;
+            var positionsFlag = false;
+            NUIDocument positionsDoc = null;
+            foreach (var doc in m_DocMan.Documents.Where(doc => doc.Text == "Positions"))
+            {
+                positionsDoc = doc;
+                positionsFlag = true;
+                break;
+            }
+            if (positionsFlag)
+            {
+                m_DocMan.ActiveDocument = positionsDoc;
+                mnuRmsHoldings.Enabled = true;
+                return;
+            }
+            var newDoc = new NUIDocument("Positions", -1, control);
+            m_DockManager.DocumentManager.AddDocument(newDoc);
+            mnuRmsHoldings.Enabled = true;
+        }
+
+        /// <summary>
+        /// Opens the order sticker on the contract selected in the active market watch, if any.
+        /// </summary>
+        private void mnuOrderSticker_Click(object sender, CommandEventArgs e)
+        {
+            if (m_ctlData == null) return;
+            var sticker = frmSticker.Instance(m_ctlData, this);
+            var contract = m_ctlData.ReturnContractGivenExcgAndTrdSymbol(m_ctlData.GetSelectedExchangeFromGrid(), m_ctlData.GetSelectedTrdSymbolFromGrid());
+            if (contract != null)
+                sticker.SetContract(contract);
+            sticker.Show();
+            sticker.Activate();
         }
 
         private void cmdTradeBook_Click(object sender, CommandEventArgs e)
@@ -404,6 +666,30 @@ namespace GALNOTIA
             if (!(AppSettings.GeneralSettings.DeActivatePiLock))
                 reLogin.Show();
             frmMainUpdateTimetimer.Start();
+        }
+
+        private void mnuSettings_Click(object sender, CommandEventArgs e)
+        {
+            using (var settings = new frmSettings(this))
+            {
+                settings.ShowDialog(this);
+            }
+        }
+
+        private void mnuScreeners_Click(object sender, CommandEventArgs e)
+        {
+            mnuScreeners.Enabled = false;
+            var screenerDoc = m_DocMan.Documents.FirstOrDefault(doc => doc.Text == "Screeners");
+            if (screenerDoc != null)
+            {
+                m_DocMan.ActiveDocument = screenerDoc;
+                mnuScreeners.Enabled = true;
+                return;
+            }
+            var control = new ctlScreeners(this);
+            control.Dock = DockStyle.Fill;
+            m_DockManager.DocumentManager.AddDocument(new NUIDocument("Screeners", -1, control));
+            mnuScreeners.Enabled = true;
         }
 
         private void mnuTradeQA_Click(object sender, CommandEventArgs e)

@@ -2,18 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using AxPiCHARTLib;
-using Modulus.License;
-using Nevron.SchemaDataBinder;
-using Nevron.SchemaDataBinder.WinForm;
 using Nevron.UI;
 using Nevron.UI.WinForm.Controls;
 using Nevron.UI.WinForm.Docking;
 using PiCHARTLib;
-using SqlCEReplicationManager;
-using TradeScriptLib;
-using DataManager = GALNOTIA.Common.DataManager;
+using Modulus.TradeScript;
+using DataManager = GALNOTIA.DataManager;
 
 namespace GALNOTIA
 {
@@ -218,7 +215,8 @@ namespace GALNOTIA
 			HandleDrawingsCrosshair();
 			m_ActiveChart.DrawingLineStudy = true;
 			var templatename = "FibonacciRetracement" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 6);
+			// DrawobjectTool draws Fibonacci retracements for code 7 (6 is the fan).
+			m_ActiveChart.DrawobjectTool(templatename, 7);
 		}
 		private void mnuFibonacciArcs_Click(object sender, CommandEventArgs e)
 		{
@@ -236,7 +234,7 @@ namespace GALNOTIA
 
 			m_ActiveChart.DrawingLineStudy = true;
 			var templatename = "FibonacciFan" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 7);
+			m_ActiveChart.DrawobjectTool(templatename, 6);
 		}
 		private void mnuFibonacciTimeZones_Click(object sender, CommandEventArgs e)
 		{
@@ -246,7 +244,8 @@ namespace GALNOTIA
 			m_ActiveChart.DrawingLineStudy = true;
 
 			var templatename = "FibonacciTimeZones" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 8);
+			// Time zones are the time-cycle study, code 9 (8 draws Fibonacci circles).
+			m_ActiveChart.DrawobjectTool(templatename, 9);
 
 		}
 		private void mnuTironeLevels_Click(object sender, CommandEventArgs e)
@@ -255,7 +254,7 @@ namespace GALNOTIA
 			HandleDrawingsCrosshair();
 			m_ActiveChart.DrawingLineStudy = true;
 			var templatename = "TironeLevels" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 9);
+			m_ActiveChart.DrawobjectTool(templatename, 10);
 		}
 		private void mnuQuadrantLines_Click(object sender, CommandEventArgs e)
 		{
@@ -264,7 +263,7 @@ namespace GALNOTIA
 
 			m_ActiveChart.DrawingLineStudy = true;
 			var templatename = "QaudrantLines" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 10);
+			m_ActiveChart.DrawobjectTool(templatename, 11);
 		}
 		private void mnuRaffRegression_Click(object sender, CommandEventArgs e)
 		{
@@ -273,7 +272,7 @@ namespace GALNOTIA
 
 			m_ActiveChart.DrawingLineStudy = true;
 			var templatename = "RaffRegression" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 11);
+			m_ActiveChart.DrawobjectTool(templatename, 12);
 		}
 		private void mnuErrorChannels_Click(object sender, CommandEventArgs e)
 		{
@@ -282,7 +281,7 @@ namespace GALNOTIA
 
 			m_ActiveChart.DrawingLineStudy = true;
 			var templatename = "ErrorChannels" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 12);
+			m_ActiveChart.DrawobjectTool(templatename, 13);
 		}
 		private void mnuRectangle_Click(object sender, CommandEventArgs e)
 		{
@@ -290,7 +289,7 @@ namespace GALNOTIA
 			HandleDrawingsCrosshair();
 			m_ActiveChart.DrawingLineStudy = true;
 			var templatename = "Rectangle" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 13);
+			m_ActiveChart.DrawobjectTool(templatename, 14);
 		}
 		private void mnuFreehand_Click(object sender, CommandEventArgs e)
 		{
@@ -299,7 +298,7 @@ namespace GALNOTIA
 
 			m_ActiveChart.DrawingLineStudy = true;
 			var templatename = "FreehandDrawings" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 14);
+			m_ActiveChart.DrawobjectTool(templatename, 19);
 		}
 
 
@@ -753,6 +752,200 @@ namespace GALNOTIA
 			string fileName = OpenDialog("Chart Template|*.sct", "");
 			if (string.IsNullOrEmpty(fileName)) return;
 			m_ActiveChart.StockChartX1.LoadGeneralTemplate(fileName);
+		}
+
+		#region Charts
+
+		private bool _chartToolbarHooked;
+
+		/// <summary>
+		/// Opens a chart of a market-watch row: one-minute bars over one day. An open chart of the
+		/// same symbol and interval is brought forward instead.
+		/// </summary>
+		internal void CreateNewChart(string exchange, string symbol)
+		{
+			ColumnClickChart = false;
+			if (m_ctlData == null || string.IsNullOrEmpty(exchange) || string.IsNullOrEmpty(symbol)) return;
+			if (m_ctlData.ReturnContractGivenExcgAndTrdSymbol(exchange, symbol) == null)
+			{
+				ShowStatus("Unknown symbol " + exchange + " " + symbol, Color.Red);
+				return;
+			}
+			CreateNewChart(new ChartSelection
+			{
+				Symbol = symbol,
+				Exchange = exchange,
+				Periodicity = DataManager.Periodicity.Minutely,
+				Interval = 1,
+				Days = 1
+			});
+		}
+
+		/// <summary>
+		/// Opens (or brings forward) the chart a selection describes. Bars not given are worked out
+		/// from the days (minute and hour charts) or months of the selection. A chart loaded from
+		/// disk gets its indicators, drawings and lines back.
+		/// </summary>
+		internal void CreateNewChart(ChartSelection selection)
+		{
+			if (m_ctlData == null || selection == null) return;
+			m_ctlData.chartInitiated = 0;
+			try
+			{
+				var intraday = selection.Periodicity == DataManager.Periodicity.Minutely || selection.Periodicity == DataManager.Periodicity.Hourly ||
+				               selection.Periodicity == DataManager.Periodicity.Secondly;
+				if (!intraday && selection.Days == 0) selection.Days = 12;
+				if (selection.Bars <= 0)
+					selection.Bars = ctlChart.BarsForRange(this, selection.Exchange, selection.Periodicity, selection.Interval, selection.Days);
+				var opened = m_DockManager.DocumentManager.Documents.Select(d => d.Client).ToList();
+				var chart = m_ctlData.GetChart(selection, false);
+				if (chart == null) return;
+				if (!opened.Contains(chart))
+				{
+					if (intraday) chart.localvardays = selection.Days;
+					else chart.Localvarmonths = selection.Days;
+					chart.UpdateChartIcon();
+					if (loadfromChart) RestoreSavedChart(chart);
+				}
+				if (chart.document != null) m_DocMan.ActiveDocument = chart.document;
+				ChartToolbarState();
+			}
+			finally
+			{
+				m_ctlData.chartInitiated = 1;
+			}
+		}
+
+		/// <summary>
+		/// Puts back what "Save Chart" kept for the chart's contract in the save folder: the
+		/// indicators listed in its template, its drawings and its horizontal and vertical lines.
+		/// </summary>
+		private void RestoreSavedChart(ctlChart chart)
+		{
+			var master = _savefolder + "\\LD_" + chart._contract.Exchange + "_" + chart._contract.Token;
+			var template = master + "_" + (chart.MfBarSize == 0 ? chart.m_BarSize : chart.MfBarSize) + ".sct";
+			if (File.Exists(template))
+			{
+				var lines = File.ReadAllLines(template);
+				var block = Array.FindIndex(lines, l => l.Trim() == "AddedIndicatorInTemplate");
+				for (var i = block + 1; block >= 0 && i < lines.Length; i++)
+				{
+					var key = lines[i].Trim();
+					if (key.Length == 0) continue;
+					var cut = key.LastIndexOf(' ');
+					var indicator = cut > 0 ? key.Substring(0, cut) : key;
+					if (Global.IndicatorNameMapped.ContainsKey(indicator)) chart.AddIndicator(indicator);
+				}
+			}
+			if (File.Exists(master)) chart.StockChartX1.LoadObjectTemplate(master);
+			chart.HorzvertlinesRead(master + ".hrz");
+			chart.StockChartX1.Update();
+		}
+
+		/// <summary>File, Load Chart: opens a chart saved to disk.</summary>
+		private void mnuFileLoadChart_Click(object sender, CommandEventArgs e)
+		{
+			LoadChartFileFromDisk();
+		}
+
+		/// <summary>
+		/// Follows the active document with the fixed chart toolbars: their labels show the active
+		/// chart's interval, range and style, and their commands are enabled only while a chart is
+		/// active. The commands of the fixed toolbar are wired here too. Called once per chart; the
+		/// first call does the work.
+		/// </summary>
+		internal void HookChartToolbar()
+		{
+			if (_chartToolbarHooked) return;
+			_chartToolbarHooked = true;
+			m_DocMan.ActiveDocumentChanged += (s, e) => ChartToolbarState();
+			cmdZoomIn.Click += cmdZoomIn_Click;
+			cmdZoomOut.Click += cmdZoomOut_Click;
+			cmdScrollLeft.Click += cmdScrollLeft_Click;
+			cmdScrollRight.Click += cmdScrollRight_Click;
+			cmdDelete.Click += cmdDelete_Click;
+			if (cboTechnicalAnalysisFixed.Items.Count == 0)
+				cboTechnicalAnalysisFixed.Items.AddRange(Global.IndicatorNameMapped.Keys.Cast<object>().ToArray());
+		}
+
+		/// <summary>Shows the fixed chart toolbars (unless the chart's own floating toolbar is chosen) and fits them to the active chart.</summary>
+		internal void ChartToolbarState()
+		{
+			var floating = AppSettings.ChartColorSettings.FloatingToolbar;
+			nDockingToolbar5.Visible = !floating;
+			nDockingToolbar2.Visible = !floating;
+			cboIntervalFrameFixed.Visible = false;
+			cboDaysChartFixed.Visible = false;
+			cboPriceStyleChartFixed.Visible = false;
+			cboTechnicalAnalysisFixed.Visible = false;
+			if (m_ActiveChart == null)
+			{
+				DisableToolBarItem();
+				cmdPrintChart.Enabled = false;
+				return;
+			}
+			EnableToolBarItem();
+			cmdPrintChart.Enabled = true;
+			if (!floating)
+			{
+				AdvancedChartToolbar();
+				PriceStyleNameFixed(m_ActiveChart.Chartpricestyle);
+			}
+			else
+			{
+				m_ActiveChart.UpdateChartIcon();
+			}
+			EnableDisableMtfcnScripsearch();
+		}
+
+		private void cmdZoomIn_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			m_ActiveChart.ZoomIn();
+		}
+
+		private void cmdZoomOut_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			m_ActiveChart.ZoomOut();
+		}
+
+		private void cmdScrollLeft_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			m_ActiveChart.ScrollLeft();
+		}
+
+		private void cmdScrollRight_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			m_ActiveChart.ScrollRight();
+		}
+
+		private void cmdDelete_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ActiveChart == null) return;
+			m_ActiveChart.DeleteDrawings(true);
+		}
+
+		#endregion
+
+		/// <summary>
+		/// Docks the genetic search for trading scripts, or brings its document forward when it is
+		/// already open.
+		/// </summary>
+		private void mnuGeneticProgramming_Click(object sender, CommandEventArgs e)
+		{
+			if (m_ctlData == null) return;
+			foreach (NUIDocument doc in m_DocMan.Documents)
+			{
+				if (doc.Text != "Genetic Programming") continue;
+				m_DocMan.ActiveDocument = doc;
+				return;
+			}
+			var geneticProgramming = new ctlGeneticProgramming(this, m_ctlData);
+			geneticProgramming.Dock = DockStyle.Fill;
+			m_DockManager.DocumentManager.AddDocument(new NUIDocument("Genetic Programming", -1, geneticProgramming));
 		}
 	}
 }

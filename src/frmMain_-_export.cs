@@ -1,7 +1,6 @@
-using M4.DataManager;
+using static GALNOTIA.DataManager;
 using GALNOTIA.Forms;
-using M4.Properties;
-using M5;
+using GALNOTIA.Properties;
 using Microsoft.VisualBasic.CompilerServices;
 using Nevron.UI.WinForm.Controls;
 using Nevron.UI.WinForm.Docking;
@@ -9,9 +8,8 @@ using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Data.SqlServerCe;
 using System.Drawing;
-using System.Net.NetworkInformation;
+using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -176,6 +174,212 @@ namespace GALNOTIA
 		{
 			this.DefaultWorkspace = true;
 			this.LoadStocksWorkSpace("NiftyServSector", false);
+		}
+
+		/// <summary>The file that keeps the rows of the market watch of this name, in the program folder.</summary>
+		internal static string WorkspaceFile(string marketWatch)
+		{
+			return Path.Combine(Application.StartupPath, marketWatch + "_default.workspace");
+		}
+
+		/// <summary>
+		/// The rows of a market watch as its workspace file keeps them, top to bottom: one line per
+		/// row, "EXCHANGE_TOKEN" for a symbol and "spaceN" for a blank separator row.
+		/// </summary>
+		internal static List<string> WorkspaceEntries(DDFDataManager marketWatch)
+		{
+			var entries = new List<string>();
+			foreach (DataGridViewRow row in marketWatch.dgvPrices.Rows)
+			{
+				string token = Convert.ToString(row.Cells["Token"].Value);
+				string exchange = Convert.ToString(row.Cells["Exchange"].Value);
+				if (token.Contains("space"))
+					entries.Add("space" + row.Index);
+				else if (token != "" && exchange != "")
+					entries.Add(exchange + "_" + token);
+			}
+			return entries;
+		}
+
+		/// <summary>
+		/// Saves the rows of the active market watch to its workspace file; with the settings'
+		/// layout and chart options on, the window layout and the open charts are saved too.
+		/// </summary>
+		public void SaveWorkspace()
+		{
+			if (m_ctlData == null)
+				return;
+			List<string> entries = WorkspaceEntries(m_ctlData);
+			try
+			{
+				File.WriteAllLines(WorkspaceFile(activeMarketWatch), entries);
+				if (UserApplicationSettings != null && UserApplicationSettings.FontSettings.Layout)
+				{
+					Rectangle bounds = WindowState == FormWindowState.Normal ? Bounds : RestoreBounds;
+					File.WriteAllText("Layout", bounds.Left + "," + bounds.Top + "," + bounds.Width + "," + bounds.Height + "," + WindowState);
+				}
+				if (UserApplicationSettings != null && UserApplicationSettings.FontSettings.SaveCharts)
+				{
+					var charts = new List<string>();
+					foreach (NUIDocument doc in m_DocMan.Documents)
+					{
+						var chart = doc.Client as ctlChart;
+						if (chart == null || chart._contract == null)
+							continue;
+						charts.Add(chart._contract.Exchange + "|" + chart.m_Symbol + "|" + chart.m_Periodicity + "|" + chart.m_BarSize + "|" + chart.m_Bars);
+					}
+					Directory.CreateDirectory(_savefolder);
+					File.WriteAllLines(Path.Combine(_savefolder, "Workspace.charts"), charts);
+				}
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show("Unable to save the workspace: " + ex.Message, Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return;
+			}
+			ShowStatus("Workspace " + activeMarketWatch + " saved, " + entries.Count + " row(s).");
+			UpdateSaveWorkspaceEnabledStatus();
+		}
+
+		/// <summary>
+		/// Puts the rows saved for the active market watch back in it, in their saved order.
+		/// </summary>
+		public void LoadWorkspace()
+		{
+			if (m_ctlData == null)
+				return;
+			string file = WorkspaceFile(activeMarketWatch);
+			if (!File.Exists(file))
+			{
+				DefaultWorkspace = false;
+				return;
+			}
+			var entries = new List<string>();
+			foreach (string line in File.ReadAllLines(file))
+			{
+				if (line.Trim() != "")
+					entries.Add(line.Trim());
+			}
+			m_ctlData.LoadSymbols(entries);
+		}
+
+		/// <summary>
+		/// Opens a market watch document for every saved workspace file other than the default
+		/// market watch's, and fills it with its saved rows.
+		/// </summary>
+		public void LoadAllCustomMktWatch()
+		{
+			foreach (string file in _defaultWorkSpaceNames)
+			{
+				string name = Path.GetFileName(file);
+				name = name.Substring(0, name.Length - "_default.workspace".Length);
+				if (name == "" || name == "Default" || _ddfUserMktWtchDictionary.ContainsKey(name))
+					continue;
+				var marketWatch = new DDFDataManager();
+				_ddfUserMktWtchDictionary[name] = marketWatch;
+				// Adding the document makes it the active one, so LoadWorkspace fills this watch.
+				m_DockManager.DocumentManager.AddDocument(new NUIDocument(name + " MW", -1, marketWatch));
+				DefaultWorkspace = true;
+				LoadWorkspace();
+			}
+		}
+
+		/// <summary>
+		/// Loads an index's preset list, Res\Data\Stocks\NSE|BSE\&lt;name&gt;.workspace (one token of
+		/// that exchange per line), into the active market watch. Unless quiet, a missing list is
+		/// reported.
+		/// </summary>
+		public void LoadStocksWorkSpace(string name, bool quiet)
+		{
+			if (m_ctlData == null)
+				return;
+			foreach (string exchange in new[] { "NSE", "BSE" })
+			{
+				string file = Path.Combine(Application.StartupPath, "Res", "Data", "Stocks", exchange, name + ".workspace");
+				if (!File.Exists(file))
+					continue;
+				var tokens = new List<string>();
+				foreach (string line in File.ReadAllLines(file))
+				{
+					if (line.Trim() != "")
+						tokens.Add(line.Trim());
+				}
+				m_ctlData.LoadPreDefMwSymbols(tokens, exchange);
+				ShowStatus(name + " loaded in " + activeMarketWatch + " MW.");
+				return;
+			}
+			DefaultWorkspace = false;
+			if (!quiet)
+				MessageBox.Show("The " + name + " list is not available.", Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+		}
+
+		/// <summary>
+		/// A market watch's Save button is enabled while it has symbols, or a saved workspace that
+		/// an empty watch would replace.
+		/// </summary>
+		public void UpdateSaveWorkspaceEnabledStatus()
+		{
+			foreach (var pair in _ddfUserMktWtchDictionary)
+			{
+				if (pair.Value.IsDisposed)
+					continue;
+				pair.Value.cmdSave.Enabled = pair.Value.GetSymbols().Count > 0 || pair.Value.dgvPrices.RowCount > 0 || File.Exists(WorkspaceFile(pair.Key));
+			}
+		}
+
+		/// <summary>
+		/// Puts the main window back where the saved layout ("Layout": left, top, width, height and
+		/// window state) had it.
+		/// </summary>
+		public void DocforLayoutRestore()
+		{
+			if (!File.Exists("Layout"))
+				return;
+			string[] parts = File.ReadAllText("Layout").Split(',');
+			int left, top, width, height;
+			FormWindowState state;
+			if (parts.Length < 5 || !int.TryParse(parts[0], out left) || !int.TryParse(parts[1], out top) ||
+				!int.TryParse(parts[2], out width) || !int.TryParse(parts[3], out height) || !Enum.TryParse(parts[4].Trim(), out state))
+				return;
+			WindowState = FormWindowState.Normal;
+			Bounds = new Rectangle(left, top, width, height);
+			WindowState = state;
+		}
+
+		/// <summary>
+		/// With the settings' save-charts option on, opens again the charts that were open when the
+		/// workspace was saved (Res\Charts\Workspace.charts: exchange|symbol|periodicity|interval|bars).
+		/// </summary>
+		public void LoadingCustomWorkspacewithSavedCharts()
+		{
+			if (UserApplicationSettings == null || !UserApplicationSettings.FontSettings.SaveCharts)
+				return;
+			string file = Path.Combine(_savefolder, "Workspace.charts");
+			if (!File.Exists(file))
+				return;
+			foreach (string line in File.ReadAllLines(file))
+			{
+				string[] parts = line.Split('|');
+				Periodicity periodicity;
+				int interval, bars;
+				if (parts.Length < 5 || !Enum.TryParse(parts[2], out periodicity) || !int.TryParse(parts[3], out interval) || !int.TryParse(parts[4], out bars))
+					continue;
+				CreateNewChart(new ChartSelection { Exchange = parts[0], Symbol = parts[1], Periodicity = periodicity, Interval = interval, Bars = bars });
+			}
+		}
+
+		/// <summary>
+		/// The latest values of the rows linked to a spreadsheet, by RTD topic ("EXCHANGE_SYMBOL"),
+		/// for the spreadsheet's real-time data source to read.
+		/// </summary>
+		public readonly ConcurrentDictionary<string, DDFDataManager.PriceUpdate> ExcelLinkData = new ConcurrentDictionary<string, DDFDataManager.PriceUpdate>();
+
+		/// <summary>Hands a row's latest values to the spreadsheet link.</summary>
+		public void Senddatatoexcel(DDFDataManager.PriceUpdate update)
+		{
+			if (update == null || string.IsNullOrEmpty(update.TradingSymbol))
+				return;
+			ExcelLinkData[update.Exchange + "_" + update.TradingSymbol] = update;
 		}
 
 		/// <summary>

@@ -8,7 +8,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using Nevron.UI.WinForm.Controls;
-using M4.DataFeed;
+using GALNOTIA.DataFeed;
 using GALNOTIA.User_Controls;
 using System.Threading;
 
@@ -188,7 +188,7 @@ namespace GALNOTIA.Forms
             if (ContractObj == null) return;
             if (!ValidateCombination()) return;
 
-            string _orderIdentifier = main.AppSettings.OrderSettings.TransactionPassword;
+            string _orderIdentifier = main.AppSettings.OrderSettings.TransactionPassword.ToString();
 
             int _lTradedQty = 1;
             double _price = 0;
@@ -260,10 +260,10 @@ namespace GALNOTIA.Forms
 
                     if (ContractObj.Exchange.Contains("MCX"))
                     {
-                        order2.InitQuantity = order2.InitQuantity;
+                        order2.InitQuantity = order2.InitQuantity * ContractObj.LLotSize;
                         order2.InitQtyLeg2 = order2.InitQtyLeg2;
                         order2.InitQtyLeg3 = order2.InitQtyLeg3;
-                        order2.DiscQuantity = order2.DiscQuantity;
+                        order2.DiscQuantity = order2.DiscQuantity * ContractObj.LLotSize;
                         order2.DiscQtyLeg2 = order2.DiscQtyLeg2;
                         order2.DiscQtyLeg3 = order2.DiscQtyLeg3;
                     }
@@ -289,10 +289,11 @@ namespace GALNOTIA.Forms
                     DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order2.Exchange + " ] " + "[" + order2.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[" + order2.ProdTypeStr + "] " + "[" + order2.OrdSide + "] " + "[" + order2.InitQuantity + "] " + "[" + order2.LimitPrice + "] " + "[" + order2.TriggerPrice + "] " + "[" + order2.DiscQuantity + "] " + "[" + order2.OrderId + "]", "OrderLogFile");
                     break;
                 case BrodOrderType.CoverOrder:
-                    // The check scales both sides by PriceObj.Divisor before the modulo so the
-                    // remainder is computed on scaled values; any nonzero remainder rejects the
-                    // cover order trigger before the confirmation dialog is shown.
-                    if ((Convert.ToDouble(txtCoTriggerPrice.Text)) * PriceObj.Divisor * ContractObj.LMultiplier % (ContractObj.LTickSize * PriceObj.Divisor) > 0)
+                    // The trigger must be a whole number of ticks; the count is compared with its
+                    // rounding, as a floating-point remainder is rarely exactly 0 (0.55 % 0.05 is
+                    // not). A trigger off the tick is rejected before the confirmation dialog.
+                    double _coTicks = Convert.ToDouble(txtCoTriggerPrice.Text) / ContractObj.LTickSize;
+                    if (Math.Abs(_coTicks - Math.Round(_coTicks)) > 1e-6)
                     {
                         MessageBox.Show("Enter Trigger Price as multiple of tick size of " + ContractObj.LTickSize, "Order");
                         txtCoTriggerPrice.Focus();
@@ -318,10 +319,10 @@ namespace GALNOTIA.Forms
 
                     if (ContractObj.Exchange.Contains("MCX"))
                     {
-                        order2.InitQuantity = order2.InitQuantity;
+                        order2.InitQuantity = order2.InitQuantity * ContractObj.LLotSize;
                         order2.InitQtyLeg2 = order2.InitQtyLeg2;
                         order2.InitQtyLeg3 = order2.InitQtyLeg3;
-                        order2.DiscQuantity = order2.DiscQuantity;
+                        order2.DiscQuantity = order2.DiscQuantity * ContractObj.LLotSize;
                         order2.DiscQtyLeg2 = order2.DiscQtyLeg2;
                         order2.DiscQtyLeg3 = order2.DiscQtyLeg3;
                     }
@@ -333,11 +334,11 @@ namespace GALNOTIA.Forms
                 case BrodOrderType.AmoOrder:
                     if (ContractObj.Exchange.Contains("MCX"))
                     {
-                        order2.InitQuantity = order2.InitQuantity;
+                        order2.InitQuantity = order2.InitQuantity * ContractObj.LLotSize;
                         order2.InitQtyLeg2 = order2.InitQtyLeg2;
                         order2.InitQtyLeg3 = order2.InitQtyLeg3;
 
-                        order2.DiscQuantity = order2.DiscQuantity;
+                        order2.DiscQuantity = order2.DiscQuantity * ContractObj.LLotSize;
                         order2.DiscQtyLeg2 = order2.DiscQtyLeg2;
                         order2.DiscQtyLeg3 = order2.DiscQtyLeg3;
                     }
@@ -415,10 +416,10 @@ namespace GALNOTIA.Forms
 
                         if (ContractObj.Exchange.Contains("MCX"))
                         {
-                            order2.InitQuantity = order2.InitQuantity;
+                            order2.InitQuantity = order2.InitQuantity * ContractObj.LLotSize;
                             order2.InitQtyLeg2 = order2.InitQtyLeg2;
                             order2.InitQtyLeg3 = order2.InitQtyLeg3;
-                            order2.DiscQuantity = order2.DiscQuantity;
+                            order2.DiscQuantity = order2.DiscQuantity * ContractObj.LLotSize;
                             order2.DiscQtyLeg2 = order2.DiscQtyLeg2;
                             order2.DiscQtyLeg3 = order2.DiscQtyLeg3;
                         }
@@ -458,9 +459,12 @@ namespace GALNOTIA.Forms
                     order2.PriceLeg2 = Convert.ToDouble(txtPrice2Leg.Text);
                     order2.OrdSideLeg2 = rboBuy2lOrder.Checked ? Order.Side.BUY : Order.Side.SELL;
 
-                    // The two-leg and three-leg branches only fill the leg fields and log; no
-                    // placement call is made from these branches.
+                    // The two-leg and three-leg branches fill the leg fields, log, and place each
+                    // leg as its own order: the first as entered, the others at their own price
+                    // (at market when the first leg is a market order).
                     DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order2.Exchange + "] " + "[" + order2.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[" + order2.ProdTypeStr + "] " + "[IOC] " + "[" + cboOrderType.Text + "] " + "[" + order2.OrdSide + "] " + "[" + order2.InitQuantity + "] " + "[" + order2.LimitPrice + "] " + "[" + order2.TriggerPrice + "] " + "[" + order2.DiscQuantity + "] " + "[" + order2.OrderId + "]", "OrderLogFile");
+                    order2.Validity = cboValidity.Text;
+                    PlaceLegs(order2, false);
                     break;
                 case BrodOrderType.ThreeLegOrder:
                     if (main.AppSettings.OrderSettings.ConfirmOrder)
@@ -489,6 +493,8 @@ namespace GALNOTIA.Forms
                     order2.OrdSideLeg3 = rboBuy3lOrder.Checked ? Order.Side.BUY : Order.Side.SELL;
 
                     DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order2.Exchange + "] " + "[" + order2.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[" + order2.ProdTypeStr + "] " + "[" + order2.OrdSide + "] " + "[" + order2.InitQuantity + "] " + "[" + order2.LimitPrice + "] " + "[" + order2.TriggerPrice + "] " + "[" + order2.DiscQuantity + "] " + "[" + order2.OrderId + "]", "OrderLogFile");
+                    order2.Validity = cboValidity.Text;
+                    PlaceLegs(order2, true);
                     break;
             }
             // The form closes with OK only after the chosen branch completes; every earlier return
@@ -570,9 +576,12 @@ namespace GALNOTIA.Forms
                     OrderObjModifyOnly.OrdTypeStr = "SL-M";
                     break;
             }
-            // The limit price is written after the order type switch, so the 0 set for MARKET is
-            // overwritten by the entered price.
-            OrderObjModifyOnly.LimitPrice = _price;
+            // The entered price is written after the order type switch, except for MARKET, which
+            // keeps the limit price of 0 set above.
+            if (OrderObjModifyOnly.OrdTypeEnum != Order.OrderType.Market)
+            {
+                OrderObjModifyOnly.LimitPrice = _price;
+            }
             OrderObjModifyOnly.TriggerPrice = _triggerPrice;
             OrderObjModifyOnly.DiscQuantity = _discqty;
             // The new quantity is sent as the remaining quantity, not the initial one.

@@ -767,6 +767,224 @@ namespace GALNOTIA.Forms
         }
         #endregion
 
+        #region Form
+        /// <summary>
+        /// Shows the current settings on every page. The colour and scrip-count handlers act only
+        /// once this has finished.
+        /// </summary>
+        private void frmSettings_Load(object sender, EventArgs e)
+        {
+            _loadfrmsetting = false;
+            var settings = _main.AppSettings;
+            //## General
+            SessionExpiryTextBox.Text = settings.GeneralSettings.SessionExpiryTime;
+            DeActivatePiLockCheckBox.Checked = settings.GeneralSettings.DeActivatePiLock;
+            ReconcilenCheckBox.Checked = settings.GeneralSettings.ReconcilePrompt;
+            PromptCheckBox.Checked = settings.GeneralSettings.AlertPrompt;
+            nInLotsRBtn.Checked = settings.GeneralSettings.InLots;
+            nInQtyRBtn.Checked = !settings.GeneralSettings.InLots;
+            ResizeSnapQuoteCHB.Checked = settings.GeneralSettings.AuthorizeToResize;
+            FontTextbox.Text = settings.GeneralSettings.Font;
+            FontSizeTextbox.Text = settings.GeneralSettings.Size;
+            FontStyleTextbox.Text = settings.GeneralSettings.FontStyle.ToString();
+            FontColourTextbox.BackColor = settings.GeneralSettings.Color;
+            //## Sound Alerts
+            nCheckBoxAlerts.Checked = settings.SoundSettings.Alerts;
+            nCheckBoxExpertAdvisor.Checked = settings.SoundSettings.ExpertAdvisor;
+            nCheckBoxOrder.Checked = settings.SoundSettings.OrderEvent;
+            //## MarketWatch
+            _main.UpPrice = settings.FontSettings.UpPriceColor;
+            _main.DownPrice = settings.FontSettings.DownPriceColor;
+            btnColorUpPrice.Color = settings.FontSettings.UpPriceColor;
+            btnColorDownPrice.Color = settings.FontSettings.DownPriceColor;
+            var interval = settings.FontSettings.IntraDayinterval.ToString();
+            if (cboIntradayInterval.FindStringExact(interval) < 0)
+                cboIntradayInterval.Items.Add(interval);
+            cboIntradayInterval.SelectedIndex = cboIntradayInterval.FindStringExact(interval);
+            cboMwScripCount.SelectedIndex = Global.ScripCount <= 50 ? 0 : 1;
+            saveChartsCheckBox.Checked = settings.FontSettings.SaveCharts;
+            saveLayoutCheckBox.Checked = settings.FontSettings.Layout;
+            marketwatchSaveCheckBox.Checked = settings.FontSettings.MarketWatch;
+            //## Market Indices
+            nCheckBoxMarketIndices.Checked = settings.MarketIndicesSettings.ShowMarketIndices;
+            _visibleMarketIndices = settings.MarketIndicesSettings.MarketIndicesMap.ToDictionary(x => x.Key, x => new List<string>(x.Value));
+            cboIndices.Items.Clear();
+            foreach (KeyValuePair<string, List<string>> item in _visibleMarketIndices)
+            {
+                foreach (var sym in item.Value)
+                    cboIndices.Items.Add(sym + "," + item.Key);
+            }
+            if (cboIndices.Items.Count > 0)
+                cboIndices.SelectedIndex = 0;
+            //## Bridge
+            nMockTradeBtn.Checked = settings.PiBridgeSetting.Mode == PiBridgeAccessType.MOCK;
+            nLiveSemiAutoTradeBtn.Checked = settings.PiBridgeSetting.Mode == PiBridgeAccessType.SEMIAUTO;
+            nLiveAutomatedTradeBtn.Checked = settings.PiBridgeSetting.Mode == PiBridgeAccessType.FULLYAUTO;
+            nLiveSemiAuto2wayBtn.Checked = settings.PiBridgeSetting.Mode == PiBridgeAccessType.TWOWAYSEMI;
+            StartPiServer.Checked = settings.PiBridgeSetting.StartPiBridgeServerAutomatically;
+            //## Chart Settings
+            var chart = settings.ChartColorSettings;
+            SemiLogCheckBox.Checked = chart.SemilogScale;
+            XGridCheckBox.Checked = chart.XGrid;
+            YGridCheckBox.Checked = chart.YGrid;
+            PanelSeparatorCheckBox.Checked = chart.PanelSeparator;
+            ThreeDStyleCheckBox.Checked = chart.ThreeDStyle;
+            DarvasBoxCheckBox.Checked = chart.DarvasBox;
+            VolumePanelCheckBox.Checked = chart.PanelVolume;
+            CrossHairCheckBox.Checked = chart.CrossHair;
+            DataBoxCheckBox.Checked = chart.DataBox;
+            DaySeparatorCheckBox.Checked = chart.DaySeparator;
+            PivotCheckBox.Checked = chart.PivotLines;
+            rboBasicPivot.Checked = chart.BasicPivot;
+            rboCamarillaPivot.Checked = chart.CamarillaPivot;
+            rboFibonacciPivot.Checked = chart.FibonacciPivot;
+            rboWoodiesPivot.Checked = chart.WoodiesPivot;
+            QuickOrderPanelCheckBox.Checked = chart.QuickOrderPanel;
+            CheckBoxDisConfirmMsg.Checked = chart.QloConfirm;
+            CheckBoxDefTemplate.Checked = chart.DefaultTemplate;
+            textBoxTemplate1.Text = chart.TemplateAddress1;
+            textBoxTemplate2.Text = chart.TemplateAddress2;
+            textBoxTemplate3.Text = chart.TemplateAddress3;
+            btnSearch1.Enabled = chart.EnableBtnSearch1;
+            btnSearch2.Enabled = chart.EnableBtnSearch2;
+            btnSearch3.Enabled = chart.EnableBtnSearch3;
+            rboTemplate1.Checked = chart.RboTemplate1;
+            rboTemplate2.Checked = chart.RboTemplate2;
+            rboTemplate3.Checked = chart.RboTemplate3;
+            btnChartToolColor.Color = chart.ToolColor;
+            btnUpTickColor.Color = chart.UpTickColor;
+            btnDownTickColor.Color = chart.DownTickColor;
+            cboChartToolThick.SelectedIndex = cboChartToolThick.FindStringExact(chart.ThickChartTools.ToString());
+            rboFloatingToolbar.Checked = chart.FloatingToolbar;
+            rboFixedToolbar.Checked = !chart.FloatingToolbar;
+            rboLimitOrder.Checked = chart.QuickLimitOrder;
+            rboMarketOrder.Checked = !chart.QuickLimitOrder;
+            //## Order Window
+            var order = settings.OrderSettings;
+            cboOrderFO.SelectedIndex = order.ProducttypeFO < cboOrderFO.Items.Count ? order.ProducttypeFO : -1;
+            cboOrderCM.SelectedIndex = order.ProducttypeCM < cboOrderCM.Items.Count ? order.ProducttypeCM : -1;
+            cboOrdertype.SelectedIndex = order.Ordertype < cboOrdertype.Items.Count ? order.Ordertype : -1;
+            nOrderQtyBtn.Checked = order.OrderQty;
+            nDefaultQtyBtn.Checked = !order.OrderQty;
+            ConfirmOrder.Checked = order.ConfirmOrder;
+            TranscationPassCheckbox.Checked = order.TransactionPassword;
+            nDisQTextBox.Text = Convert.ToString(order.DisclosedQty);
+            nOrderQtyTextBoxFnO.Text = Convert.ToString(order.OrderQtyFnO);
+            nOrderQtyTextBoxCM.Text = Convert.ToString(order.OrderQtyCm);
+
+            _btnSearchClick = false;
+            _loadfrmsetting = true;
+        }
+
+        /// <summary>
+        /// Saves and applies the page on show.
+        /// </summary>
+        private void btnApply_Click(object sender, EventArgs e)
+        {
+            ApplySelectedPage();
+        }
+
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            if (ApplySelectedPage())
+                Close();
+        }
+
+        private void btnCancel_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        private bool ApplySelectedPage()
+        {
+            var page = (NTabPage)tabSettings.SelectedTab;
+            // The scrip count is a limit of this session's market watches; it is not written to
+            // the settings file.
+            if (page.Text == "MarketWatch" && cboMwScripCount.SelectedIndex >= 0)
+                Global.ScripCount = Convert.ToInt32(cboMwScripCount.Text);
+            var saved = UserSettingChanges(page);
+            _btnSearchClick = false;
+            return saved;
+        }
+
+        /// <summary>
+        /// Picks the market watch font; its name, size, style and colour go to the four boxes that
+        /// the General page saves.
+        /// </summary>
+        private void btnFont_Click(object sender, EventArgs e)
+        {
+            using (var dialog = new FontDialog { ShowColor = true })
+            {
+                float size;
+                if (!float.TryParse(FontSizeTextbox.Text, out size)) size = 9;
+                FontStyle style;
+                if (!Enum.TryParse(FontStyleTextbox.Text, true, out style)) style = FontStyle.Regular;
+                dialog.Font = new Font(FontTextbox.Text, size, style);
+                dialog.Color = FontColourTextbox.BackColor;
+                if (dialog.ShowDialog(this) != DialogResult.OK) return;
+                FontTextbox.Text = dialog.Font.Name;
+                FontSizeTextbox.Text = dialog.Font.SizeInPoints.ToString();
+                FontStyleTextbox.Text = dialog.Font.Style.ToString();
+                FontColourTextbox.BackColor = dialog.Color;
+            }
+        }
+
+        private void btnSearch1_Click(object sender, EventArgs e)
+        {
+            SearchTemplate(textBoxTemplate1, rboTemplate1);
+        }
+
+        private void btnSearch2_Click(object sender, EventArgs e)
+        {
+            SearchTemplate(textBoxTemplate2, rboTemplate2);
+        }
+
+        private void btnSearch3_Click(object sender, EventArgs e)
+        {
+            SearchTemplate(textBoxTemplate3, rboTemplate3);
+        }
+
+        /// <summary>
+        /// Lets the user pick another template file for a slot and applies it at once, so the next
+        /// Apply keeps the chosen file instead of applying the slot again.
+        /// </summary>
+        private void SearchTemplate(TextBox box, RadioButton radio)
+        {
+            string fileName = _main.OpenDialog("Chart Template|*.sct", "");
+            if (string.IsNullOrEmpty(fileName)) return;
+            box.Text = fileName;
+            radio.Checked = true;
+            _btnSearchClick = true;
+            ApplyDefaultTemplate(radio.Name);
+        }
+
+        /// <summary>
+        /// Loads the template named in the slot of the given radio button into every open chart.
+        /// A name without a folder is looked for in Res\Templates, with ".sct" added when it has no
+        /// extension.
+        /// </summary>
+        private void ApplyDefaultTemplate(string radioName)
+        {
+            var box = radioName == "rboTemplate2" ? textBoxTemplate2 : radioName == "rboTemplate3" ? textBoxTemplate3 : textBoxTemplate1;
+            _templateName = box.Text;
+            var path = box.Text;
+            if (!Path.IsPathRooted(path))
+                path = Path.Combine(Application.StartupPath, "Res", "Templates", path);
+            if (!File.Exists(path) && Path.GetExtension(path) == "")
+                path += ".sct";
+            if (!File.Exists(path))
+            {
+                MessageBox.Show("Template " + box.Text + " not found.", Global.AppName);
+                return;
+            }
+            foreach (NUIDocument d in _main.m_DocMan.Documents)
+            {
+                if (d.Client.Name == "ctlChart" && d.Text != "Excel Chart")
+                    ((ctlChart)d.Client).StockChartX1.LoadGeneralTemplate(path);
+            }
+        }
+        #endregion
+
         /// <summary>
         /// Keeps the session-expiry box limited to digits, backspace (0x8) and '.'. Any other key
         /// makes the box read-only for that one key press, so the character is not inserted. Each

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using M4.Controls;
-using GALNOTIA.Forms.Settings;
-using Nevron.Collections;
 using Nevron.UI;
 using Nevron.UI.WinForm.Controls;
 using Nevron.UI.WinForm.Docking;
@@ -20,7 +17,37 @@ namespace GALNOTIA.Forms
         /// </summary>
         private static Dictionary<string, List<string>> _visibleMarketIndices = new Dictionary<string, List<string>>();
 
+        private frmMain _main;
+        /// <summary>
+        /// Key of the chart line whose weight follows the chart-tools thickness.
+        /// </summary>
+        private string _vertkey;
+        /// <summary>
+        /// Name of the template that ApplyDefaultTemplate last applied.
+        /// </summary>
+        private string _templateName;
+        /// <summary>
+        /// Set when the user picked a template file through a search button.
+        /// </summary>
+        private bool _btnSearchClick;
+        /// <summary>
+        /// True once Load has filled the controls from the settings.
+        /// </summary>
+        private bool _loadfrmsetting;
+        private bool _ret;
+
         #endregion
+
+        public frmSettings(frmMain main)
+        {
+            _main = main;
+            InitializeComponent();
+            if (new System.IO.FileInfo(Global.IconPath).Exists)
+            {
+                this.Icon = Icon.ExtractAssociatedIcon(Global.IconPath);
+            }
+            this.Text = Global.AppName + " Settings";
+        }
     }
 
     /// <summary>

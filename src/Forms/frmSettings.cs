@@ -7,7 +7,6 @@ using Nevron.UI.WinForm.Controls;
 using Nevron.UI.WinForm.Docking;
 using PiCHARTLib;
 using Modulus.Evo2;
-using M4.Classes;
 
 namespace GALNOTIA.Forms {
 	public partial class frmSettings : Nevron.UI.WinForm.Controls.NForm {
@@ -70,7 +69,7 @@ namespace GALNOTIA.Forms {
 				this._main.AppSettings.MarketIndicesSettings.ShowMarketIndices = nCheckBoxMarketIndices.Checked;
 				// Stores a reference to the dialog's own map of visible indices, so later edits to
 				// that map also reach the settings object.
-				this._main.AppSettings.MarketIndicesSettings.MarketIndicesMap = this._visibleMarketIndices;
+				this._main.AppSettings.MarketIndicesSettings.MarketIndicesMap = _visibleMarketIndices;
 				//## Pibridge
 			} else if (tabs.Text == "Bridge") {
 				// The first checked button wins in this order. If none is checked, the previous
@@ -378,10 +377,9 @@ namespace GALNOTIA.Forms {
 					System.Windows.Forms.MessageBox.Show("Please enter details in correct format!");
 				}
 				try {
-					// Empty or zero resets the multiplier to 1 and shows it in the box; negative
-					// values are not rejected here. A valid multiplier is stored and every chart's
-					// quick order quantity is refreshed.
-					if (nOrderQtyTextBoxFnO.Text == "" || System.Convert.ToDouble(nOrderQtyTextBoxFnO.Text) == 0) {
+					// Empty or below 1 resets the multiplier to 1 and shows it in the box. A valid
+					// multiplier is stored and every chart's quick order quantity is refreshed.
+					if (nOrderQtyTextBoxFnO.Text == "" || System.Convert.ToDouble(nOrderQtyTextBoxFnO.Text) < 1) {
 						System.Windows.Forms.MessageBox.Show("Multiplier should not be less than 1 or empty!", Global.AppName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
 						nOrderQtyTextBoxFnO.Clear();
 						this._main.AppSettings.OrderSettings.OrderQtyFnO = 1;
@@ -402,7 +400,7 @@ namespace GALNOTIA.Forms {
 				}
 				try {
 					// Same rules as the F&O multiplier, applied to the CM multiplier.
-					if (nOrderQtyTextBoxCM.Text == "" || System.Convert.ToDouble(nOrderQtyTextBoxCM.Text) == 0) {
+					if (nOrderQtyTextBoxCM.Text == "" || System.Convert.ToDouble(nOrderQtyTextBoxCM.Text) < 1) {
 						System.Windows.Forms.MessageBox.Show("Multiplier should not be less than 1 or empty!", Global.AppName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
 						nOrderQtyTextBoxCM.Clear();
 						this._main.AppSettings.OrderSettings.OrderQtyCm = 1;

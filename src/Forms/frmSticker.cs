@@ -1,13 +1,11 @@
 using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using DDFDataManager;
-using GALNOTIA.Functions;
+using PriceUpdate = GALNOTIA.DDFDataManager.PriceUpdate;
 using GALNOTIA.DataFeed;
 using System.Drawing.Text;
 using Nevron.UI.WinForm.Controls;
 using System.Drawing.Design;
-using DdfParser;
 
 namespace GALNOTIA.Forms
 {
@@ -21,7 +19,7 @@ namespace GALNOTIA.Forms
         private readonly Dictionary<string, bool> _enabled = new Dictionary<string, bool>();
         private readonly Dictionary<string, object[]> _instName = new Dictionary<string, object[]>();
         private readonly Dictionary<string, object[]> _symbols = new Dictionary<string, object[]>();
-        private readonly ctlData _mCtlData;
+        private readonly DDFDataManager _mCtlData;
         /// <summary>
         /// Single live instance, handed out by Instance().
         /// </summary>
@@ -35,7 +33,7 @@ namespace GALNOTIA.Forms
         /// Private, so the form is created only through Instance(). Exchanges are copied from
         /// ctlData without duplicates. The price timer starts right away.
         /// </summary>
-        private frmSticker(ctlData ctlData, frmMain main)
+        private frmSticker(DDFDataManager ctlData, frmMain main)
         {
         
             InitializeComponent();
@@ -54,7 +52,7 @@ namespace GALNOTIA.Forms
         /// Builds a new form only when there is none or the last one was closed and disposed.
         /// Otherwise the arguments are ignored and the existing form is returned.
         /// </summary>
-        public static frmSticker Instance(ctlData ctlData, frmMain main)
+        public static frmSticker Instance(DDFDataManager ctlData, frmMain main)
         {
             if (_instance == null || _instance.IsDisposed)
             {
@@ -64,9 +62,25 @@ namespace GALNOTIA.Forms
             return _instance;
         }
 
+        /// <summary>
+        /// Keeps the contract for pricing and orders and walks the pick-lists to it, so the
+        /// trading symbol box shows it.
+        /// </summary>
         public void SetContract(Contract contract)
         {
             cboExng.SelectedItem = contract.Exchange;
+            cboInstName.SelectedItem = contract.StrSeries;
+            cboSymbol.SelectedItem = contract.StrSymbolName;
+            if (cboExpiry.Enabled)
+                cboExpiry.SelectedItem = contract.StrExpiryDate;
+            if (cboStrike.Enabled)
+            {
+                cboStrike.SelectedItem = contract.StrikePrice;
+                cboType.SelectedItem = contract.StrOptionType.Substring(0, 1);
+            }
+            FillTrdSymbolComboBox();
+            cboTrdSymbol.SelectedItem = contract.StrTrdSymbol;
+            _contracObj = contract;
         }
 
         private void PopulateStrikePrice()
@@ -77,6 +91,14 @@ namespace GALNOTIA.Forms
                 int i = 0;
                 List<double> list = new List<double>();
                 object[] obj = new object[100000];
+                string key = cboExng.Text + "_NORMAL_" + cboInstName.Text + "_" + cboSymbol.Text + "_" + cboExpiry.Text;
+                if (DDFDataManager.Strike.ContainsKey(key))
+                {
+                    foreach (var strike in DDFDataManager.Strike[key])
+                    {
+                        obj[i++] = strike;
+                    }
+                }
                 Array.Resize(ref obj, i);
                 cboStrike.Items.AddRange(obj);
                 if (cboStrike.Items.Count > 0)
@@ -97,6 +119,16 @@ namespace GALNOTIA.Forms
                 object[] obj = new object[100];
                 DateTime dt = DateTime.Now;
                 string currentMonthExpiry = "";
+                string key = cboExng.Text + "_NORMAL_" + cboInstName.Text + "_" + cboSymbol.Text;
+                if (DDFDataManager.Expiry.ContainsKey(key))
+                {
+                    // The expiry lists are kept sorted by date, so the first one is the nearest.
+                    foreach (var expiry in DDFDataManager.Expiry[key])
+                    {
+                        if (i == 0) currentMonthExpiry = expiry;
+                        obj[i++] = expiry;
+                    }
+                }
                 Array.Resize(ref obj, i);
                 cboExpiry.Items.AddRange(obj);
                 if (cboExpiry.Items.Count > 0)
@@ -133,7 +165,15 @@ namespace GALNOTIA.Forms
                 _enabled.Add("INST_" + cboExng.Text, true);
                 int i = 0;
                 List<string> list = new List<string>();
-                object[] obj = new object[100];
+                if (DDFDataManager.InstName.ContainsKey(cboExng.Text + "_NORMAL"))
+                {
+                    list = DDFDataManager.InstName[cboExng.Text + "_NORMAL"];
+                }
+                object[] obj = new object[list.Count];
+                foreach (var inst in list)
+                {
+                    obj[i++] = inst;
+                }
                 Array.Resize(ref obj, i);
                 _instName.Add(cboExng.Text, obj);
             }
@@ -146,8 +186,9 @@ namespace GALNOTIA.Forms
             {
                 cboInstName.SelectedIndex = 0;
             }
-            // Exchanges whose name contains "cm" then try to select "EQ" over the index-0 default.
-            if (cboExng.Text.Contains("cm"))
+            // Cash exchanges (named "cm" of old, NSE and BSE now) then try to select "EQ" over the
+            // index-0 default.
+            if (cboExng.Text.Contains("cm") || cboExng.Text == "NSE" || cboExng.Text == "BSE")
             {
                 cboInstName.SelectedItem = "EQ";
             }
@@ -170,7 +211,15 @@ namespace GALNOTIA.Forms
                 _enabled.Add("SYM_" + cboExng.Text + "_" + cboInstName.Text, true);
                 int i = 0;
                 List<string> list = new List<string>();
-                object[] obj = new object[100000];
+                if (DDFDataManager.Symbols.ContainsKey(cboExng.Text + "_NORMAL_" + cboInstName.Text))
+                {
+                    list = DDFDataManager.Symbols[cboExng.Text + "_NORMAL_" + cboInstName.Text];
+                }
+                object[] obj = new object[list.Count];
+                foreach (var symbol in list)
+                {
+                    obj[i++] = symbol;
+                }
                 Array.Resize(ref obj, i);
                 _symbols.Add(cboExng.Text + "_" + cboInstName.Text, obj);
             }
@@ -195,9 +244,23 @@ namespace GALNOTIA.Forms
 
         }
 
+        /// <summary>
+        /// Lists the trading symbols of the chosen exchange, instrument and symbol; futures keep
+        /// only the chosen expiry, options also the chosen strike and type ("C" or "P").
+        /// </summary>
         private void FillTrdSymbolComboBox()
         {
             cboTrdSymbol.Items.Clear();
+            if (_main.ContractDictionary.ContainsKey(cboExng.Text))
+            {
+                foreach (var contract in _main.ContractDictionary[cboExng.Text].Values)
+                {
+                    if (contract.StrSeries != cboInstName.Text || contract.StrSymbolName != cboSymbol.Text) continue;
+                    if (cboExpiry.Enabled && contract.StrExpiryDate != cboExpiry.Text) continue;
+                    if (cboStrike.Enabled && (contract.StrikePrice != cboStrike.Text || contract.StrOptionType == null || !contract.StrOptionType.StartsWith(cboType.Text))) continue;
+                    cboTrdSymbol.Items.Add(contract.StrTrdSymbol);
+                }
+            }
 
             if (cboTrdSymbol.Items.Count > 0)
             {
@@ -225,7 +288,7 @@ namespace GALNOTIA.Forms
             {
                 PopulateStrikePrice();
             }
-            if (cboExng.Text.Contains("cm"))
+            if (cboExng.Text.Contains("cm") || cboExng.Text == "NSE" || cboExng.Text == "BSE")
             {
                 FillTrdSymbolComboBox();
             }
@@ -238,6 +301,11 @@ namespace GALNOTIA.Forms
             {
                 FillTrdSymbolComboBox();
             }
+            // Strikes are listed per expiry, so an option's strikes follow the chosen expiry.
+            else if (cboStrike.Enabled)
+            {
+                PopulateStrikePrice();
+            }
         }
 
         private void cboStrike_SelectedIndexChanged(object sender, EventArgs e)
@@ -248,6 +316,7 @@ namespace GALNOTIA.Forms
                 Convert.ToDouble(cboStrike.Text);
             }
             catch { }
+            FillTrdSymbolComboBox();
 
             if (cboTrdSymbol.Items.Count > 0)
             {
@@ -264,6 +333,7 @@ namespace GALNOTIA.Forms
                 Convert.ToDouble(cboStrike.Text);
             }
             catch { }
+            FillTrdSymbolComboBox();
 
             if (cboTrdSymbol.Items.Count > 0)
             {
@@ -273,9 +343,10 @@ namespace GALNOTIA.Forms
         }
 
         /// <summary>
-        /// Validates quantity against the lot size, maps the product to a price type and picks the
-        /// limit price. Any exception inside the try, including a zero lot size or no contract,
-        /// shows the integer message and returns.
+        /// Validates quantity against the lot size, maps the product to a price type, picks the
+        /// limit price and, once confirmed, sends the order to the broker. Any exception inside
+        /// the try, including a zero lot size or no contract, shows the integer message and
+        /// returns.
         /// </summary>
         private void PlaceOrder(string buysell)
         {
@@ -315,20 +386,26 @@ namespace GALNOTIA.Forms
                     break;
             }
             double amt=0;
-            // A limit buy takes the ask and a limit sell takes the bid. Market orders keep amt at
-            // 0.
-            if (pricType == "L")
+            _priceUpdate = _mCtlData.GetLastPriceAndVolume(_contracObj);
+            // A limit buy takes the ask and a limit sell takes the bid, scaled by the feed divisor
+            // as the square-off does. Market orders keep amt at 0.
+            if (pricType == "L" && _priceUpdate.Divisor > 0)
             {
                 if (buysell == "B")
                 {
-                    amt = _priceUpdate.Ask;
+                    amt = _priceUpdate.Ask / _priceUpdate.Divisor;
                 }
                 else
                 {
-                    amt = _priceUpdate.Bid;
+                    amt = _priceUpdate.Bid / _priceUpdate.Divisor;
                 }
             }
-            MessageBox.Show("Place " + cboProduct.Text + " order with quantity = " + qty, "Order Sticket", MessageBoxButtons.YesNo);
+            if (MessageBox.Show("Place " + cboProduct.Text + " order with quantity = " + qty, "Order Sticker", MessageBoxButtons.YesNo) != DialogResult.Yes)
+                return;
+            // Cash exchanges trade delivery (CNC), the others carry forward (NRML).
+            string product = (_contracObj.Exchange == "NSE" || _contracObj.Exchange == "BSE") ? "CNC" : "NRML";
+            Ray.RayApi.Instance(Global.data_server, Global.feed_server).PlaceOrder(_contracObj.Exchange, "DAY", buysell == "B" ? "BUY" : "SELL", pricType == "L" ? "LIMIT" : "MARKET", qty, 0, Convert.ToInt32(_contracObj.Token), 0, product, Convert.ToDecimal(amt), "web");
+            DataManager.LogFile("[" + DateTime.Now + "] [" + _contracObj.Exchange + "] [" + _contracObj.StrTrdSymbol + "] [" + login + "] [" + product + "] [" + (buysell == "B" ? "BUY" : "SELL") + "] [" + qty + "] [" + amt + "] [0] [0]", "OrderLogFile");
         }
           
         private void buyButton_Click(object sender, EventArgs e)
@@ -345,6 +422,14 @@ namespace GALNOTIA.Forms
         private void cboTrdSymbol_SelectedIndexChanged(object sender, EventArgs e)
         {
             label1.Text = cboTrdSymbol.Text;
+            // The picked symbol becomes the contract that is priced and ordered, and its quotes
+            // are subscribed.
+            var contract = _mCtlData.ReturnContractGivenExcgAndTrdSymbol(cboExng.Text, cboTrdSymbol.Text);
+            if (contract != null && contract != _contracObj)
+            {
+                _contracObj = contract;
+                _mCtlData.AddSymbol(contract);
+            }
         }
 
         /// <summary>
@@ -355,7 +440,7 @@ namespace GALNOTIA.Forms
         {
             if (_contracObj == null) return;
             if (!Visible || cboTrdSymbol.Text == "") return;
-            _priceUpdate = _mCtlData.GetLastPriceAndVolume(cboTrdSymbol.Text);
+            _priceUpdate = _mCtlData.GetLastPriceAndVolume(_contracObj);
             
             // With no format the buttons keep their last text.
             if (_priceUpdate.DivFormat == null) return;

@@ -42,9 +42,6 @@ namespace GALNOTIA.Forms
         {
             string relogin_pass = this.ReloginAccountPwdTXB.Text.Trim();
             string familyPassword = _main.Password;
-            // Set before any Close below so FormClosing lets the form close instead of cancelling
-            // it.
-            this._continueExitButton = true;
 
             if (!string.IsNullOrEmpty(relogin_pass) && !string.IsNullOrEmpty(familyPassword))
             {
@@ -55,6 +52,9 @@ namespace GALNOTIA.Forms
                     validationLBL.ForeColor = Color.Green;
                     validationLBL.Text = "Re-login successful";
                     _main.Count = 0;
+                    // Set only for this Close, so FormClosing lets the form close; a wrong entry
+                    // leaves the guard armed.
+                    this._continueExitButton = true;
                     this.Close();
                 }
                 else if (_main.Count < 2)
@@ -151,8 +151,9 @@ namespace GALNOTIA.Forms
         private void PiLockedTimer_Tick(object sender, EventArgs e)
         {
             // 7200000 ms is 2 hours of further idle time measured against the snapshot taken at
-            // lock time.
-            if (Math.Abs(Convert.ToInt32(_main.GetIdleTime()) - Convert.ToInt32(_frmMainIdleTime)) >= 7200000)
+            // lock time. Any input makes the idle time smaller than the snapshot, so the difference
+            // turns negative and does not log out.
+            if (Convert.ToInt32(_main.GetIdleTime()) - Convert.ToInt32(_frmMainIdleTime) >= 7200000)
             {
                 PiLockedTimer.Stop();
                 _main.sessionInvalidFlag = true;

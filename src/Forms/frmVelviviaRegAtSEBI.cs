@@ -3,7 +3,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
-using Nevron;
 using Nevron.UI.WinForm.Controls;
 
 namespace GALNOTIA.Forms

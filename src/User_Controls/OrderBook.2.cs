@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using M4.DataFeed;
+using GALNOTIA.DataFeed;
 using Newtonsoft.Json;
 using Ray;
 

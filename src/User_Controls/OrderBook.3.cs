@@ -4,9 +4,9 @@ using GALNOTIA;
 using System.Drawing;
 using System.Collections.Generic;
 using System.Linq;
-using M4.DataFeed;
+using GALNOTIA.DataFeed;
 using GALNOTIA.Forms;
-using M4.ExpandableDataGridView;
+using GALNOTIA.ExpandableDataGridView;
 using Nevron.UI.WinForm.Controls;
 using Ray;
 
@@ -18,7 +18,7 @@ namespace GALNOTIA.User_Controls
         /// Single shared instance. The arguments are only used on the first call, and later calls
         /// return the existing panel unchanged.
         /// </summary>
-        public static OrderBook GetInstance(frmMain main, ctlData ctlData)
+        public static OrderBook GetInstance(frmMain main, DDFDataManager ctlData)
         {
             if (_instance == null)
             {
@@ -84,6 +84,8 @@ namespace GALNOTIA.User_Controls
             oToUpdate.InitQuantity = oRes.InitQuantity;
             oToUpdate.DiscQuantity = oRes.DiscQuantity;
             oToUpdate.RemQuantity = oRes.RemQuantity;
+            // The update carries no traded quantity; what is no longer pending was traded.
+            oToUpdate.TradedQuantity = oRes.InitQuantity - oRes.RemQuantity;
             oToUpdate.OmsOrderId = oRes.OmsOrderId;
 
             // ExchangeTime is seconds after Global.UnixBaseTime, shown in local time. Zero or less
@@ -388,6 +390,37 @@ namespace GALNOTIA.User_Controls
                 MessageBox.Show("No pending order to cancel", "OrderBook");
             }
 
+        }
+        /// <summary>
+        /// Cancels every pending order, as Cancel does for one, after one confirmation for all
+        /// when orders are confirmed. Cover and bracket orders are left to the Exit button.
+        /// </summary>
+        private void CancelAllButton_Click(object sender, EventArgs e)
+        {
+            if (PendingOrders.Count == 0)
+            {
+                MessageBox.Show("No pending order to cancel", "OrderBook");
+                return;
+            }
+            if (_main.AppSettings.OrderSettings.ConfirmOrder)
+            {
+                if (MessageBox.Show("Do you want to Cancel all " + PendingOrders.Count + " pending orders?", "OrderBook",
+                        MessageBoxButtons.YesNo) != DialogResult.Yes) return;
+            }
+            int skipped = 0;
+            foreach (Order o in PendingOrders.Values.ToList())
+            {
+                if (o.ProdTypeStr == "CO" || o.ProdTypeStr == "BO")
+                {
+                    skipped++;
+                    continue;
+                }
+                RayApi.Instance(Global.data_server, Global.feed_server).CancelOrderAsync(o.OmsOrderId, o.OrdStatusStr.ToUpper());
+            }
+            if (skipped > 0)
+            {
+                MessageBox.Show(skipped + " cover/bracket order(s) not cancelled. Use Exit button.", Global.AppName);
+            }
         }
         private void btnRefresh_Click(object sender, EventArgs e)
         {

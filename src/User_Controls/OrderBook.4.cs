@@ -4,11 +4,7 @@ using System.Dynamic;
 using System.Security.Principal;
 using Newtonsoft.Json;
 using System.Windows.Forms;
-using GALNOTIA.Data;
 using GALNOTIA.DataFeed;
-using GALNOTIA.Framework;
-using GALNOTIA.M4Helper;
-using GALNOTIA.T4Net.Data;
 using Ray;
 
 namespace GALNOTIA.User_Controls

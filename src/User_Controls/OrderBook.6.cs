@@ -3,13 +3,9 @@ using System.Linq;
 using System.Windows.Forms;
 using GALNOTIA.DataFeed;
 using GALNOTIA.Forms;
-using GALNOTIA.LogFile;
-using GALNOTIA.Utilities;
 using System.Drawing;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using GALNOTIA.Enumerations;
-using GALNOTIA.CustomEventArgs;
 using System.ComponentModel;
 
 namespace GALNOTIA.User_Controls

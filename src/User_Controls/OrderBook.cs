@@ -4,9 +4,8 @@ using System.Data;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.ComponentModel;
-using Modulus.License;
 using Nevron.UI.WinForm.Docking;
-using M4.ExpandableDataGridView;
+using GALNOTIA.ExpandableDataGridView;
 using GALNOTIA.Forms;
 using Nevron.UI.WinForm.Controls;
 using System.Linq;
@@ -25,7 +24,7 @@ namespace GALNOTIA.User_Controls
 
         internal BackgroundWorker BackgroundWorker1;
         private static OrderBook _instance;
-        private ctlData _ctlData;
+        private DDFDataManager _ctlData;
         public readonly Dictionary<string, DataFeed.Order> PendingOrders = new Dictionary<string, DataFeed.Order>();
         private readonly Dictionary<string, TreeGridNode> _pendingDataGridViewRows = new Dictionary<string, TreeGridNode>();
         public readonly Dictionary<string, DataFeed.Order> _completeOrders = new Dictionary<string, DataFeed.Order>();
@@ -43,6 +42,18 @@ namespace GALNOTIA.User_Controls
         bool FilterFlagPending; bool FilterFlagComplete;
 
         bool _escapekey;
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct MSG
+        {
+            public IntPtr hwnd;
+            public int message;
+            public IntPtr wParam;
+            public IntPtr lParam;
+            public int time;
+            public int pt_x;
+            public int pt_y;
+        }
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         static extern bool PeekMessage([In, Out] ref MSG msg, HandleRef hwnd, int msgMin,
@@ -131,7 +142,7 @@ namespace GALNOTIA.User_Controls
         /// Sets grid column headers.
         /// Requests for current orders of the day.
         /// </summary>
-        OrderBook(frmMain main, ctlData ctlData)
+        OrderBook(frmMain main, DDFDataManager ctlData)
         {
             this._ctlData = ctlData;
              _main = main;

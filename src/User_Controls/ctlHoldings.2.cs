@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using Nevron.UI.WinForm.Controls;
-using DDFDataManager;
+using PriceUpdate = GALNOTIA.DDFDataManager.PriceUpdate;
 
 namespace GALNOTIA.User_Controls
 {
@@ -34,14 +34,13 @@ namespace GALNOTIA.User_Controls
                         format = "{0:0.00}";
                     }
 
-                    // A zero or negative multiplier is stored back as 1, so the LTP price built
-                    // from it in square-off-all is never zeroed.
+                    // A zero or negative multiplier is stored back as 1.
                     contract.LMultiplier = contract.LMultiplier > 0 ? contract.LMultiplier : 1;
 
-                    // Both values stay 0 for non-MCX contracts. For MCX, the indexer throws if
-                    // mcxRatios has no entry for the symbol.
-                    int lotszratio = 0; int lotsz = 0;
-                    if (contract.Exchange.Contains("MCX"))
+                    // Both values stay 0 for non-MCX contracts and for MCX symbols that
+                    // mcxRatios (mcxLots.txt) does not list.
+                    double lotszratio = 0; int lotsz = 0;
+                    if (contract.Exchange.Contains("MCX") && _mCtlData.mcxRatios.ContainsKey(contract.StrSymbolName))
                     {
                         lotszratio = _mCtlData.mcxRatios[contract.StrSymbolName].LotSizeRatio;
                         lotsz = _mCtlData.mcxRatios[contract.StrSymbolName].LotSize;
@@ -603,11 +602,9 @@ namespace GALNOTIA.User_Controls
                 {
                     ordType = GALNOTIA.DataFeed.Order.OrderType.Limit;
                     ordertype = "LIMIT";
-                    // The LTP price here is scaled by the contract multiplier, with a floor of 1,
-                    // rather than divided by the feed divisor as in single-row square-off.
-                    int priceno = contract.LMultiplier > 0 ? contract.LMultiplier : 1;
-
-                    price = pu.Price * priceno ;
+                    // The LTP price is the feed price divided by its divisor, as in single-row
+                    // square-off.
+                    price = pu.Price / pu.Divisor;
                 }
 
                 GALNOTIA.DataFeed.Order order = new GALNOTIA.DataFeed.Order() { OrderId = "", Exchange = contract.Exchange, TrdSymbol = contract.StrTrdSymbol, Symbol = contract.Token, OrdSide = (side == "BUY") ? GALNOTIA.DataFeed.Order.Side.BUY : GALNOTIA.DataFeed.Order.Side.SELL, InitQuantity = qty == 0 ? 1 : qty, LimitPrice = price, TriggerPrice = 0.0, ProdTypeStr = pt, DiscQuantity = 0, OrdTypeEnum = ordType, OrdTypeStr = ordertype, Validity = "DAY" };
@@ -792,6 +789,171 @@ namespace GALNOTIA.User_Controls
                 btnFilter.Location = new Point(276, 29);
             else
                 btnFilter.Location = new Point(410, 29);
+        }
+
+        /// <summary>The positions of the last fetch, keyed "EXCHANGE_TOKEN:PRODUCT".</summary>
+        internal readonly Dictionary<string, GALNOTIA.DataFeed.Position> PositionsMap = new Dictionary<string, GALNOTIA.DataFeed.Position>();
+
+        /// <summary>
+        /// Asks the broker for the day-wise or net-wise positions (_dayOrNetWise), keeps them in
+        /// PositionsMap and rebuilds the grid with the filter applied; rows selected before stay
+        /// selected. An answer that is not a success is shown above the grid and changes nothing;
+        /// an ended session closes the program, as the order book does.
+        /// </summary>
+        private async void FetchAdminPositions()
+        {
+            string reply = await Ray.RayApi.Instance(Global.data_server, Global.feed_server).PositionsAsync(_dayOrNetWise);
+            var answer = Newtonsoft.Json.Linq.JObject.Parse(reply);
+            if ((string)answer["status"] != "success")
+            {
+                string message = (string)answer["message"] ?? "";
+                if (message.ToLower().Contains("unauthorised"))
+                {
+                    MessageBox.Show("User id " + GALNOTIA.DataFeed.UserProfile.LoginId + " logged out,please relogin", Global.AppName);
+                    Environment.Exit(0);
+                }
+                lblErrorMessage.Text = "Positions not fetched: " + message;
+                return;
+            }
+            lblErrorMessage.Text = "";
+            var selectedKeys = AdminPositionDataGridView.SelectedRows.Cast<DataGridViewRow>().Select(RowKey).ToList();
+            PositionsMap.Clear();
+            var data = answer["data"] as Newtonsoft.Json.Linq.JArray;
+            if (data != null)
+            {
+                foreach (var item in data)
+                {
+                    var position = new GALNOTIA.DataFeed.Position
+                    {
+                        ClientId = (string)item["client_id"],
+                        Exchange = (string)item["exchange"],
+                        Token = (string)item["token"],
+                        TrdSymbol = (string)item["trading_symbol"],
+                        Product = (string)item["product"],
+                        NetQty = (int)item["net_quantity"],
+                        BuyQty = (int)item["buy_quantity"],
+                        SellQty = (int)item["sell_quantity"],
+                        TotBuyQty = (int)item["total_buy_quantity"],
+                        TotSellQty = (int)item["total_sell_quantity"],
+                        CfBuyQty = (int)item["cf_buy_quantity"],
+                        CfSellQty = (int)item["cf_sell_quantity"],
+                        ClosePrice = (double)item["close_price"],
+                        Ltp = (double)item["ltp"],
+                        Mtm = (double)item["mtm"],
+                        Bep = (double)item["bep"],
+                        AvgBuyPrice = (double)item["average_buy_price"],
+                        AvgSellPrice = (double)item["average_sell_price"],
+                        AvgBuyPriceMtm = (double)item["average_buy_price_mtm"],
+                        AvgSellPriceMtm = (double)item["average_sell_price_mtm"],
+                        BuyAmtMtm = (double)item["buy_amount"],
+                        SellAmtMtm = (double)item["sell_amount"],
+                        NetAmt = (double)item["net_amount"],
+                        NetAmtMtm = (double)item["net_amount_mtm"],
+                        Multiplier = (double)item["multiplier"]
+                    };
+                    PositionsMap[position.Exchange + "_" + position.Token + ":" + position.Product] = position;
+                }
+            }
+            AdminPositionDataGridView.Rows.Clear();
+            AddPositionToGridView();
+            ApplyPositionFilter();
+            AdminPositionDataGridView.ClearSelection();
+            foreach (DataGridViewRow row in AdminPositionDataGridView.Rows)
+            {
+                if (row.Visible && selectedKeys.Contains(RowKey(row)))
+                    row.Selected = true;
+            }
+            _qFetchedTime = DateTime.Now;
+            UpdateFooterTotals();
+        }
+
+        /// <summary>A row's PositionsMap key, as the square-off handlers build it.</summary>
+        private static string RowKey(DataGridViewRow row)
+        {
+            return row.Cells["ExchangeSeg"].Value + "_" + row.Cells["token"].Value + ":" + row.Cells["productType"].Value;
+        }
+
+        /// <summary>
+        /// Shows only the rows of the chosen segment and product ("ALL" shows every one) and, while
+        /// the NFO option/future choice is shown, of options or futures by their series.
+        /// </summary>
+        private void ApplyPositionFilter()
+        {
+            string exchange = cboExchange.SelectedItem as string ?? "ALL";
+            string product = cboProductType.SelectedItem as string ?? "ALL";
+            string optFut = cboOptFut.Visible ? cboOptFut.SelectedItem as string ?? "ALL" : "ALL";
+            AdminPositionDataGridView.CurrentCell = null;
+            foreach (DataGridViewRow row in AdminPositionDataGridView.Rows)
+            {
+                string segment = Convert.ToString(row.Cells["ExchangeSeg"].Value);
+                string segmentName = Global.ExchangeMap.ContainsKey(segment) ? Global.ExchangeMap[segment] : segment;
+                row.Visible = (exchange == "ALL" || exchange == segmentName)
+                              && (product == "ALL" || product == Convert.ToString(row.Cells["productType"].Value))
+                              && (optFut == "ALL" || Convert.ToString(row.Cells["Series"].Value).StartsWith(optFut));
+            }
+        }
+
+        private void btnFilter_Click(object sender, EventArgs e)
+        {
+            ApplyPositionFilter();
+            UpdateFooterTotals();
+        }
+
+        /// <summary>
+        /// Footer totals of the rows shown: buy and sell quantities and values, net quantity, net
+        /// value and mark-to-market.
+        /// </summary>
+        private void UpdateFooterTotals()
+        {
+            double buyQty = 0, buyValue = 0, sellQty = 0, sellValue = 0, netQty = 0, netValue = 0, m2m = 0;
+            foreach (DataGridViewRow row in AdminPositionDataGridView.Rows)
+            {
+                if (!row.Visible) continue;
+                buyQty += CellNumber(row, "NetBuyQty");
+                buyValue += CellNumber(row, "NetBuyValue");
+                sellQty += CellNumber(row, "NetSellQty");
+                sellValue += CellNumber(row, "NetSellValue");
+                netQty += CellNumber(row, "NetQty");
+                netValue += CellNumber(row, "NetValue");
+                m2m += CellNumber(row, "MarkToMarket");
+            }
+            txtBuyQty.Text = "BQ : " + buyQty;
+            txtBuyValue.Text = "BV : " + String.Format("{0:0.00}", buyValue);
+            txtSellQty.Text = "SQ : " + sellQty;
+            txtSellValue.Text = "SV : " + String.Format("{0:0.00}", sellValue);
+            txtNetQty.Text = "NQ : " + netQty;
+            txtNetValue.Text = "NV : " + String.Format("{0:0.00}", netValue);
+            txtM2M.Text = "M2M : " + String.Format("{0:0.00}", m2m);
+        }
+
+        private static double CellNumber(DataGridViewRow row, string column)
+        {
+            double value;
+            return double.TryParse(Convert.ToString(row.Cells[column].Value), out value) ? value : 0;
+        }
+
+        /// <summary>Keeps the footer totals with the MTM cells, which move with the prices.</summary>
+        private void timer1_Tick(object sender, EventArgs e)
+        {
+            UpdateFooterTotals();
+        }
+
+        /// <summary>Ends the wait after a fetch: Refresh works again and the totals follow the prices.</summary>
+        private void timer2_Tick(object sender, EventArgs e)
+        {
+            timer2.Stop();
+            btnPosition.Enabled = true;
+            timer1.Start();
+        }
+
+        private void ctmSquareOff_Click(object sender, CommandEventArgs e)
+        {
+            btnSquareoff_Click(sender, e);
+        }
+
+        private void ctmWriteToExcel_Click(object sender, CommandEventArgs e)
+        {
+            AdminPositionDataGridView.WriteToExcel();
         }
     }
 }

@@ -3,19 +3,17 @@ using System.Collections.Generic;
 using System.ServiceModel;
 using System.Windows.Forms;
 using Ray;
-using M4.Core.Controllers;
-using M4.DataFeed;
+using GALNOTIA.DataFeed;
 using GALNOTIA.Forms;
 using System.Linq;
-using Nevron.System;
-using Position = M4.DataFeed.Position;
-using DDFDataManager;
+using Position = GALNOTIA.DataFeed.Position;
+using PriceUpdate = GALNOTIA.DDFDataManager.PriceUpdate;
 
 namespace GALNOTIA.User_Controls
 {
     public partial class ctlHoldings : UserControl
     {
-        private readonly ctlData _mCtlData;
+        private readonly DDFDataManager _mCtlData;
         private readonly frmMain _oMain;
         private static ctlHoldings _instance;
         private List<DataGridViewRow> cboExchangeGridViewData = new List<DataGridViewRow>();
@@ -127,12 +125,12 @@ namespace GALNOTIA.User_Controls
         /// <summary>
         /// Single shared panel. Later calls return the first instance and ignore their arguments.
         /// </summary>
-        public static ctlHoldings GetInstance(frmMain main, ctlData mctlData)
+        public static ctlHoldings GetInstance(frmMain main, DDFDataManager mctlData)
         {
             return _instance ?? (_instance = new ctlHoldings(main, mctlData));
         }
 
-        private ctlHoldings(frmMain main, ctlData mCtlData)
+        private ctlHoldings(frmMain main, DDFDataManager mCtlData)
         {
             _oMain = main;
             _mCtlData = mCtlData;
@@ -182,6 +180,18 @@ namespace GALNOTIA.User_Controls
         /// Imported so pending character messages can be pulled off the thread's queue and dropped
         /// after a key is handled here.
         /// </summary>
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
+        private struct MSG
+        {
+            public IntPtr hwnd;
+            public int message;
+            public IntPtr wParam;
+            public IntPtr lParam;
+            public int time;
+            public int pt_x;
+            public int pt_y;
+        }
+
         [System.Runtime.InteropServices.DllImport("user32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
         private static extern bool PeekMessage([System.Runtime.InteropServices.In, System.Runtime.InteropServices.Out] ref MSG msg, System.Runtime.InteropServices.HandleRef hwnd, int msgMin, int msgMax, int remove);
 

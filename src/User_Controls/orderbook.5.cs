@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Newtonsoft.Json;
+using GALNOTIA.DataFeed;
 
 namespace GALNOTIA.User_Controls
 {
