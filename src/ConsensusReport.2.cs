@@ -129,6 +129,12 @@ namespace GALNOTIA
 			text.ReadOnly = true;
 			text.Rtf = results.Report;
 			form.Controls.Add(text);
+			Label label = new Label();
+			label.Dock = DockStyle.Top;
+			label.Height = 24;
+			label.TextAlign = ContentAlignment.MiddleLeft;
+			label.Text = "Ranking over the last " + periods + " bars: " + ranking;
+			form.Controls.Add(label);
 			form.Show(chart.FindForm());
 		}
 

@@ -51,7 +51,7 @@ namespace GALNOTIA
 		{
 			// The colour table starts with an empty entry, so \cf1 is red, \cf2 green, \cf3 black,
 			// \cf4 grey, and \cf0 is the default colour.
-			string rtfHeader = @"{\rtf1\ansi {\colortbl ;\red255\green0\blue0; \red0\green128\blue0; \red0\green0\blue0; \red95\green95\blue95; }";
+			string rtfHeader = @"{\rtf1\ansi {\colortbl ;\red255\green0\blue0;\red0\green128\blue0;\red0\green0\blue0;\red95\green95\blue95;}";
 			string rtf = rtfHeader;
 
 			if (_consensus.Count == 0)

@@ -65,7 +65,17 @@ namespace GALNOTIA
                 return;
             MSG msg = new MSG();
             IntPtr hwnd = Handle;
-            while (PeekMessage(ref msg, new HandleRef(this, hwnd), msgMin, msgMax, PM_REMOVE)) ;
+            try
+            {
+                while (PeekMessage(ref msg, new HandleRef(this, hwnd), msgMin, msgMax, PM_REMOVE)) ;
+            }
+            catch (EntryPointNotFoundException)
+            {
+                // Without the Win32 message queue (Mono on Linux) there is nothing to purge.
+            }
+            catch (DllNotFoundException)
+            {
+            }
         }
         //Functions associated with keyboard pressed events
         private void TrappedKeyDown(KeyEventArgs e)
@@ -621,6 +631,8 @@ namespace GALNOTIA
                     // replacing any entry already there.
                     m_frmMain.ExchangeStatus[s] = new List<string>();
                     m_frmMain.ExchangeStatus[s].Add("NORMAL MARKET OPEN");
+                    if (!m_frmMain.nExchangeCb.Items.Contains(s))
+                        m_frmMain.nExchangeCb.Items.Add(s);
                 }
                 // Selecting index 0 throws if the exchange combo is empty.
                 m_frmMain.nExchangeCb.SelectedIndex = 0;

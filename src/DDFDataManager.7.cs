@@ -462,7 +462,15 @@ namespace GALNOTIA
             var buf = new System.Text.StringBuilder(256);
             var keyboardState = new byte[256];
 
-            ToUnicode((uint)keys, 0, keyboardState, buf, 256, 0);
+            try
+            {
+                ToUnicode((uint)keys, 0, keyboardState, buf, 256, 0);
+            }
+            catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
+            {
+                // Without user32 (Mono on Linux) a letter key gives its own letter.
+                buf.Append((char)keys);
+            }
             return buf.ToString();
         }
 
@@ -691,7 +699,9 @@ namespace GALNOTIA
 
         public string excelVersion()
         {
-            string key = "\\Excel.Application\\CurVer";
+            // The sub key is named from the root without a leading separator; with one, the key
+            // is not found (Mono's registry throws for it).
+            string key = "Excel.Application\\CurVer";
             RegistryKey excel = Registry.ClassesRoot.OpenSubKey(key, false);
             if (excel != null)
             {

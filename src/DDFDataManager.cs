@@ -318,6 +318,9 @@ namespace GALNOTIA
 
         private async Task Initialize()
         {
+            // The profile is asked for once this window is in place: the start-up work it leads to
+            // (workspace, documents, toolbars) needs the market watch that is still being built.
+            await Task.Yield();
             await ProfileAsync();
         }
 

@@ -16,7 +16,7 @@ namespace GALNOTIA
         public enum Month { JAN = 1, FEB, MAR, APR, MAY, JUN, JUL, AUG, SEP, OCT, NOV, DEC }
 
         public static string AppName = "GALNOTIA";
-        public static string AboutText = Application.ProductVersion;
+        public static string AboutText = typeof(Global).Assembly.GetName().Version.ToString();
         public static string BrokerName = "velvivia";
         public static string _brokerId;
         public static string _registrationDetail;

@@ -42,7 +42,7 @@ namespace GALNOTIA
 
             var exchangePage = new TabPage("Exchange Messages");
             exchangePage.Controls.Add(_exchangeList);
-            var ordersPage = new TabPage("Orders & Alerts");
+            var ordersPage = new TabPage("Orders and Alerts");
             ordersPage.Controls.Add(_ordersList);
 
             _tabs = new TabControl { Dock = DockStyle.Fill, Alignment = TabAlignment.Bottom };

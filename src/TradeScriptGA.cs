@@ -31,6 +31,7 @@ namespace GALNOTIA
         public TradeScriptGA(ctlGeneticProgramming owner)
         {
             _owner = owner;
+            _owner.errorGraph1.Title = "Error per generation: best (blue), average (red)";
         }
 
         public override void CreateGenomes()
@@ -72,7 +73,8 @@ namespace GALNOTIA
         private void ShowBestSystem()
         {
             Genome best = BestGenome;
-            if (best == null || _owner.IsDisposed) return;
+            // Before a generation is scored, or while no system has traded, there is nothing to show.
+            if (best == null || !(best.Error < 1.0) || _owner.IsDisposed) return;
             string buy = BuyScript(best), sell = SellScript(best);
             _owner.UpdateBestSystem(buy, sell);
             // Running the best system again leaves its report on the control.
@@ -91,7 +93,6 @@ namespace GALNOTIA
                 while (values.Count < 2) values.Add(new List<double>());
                 values[0].Add(best.Error);
                 values[1].Add(Genomes.Where(g => !double.IsNaN(g.Error)).Select(g => g.Error).DefaultIfEmpty(1.0).Average());
-                _owner.errorGraph1.Title = "Generation " + Generation + ": best error " + best.Error.ToString("0.0000", CultureInfo.InvariantCulture) + ", average error (red)";
                 _owner.errorGraph1.Invalidate();
             }
             base.OnGenerationCompleted(e);

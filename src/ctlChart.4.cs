@@ -160,16 +160,20 @@ namespace GALNOTIA
 
             ApplyChartSettings();
             LoadHistory();
-            if (StockChartX1.RecordCount > 0 && !string.IsNullOrEmpty(_contract.Token))
+            // A chart with too few bars is not docked (DDFDataManager.GetChart), so it keeps no watch.
+            if (StockChartX1.RecordCount > 3 && !string.IsNullOrEmpty(_contract.Token))
             {
                 m_ctlData.AddSymbol(_contract);
                 _feedWatched = true;
             }
+            else RemoveWatch();
             if (tempApply) ApplyDefaultTemplate();
             UpdateChartIcon();
             ChangeDaysMonthsRange(m_Periodicity);
-            m_frmMain.m_DocMan.ActiveDocumentChanged += DocMan_ActiveDocumentChanged;
-            m_frmMain.HookChartToolbar();
+            ParentChanged += (s, e) =>
+            {
+                if (Parent != null) Parent.ParentChanged += Document_ParentChanged;
+            };
             Disposed += (s, e) => ReleaseFeed();
         }
 
@@ -180,7 +184,6 @@ namespace GALNOTIA
             m_ctlData = ctlData;
             _isExcelChart = true;
             m_frmSettings = new frmSettings(main);
-            m_frmMain.HookChartToolbar();
             _contract = new Contract { Exchange = "", Token = "", StrTrdSymbol = title, StrSeries = "" };
             m_Symbol = title;
             mnuViewScrip.Enabled = false;
@@ -547,26 +550,32 @@ namespace GALNOTIA
 
         #region Feed
 
+        /// <summary>Stops the chart's watch on its symbol and gives back its feed subscription.</summary>
         private void ReleaseFeed()
         {
             if (!_feedWatched) return;
             _feedWatched = false;
-            var exchangeToken = _contract.Exchange + "_" + _contract.Token;
+            RemoveWatch();
+            m_ctlData.RemoveAllsubscriptionsChart(_contract.Exchange + "_" + _contract.Token);
+        }
+
+        private void RemoveWatch()
+        {
             for (var i = m_ctlData.m_WatchList.Count - 1; i >= 0; i--)
             {
                 if (m_ctlData.m_WatchList[i].Subscriber == this) m_ctlData.m_WatchList.RemoveAt(i);
             }
-            m_ctlData.RemoveSymbolWatch(exchangeToken, this);
-            m_ctlData.RemoveAllsubscriptionsChart(exchangeToken);
+            m_ctlData.RemoveSymbolWatch(_contract.Exchange + "_" + _contract.Token, this);
         }
 
         /// <summary>A chart whose document was closed stops taking prices and is disposed.</summary>
-        private void DocMan_ActiveDocumentChanged(object sender, EventArgs e)
+        private void Document_ParentChanged(object sender, EventArgs e)
         {
-            if (document == null || document.Manager != null) return;
-            m_frmMain.m_DocMan.ActiveDocumentChanged -= DocMan_ActiveDocumentChanged;
+            var page = (Control)sender;
+            if (page.Parent != null || page != document) return;
+            page.ParentChanged -= Document_ParentChanged;
             ReleaseFeed();
-            Dispose();
+            m_frmMain.BeginInvoke(new MethodInvoker(Dispose));
         }
 
         public IntPtr GetHandle()

@@ -535,9 +535,8 @@ namespace GALNOTIA
             if (menutoolbar)
             {
                 // From the menu/toolbar there is no click position, so the line is placed at the
-                // value under the vertical middle of the current panel. Only Panel and YValue are
-                // stored here, so thickness and colour stay at their defaults when it is
-                // repainted.
+                // value under the vertical middle of the current panel. Its tool colour and
+                // thickness are stored with it, so repaints and the .hrz file keep them.
                 var lastValue = StockChartX1.GetYValueByPixel(StockChartX1.get_PanelY2((int)StockChartX1.CurrentPanel) / 2);
                 StockChartX1.DrawTrendLine((int)StockChartX1.CurrentPanel, lastValue,
                     StockChartX1.FirstVisibleRecord,
@@ -546,7 +545,9 @@ namespace GALNOTIA
                 m_horzLines[newHorizLineKey] = new HorzLine
                 {
                     Panel = StockChartX1.CurrentPanel,
-                    YValue = lastValue
+                    YValue = lastValue,
+                    thickness = m_frmMain.AppSettings.ChartColorSettings.ThickChartTools,
+                    co = m_frmMain.AppSettings.ChartColorSettings.ToolColor
                 };
 
                 Color penColor = m_frmMain.AppSettings.ChartColorSettings.ToolColor;

@@ -69,6 +69,9 @@ namespace GALNOTIA
             // Reports with no trades are expected for many evolved candidates and are not treated
             // as errors.
             if (e.Description.Contains("no trades")) return;
+            // A script error ends a running search: later candidates built from the same
+            // statements raise it again, and their message boxes would keep Stop out of reach.
+            if (cmdRun.Text == "&Stop") cmdRun_Click(cmdRun, EventArgs.Empty);
             if (oBacktest.ScriptHelp != "")
             {
                 if (MessageBox.Show("Your script generated an error:\r\n" + e.Description + "\r\nWould you like to view help regarding this error?", "Error:", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)

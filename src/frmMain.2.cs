@@ -134,7 +134,7 @@ namespace GALNOTIA
                                     {
                                         File.Delete(file);
                                     }
-                                    dynamic shell = Activator.CreateInstance(Type.GetTypeFromProgID("Shell.Application"));
+                                    dynamic shell = new Shell32.Shell();
                                     var sourceDir = shell.NameSpace(fileName);   //source of copy files
                                     var destDir = shell.NameSpace(Application.StartupPath + @"\ExcelTrading\");  //Destinantion
                                     destDir.CopyHere(sourceDir.Items());
@@ -172,8 +172,10 @@ namespace GALNOTIA
                                         dirInfo = new DirectoryInfo(filepath + "BSE");
                                         dirInfo.Delete(true);
                                         dirInfo = new DirectoryInfo(Application.StartupPath + @"\Res\Stocks");
-                                        dirInfo.Delete(true);
-                                        dynamic shell = Activator.CreateInstance(Type.GetTypeFromProgID("Shell.Application"));
+                                        // An older copy of the lists may sit here; without it the update goes on.
+                                        if (dirInfo.Exists)
+                                            dirInfo.Delete(true);
+                                        dynamic shell = new Shell32.Shell();
                                         var sourceDir = shell.NameSpace(filePath);   //source of copy files
                                         var destDir = shell.NameSpace(Application.StartupPath + @"\Res\Data\Stocks");  //Destinantion
                                         destDir.CopyHere(sourceDir.Items());
@@ -495,6 +497,18 @@ namespace GALNOTIA
         /// </summary>
         private void mnuOrderbook_Click(object sender, CommandEventArgs e)
         {
+            if (m_ctlData == null)
+            {
+                // The first market watch opens the book from its constructor, before it becomes
+                // m_ctlData; they open once it is, leaving the active document as it was.
+                BeginInvoke(new MethodInvoker(() =>
+                {
+                    var active = m_DocMan.ActiveDocument;
+                    mnuOrderbook.PerformClick();
+                    m_DocMan.ActiveDocument = active;
+                }));
+                return;
+            }
             mnuOrderbook.Enabled = false;
             var control = OrderBook.GetInstance(this, m_ctlData);
             control.Dock = DockStyle.Fill;
@@ -523,6 +537,18 @@ namespace GALNOTIA
         /// </summary>
         private void mnuRmsHoldings_Click(object sender, CommandEventArgs e)
         {
+            if (m_ctlData == null)
+            {
+                // The first market watch opens the positions from its constructor, before it becomes
+                // m_ctlData; they open once it is, leaving the active document as it was.
+                BeginInvoke(new MethodInvoker(() =>
+                {
+                    var active = m_DocMan.ActiveDocument;
+                    mnuRmsHoldings.PerformClick();
+                    m_DocMan.ActiveDocument = active;
+                }));
+                return;
+            }
             mnuRmsHoldings.Enabled = false;
             var control = ctlHoldings.GetInstance(this, m_ctlData);
             control.Dock = DockStyle.Fill;

@@ -9,6 +9,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using GALNOTIA.DataFeed;
 using GALNOTIA.Forms;
+using GALNOTIA.Properties;
 using Nevron.UI.WinForm.Controls;
 using Nevron.UI.WinForm.Docking;
 using GALNOTIA.User_Controls;
@@ -39,6 +40,8 @@ namespace GALNOTIA
         internal NStatusBarPanel nStatusBarPanel5;
         internal System.Windows.Forms.Timer frmMainUpdateTimetimer;
         internal NCommand mnuFile;
+        internal NCommand mnuFileLoadChart;
+        internal NCommand mnuStyle;
         internal NCommand mnuGeneticProgramming;
         internal NCommand mnuScreeners;
         internal NCommand mnuSettings;
@@ -185,6 +188,8 @@ namespace GALNOTIA
             this.nStatusBarPanel5 = new NStatusBarPanel();
             this.frmMainUpdateTimetimer = new System.Windows.Forms.Timer(this.components);
             this.mnuFile = new NCommand();
+            this.mnuFileLoadChart = new NCommand();
+            this.mnuStyle = new NCommand();
             this.mnuGeneticProgramming = new NCommand();
             this.mnuScreeners = new NCommand();
             this.mnuSettings = new NCommand();
@@ -310,6 +315,9 @@ namespace GALNOTIA
             this.cmdDelete = new NCommand();
             this.SuspendLayout();
             this.mnuFile.Properties.Text = "&File";
+            this.mnuFileLoadChart.Properties.Text = "Load Chart";
+            this.mnuFileLoadChart.Click += new CommandEventHandler(this.mnuFileLoadChart_Click);
+            this.mnuStyle.Properties.Text = "Style";
             this.mnuGeneticProgramming.Properties.Text = "Genetic Programming";
             this.mnuGeneticProgramming.Click += new CommandEventHandler(this.mnuGeneticProgramming_Click);
             this.mnuScreeners.Properties.Text = "Screeners";
@@ -340,6 +348,7 @@ namespace GALNOTIA
             this.mnuFilePiLock.Click += new CommandEventHandler(this.mnuFilePiLock_Click);
             this.mnuViewIndices.Properties.Text = "Market Indices";
             this.mnuMWGridLines.Properties.Text = "Market Watch Grid Lines";
+            this.mnuMWGridLines.Click += new CommandEventHandler(this.mnuMWGridLines_Click);
             this.mnuText.Properties.Text = "Text";
             this.mnuText.Click += new CommandEventHandler(this.mnuText_Click);
             this.mnuBuySymbol.Properties.Text = "Buy Symbol";
@@ -545,8 +554,15 @@ namespace GALNOTIA
             this.cmdDelete.Properties.Text = "Delete";
             this.cmdDelete.Properties.BeginGroup = true;
             this.m_MenuBar.Commands.AddRange(new NCommand[] { this.mnuFile, this.mnuView, this.mnuDraw, this.mnuChartColors, this.mnuWorkspace, this.mnuOrders, this.mnuAlerts, this.mnuTools, this.mnuHelp });
-            this.mnuFile.Commands.AddRange(new NCommand[] { this.mnuFileSaveChart, this.mnuFileSaveTemplate, this.mnuFileImportExcel, this.mnuFileExport, this.mnuFilePiLock });
-            this.mnuView.Commands.AddRange(new NCommand[] { this.mnuViewIndices, this.mnuMWGridLines });
+            this.mnuFile.Commands.AddRange(new NCommand[] { this.mnuFileLoadChart, this.mnuFileSaveChart, this.mnuFileSaveTemplate, this.mnuFileImportExcel, this.mnuFileExport, this.mnuFilePiLock });
+            this.mnuView.Commands.AddRange(new NCommand[] { this.mnuViewIndices, this.mnuMWGridLines, this.mnuStyle });
+            foreach (string style in new[] { "DarkTheme", "Office2007Blue", "Office2007Silver", "WindowsDefault", "WindowsVista" })
+            {
+                var mnuStyleItem = new NCommand();
+                mnuStyleItem.Properties.Text = style;
+                mnuStyleItem.Click += new CommandEventHandler(this.mnuStyleItem_Click);
+                this.mnuStyle.Commands.Add(mnuStyleItem);
+            }
             this.mnuDraw.Commands.AddRange(new NCommand[] { this.mnuText, this.mnuBuySymbol, this.mnuSellSymbol, this.mnuExitSymbol, this.mnuTrendLine, this.mnuEllipse, this.mnuSpeedLines, this.mnuGannFan, this.mnuFibonacciRetracements, this.mnuFibonacciArcs, this.mnuFibonacciFan, this.mnuFibonacciTimeZones, this.mnuTironeLevels, this.mnuQuadrantLines, this.mnuRaffRegression, this.mnuErrorChannels, this.mnuRectangle, this.mnuFreehand });
             this.mnuChartColors.Commands.AddRange(new NCommand[] { this.mnuForeColor, this.mnuBackColor, this.mnuGridColor, this.mnuGradientTop, this.mnuGradientBottom });
             this.mnuWorkspace.Commands.AddRange(new NCommand[] { this.mnuPredefinedWorkSpace });
@@ -649,7 +665,7 @@ namespace GALNOTIA
         public bool exityesOrNo;
         public frmUserInactiveReLogin reLogin;
         public AppSettings AppSettings;
-        public string m_Style = "";
+        public string m_Style = Settings.Default.Style;
         public Color UpPrice;
         public Color DownPrice;
         public string[] OrderBookPendingVisible;
@@ -707,6 +723,7 @@ namespace GALNOTIA
             ApplyUserApplSettings(ReadUserSettings(Application.StartupPath + "\\Res\\userSettings.xml"), true);
             Application.AddMessageFilter(new InputWatcher(this));
             DataApi.MarketDataUpdate += DataApi_MarketDataUpdate;
+            HookChartToolbar();
         }
 
         /// <summary>The feed hub that carries ticks, order updates and trade updates to the windows.</summary>
@@ -741,6 +758,21 @@ namespace GALNOTIA
             else
                 exityesOrNo = true;
             e.Cancel = !exityesOrNo;
+        }
+
+        /// <summary>Applies the chosen window style and keeps it for the next start.</summary>
+        private void mnuStyleItem_Click(object sender, CommandEventArgs e)
+        {
+            m_Style = e.Command.Properties.Text;
+            Settings.Default.Style = m_Style;
+            Settings.Default.Save();
+            UpdateStyle(false);
+        }
+
+        private void mnuMWGridLines_Click(object sender, CommandEventArgs e)
+        {
+            mnuMWGridLines.Checked = !mnuMWGridLines.Checked;
+            UpdateStyle(false);
         }
 
         private void m_DocMan_ActiveDocumentChanged(object sender, EventArgs e)

@@ -756,7 +756,6 @@ namespace GALNOTIA
 
 		#region Charts
 
-		private bool _chartToolbarHooked;
 
 		/// <summary>
 		/// Opens a chart of a market-watch row: one-minute bars over one day. An open chart of the
@@ -851,13 +850,11 @@ namespace GALNOTIA
 		/// <summary>
 		/// Follows the active document with the fixed chart toolbars: their labels show the active
 		/// chart's interval, range and style, and their commands are enabled only while a chart is
-		/// active. The commands of the fixed toolbar are wired here too. Called once per chart; the
-		/// first call does the work.
+		/// active. The commands of the fixed toolbar are wired here too. Called once, by the
+		/// constructor.
 		/// </summary>
 		internal void HookChartToolbar()
 		{
-			if (_chartToolbarHooked) return;
-			_chartToolbarHooked = true;
 			m_DocMan.ActiveDocumentChanged += (s, e) => ChartToolbarState();
 			cmdZoomIn.Click += cmdZoomIn_Click;
 			cmdZoomOut.Click += cmdZoomOut_Click;
@@ -866,6 +863,14 @@ namespace GALNOTIA
 			cmdDelete.Click += cmdDelete_Click;
 			if (cboTechnicalAnalysisFixed.Items.Count == 0)
 				cboTechnicalAnalysisFixed.Items.AddRange(Global.IndicatorNameMapped.Keys.Cast<object>().ToArray());
+			// The study picker gives the toolbar back once its pick is applied (or dropped).
+			cboTechnicalAnalysisFixed.DropDownClosed += (s, e) =>
+			{
+				cboTechnicalAnalysisFixed.Visible = false;
+				if (m_ActiveChart == null) return;
+				EnableToolBarItem();
+				EnableDisableMtfcnScripsearch();
+			};
 		}
 
 		/// <summary>Shows the fixed chart toolbars (unless the chart's own floating toolbar is chosen) and fits them to the active chart.</summary>
@@ -896,6 +901,13 @@ namespace GALNOTIA
 				m_ActiveChart.UpdateChartIcon();
 			}
 			EnableDisableMtfcnScripsearch();
+			// A chart of a file has no interval, range or scrip to switch.
+			if (m_ActiveDocument != null && m_ActiveDocument.Text == "Excel Chart")
+			{
+				cmdMTFCFixed.Enabled = false;
+				cmdDayFixed.Enabled = false;
+				cmdSearchScripFixed.Enabled = false;
+			}
 		}
 
 		private void cmdZoomIn_Click(object sender, CommandEventArgs e)

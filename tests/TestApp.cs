@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using GALNOTIA.DataFeed;
@@ -34,6 +36,7 @@ namespace GALNOTIA.Tests
 
         private static void Start()
         {
+            ShipFiles();
             var ready = new ManualResetEventSlim();
             var thread = new Thread(() =>
             {
@@ -53,6 +56,25 @@ namespace GALNOTIA.Tests
             thread.Start();
             Assert.True(ready.Wait(TimeSpan.FromSeconds(60)), "the main window did not open");
             Assert.True(WaitFor(() => _main.Enabled, 120), "the start-up did not finish");
+        }
+
+        /// <summary>
+        /// The program reads its shipped files (Res\, mcxLots.txt) under Application.StartupPath;
+        /// where the test host runs from another folder than the build output, they are put there.
+        /// </summary>
+        private static void ShipFiles()
+        {
+            var shipped = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\');
+            var used = Application.StartupPath.TrimEnd('/', '\\');
+            if (Path.GetFullPath(shipped) == Path.GetFullPath(used))
+                return;
+            var files = Directory.GetFiles(Path.Combine(shipped, "Res"), "*", SearchOption.AllDirectories).Concat(new[] { Path.Combine(shipped, "mcxLots.txt") });
+            foreach (var file in files)
+            {
+                var target = used + file.Substring(shipped.Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target, true);
+            }
         }
 
         /// <summary>Runs the action on the program's UI thread and returns its result.</summary>

@@ -37,7 +37,26 @@ namespace GALNOTIA.Forms
         /// <summary>The leg's contract, or null when none is chosen.</summary>
         public Contract ContractObj { get; private set; }
 
-        /// <summary>Shows the contract (null clears the leg) and lists its exchange's symbols.</summary>
+        /// <summary>The exchange whose trading symbols the box lists.</summary>
+        public string Exchange
+        {
+            get { return _exchange; }
+            set
+            {
+                if (_exchange == value) return;
+                _exchange = value;
+                cboLegSymbol.Items.Clear();
+                if (_exchange != null && Contracts != null && Contracts.ContainsKey(_exchange))
+                {
+                    foreach (var item in Contracts[_exchange].Values)
+                    {
+                        if (item.StrTrdSymbol != null) cboLegSymbol.Items.Add(item.StrTrdSymbol);
+                    }
+                }
+            }
+        }
+
+        /// <summary>Shows the contract and lists its exchange's symbols; null clears the leg.</summary>
         public void SetContract(Contract contract)
         {
             ContractObj = contract;
@@ -46,18 +65,7 @@ namespace GALNOTIA.Forms
                 cboLegSymbol.Text = "";
                 return;
             }
-            if (_exchange != contract.Exchange)
-            {
-                _exchange = contract.Exchange;
-                cboLegSymbol.Items.Clear();
-                if (Contracts != null && Contracts.ContainsKey(_exchange))
-                {
-                    foreach (var item in Contracts[_exchange].Values)
-                    {
-                        if (item.StrTrdSymbol != null) cboLegSymbol.Items.Add(item.StrTrdSymbol);
-                    }
-                }
-            }
+            Exchange = contract.Exchange;
             cboLegSymbol.Text = contract.StrTrdSymbol;
         }
 

@@ -107,6 +107,8 @@ namespace GALNOTIA.Forms
             cbo3lOrder.SelectedIndex = -1;
             ctlContract2Leg.SetContract(null);
             ctlContract3Leg.SetContract(null);
+            ctlContract2Leg.Exchange = ContractObj != null ? ContractObj.Exchange : null;
+            ctlContract3Leg.Exchange = ctlContract2Leg.Exchange;
             txtQty2Leg.Text = qty.ToString();
             txtQty3Leg.Text = qty.ToString();
             txtDiscQty2lOrder.Text = "0";
@@ -302,16 +304,14 @@ namespace GALNOTIA.Forms
         }
 
         /// <summary>
-        /// Choosing "Spread" makes a two-leg order; with no spread contract found the second leg
-        /// starts on the exchange of the first, for the user to pick.
+        /// Choosing "Spread" makes a two-leg order (its second leg is filled by
+        /// cbo2lOrder_SelectedIndexChanged, or picked by the user); "None" a regular one.
         /// </summary>
         private void cbo2lOrder_SelectionChangeCommitted(object sender, EventArgs e)
         {
             if (cbo2lOrder.SelectedItem as string == "Spread")
             {
                 SetOrderKind(BrodOrderType.TwoLegOrder);
-                if (ctlContract2Leg.ContractObj == null && ContractObj != null)
-                    ctlContract2Leg.SetContract(GetSpreadContract() ?? ContractObj);
             }
             else
             {

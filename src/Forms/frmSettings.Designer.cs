@@ -3,14 +3,14 @@ namespace GALNOTIA.Forms
     partial class frmSettings
     {
         private System.ComponentModel.IContainer components = null;
-        private System.Windows.Forms.TabControl tabSettings;
-        private Nevron.UI.WinForm.Controls.NTabPage tabGeneral;
-        private Nevron.UI.WinForm.Controls.NTabPage tabSound;
-        private Nevron.UI.WinForm.Controls.NTabPage tabMarketWatch;
-        private Nevron.UI.WinForm.Controls.NTabPage tabMarketIndices;
-        private Nevron.UI.WinForm.Controls.NTabPage tabBridge;
-        private Nevron.UI.WinForm.Controls.NTabPage tabChart;
-        private Nevron.UI.WinForm.Controls.NTabPage tabOrder;
+        internal System.Windows.Forms.TabControl tabSettings;
+        internal Nevron.UI.WinForm.Controls.NTabPage tabGeneral;
+        internal Nevron.UI.WinForm.Controls.NTabPage tabSound;
+        internal Nevron.UI.WinForm.Controls.NTabPage tabMarketWatch;
+        internal Nevron.UI.WinForm.Controls.NTabPage tabMarketIndices;
+        internal Nevron.UI.WinForm.Controls.NTabPage tabBridge;
+        internal Nevron.UI.WinForm.Controls.NTabPage tabChart;
+        internal Nevron.UI.WinForm.Controls.NTabPage tabOrder;
         private System.Windows.Forms.Label lblSessionExpiry;
         internal System.Windows.Forms.TextBox SessionExpiryTextBox;
         internal System.Windows.Forms.CheckBox DeActivatePiLockCheckBox;
@@ -114,9 +114,9 @@ namespace GALNOTIA.Forms
         internal System.Windows.Forms.TextBox nOrderQtyTextBoxFnO;
         private System.Windows.Forms.Label lblOrderQtyCM;
         internal System.Windows.Forms.TextBox nOrderQtyTextBoxCM;
-        private System.Windows.Forms.Button btnOK;
-        private System.Windows.Forms.Button btnApply;
-        private System.Windows.Forms.Button btnCancel;
+        internal System.Windows.Forms.Button btnOK;
+        internal System.Windows.Forms.Button btnApply;
+        internal System.Windows.Forms.Button btnCancel;
 
         protected override void Dispose(bool disposing)
         {

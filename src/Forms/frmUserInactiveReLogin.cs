@@ -105,10 +105,32 @@ namespace GALNOTIA.Forms
             this.Hide();
         }
 
-        [DllImport("user32")]
-        private static extern IntPtr GetSystemMenu(IntPtr hWnd, bool bRevert);
-        [DllImport("user32")]
-        private static extern bool EnableMenuItem(IntPtr hMenu, uint uIDEnableItem, uint uEnable);
+        [DllImport("user32", EntryPoint = "GetSystemMenu")]
+        private static extern IntPtr NativeGetSystemMenu(IntPtr hWnd, bool bRevert);
+        [DllImport("user32", EntryPoint = "EnableMenuItem")]
+        private static extern bool NativeEnableMenuItem(IntPtr hMenu, uint uIDEnableItem, uint uEnable);
+
+        /// <summary>
+        /// The window's system menu, or IntPtr.Zero where the system has no such menu (the program
+        /// runs on another system); there the form's hidden close box (CloseButton = false) is all.
+        /// </summary>
+        private static IntPtr GetSystemMenu(IntPtr hWnd, bool bRevert)
+        {
+            try
+            {
+                return NativeGetSystemMenu(hWnd, bRevert);
+            }
+            catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
+            {
+                return IntPtr.Zero;
+            }
+        }
+
+        private static bool EnableMenuItem(IntPtr hMenu, uint uIDEnableItem, uint uEnable)
+        {
+            if (hMenu == IntPtr.Zero) return false;
+            return NativeEnableMenuItem(hMenu, uIDEnableItem, uEnable);
+        }
         const int MF_BYCOMMAND = 0;
         const int MF_DISABLED = 0x02;
         const int SC_CLOSE = 0xF060;

@@ -18,6 +18,8 @@ namespace GALNOTIA.User_Controls
         /// Window message ids for character input, which ProcessKeyPreview passes through and
         /// drains after a suppressed key.
         /// </summary>
+        private const int WM_KEYDOWN = 0x0100;
+        private const int WM_SYSKEYDOWN = 0x0104;
         private const int WM_CHAR = 0x0102;
         private const int WM_SYSCHAR = 0x0106;
         private const int WM_IME_CHAR = 0x0286;
@@ -284,7 +286,10 @@ namespace GALNOTIA.User_Controls
             {
                 e = new KeyEventArgs((Keys)((int)(long)m.WParam) | ModifierKeys);
 
-                TrappedKeyDown(e);
+                // Shortcuts act on the key-down message only, so a key-up does not repeat them
+                // (a second cancel, a second confirmation).
+                if (m.Msg == WM_KEYDOWN || m.Msg == WM_SYSKEYDOWN)
+                    TrappedKeyDown(e);
 
                 // Drains the character messages already queued for this window so a suppressed
                 // key, such as Return, does not also arrive as a character or beep.
@@ -316,7 +321,17 @@ namespace GALNOTIA.User_Controls
 
             MSG msg = new MSG();
             IntPtr hWnd = this.Handle;
-            while (PeekMessage(ref msg, new HandleRef(this, hWnd), msgMin, msgMax, 1)) ;
+            try
+            {
+                while (PeekMessage(ref msg, new HandleRef(this, hWnd), msgMin, msgMax, 1)) ;
+            }
+            catch (EntryPointNotFoundException)
+            {
+                // Without the Win32 message queue (Mono on Linux) there is nothing to purge.
+            }
+            catch (DllNotFoundException)
+            {
+            }
         }
 
         /// <summary>

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Media;
 using System.Windows.Forms;
 
 namespace GALNOTIA.User_Controls
@@ -46,19 +44,10 @@ namespace GALNOTIA.User_Controls
             return alert.Contract.StrTrdSymbol + " (" + alert.Contract.Exchange + ") traded at " + ltp + ", alert price " + alert.Condition + " " + alert.Price;
         }
 
-        /// <summary>Plays Res\alert.wav; a missing file or sound device is passed over.</summary>
+        /// <summary>Plays Res\alert.wav without waiting for it.</summary>
         internal static void PlayAlertSound()
         {
-            var file = Application.StartupPath + "\\Res\\alert.wav";
-            if (!File.Exists(file)) return;
-            try
-            {
-                using (var player = new SoundPlayer(file))
-                    player.Play();
-            }
-            catch (Exception)
-            {
-            }
+            UnmanagedMethods.PlaySound(Application.StartupPath + "\\Res\\alert.wav", 0, (int)(UnmanagedMethods.SoundFlags.FILENAME | UnmanagedMethods.SoundFlags.ASYNC));
         }
 
         private void btnClear_Click(object sender, EventArgs e)

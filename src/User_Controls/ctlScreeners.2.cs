@@ -22,11 +22,11 @@ namespace GALNOTIA.User_Controls
         private IContainer components;
         private NUIPanel headerPanel;
         private NUIPanel footerPanel;
-        private NComboBox cboDays;
-        private NComboBox cboGainerLoser;
-        private NComboBox cboPredefinedIndex;
+        internal NComboBox cboDays;
+        internal NComboBox cboGainerLoser;
+        internal NComboBox cboPredefinedIndex;
         private Timer timer1;
-        private NRichTextLabel LblTimeUpdate;
+        internal NRichTextLabel LblTimeUpdate;
         internal NDataGridView ScreenersDataGridView;
         private DataGridViewTextBoxColumn dgvSymbol;
         private DataGridViewTextBoxColumn dgvLTP;
@@ -67,6 +67,7 @@ namespace GALNOTIA.User_Controls
         /// <summary>Index name against its exchange and preset list file.</summary>
         private readonly Dictionary<string, KeyValuePair<string, string>> _indexFiles = new Dictionary<string, KeyValuePair<string, string>>();
         private bool _refreshing;
+        private bool _refreshAgain;
 
         public ctlScreeners(frmMain main)
         {
@@ -160,11 +161,16 @@ namespace GALNOTIA.User_Controls
 
         /// <summary>
         /// Works out the screen away from the window's thread and shows it when done. A refresh
-        /// asked for while one runs is dropped; the timer asks again.
+        /// asked for while one runs follows it, with the choices made meanwhile.
         /// </summary>
         private async void RefreshScreener()
         {
-            if (_refreshing || cboPredefinedIndex.SelectedIndex < 0 || cboDays.SelectedIndex < 0 || cboGainerLoser.SelectedIndex < 0)
+            if (_refreshing)
+            {
+                _refreshAgain = true;
+                return;
+            }
+            if (cboPredefinedIndex.SelectedIndex < 0 || cboDays.SelectedIndex < 0 || cboGainerLoser.SelectedIndex < 0)
                 return;
             _refreshing = true;
             try
@@ -185,6 +191,11 @@ namespace GALNOTIA.User_Controls
             finally
             {
                 _refreshing = false;
+            }
+            if (_refreshAgain)
+            {
+                _refreshAgain = false;
+                RefreshScreener();
             }
         }
 

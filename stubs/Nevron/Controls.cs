@@ -68,6 +68,13 @@ namespace Nevron.UI.WinForm.Controls
     {
         public NBorder Border { get; } = new NBorder();
         public NPalette Palette { get; } = new NPalette();
+
+        /// <summary>Raises Click when the button is enabled, also while its document is not on screen.</summary>
+        public new void PerformClick()
+        {
+            if (Enabled)
+                OnClick(EventArgs.Empty);
+        }
     }
 
     public class NTextBox : TextBox
@@ -286,6 +293,52 @@ namespace Nevron.UI.WinForm.Controls
         public void EndInit()
         {
             ((ISupportInitialize)this).EndInit();
+        }
+
+        /// <summary>
+        /// Putting a cell in a row (row.Cells["Last"] = cell) replaces the cell of that column. Mono's
+        /// cell collection inserts it instead, which moves every later cell one column on; the cell
+        /// it displaced is taken out again here, so each column keeps one cell.
+        /// </summary>
+        protected override void OnRowsAdded(DataGridViewRowsAddedEventArgs e)
+        {
+            for (int i = e.RowIndex; i < e.RowIndex + e.RowCount && i < Rows.Count; i++)
+            {
+                DataGridViewCellCollection cells = Rows[i].Cells;
+                cells.CollectionChanged -= Cells_CollectionChanged;
+                cells.CollectionChanged += Cells_CollectionChanged;
+            }
+            base.OnRowsAdded(e);
+        }
+
+        /// <summary>
+        /// In a single-select grid, selecting a row from code (row.Selected = true) deselects the
+        /// row selected before, as Windows Forms on Windows does; Mono would keep both selected.
+        /// </summary>
+        protected override void SetSelectedRowCore(int rowIndex, bool selected)
+        {
+            if (selected && !MultiSelect)
+            {
+                var others = new System.Collections.Generic.List<int>();
+                foreach (DataGridViewRow row in SelectedRows)
+                {
+                    if (row.Index != rowIndex)
+                        others.Add(row.Index);
+                }
+                foreach (int other in others)
+                    base.SetSelectedRowCore(other, false);
+            }
+            base.SetSelectedRowCore(rowIndex, selected);
+        }
+
+        private void Cells_CollectionChanged(object sender, CollectionChangeEventArgs e)
+        {
+            var cells = sender as DataGridViewCellCollection;
+            if (cells == null || e.Action != CollectionChangeAction.Add || cells.Count <= Columns.Count)
+                return;
+            int at = cells.IndexOf((DataGridViewCell)e.Element);
+            if (at >= 0 && at + 1 < cells.Count)
+                cells.RemoveAt(at + 1);
         }
     }
 

@@ -142,6 +142,9 @@ namespace Nevron.UI.WinForm.Docking
         {
             if (!_tabs.TabPages.Contains(document))
                 return;
+            // The tab control fails when its selected last tab is removed, so another is selected first.
+            if (_tabs.SelectedTab == document && _tabs.TabCount > 1)
+                _tabs.SelectedIndex = _tabs.SelectedIndex == 0 ? 1 : _tabs.SelectedIndex - 1;
             _tabs.TabPages.Remove(document);
             document.Manager = null;
             CheckActive();

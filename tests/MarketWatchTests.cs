@@ -1,0 +1,468 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GALNOTIA.DataFeed;
+using GALNOTIA.Forms;
+using Nevron.UI.WinForm.Controls;
+using Xunit;
+
+namespace GALNOTIA.Tests
+{
+    /// <summary>
+    /// The market watch (DDFDataManager) as frmMain creates it: contracts and pickers, adding and
+    /// removing rows, live prices, search, sorting, dragging, themes, workspaces and presets,
+    /// snap quote, exchange messages and the windows its menu opens.
+    /// </summary>
+    public class MarketWatchTests
+    {
+        #region helpers
+
+        /// <summary>
+        /// The program reads its shipped files (Res, mcxLots.txt) next to Application.StartupPath;
+        /// where the test host runs from another folder, they are put there.
+        /// </summary>
+        static MarketWatchTests()
+        {
+            string shipped = AppDomain.CurrentDomain.BaseDirectory, used = Application.StartupPath;
+            if (Path.GetFullPath(shipped).TrimEnd('/') == Path.GetFullPath(used).TrimEnd('/'))
+                return;
+            var files = Directory.GetFiles(Path.Combine(shipped, "Res"), "*", SearchOption.AllDirectories).ToList();
+            files.Add(Path.Combine(shipped, "mcxLots.txt"));
+            foreach (var file in files)
+            {
+                var target = Path.Combine(used, file.Substring(shipped.Length).TrimStart('/'));
+                if (File.Exists(target)) continue;
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+        }
+
+        private static frmMain Main
+        {
+            get { return TestApp.Main; }
+        }
+
+        private static DDFDataManager MW
+        {
+            get { return Main._ddfUserMktWtchDictionary["Default"]; }
+        }
+
+        private static object Field(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        }
+
+        private static ComboBox Combo(string name)
+        {
+            return (ComboBox)Field(MW, name);
+        }
+
+        private static object Call(object target, string name, params object[] args)
+        {
+            var method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .First(m => m.Name == name && m.GetParameters().Length == args.Length);
+            try
+            {
+                return method.Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        /// <summary>A key as the market watch's key preview gets it.</summary>
+        private static void Key(Keys keys)
+        {
+            Call(MW, "TrappedKeyDown", new KeyEventArgs(keys));
+        }
+
+        /// <summary>Runs the action, closing the message boxes it shows; gives their texts.</summary>
+        private static List<string> Dialogs(Action action)
+        {
+            var texts = new List<string>();
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (!form.Visible || !form.Modal || !form.GetType().Name.Contains("MessageBox")) continue;
+                    var text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    texts.Add(text != null ? (string)text.GetValue(form) : form.Text);
+                    form.Close();
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            return texts;
+        }
+
+        private static List<string> Rows()
+        {
+            return TestApp.Ui(() => MW.dgvPrices.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells["TradingSymbol"].Value)).ToList());
+        }
+
+        private static DataGridViewRow Row(string symbol)
+        {
+            return MW.dgvPrices.Rows.Cast<DataGridViewRow>().First(r => Convert.ToString(r.Cells["TradingSymbol"].Value) == symbol);
+        }
+
+        /// <summary>Empties the market watch the way a workspace load does.</summary>
+        private static void Clear()
+        {
+            TestApp.Ui(() =>
+            {
+                Main.m_DocMan.ActiveDocument = Main.m_DocMan.GetDocumentByText("Default MW");
+                MW.LoadSymbols(new List<string>());
+            });
+        }
+
+        /// <summary>Chooses the exchange afresh, so the whole picker cascade runs.</summary>
+        private static void Exchange(string exchange)
+        {
+            Combo("cboExng").SelectedIndex = -1;
+            Combo("cboExng").SelectedItem = exchange;
+        }
+
+        /// <summary>Picks a symbol with the pickers and presses Enter; waits for its row.</summary>
+        private static void AddWithPickers(string exchange, string symbol)
+        {
+            TestApp.Ui(() =>
+            {
+                Main.DefaultWorkspace = false;
+                Exchange(exchange);
+                Combo("cboSymbol").SelectedItem = symbol;
+                Key(Keys.Return);
+            });
+            string trading = TestApp.Ui(() => Combo("cboTrdSymbol").Text);
+            Assert.True(TestApp.WaitFor(() => Rows().Contains(trading), 15), trading + " did not appear");
+        }
+
+        private static string Key(string exchange, string trading)
+        {
+            var contract = TestApp.Ui(() => MW.ReturnContractGivenExcgAndTrdSymbol(exchange, trading));
+            return contract.Exchange + "_" + contract.Token;
+        }
+
+        #endregion
+
+        [Fact]
+        public void Startup_LoadsContractsIntoCacheFiles_AndFillsThePickersPerExchange()
+        {
+            var exchanges = TestApp.Ui(() => UserProfile.Exchanges.ToList());
+            Assert.Contains("NFO", exchanges);
+            foreach (var exchange in exchanges)
+            {
+                Assert.True(File.Exists(exchange + "_contract.bin"), exchange);
+                Assert.Contains(exchange, TestApp.Ui(() => Combo("cboExng").Items.Cast<object>().ToList()));
+            }
+            var orders = TestApp.Ui(() => MW.OutputWindow1.OrdersAndAlerts.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToList());
+            Assert.Contains(orders, t => t.StartsWith("Downloading contracts for exchange") || t.StartsWith("Reading contracts for exchange"));
+
+            TestApp.Ui(() =>
+            {
+                // The cache of the next start gives the same contracts.
+                var nse = Main.ContractDictionary["NSE"].ToDictionary(p => p.Key, p => p.Value.StrTrdSymbol);
+                Main.ContractDictionary["NSE"].Clear();
+                Assert.True(MW.ReadSavedContractAndUpdateUi("NSE_contract.bin", "NSE"));
+                Assert.Equal(nse, Main.ContractDictionary["NSE"].ToDictionary(p => p.Key, p => p.Value.StrTrdSymbol));
+
+                Exchange("NFO");
+                Assert.Equal(new object[] { "FUT", "OPT" }, Combo("cboInstName").Items.Cast<object>().ToArray());
+                Combo("cboInstName").SelectedItem = "OPT";
+                Combo("cboSymbol").SelectedItem = "NIFTY";
+                var expiry = Combo("cboExpiry").Text;
+                Combo("cboStrike").SelectedItem = "22600";
+                Combo("cboType").SelectedItem = "PE";
+                Assert.Equal("NIFTY" + expiry + "22600PE", Combo("cboTrdSymbol").Text);
+            });
+        }
+
+        [Fact]
+        public void AddWithPickersAndEnter_RefusesADuplicate_RemovesWithDelete_AndInsertsASeparatorWithSpace()
+        {
+            Clear();
+            AddWithPickers("NSE", "INFY");
+            var infy = Key("NSE", "INFY-EQ");
+            TestApp.Ui(() =>
+            {
+                Assert.Contains(infy, MW.m_symbols);
+                int users = Main.SymbolAcrossAllMktWtchDictionary[infy];
+                var refused = Dialogs(() => Key(Keys.Return));
+                Assert.Equal(new[] { "Script Already Present" }, refused);
+                Assert.Single(Rows());
+
+                Row("INFY-EQ").Selected = true;
+                Key(Keys.Space);
+                Assert.Equal(new[] { "", "INFY-EQ" }, Rows());
+                Assert.StartsWith("space", Convert.ToString(MW.dgvPrices.Rows[0].Cells["Token"].Value));
+
+                Row("INFY-EQ").Selected = true;
+                Key(Keys.Delete);
+                Assert.Equal(new[] { "" }, Rows());
+                Assert.DoesNotContain(infy, MW.m_symbols);
+                Assert.Equal(users - 1, Main.SymbolAcrossAllMktWtchDictionary.TryGetValue(infy, out int left) ? left : 0);
+                MW.dgvPrices.Rows[0].Selected = true;
+                Key(Keys.Delete);
+                Assert.Empty(Rows());
+            });
+        }
+
+        [Fact]
+        public void LiveTicks_ChangeThePrices_AndTheChangeColumnsFollowThem()
+        {
+            Clear();
+            AddWithPickers("NSE", "SBIN");
+            var first = TestApp.Ui(() => Convert.ToString(Row("SBIN-EQ").Cells["lastUpdateTime"].Value));
+            Assert.True(TestApp.WaitFor(() => Convert.ToString(Row("SBIN-EQ").Cells["lastUpdateTime"].Value) != first, 10));
+            TestApp.Ui(() =>
+            {
+                var row = Row("SBIN-EQ");
+                double last = double.Parse((string)row.Cells["Last"].Value, CultureInfo.InvariantCulture);
+                double prev = double.Parse((string)row.Cells["PrevClose"].Value, CultureInfo.InvariantCulture);
+                Assert.Equal(Math.Round((last - prev) / prev * 100, 2), double.Parse((string)row.Cells["ChangePercentage"].Value, CultureInfo.InvariantCulture), 2);
+                Assert.Equal(Math.Round(last - prev, 2), double.Parse((string)row.Cells["netChange"].Value, CultureInfo.InvariantCulture), 2);
+                Assert.NotEmpty(((DataGridViewTickChartCell)row.Cells["Chart"]).Ticks);
+                Assert.IsType<DataGridViewTextBoxColorCell>(row.Cells["Last"]);
+                Assert.Equal("Last", row.Cells["Last"].OwningColumn.Name);
+            });
+        }
+
+        [Fact]
+        public void LetterKeys_SelectTheNextSymbolWithThatLetter_AndFindSymbolAddsTheChosenContract()
+        {
+            Clear();
+            TestApp.Ui(() => MW.LoadSymbols(new List<string> { Key("NSE", "ITC-EQ"), Key("NSE", "INFY-EQ"), Key("NSE", "TCS-EQ") }));
+            TestApp.Ui(() =>
+            {
+                Call(MW, "dgvPrices_KeyUp", MW.dgvPrices, new KeyEventArgs(Keys.Z));
+                Call(MW, "dgvPrices_KeyUp", MW.dgvPrices, new KeyEventArgs(Keys.I));
+                Assert.Equal("ITC-EQ", MW.GetSelectedTrdSymbolFromGrid());
+                Call(MW, "dgvPrices_KeyUp", MW.dgvPrices, new KeyEventArgs(Keys.I));
+                Assert.Equal("INFY-EQ", MW.GetSelectedTrdSymbolFromGrid());
+                Call(MW, "dgvPrices_KeyUp", MW.dgvPrices, new KeyEventArgs(Keys.I));
+                Assert.Equal("ITC-EQ", MW.GetSelectedTrdSymbolFromGrid());
+                Assert.Single(MW.dgvPrices.SelectedRows);
+
+                var find = FrmFindSymbol.GetInstance(MW, Main);
+                find.Show();
+                ((TextBox)Field(find, "txtSearch")).Text = "wipro";
+                var results = (ListView)Field(find, "lvResults");
+                var nse = results.Items.Cast<ListViewItem>().First(i => i.SubItems[0].Text == "NSE");
+                Assert.Equal("WIPRO-EQ", nse.SubItems[1].Text);
+                nse.Selected = true;
+                Call(find, "AddSelected");
+                find.Close();
+                Assert.False(Main.FindSymbolAdd);
+            });
+            Assert.True(TestApp.WaitFor(() => Rows().Contains("WIPRO-EQ"), 15));
+        }
+
+        [Fact]
+        public void SortingByAPriceColumn_OrdersByValue_AndARowDraggedOntoAnotherMovesThere()
+        {
+            Clear();
+            var list = new[] { "MARUTI-EQ", "PNB-EQ", "TCS-EQ", "ITC-EQ" };
+            TestApp.Ui(() => MW.LoadSymbols(list.Select(s => Key("NSE", s)).ToList()));
+            Assert.True(TestApp.WaitFor(() => MW.dgvPrices.Rows.Cast<DataGridViewRow>().All(r => r.Cells["Last"].Value != null), 15));
+            TestApp.Ui(() =>
+            {
+                MW.dgvPrices.Sort(MW.dgvPrices.Columns["Last"], System.ComponentModel.ListSortDirection.Ascending);
+                var prices = MW.dgvPrices.Rows.Cast<DataGridViewRow>().Select(r => double.Parse((string)r.Cells["Last"].Value, CultureInfo.InvariantCulture)).ToList();
+                Assert.Equal(prices.OrderBy(p => p).ToList(), prices);
+                Assert.Equal("PNB-EQ", Rows()[0]);
+
+                var order = Rows();
+                Rectangle from = MW.dgvPrices.GetRowDisplayRectangle(0, false), to = MW.dgvPrices.GetRowDisplayRectangle(2, false);
+                Call(MW, "dgvPrices_MouseDown", MW.dgvPrices, new MouseEventArgs(MouseButtons.Left, 1, from.X + 5, from.Y + 5, 0));
+                var drop = MW.dgvPrices.PointToScreen(new Point(to.X + 5, to.Y + 5));
+                Call(MW, "dgvPrices_DragDrop", MW.dgvPrices, new DragEventArgs(new DataObject(MW.dgvPrices.Rows[0]), 0, drop.X, drop.Y, DragDropEffects.Move, DragDropEffects.Move));
+                Assert.Equal(new[] { order[1], order[2], order[0], order[3] }, Rows());
+            });
+        }
+
+        [Fact]
+        public void Themes_SetTheWatchColours_GridLines_AndTickChartStyle()
+        {
+            Clear();
+            TestApp.Ui(() => MW.LoadSymbols(new List<string> { Key("NSE", "ITC-EQ") }));
+            TestApp.Ui(() =>
+            {
+                var chart = (DataGridViewTickChartCell)MW.dgvPrices.Rows[0].Cells["Chart"];
+                MW.UpdateGridColorsAndIcons("DarkTheme", true);
+                Assert.Equal(Color.FromArgb(34, 34, 34).ToArgb(), MW.BackColor.ToArgb());
+                Assert.Equal(DataGridViewTickChartCell.DisplayStyles.SineWaveFill, chart.DispalyStyle);
+                Assert.True(Main.mnuMWGridLines.Checked);
+                MW.UpdateGridColorsAndIcons("Office2007Blue", false);
+                Assert.Equal(Color.FromArgb(183, 215, 255).ToArgb(), MW.BackColor.ToArgb());
+                Assert.Equal(DataGridViewTickChartCell.DisplayStyles.SineWave, chart.DispalyStyle);
+                Assert.Equal(DataGridViewCellBorderStyle.None, MW.dgvPrices.CellBorderStyle);
+                Assert.False(Main.mnuMWGridLines.Checked);
+            });
+        }
+
+        [Fact]
+        public void SavedWorkspace_ComesBackInOrderWithItsSeparator_AndEachIndexPresetLoadsItsList()
+        {
+            Clear();
+            var saved = new List<string> { Key("NSE", "TCS-EQ"), "space1", Key("BSE", "RELIANCE"), Key("NFO", TestApp.Ui(() => Main.ContractDictionary["NFO"].Values.First(c => c.StrSeries == "FUT").StrTrdSymbol)) };
+            TestApp.Ui(() =>
+            {
+                MW.LoadSymbols(new List<string>(saved));
+                Main.m_DocMan.ActiveDocument = Main.m_DocMan.GetDocumentByText("Default MW");
+                Main.SaveWorkspace();
+                Assert.Equal(new[] { saved[0], "space1", saved[2], saved[3] }, File.ReadAllLines(frmMain.WorkspaceFile("Default")));
+                MW.LoadSymbols(new List<string>());
+                Main.DefaultWorkspace = true;
+                Main.LoadWorkspace();
+                Assert.Equal(saved, frmMain.WorkspaceEntries(MW));
+                File.Delete(frmMain.WorkspaceFile("Default"));
+            });
+
+            var presets = TestApp.Ui(() => Main.mnuNSE.Commands.Concat(Main.mnuBSE.Commands).ToList());
+            Assert.Equal(26, presets.Count);
+            foreach (var preset in presets)
+            {
+                TestApp.Ui(() => preset.PerformClick());
+                var status = TestApp.Ui(() => Main.nStatusBarPanel1.Text);
+                var name = status.Split(' ')[0];
+                var exchange = Main.mnuBSE.Commands.Contains(preset) ? "BSE" : "NSE";
+                var tokens = File.ReadAllLines(Path.Combine(Application.StartupPath, "Res", "Data", "Stocks", exchange, name + ".workspace")).Where(l => l.Trim() != "").ToList();
+                Assert.True(TestApp.WaitFor(() => MW.dgvPrices.RowCount == tokens.Count, 15), preset.Properties.Text);
+                var keys = TestApp.Ui(() => frmMain.WorkspaceEntries(MW));
+                Assert.Equal(tokens.Select(t => exchange + "_" + t).OrderBy(k => k), keys.OrderBy(k => k));
+            }
+            Clear();
+        }
+
+        [Fact]
+        public void F6_OpensTheSnapQuoteOfTheSelectedRow_AndTicksUpdateIt()
+        {
+            Clear();
+            AddWithPickers("NSE", "LT");
+            var quote = TestApp.Ui(() =>
+            {
+                Row("LT-EQ").Selected = true;
+                Key(Keys.F6);
+                return Application.OpenForms.OfType<frmSnapQuote>().Single();
+            });
+            try
+            {
+                TestApp.Ui(() => Assert.Equal("LT-EQ", quote.ContractData.StrTrdSymbol));
+                var time = TestApp.Ui(() => ((Label)Field(quote, "lblTime")).Text);
+                Assert.True(TestApp.WaitFor(() => ((Label)Field(quote, "lblTime")).Text != time, 10));
+                TestApp.Ui(() =>
+                {
+                    var pu = Main.m_priceUpdates[Key("NSE", "LT-EQ")];
+                    Assert.Equal(string.Format(pu.DivFormat, pu.ClosePrice), ((Label)Field(quote, "lblClose")).Text);
+                    Assert.Equal(string.Format(pu.DivFormat, pu.OpenPrice), ((Label)Field(quote, "lblOpen")).Text);
+                });
+            }
+            finally
+            {
+                TestApp.Ui(() => quote.Close());
+            }
+        }
+
+        [Fact]
+        public void ExchangeMessages_ShowInTheOutputPane()
+        {
+            var messages = TestApp.Ui(() => MW.OutputWindow1.ExchangeMessages.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToList());
+            foreach (var exchange in TestApp.Ui(() => UserProfile.Exchanges.ToList()))
+                Assert.Contains(messages, m => m.StartsWith(exchange + ": ") && m.EndsWith("normal market is open"));
+        }
+
+        [Fact]
+        public void MenuEntries_OpenTheOrderWindow_ScriptProperties_BasicAlert_AndSnapQuote()
+        {
+            Clear();
+            AddWithPickers("NSE", "ITC");
+            TestApp.Ui(() =>
+            {
+                Row("ITC-EQ").Selected = true;
+                var opened = new List<Form>();
+                foreach (var item in new[] { "ctmBuy", "ctmScripProperty", "ctmBasicAlert", "ctmSnapQuote" })
+                {
+                    var before = Application.OpenForms.Cast<Form>().ToList();
+                    ((NCommand)Field(MW, item)).PerformClick();
+                    var form = Application.OpenForms.Cast<Form>().Except(before).SingleOrDefault() ?? Application.OpenForms.OfType<frmOrder>().FirstOrDefault();
+                    Assert.True(form != null, item);
+                    opened.Add(form);
+                }
+                Assert.IsType<frmOrder>(opened[0]);
+                Assert.Equal("ITC-EQ", ((frmScriptProperties)opened[1]).ContractData.StrTrdSymbol);
+                Assert.IsType<frmBasicAlert>(opened[2]);
+                Assert.Equal("ITC-EQ", ((frmSnapQuote)opened[3]).ContractData.StrTrdSymbol);
+                foreach (var form in opened) form.Close();
+            });
+        }
+
+        [Fact]
+        public void RemoveByExchangeAndToken_TakesTheRowOut_AndAnUnknownUpdateAddsNoRow()
+        {
+            Clear();
+            var itc = Key("NSE", "ITC-EQ");
+            TestApp.Ui(() =>
+            {
+                MW.LoadSymbols(new List<string> { "space0", itc });
+                // The remove path for exchanges outside the profile matches the row by exchange and token.
+                Assert.True((bool)Call(MW, "OmneRemove", itc));
+                Assert.Equal(new[] { "" }, Rows());
+
+                Call(MW, "AddGridRecord", new DDFDataManager.PriceUpdate { Exchange = "NSE", TradingSymbol = "NOSUCH-EQ", DivFormat = "{0:0.00}", Divisor = 1 });
+                Assert.Single(Rows());
+            });
+            Clear();
+        }
+
+        [Fact]
+        public void ContractDownloadEnd_IsReported_AndAThreeLetterExpiryStillFindsTheStrike()
+        {
+            TestApp.Ui(() =>
+            {
+                Call(MW, "MarketDataSource_ContractStartEndEvent", "MCX", "end");
+                Assert.Equal("Contract Download for exchange MCX has ended.", MW.OutputWindow1.OrdersAndAlerts.Items[0].SubItems[1].Text);
+
+                Combo("cboTrdSymbol").Items.Clear();
+                Combo("cboTrdSymbol").Items.AddRange(new object[] { "GOLDFEB7000CE", "GOLDMAR7000CE", "GOLDMAR7100CE" });
+                Combo("cboExpiry").Items.Clear();
+                Combo("cboExpiry").Items.Add("MAR");
+                Combo("cboExpiry").SelectedIndex = 0;
+                Combo("cboType").SelectedItem = "CE";
+                Combo("cboStrike").Items.Clear();
+                Combo("cboStrike").Items.AddRange(new object[] { "7000", "7100" });
+                Combo("cboStrike").SelectedItem = "7100";
+                Assert.Equal("GOLDMAR7100CE", Combo("cboTrdSymbol").SelectedItem);
+            });
+        }
+
+        [Fact]
+        public void LastPriceBySymbol_AndMcxLots_AreReadFromTheFeedAndTheShippedFile()
+        {
+            Clear();
+            AddWithPickers("NSE", "TCS");
+            TestApp.Ui(() =>
+            {
+                var pu = MW.GetLastPriceAndVolume("TCS-EQ");
+                Assert.NotNull(pu.DivFormat);
+                Assert.True(pu.Price > 0 && pu.Volume > 0);
+                Call(MW, "PopulateMcxLots");
+                Assert.Equal(100, MW.mcxRatios["GOLD"].LotSize);
+                Assert.Equal(1250.0, MW.mcxRatios["NATURALGAS"].LotSizeRatio);
+            });
+            Clear();
+        }
+    }
+}
