@@ -497,18 +497,6 @@ namespace GALNOTIA
         /// </summary>
         private void mnuOrderbook_Click(object sender, CommandEventArgs e)
         {
-            if (m_ctlData == null)
-            {
-                // The first market watch opens the book from its constructor, before it becomes
-                // m_ctlData; they open once it is, leaving the active document as it was.
-                BeginInvoke(new MethodInvoker(() =>
-                {
-                    var active = m_DocMan.ActiveDocument;
-                    mnuOrderbook.PerformClick();
-                    m_DocMan.ActiveDocument = active;
-                }));
-                return;
-            }
             mnuOrderbook.Enabled = false;
             var control = OrderBook.GetInstance(this, m_ctlData);
             control.Dock = DockStyle.Fill;
@@ -537,18 +525,6 @@ namespace GALNOTIA
         /// </summary>
         private void mnuRmsHoldings_Click(object sender, CommandEventArgs e)
         {
-            if (m_ctlData == null)
-            {
-                // The first market watch opens the positions from its constructor, before it becomes
-                // m_ctlData; they open once it is, leaving the active document as it was.
-                BeginInvoke(new MethodInvoker(() =>
-                {
-                    var active = m_DocMan.ActiveDocument;
-                    mnuRmsHoldings.PerformClick();
-                    m_DocMan.ActiveDocument = active;
-                }));
-                return;
-            }
             mnuRmsHoldings.Enabled = false;
             var control = ctlHoldings.GetInstance(this, m_ctlData);
             control.Dock = DockStyle.Fill;

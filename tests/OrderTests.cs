@@ -215,7 +215,7 @@ namespace GALNOTIA.Tests
                 {
                     Book.dgvPending.ClearSelection();
                     PendingRow(ids[0]).Selected = true;
-                    // Delete's key-down and key-up messages, as the grid passes them on.
+                    // Delete: key-down, then key-up.
                     return new[] { 0x100, 0x101 }.SelectMany(msg => Dialogs(() => Book.GetType().GetMethod("ProcessKeyPreview", Any)
                         .Invoke(Book, new object[] { Message.Create(IntPtr.Zero, msg, (IntPtr)46, IntPtr.Zero) }), "Yes")).ToList();
                 });
@@ -397,7 +397,7 @@ namespace GALNOTIA.Tests
             Func<Contract, string, DataGridViewRow> row = (c, product) => holdings.AdminPositionDataGridView.Rows.Cast<DataGridViewRow>()
                 .FirstOrDefault(r => (string)r.Cells["tradingSymbol"].Value == c.StrTrdSymbol && (string)r.Cells["productType"].Value == product);
             Assert.True(TestApp.WaitFor(() => { holdings.GetPositions(); return row(abb, "CNC") != null && row(axis, "NRML") != null; }));
-            // MTM follows the live price: net quantity × LTP + net amount, LTP moving from the fetch.
+            // MTM = net qty × live LTP + net amount.
             double fetched = TestApp.Ui(() => holdings.PositionsMap["NSE_" + abb.Token + ":CNC"].Ltp);
             Assert.True(TestApp.WaitFor(() =>
             {

@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using System.Globalization;
 using Ray;
@@ -55,8 +56,26 @@ namespace GALNOTIA.DataFeed
         {
             var broadcaster = RayApi.Instance(Global.data_server, Global.feed_server).Broadcaster;
             broadcaster.MarketDataSource.MarketDataUpdateEvent += MarketDataSource_MarketDataUpdateEvent;
+            broadcaster.MarketDataSource.ScripInfoEvent += MarketDataSource_ScripInfoEvent;
             broadcaster.OrderDataSource.OrderUpdateEvent += OrderDataSource_OrderUpdateEvent;
             broadcaster.OrderDataSource.TradeUpdateEvent += OrderDataSource_TradeUpdateEvent;
+        }
+
+        /// <summary>
+        /// Puts the tick size and the price band of a scrip information answer on the contract
+        /// that asked for it.
+        /// </summary>
+        private void MarketDataSource_ScripInfoEvent(string json)
+        {
+            var data = JObject.Parse(json)["data"];
+            Dictionary<string, Contract> contracts;
+            Contract contract;
+            if (data == null || frmMain.GInstance == null || !frmMain.GInstance.ContractDictionary.TryGetValue((string)data["exchange"], out contracts)
+                || !contracts.TryGetValue((string)data["token"], out contract))
+                return;
+            contract.LTickSize = (double)data["tick_size"];
+            contract.Hpr = (double)data["upper_circuit"];
+            contract.Lpr = (double)data["lower_circuit"];
         }
 
         private void MarketDataSource_MarketDataUpdateEvent(RayTick tick)

@@ -156,7 +156,9 @@ namespace Ray
                 { "lower_circuit", inst.CircuitPct > 0 ? Math.Round(Math.Round(prev * (1 - inst.CircuitPct) / inst.Tick) * inst.Tick, inst.Decimals) : 0.0 },
                 { "ltp", _market.Price(inst, now) }, { "prev_close", prev }
             };
-            return Done(new Dictionary<string, object> { { "status", "success" }, { "message", "" }, { "data", data } });
+            var answer = Done(new Dictionary<string, object> { { "status", "success" }, { "message", "" }, { "data", data } });
+            Broadcaster.MarketDataSource.RaiseScripInfo(answer.Result);
+            return answer;
         }
 
         /// <summary>

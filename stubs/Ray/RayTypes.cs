@@ -151,6 +151,13 @@ namespace Ray
         public event Action<string> ContractNewScripEvent;
         public event Action<string> ContractRemoveScripEvent;
         public event Action<ExchangeMessage> ExchangeMessageUpdateEvent;
+        /// <summary>The scrip information answer of ScripinfoAsync, as its JSON text.</summary>
+        public event Action<string> ScripInfoEvent;
+
+        internal void RaiseScripInfo(string json)
+        {
+            ScripInfoEvent?.Invoke(json);
+        }
 
         public void SubscribeMktPriceFeed(List<Tuple<int, int>> exchangeTokens)
         {
