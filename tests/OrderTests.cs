@@ -238,7 +238,8 @@ namespace GALNOTIA.Tests
         {
             var infy = Equity("INFY");
             double ltp = Ltp(infy);
-            infy.LTickSize = 0.05;
+            // The tick size comes from the broker's scrip information, asked for when the symbol is added.
+            Assert.Equal(0.05, infy.LTickSize);
             // A trigger on the tick whose floating-point remainder by the tick is not 0.
             double trigger = Enumerable.Range(0, 40).Select(i => OnTick(ltp * 0.97, 0.05) - i * 0.05).Select(t => Math.Round(t, 2)).First(t => t % 0.05 > 0);
             var form = TestApp.Ui(() =>
