@@ -18,8 +18,8 @@ namespace GALNOTIA
         public static string AppName = "GALNOTIA";
         public static string AboutText = typeof(Global).Assembly.GetName().Version.ToString();
         public static string BrokerName = "velvivia";
-        public static string _brokerId;
-        public static string _registrationDetail;
+        public static string _brokerId = BrokerName;
+        public static string _registrationDetail = "";
         public static string _piQALink = "http://" + Settings.Default.WinServer + "/qa/";
         public static string IconPath = Path.Combine(Application.StartupPath, "Res", "galnotia.ico");
 

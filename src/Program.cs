@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using GALNOTIA.DataFeed;
-using Newtonsoft.Json.Linq;
 
 [assembly: InternalsVisibleTo("GALNOTIA.Tests")]
 
@@ -23,12 +22,9 @@ namespace GALNOTIA
             }
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            var login = JObject.Parse(Ray.RayApi.Instance(Global.data_server, Global.feed_server).LoginAsync(args[0], args[1]).Result);
-            if ((string)login["status"] != "success")
-            {
-                MessageBox.Show((string)login["message"], Global.AppName);
-                return;
-            }
+            // The broker session is opened with the login; a login the broker refuses is reported
+            // by the first market watch's profile request.
+            Ray.RayApi.Instance(Global.data_server, Global.feed_server).LoginAsync(args[0], args[1]).Wait();
             UserProfile.LoginId = args[0];
             frmMain.ClientID = args[0];
             frmMain.ClientPassword = args[1];

@@ -713,7 +713,10 @@ namespace GALNOTIA
         private DateTime _serverTimefetched;
         private string _timeDisplayed;
         private string _dateDisplayed;
-        private string _exchangeAll = "";
+        private string _exchangeAll
+        {
+            get { return string.Join(" ", UserProfile.Exchanges); }
+        }
 
         public frmMain()
         {
