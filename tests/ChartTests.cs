@@ -10,6 +10,7 @@ using AxPiCHARTLib;
 using Nevron.UI.WinForm.Controls;
 using PiCHARTLib;
 using Xunit;
+using static GALNOTIA.Tests.TestApp;
 
 namespace GALNOTIA.Tests
 {
@@ -21,66 +22,6 @@ namespace GALNOTIA.Tests
         private static frmMain Main
         {
             get { return TestApp.Main; }
-        }
-
-        private static object Call(object target, string name, params object[] args)
-        {
-            var method = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            try
-            {
-                return method.Invoke(target, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                throw e.InnerException;
-            }
-        }
-
-        private static void Click(object target, string handler)
-        {
-            Call(target, handler, target, null);
-        }
-
-        /// <summary>Runs the action, handing each dialog it opens to handle; message boxes are closed and their texts returned.</summary>
-        private static List<string> Dialogs(Action action, Action<Form> handle = null)
-        {
-            var texts = new List<string>();
-            var seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (var form in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (!form.Visible || !form.Modal || !seen.Add(form)) continue;
-                    if (form.GetType().Name.Contains("MessageBox"))
-                    {
-                        var text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                        texts.Add(text != null ? (string)text.GetValue(form) : form.Text);
-                        form.Close();
-                    }
-                    else if (handle != null) handle(form);
-                    else form.Close();
-                }
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-            return texts;
-        }
-
-        private static IEnumerable<Control> All(Control parent)
-        {
-            foreach (Control c in parent.Controls)
-            {
-                yield return c;
-                foreach (var inner in All(c)) yield return inner;
-            }
         }
 
         /// <summary>Answers a file dialog with a path.</summary>

@@ -10,6 +10,7 @@ using GALNOTIA.DataFeed;
 using GALNOTIA.Forms;
 using Nevron.UI.WinForm.Controls;
 using Xunit;
+using static GALNOTIA.Tests.TestApp;
 
 namespace GALNOTIA.Tests
 {
@@ -52,61 +53,15 @@ namespace GALNOTIA.Tests
             get { return Main._ddfUserMktWtchDictionary["Default"]; }
         }
 
-        private static object Field(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-        }
-
         private static ComboBox Combo(string name)
         {
             return (ComboBox)Field(MW, name);
-        }
-
-        private static object Call(object target, string name, params object[] args)
-        {
-            var method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .First(m => m.Name == name && m.GetParameters().Length == args.Length);
-            try
-            {
-                return method.Invoke(target, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                throw e.InnerException;
-            }
         }
 
         /// <summary>A key as the market watch's key preview gets it.</summary>
         private static void Key(Keys keys)
         {
             Call(MW, "TrappedKeyDown", new KeyEventArgs(keys));
-        }
-
-        /// <summary>Runs the action, closing the message boxes it shows; gives their texts.</summary>
-        private static List<string> Dialogs(Action action)
-        {
-            var texts = new List<string>();
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (var form in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (!form.Visible || !form.Modal || !form.GetType().Name.Contains("MessageBox")) continue;
-                    var text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                    texts.Add(text != null ? (string)text.GetValue(form) : form.Text);
-                    form.Close();
-                }
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-            return texts;
         }
 
         private static List<string> Rows()
@@ -199,6 +154,10 @@ namespace GALNOTIA.Tests
             TestApp.Ui(() =>
             {
                 Assert.Contains(infy, MW.m_symbols);
+                // The tick size and price band come with the broker's scrip information.
+                var contract = Main.ContractDictionary["NSE"].Values.First(c => c.StrTrdSymbol == "INFY-EQ");
+                Assert.Equal(0.05, contract.LTickSize);
+                Assert.True(contract.Lpr > 0 && contract.Hpr > contract.Lpr);
                 int users = Main.SymbolAcrossAllMktWtchDictionary[infy];
                 var refused = Dialogs(() => Key(Keys.Return));
                 Assert.Equal(new[] { "Script Already Present" }, refused);

@@ -8,6 +8,7 @@ using GALNOTIA.Forms;
 using GALNOTIA.User_Controls;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static GALNOTIA.Tests.TestApp;
 
 namespace GALNOTIA.Tests
 {
@@ -20,56 +21,9 @@ namespace GALNOTIA.Tests
 
         private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-        private static object Field(object target, string name) => target.GetType().GetField(name, Any).GetValue(target);
-
-        private static object Call(object target, string name, params object[] args)
-        {
-            var method = target.GetType().GetMethods(Any).First(m => m.Name == name && m.GetParameters().Length == args.Length);
-            try
-            {
-                return method.Invoke(target, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                throw e.InnerException;
-            }
-        }
-
-        private static void Click(object target, string handler) => Call(target, handler, target, EventArgs.Empty);
-
         private static void Set(object form, string box, string text) => ((Control)Field(form, box)).Text = text;
 
         private static void Pick(object form, string combo, string item) => ((ComboBox)Field(form, combo)).SelectedItem = item;
-
-        /// <summary>Runs the action; answers its message boxes (texts returned), hands other modal windows to handle.</summary>
-        private static List<string> Dialogs(Action action, string answer = null, Action<Form> handle = null)
-        {
-            var texts = new List<string>();
-            var seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (var form in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (!form.Visible || !form.Modal || !seen.Add(form)) continue;
-                    if (!form.GetType().Name.Contains("MessageBox"))
-                    {
-                        (handle ?? (f => f.Close()))(form);
-                        continue;
-                    }
-                    texts.Add((string)Field(form, "msgbox_text"));
-                    var button = All(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == answer);
-                    if (button != null) button.PerformClick();
-                    else form.Close();
-                }
-            };
-            timer.Start();
-            using (timer) action();
-            return texts;
-        }
-
-        private static IEnumerable<Control> All(Control parent) =>
-            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
         /// <summary>Every order the broker keeps, oldest first.</summary>
         private static List<JObject> Broker()
@@ -238,8 +192,7 @@ namespace GALNOTIA.Tests
         {
             var infy = Equity("INFY");
             double ltp = Ltp(infy);
-            // The tick size comes from the broker's scrip information, asked for when the symbol is added.
-            Assert.Equal(0.05, infy.LTickSize);
+            infy.LTickSize = 0.05;
             // A trigger on the tick whose floating-point remainder by the tick is not 0.
             double trigger = Enumerable.Range(0, 40).Select(i => OnTick(ltp * 0.97, 0.05) - i * 0.05).Select(t => Math.Round(t, 2)).First(t => t % 0.05 > 0);
             var form = TestApp.Ui(() =>

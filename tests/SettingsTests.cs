@@ -12,6 +12,7 @@ using GALNOTIA.DataFeed;
 using GALNOTIA.Forms;
 using GALNOTIA.User_Controls;
 using Xunit;
+using static GALNOTIA.Tests.TestApp;
 
 namespace GALNOTIA.Tests
 {
@@ -31,62 +32,6 @@ namespace GALNOTIA.Tests
         private static string UserFile
         {
             get { return Application.StartupPath + "\\Res\\userSettings.xml"; }
-        }
-
-        private static object Field(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-        }
-
-        private static object Call(object target, string name, params object[] args)
-        {
-            var method = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            try
-            {
-                return method.Invoke(target, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                throw e.InnerException;
-            }
-        }
-
-        /// <summary>
-        /// Runs the action; message boxes it shows are answered with <paramref name="answer"/> (or
-        /// closed) and their texts returned; other modal windows go to <paramref name="handle"/>.
-        /// </summary>
-        private static List<string> Dialogs(Action action, string answer = null, Action<Form> handle = null)
-        {
-            var texts = new List<string>();
-            var seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (var form in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (!form.Visible || !form.Modal || !seen.Add(form)) continue;
-                    if (form.GetType().Name.Contains("MessageBox"))
-                    {
-                        var text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                        texts.Add(text != null ? (string)text.GetValue(form) : form.Text);
-                        var button = form.Controls.OfType<Button>().FirstOrDefault(b => answer != null && b.Text.Replace("&", "") == answer);
-                        if (button != null) button.PerformClick();
-                        else form.Close();
-                    }
-                    else if (handle != null) handle(form);
-                    else form.Close();
-                }
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-            return texts;
         }
 
         /// <summary>The settings dialog, loaded, showing the named page.</summary>

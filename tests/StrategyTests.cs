@@ -13,6 +13,7 @@ using Modulus.Evo2.Interfaces;
 using Modulus.TradeScript;
 using Nevron.UI.WinForm.Controls;
 using Xunit;
+using static GALNOTIA.Tests.TestApp;
 
 namespace GALNOTIA.Tests
 {
@@ -45,65 +46,9 @@ namespace GALNOTIA.Tests
             type.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target is Type ? null : target, value);
         }
 
-        private static object Call(object target, string name, params object[] args)
-        {
-            MethodInfo method = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            try
-            {
-                return method.Invoke(target, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                throw e.InnerException;
-            }
-        }
-
-        /// <summary>Runs a button or command handler of the target.</summary>
-        private static void Click(object target, string handler)
-        {
-            Call(target, handler, target, null);
-        }
-
         private static string Text(object target, string control)
         {
             return Field<Control>(target, control).Text;
-        }
-
-        /// <summary>
-        /// Runs the action; message boxes it shows are closed and their texts returned, other
-        /// dialogs go to <paramref name="handle"/>, and <paramref name="tick"/> runs meanwhile.
-        /// </summary>
-        private static List<string> Dialogs(Action action, Action<Form> handle = null, Action tick = null)
-        {
-            var texts = new List<string>();
-            var seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (!form.Visible || !form.Modal || !seen.Add(form)) continue;
-                    if (form.GetType().Name.Contains("MessageBox"))
-                    {
-                        FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                        texts.Add(text != null ? (string)text.GetValue(form) : form.Text);
-                        form.Close();
-                    }
-                    else if (handle != null) handle(form);
-                    else form.Close();
-                }
-                if (tick != null) tick();
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-            return texts;
         }
 
         /// <summary>Fills the settings dialog as the user would: statements, then "tag,max,min,step" variables.</summary>

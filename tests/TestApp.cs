@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using GALNOTIA.DataFeed;
@@ -87,6 +89,76 @@ namespace GALNOTIA.Tests
         public static void Ui(Action action)
         {
             Ui(() => { action(); return 0; });
+        }
+
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>The value of a field of the target (of the type itself, for a static one).</summary>
+        public static object Field(object target, string name)
+        {
+            return target.GetType().GetField(name, Any).GetValue(target);
+        }
+
+        /// <summary>Calls the target's method of that name taking that many arguments.</summary>
+        public static object Call(object target, string name, params object[] args)
+        {
+            var method = target.GetType().GetMethods(Any).First(m => m.Name == name && m.GetParameters().Length == args.Length);
+            try
+            {
+                return method.Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        /// <summary>Runs a button, menu or command handler of the target.</summary>
+        public static void Click(object target, string handler)
+        {
+            Call(target, handler, target, null);
+        }
+
+        public static IEnumerable<Control> All(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+
+        /// <summary>
+        /// Runs the action; message boxes it shows are closed and their texts returned, other modal
+        /// windows go to handle (or are closed), and tick runs meanwhile.
+        /// </summary>
+        public static List<string> Dialogs(Action action, Action<Form> handle = null, Action tick = null)
+        {
+            return Dialogs(action, null, handle, tick);
+        }
+
+        /// <summary>As Dialogs, answering each message box with the button of that text.</summary>
+        public static List<string> Dialogs(Action action, string answer, Action<Form> handle = null, Action tick = null)
+        {
+            var texts = new List<string>();
+            var seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (!form.Visible || !form.Modal || !seen.Add(form)) continue;
+                    if (form.GetType().Name.Contains("MessageBox"))
+                    {
+                        texts.Add((string)Field(form, "msgbox_text"));
+                        var button = All(form).OfType<Button>().FirstOrDefault(b => answer != null && b.Text.Replace("&", "") == answer);
+                        if (button != null) button.PerformClick();
+                        else form.Close();
+                    }
+                    else if (handle != null) handle(form);
+                    else form.Close();
+                }
+                if (tick != null) tick();
+            };
+            timer.Start();
+            using (timer) action();
+            return texts;
         }
 
         /// <summary>Waits until the condition, checked on the UI thread, holds.</summary>
