@@ -253,22 +253,28 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
-        public void Themes_SetTheWatchColours_GridLines_AndTickChartStyle()
+        public void Themes_FromTheStyleMenu_SetTheWatchColours_GridLines_AndTickChartStyle()
         {
             Clear();
             TestApp.Ui(() => MW.LoadSymbols(new List<string> { Key("NSE", "ITC-EQ") }));
+            string kept = GALNOTIA.Properties.Settings.Default.Style;
             TestApp.Ui(() =>
             {
                 var chart = (DataGridViewTickChartCell)MW.dgvPrices.Rows[0].Cells["Chart"];
-                MW.UpdateGridColorsAndIcons("DarkTheme", true);
+                Main.mnuMWGridLines.Checked = false;
+                Main.mnuMWGridLines.PerformClick();
+                Main.mnuStyle.Commands.First(c => c.Properties.Text == "DarkTheme").PerformClick();
                 Assert.Equal(Color.FromArgb(34, 34, 34).ToArgb(), MW.BackColor.ToArgb());
                 Assert.Equal(DataGridViewTickChartCell.DisplayStyles.SineWaveFill, chart.DispalyStyle);
                 Assert.True(Main.mnuMWGridLines.Checked);
-                MW.UpdateGridColorsAndIcons("Office2007Blue", false);
+                Main.mnuMWGridLines.PerformClick();
+                Main.mnuStyle.Commands.First(c => c.Properties.Text == "Office2007Blue").PerformClick();
                 Assert.Equal(Color.FromArgb(183, 215, 255).ToArgb(), MW.BackColor.ToArgb());
                 Assert.Equal(DataGridViewTickChartCell.DisplayStyles.SineWave, chart.DispalyStyle);
                 Assert.Equal(DataGridViewCellBorderStyle.None, MW.dgvPrices.CellBorderStyle);
                 Assert.False(Main.mnuMWGridLines.Checked);
+                Assert.Equal("Office2007Blue", GALNOTIA.Properties.Settings.Default.Style);
+                Main.m_Style = GALNOTIA.Properties.Settings.Default.Style = kept;
             });
         }
 
