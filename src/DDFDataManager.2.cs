@@ -6,7 +6,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Global = GALNOTIA.Global;
 using GALNOTIA.DataFeed;
@@ -53,29 +52,11 @@ namespace GALNOTIA
         }
 
         /// <summary>
-        /// Removes every queued message in the given range for this window; the empty-bodied loop
-        /// repeats until PeekMessage finds no more.
+        /// Removes every queued message in the given range for this window.
         /// </summary>
         private void RemovePendingMessages(int msgMin, int msgMax)
         {
-            const int PM_REMOVE = 1;
-            // Reading Handle on a disposed control would throw, so the purge is skipped after
-            // disposal.
-            if (IsDisposed)
-                return;
-            MSG msg = new MSG();
-            IntPtr hwnd = Handle;
-            try
-            {
-                while (PeekMessage(ref msg, new HandleRef(this, hwnd), msgMin, msgMax, PM_REMOVE)) ;
-            }
-            catch (EntryPointNotFoundException)
-            {
-                // Without the Win32 message queue (Mono on Linux) there is nothing to purge.
-            }
-            catch (DllNotFoundException)
-            {
-            }
+            UnmanagedMethods.RemovePendingMessages(this, msgMin, msgMax);
         }
         //Functions associated with keyboard pressed events
         private void TrappedKeyDown(KeyEventArgs e)

@@ -6,7 +6,6 @@ using GALNOTIA;
 
 using System.Timers;
 using System.Runtime.CompilerServices;
-using System.Runtime.InteropServices;
 using Microsoft.Office.Interop.Excel;
 namespace GALNOTIA
 {
@@ -125,22 +124,6 @@ namespace GALNOTIA
 		}
 
 		#region "SHOW MOUSE CURSO"
-		/// <summary>
-		/// Sequential layout keeps the declared field order for marshalling. Do not reorder or
-		/// insert fields.
-		/// </summary>
-		[StructLayout(LayoutKind.Sequential)]
-		private struct MSG
-		{
-			public IntPtr hwnd;
-			public int message;
-			public IntPtr wParam;
-			public IntPtr lParam;
-			public int time;
-			public int pt_x;
-			public int pt_y;
-		}
-
 		private delegate void NewTimestampDelegate(object sender, ddfplus.Client.NewTimestampEventArgs e);
 		private delegate void NewConnectionStatusDelegate(object sender, ddfplus.Net.StatusChangeEventArgs e);
 

@@ -183,9 +183,6 @@ namespace GALNOTIA
         public NCommand ctmBasicAlert;
         private NCommand btnSearch;
 
-        [DllImport("user32.dll", EntryPoint = "PeekMessage", CharSet = CharSet.Auto)]
-        private static extern bool PeekMessage([In, Out] ref MSG msg, HandleRef hwnd, int msgMin, int msgMax, int remove);
-
         [DllImport("user32.dll", EntryPoint = "ToUnicode", CharSet = CharSet.Unicode)]
         private static extern int ToUnicode(uint virtualKeyCode, uint scanCode, byte[] keyboardState, StringBuilder receivingBuffer, int bufferSize, uint flags);
 

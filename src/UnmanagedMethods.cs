@@ -45,6 +45,21 @@ namespace GALNOTIA
         [DllImport("user32.dll", EntryPoint = "SetForegroundWindow")]
         private static extern bool NativeSetForegroundWindow(IntPtr hWnd);
 
+        [StructLayout(LayoutKind.Sequential)]
+        private struct MSG
+        {
+            public IntPtr hwnd;
+            public int message;
+            public IntPtr wParam;
+            public IntPtr lParam;
+            public int time;
+            public int pt_x;
+            public int pt_y;
+        }
+
+        [DllImport("user32.dll", EntryPoint = "PeekMessage", CharSet = CharSet.Auto)]
+        private static extern bool NativePeekMessage([In, Out] ref MSG msg, HandleRef hwnd, int msgMin, int msgMax, int remove);
+
         [DllImport("winmm.dll", EntryPoint = "PlaySound", CharSet = CharSet.Auto)]
         private static extern bool NativePlaySound(string pszSound, int hmod, int fdwSound);
 
@@ -126,6 +141,19 @@ namespace GALNOTIA
             if (form == null) return false;
             form.Activate();
             return true;
+        }
+
+        /// <summary>
+        /// Removes every message in the range queued for the control (PM_REMOVE). Where there is no
+        /// Windows message queue, nothing of this kind is queued, so there is nothing to remove.
+        /// </summary>
+        public static void RemovePendingMessages(Control control, int msgMin, int msgMax)
+        {
+            // Reading Handle on a disposed control would throw or recreate it.
+            if (control.IsDisposed) return;
+            var msg = new MSG();
+            var window = new HandleRef(control, control.Handle);
+            Native(() => { while (NativePeekMessage(ref msg, window, msgMin, msgMax, 1)) ; });
         }
 
         /// <summary>Plays a sound file (SoundFlags.FILENAME), waiting for it unless ASYNC is given.</summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.ComponentModel;
 using Nevron.UI.WinForm.Docking;
@@ -44,23 +43,6 @@ namespace GALNOTIA.User_Controls
         bool FilterFlagPending; bool FilterFlagComplete;
 
         bool _escapekey;
-
-        [StructLayout(LayoutKind.Sequential)]
-        private struct MSG
-        {
-            public IntPtr hwnd;
-            public int message;
-            public IntPtr wParam;
-            public IntPtr lParam;
-            public int time;
-            public int pt_x;
-            public int pt_y;
-        }
-
-        [DllImport("user32.dll", CharSet = CharSet.Auto)]
-        static extern bool PeekMessage([In, Out] ref MSG msg, HandleRef hwnd, int msgMin,
-            int msgMax, int remove);
-
 
         System.Windows.Forms.Control cntObject, CompletePreviousControl, PendingPReviousControl;
 
@@ -315,23 +297,7 @@ namespace GALNOTIA.User_Controls
         /// </summary>       
         private void RemovePendingMessages(int msgMin, int msgMax)
         {
-            // Reading Handle on a disposed control throws, so this checks first.
-            if (this.IsDisposed)
-                return;
-
-            MSG msg = new MSG();
-            IntPtr hWnd = this.Handle;
-            try
-            {
-                while (PeekMessage(ref msg, new HandleRef(this, hWnd), msgMin, msgMax, 1)) ;
-            }
-            catch (EntryPointNotFoundException)
-            {
-                // Without the Win32 message queue (Mono on Linux) there is nothing to purge.
-            }
-            catch (DllNotFoundException)
-            {
-            }
+            UnmanagedMethods.RemovePendingMessages(this, msgMin, msgMax);
         }
 
         /// <summary>

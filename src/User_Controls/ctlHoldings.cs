@@ -177,25 +177,6 @@ namespace GALNOTIA.User_Controls
 
 
         /// <summary>
-        /// Imported so pending character messages can be pulled off the thread's queue and dropped
-        /// after a key is handled here.
-        /// </summary>
-        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
-        private struct MSG
-        {
-            public IntPtr hwnd;
-            public int message;
-            public IntPtr wParam;
-            public IntPtr lParam;
-            public int time;
-            public int pt_x;
-            public int pt_y;
-        }
-
-        [System.Runtime.InteropServices.DllImport("user32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
-        private static extern bool PeekMessage([System.Runtime.InteropServices.In, System.Runtime.InteropServices.Out] ref MSG msg, System.Runtime.InteropServices.HandleRef hwnd, int msgMin, int msgMax, int remove);
-
-        /// <summary>
         /// Raises a key-down for every key message except character messages, so F1/F2 reach this
         /// control before the grid handles them.
         /// </summary>
@@ -227,13 +208,7 @@ namespace GALNOTIA.User_Controls
         /// </summary>
         private void RemovePendingMessages(int msgMin, int msgMax)
         {
-            // Reading Handle on a disposed control would try to recreate it, so nothing is done
-            // after disposal.
-            if (IsDisposed) return;
-            MSG msg = default(MSG);
-            do
-            {
-            } while (PeekMessage(ref msg, new System.Runtime.InteropServices.HandleRef(this, Handle), msgMin, msgMax, 1));
+            UnmanagedMethods.RemovePendingMessages(this, msgMin, msgMax);
         }
 
         /// <summary>
