@@ -887,9 +887,13 @@ namespace GALNOTIA
         private void cboTechnicalAnalysis_DropDownClosed(object sender, EventArgs e)
         {
             cboTechnicalAnalysis.Visible = false;
-            var itemText = cboTechnicalAnalysis.GetItemText(cboTechnicalAnalysis.SelectedItem);
-            if (string.IsNullOrEmpty(itemText)) itemText = cboTechnicalAnalysis.Text;
-            if (string.IsNullOrEmpty(itemText) || !Global.IndicatorNameMapped.ContainsKey(itemText))
+            var itemText = cboTechnicalAnalysis.SelectedItem == null ? cboTechnicalAnalysis.Text : cboTechnicalAnalysis.GetItemText(cboTechnicalAnalysis.SelectedItem);
+            if (string.IsNullOrEmpty(itemText))
+            {
+                ResetTechAnalysis();
+                return;
+            }
+            if (!Global.IndicatorNameMapped.ContainsKey(itemText))
             {
                 _techAnalysis = false;
                 EnableMenuItems();

@@ -697,6 +697,8 @@ namespace GALNOTIA
                     MessageBoxIcon.Warning);
                 _hidecnt = 0;
                 _showcnt = 0;
+                cboTechnicalAnalysis.SelectedItem = null;
+                m_frmMain.cboTechnicalAnalysisFixed.SelectedItem = null;
                 EnableMenuItems();
                 return;
             }
@@ -788,6 +790,8 @@ namespace GALNOTIA
                     MessageBoxIcon.Warning);
                 _hidecnt = 0;
                 _showcnt = 0;
+                cboTechnicalAnalysis.SelectedItem = null;
+                m_frmMain.cboTechnicalAnalysisFixed.SelectedItem = null;
                 EnableMenuItems();
                 return;
             }

@@ -347,6 +347,7 @@ namespace GALNOTIA
             this.mnuFilePiLock.Properties.BeginGroup = true;
             this.mnuFilePiLock.Click += new CommandEventHandler(this.mnuFilePiLock_Click);
             this.mnuViewIndices.Properties.Text = "Market Indices";
+            this.mnuViewIndices.Click += new CommandEventHandler(this.mnuViewIndices_Click);
             this.mnuMWGridLines.Properties.Text = "Market Watch Grid Lines";
             this.mnuMWGridLines.Click += new CommandEventHandler(this.mnuMWGridLines_Click);
             this.mnuText.Properties.Text = "Text";
@@ -776,6 +777,21 @@ namespace GALNOTIA
         {
             mnuMWGridLines.Checked = !mnuMWGridLines.Checked;
             UpdateStyle(false);
+        }
+
+        private void mnuViewIndices_Click(object sender, CommandEventArgs e)
+        {
+            var indicesWindow = frmMarketIndices.Instance(this, m_ctlData);
+            mnuViewIndices.Checked = !indicesWindow.Visible;
+            if (!mnuViewIndices.Checked)
+            {
+                indicesWindow.Hide();
+                return;
+            }
+            if (UserApplicationSettings != null)
+                frmMarketIndices.MIndex = UserApplicationSettings.MarketIndicesSettings.MarketIndicesMap;
+            indicesWindow.Show();
+            indicesWindow.SubscribeIndex();
         }
 
         private void m_DocMan_ActiveDocumentChanged(object sender, EventArgs e)

@@ -540,7 +540,7 @@ namespace GALNOTIA
 		{
             if (this.m_ActiveChart != null)
 			{
-				string itemText = this.cboTechnicalAnalysisFixed.GetItemText(this.cboTechnicalAnalysisFixed.SelectedItem);
+				string itemText = this.cboTechnicalAnalysisFixed.SelectedItem == null ? "" : this.cboTechnicalAnalysisFixed.GetItemText(this.cboTechnicalAnalysisFixed.SelectedItem);
 				// Both empty means nothing was picked or typed, so any applied analysis is reset.
 				if (string.IsNullOrEmpty(this.cboTechnicalAnalysisFixed.SelectedText) && string.IsNullOrEmpty(itemText))
 				{

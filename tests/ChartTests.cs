@@ -218,7 +218,7 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
-        public void Indicators_OverlayOrOwnPanel_AtMostTen_AndReset()
+        public void Indicators_OverlayOrOwnPanel_AtMostTen_AndResetFromEitherPicker()
         {
             Run(() =>
             {
@@ -237,17 +237,21 @@ namespace GALNOTIA.Tests
                 Assert.Equal(0, x.get_SeriesPanel("EMA 1"));
                 for (var i = 0; i < 7; i++) chart.AddIndicator("Exponential Moving Average");
                 Assert.Equal(15, x.SeriesCount);
-                var refused = Dialogs(() => chart.AddIndicator("Average True Range"));
+                Main.cboTechnicalAnalysisFixed.SelectedItem = "Average True Range";
+                var refused = Dialogs(() => Click(Main, "cboTechnicalAnalysisFixed_DropDownClosed"));
                 Assert.Contains("Maximum indicators added in the chart.", refused);
                 Assert.Equal(15, x.SeriesCount);
 
-                chart.ResetTechAnalysis();
+                // A picker closed with nothing picked resets the indicators.
+                Click(Main, "cboTechnicalAnalysisFixed_DropDownClosed");
                 Assert.Equal(5, x.SeriesCount);
                 Assert.Equal(2, x.PanelCount);
                 Assert.Empty(chart.addedIndicatorMap);
                 Assert.DoesNotContain(chart.m_horzLines.Keys, k => k.Contains("over"));
                 chart.AddIndicator("Relative Strength Index");
                 Assert.Equal(2, x.get_SeriesPanel("RSI 1"));
+                Click(chart, "cboTechnicalAnalysis_DropDownClosed");
+                Assert.Equal(5, x.SeriesCount);
             });
         }
 

@@ -350,6 +350,21 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
+        public void MarketIndices_ClosedWithItsX_AreShownAgainAndHiddenFromTheViewMenu()
+        {
+            TestApp.Ui(() =>
+            {
+                frmMarketIndices.Instance(Main, MW).Close();
+                Main.mnuViewIndices.PerformClick();
+                var indices = Application.OpenForms.OfType<frmMarketIndices>().Single();
+                Assert.True(indices.Visible && Main.mnuViewIndices.Checked);
+                Assert.NotEmpty(((ListView)Field(indices, "lvIndices")).Items);
+                Main.mnuViewIndices.PerformClick();
+                Assert.False(indices.Visible || Main.mnuViewIndices.Checked);
+            });
+        }
+
+        [Fact]
         public void MenuEntries_OpenTheOrderWindow_ScriptProperties_BasicAlert_AndSnapQuote()
         {
             Clear();

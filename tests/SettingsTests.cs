@@ -74,6 +74,20 @@ namespace GALNOTIA.Tests
             return listener;
         }
 
+        /// <summary>A zip of the named entries, each holding text, written with the framework's zip classes (ZipArchiveMode.Create is 1).</summary>
+        private static byte[] Zip(string text, params string[] names)
+        {
+            var zip = new MemoryStream();
+            var zipType = Assembly.Load("System.IO.Compression, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089").GetType("System.IO.Compression.ZipArchive");
+            using (dynamic archive = Activator.CreateInstance(zipType, zip, Enum.ToObject(zipType.Assembly.GetType("System.IO.Compression.ZipArchiveMode"), 1), true))
+            {
+                foreach (var name in names)
+                    using (var writer = new StreamWriter((Stream)archive.CreateEntry(name).Open()))
+                        writer.Write(text);
+            }
+            return zip.ToArray();
+        }
+
         #endregion
 
         [Fact]
@@ -335,6 +349,37 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
+        public void ExcelUpdate_FillsTheExcelTradingFolder_AndTheMenuListsTheServedWorkbook()
+        {
+            // The build makes this folder beside GALNOTIA.exe; the test host runs from its own folder.
+            var folder = Directory.CreateDirectory(Path.Combine(Application.StartupPath, "ExcelTrading")).FullName;
+            string host;
+            var listener = Serve(new Dictionary<string, byte[]>
+            {
+                { "/updater/chart1.txt", Encoding.ASCII.GetBytes("excel#1#12/11/2026\n") },
+                { "/upload/Excel/excel.zip", Zip("Exchange,Symbol,Qty\n", "Orders.xls") }
+            }, out host);
+            var winser = Global.winser;
+            try
+            {
+                Global.winser = host;
+                TestApp.Ui(() =>
+                {
+                    Call(Main, "ChartTime");
+                    Main.MasterExcelLoaded = false;
+                    Main.DisplayExcelTrading();
+                    Assert.Contains("Orders.xls", Main.mnuExcelTrading.Commands.Select(c => c.Properties.Text));
+                });
+            }
+            finally
+            {
+                Global.winser = winser;
+                listener.Close();
+                foreach (var file in Directory.GetFiles(folder)) File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void StartUpConfigurationIsReadFromTheServedChartFileAndStocksAreUpdated()
         {
             var stocks = Path.Combine(Application.StartupPath, "Res", "Data", "Stocks");
@@ -345,20 +390,11 @@ namespace GALNOTIA.Tests
                 Directory.CreateDirectory(Path.GetDirectoryName(copy));
                 File.Copy(file, copy);
             }
-            // The update zip, written with the framework's zip classes (ZipArchiveMode.Create is 1).
-            var zip = new MemoryStream();
-            var zipType = Assembly.Load("System.IO.Compression, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089").GetType("System.IO.Compression.ZipArchive");
-            using (dynamic archive = Activator.CreateInstance(zipType, zip, Enum.ToObject(zipType.Assembly.GetType("System.IO.Compression.ZipArchiveMode"), 1), true))
-            {
-                foreach (var name in new[] { "NSE/Nifty50.workspace", "BSE/BSEIT.workspace" })
-                    using (var writer = new StreamWriter((Stream)archive.CreateEntry(name).Open()))
-                        writer.Write("1001\n1005\n");
-            }
             string host;
             var listener = Serve(new Dictionary<string, byte[]>
             {
                 { "/updater/chart1.txt", Encoding.ASCII.GetBytes("NSE#09:05#15:25 MCX#10:00#23:00 td#12/11/2026 pd#12/10/2026 stocks#1#1/1/2099\n") },
-                { "/updater/new-3/Stocks.zip", zip.ToArray() },
+                { "/updater/new-3/Stocks.zip", Zip("1001\n1005\n", "NSE/Nifty50.workspace", "BSE/BSEIT.workspace") },
                 { "/updater/version.txt", Encoding.ASCII.GetBytes("99.0.0") }
             }, out host);
             var winser = Global.winser;

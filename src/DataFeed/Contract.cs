@@ -17,7 +17,7 @@ namespace GALNOTIA.DataFeed
         public string StrSeries { get; set; }
         public string StrInstType { get; set; }
         public string StrExpiryDate { get; set; }
-        public string DtExpiryData { get; set; }
+        public string DtExpiryData { get { return StrExpiryDate; } }
         public string StrikePrice { get; set; }
         public string StrOptionType { get; set; }
         public string MarketType { get; set; }

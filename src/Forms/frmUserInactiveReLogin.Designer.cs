@@ -116,7 +116,7 @@ namespace GALNOTIA.Forms
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 15F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(269, 224);
+            this.ClientSize = new System.Drawing.Size(269, 250);
             this.CloseButton = false;
             this.Controls.Add(this.frmMainExitPIBTN);
             this.Controls.Add(this.label1);

@@ -382,7 +382,7 @@ namespace GALNOTIA.User_Controls
             this.txtBuyQty.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.txtBuyVal.AutoSize = false;
             this.txtBuyVal.Name = "txtBuyVal";
-            this.txtBuyVal.Size = new System.Drawing.Size(110, 17);
+            this.txtBuyVal.Size = new System.Drawing.Size(160, 17);
             this.txtBuyVal.Text = "BV : 0.00";
             this.txtBuyVal.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.txtSellQty.AutoSize = false;
@@ -392,7 +392,7 @@ namespace GALNOTIA.User_Controls
             this.txtSellQty.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.txtSellVal.AutoSize = false;
             this.txtSellVal.Name = "txtSellVal";
-            this.txtSellVal.Size = new System.Drawing.Size(110, 17);
+            this.txtSellVal.Size = new System.Drawing.Size(160, 17);
             this.txtSellVal.Text = "SV : 0.00";
             this.txtSellVal.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.txtNetQty.AutoSize = false;
@@ -402,7 +402,7 @@ namespace GALNOTIA.User_Controls
             this.txtNetQty.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.txtNetVal.AutoSize = false;
             this.txtNetVal.Name = "txtNetVal";
-            this.txtNetVal.Size = new System.Drawing.Size(110, 17);
+            this.txtNetVal.Size = new System.Drawing.Size(160, 17);
             this.txtNetVal.Text = "NV : 0.00";
             this.txtNetVal.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.footerPanel.Controls.Add(this.nStatusBar1);

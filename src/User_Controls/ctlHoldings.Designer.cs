@@ -383,7 +383,7 @@ namespace GALNOTIA.User_Controls
             this.txtBuyQty.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.txtBuyValue.AutoSize = false;
             this.txtBuyValue.Name = "txtBuyValue";
-            this.txtBuyValue.Size = new System.Drawing.Size(120, 17);
+            this.txtBuyValue.Size = new System.Drawing.Size(160, 17);
             this.txtBuyValue.Text = "BV : 0.00";
             this.txtBuyValue.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.txtSellQty.AutoSize = false;
@@ -393,7 +393,7 @@ namespace GALNOTIA.User_Controls
             this.txtSellQty.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.txtSellValue.AutoSize = false;
             this.txtSellValue.Name = "txtSellValue";
-            this.txtSellValue.Size = new System.Drawing.Size(120, 17);
+            this.txtSellValue.Size = new System.Drawing.Size(160, 17);
             this.txtSellValue.Text = "SV : 0.00";
             this.txtSellValue.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.txtNetQty.AutoSize = false;
@@ -403,12 +403,12 @@ namespace GALNOTIA.User_Controls
             this.txtNetQty.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.txtNetValue.AutoSize = false;
             this.txtNetValue.Name = "txtNetValue";
-            this.txtNetValue.Size = new System.Drawing.Size(120, 17);
+            this.txtNetValue.Size = new System.Drawing.Size(160, 17);
             this.txtNetValue.Text = "NV : 0.00";
             this.txtNetValue.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.txtM2M.AutoSize = false;
             this.txtM2M.Name = "txtM2M";
-            this.txtM2M.Size = new System.Drawing.Size(120, 17);
+            this.txtM2M.Size = new System.Drawing.Size(160, 17);
             this.txtM2M.Text = "M2M : 0.00";
             this.txtM2M.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.footerPanel.Controls.Add(this.tradeBookNStatusBar);
