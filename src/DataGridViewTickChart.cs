@@ -82,12 +82,6 @@ namespace GALNOTIA
             }
         }
 
-        /// <summary>The ticks the chart shows, oldest first.</summary>
-        public IList<double> Ticks
-        {
-            get { return _ticks.AsReadOnly(); }
-        }
-
         /// <summary>Adds a tick at the right end of the chart.</summary>
         public void UpdateTickChart(double price)
         {

@@ -52,18 +52,6 @@ namespace GALNOTIA
             Size = new Size(600, 150);
         }
 
-        /// <summary>The lines of the exchange-message tab, newest first.</summary>
-        public ListView ExchangeMessages
-        {
-            get { return _exchangeList; }
-        }
-
-        /// <summary>The lines of the orders-and-alerts tab, newest first.</summary>
-        public ListView OrdersAndAlerts
-        {
-            get { return _ordersList; }
-        }
-
         private ListView CreateList(string name)
         {
             var list = new ListView

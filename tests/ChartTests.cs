@@ -440,18 +440,17 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
-        public void Print_OpensThePrintDialogForTheActiveChart()
+        public void Print_OpensADialogForTheActiveChartOnly()
         {
             Run(() =>
             {
                 Open(Symbols(1)[0]);
-                var shown = new List<Form>();
-                Dialogs(() => Click(Main, "cmdPrintChart_Click"), f =>
-                {
-                    shown.Add(f);
-                    f.Close();
-                });
-                Assert.Equal("Print", shown.Single().Text);
+                var shown = 0;
+                Dialogs(() => Click(Main, "cmdPrintChart_Click"), f => { shown++; f.Close(); });
+                Assert.Equal(1, shown);
+                Main.m_DocMan.ActiveDocument = Main.m_DocMan.GetDocumentByText("Default MW");
+                Dialogs(() => Click(Main, "cmdPrintChart_Click"), f => { shown++; f.Close(); });
+                Assert.Equal(1, shown);
             });
         }
 

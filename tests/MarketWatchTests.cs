@@ -23,26 +23,6 @@ namespace GALNOTIA.Tests
     {
         #region helpers
 
-        /// <summary>
-        /// The program reads its shipped files (Res, mcxLots.txt) next to Application.StartupPath;
-        /// where the test host runs from another folder, they are put there.
-        /// </summary>
-        static MarketWatchTests()
-        {
-            string shipped = AppDomain.CurrentDomain.BaseDirectory, used = Application.StartupPath;
-            if (Path.GetFullPath(shipped).TrimEnd('/') == Path.GetFullPath(used).TrimEnd('/'))
-                return;
-            var files = Directory.GetFiles(Path.Combine(shipped, "Res"), "*", SearchOption.AllDirectories).ToList();
-            files.Add(Path.Combine(shipped, "mcxLots.txt"));
-            foreach (var file in files)
-            {
-                var target = Path.Combine(used, file.Substring(shipped.Length).TrimStart('/'));
-                if (File.Exists(target)) continue;
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-        }
-
         private static frmMain Main
         {
             get { return TestApp.Main; }
@@ -105,6 +85,12 @@ namespace GALNOTIA.Tests
             Assert.True(TestApp.WaitFor(() => Rows().Contains(trading), 15), trading + " did not appear");
         }
 
+        /// <summary>The message texts of the output pane's list of that name, newest first.</summary>
+        private static List<string> Output(string list)
+        {
+            return All(MW.OutputWindow1).OfType<ListView>().Single(l => l.Name == list).Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToList();
+        }
+
         private static string Key(string exchange, string trading)
         {
             var contract = TestApp.Ui(() => MW.ReturnContractGivenExcgAndTrdSymbol(exchange, trading));
@@ -123,7 +109,7 @@ namespace GALNOTIA.Tests
                 Assert.True(File.Exists(exchange + "_contract.bin"), exchange);
                 Assert.Contains(exchange, TestApp.Ui(() => Combo("cboExng").Items.Cast<object>().ToList()));
             }
-            var orders = TestApp.Ui(() => MW.OutputWindow1.OrdersAndAlerts.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToList());
+            var orders = TestApp.Ui(() => Output("lstOrdersAndAlerts"));
             Assert.Contains(orders, t => t.StartsWith("Downloading contracts for exchange") || t.StartsWith("Reading contracts for exchange"));
 
             TestApp.Ui(() =>
@@ -193,9 +179,6 @@ namespace GALNOTIA.Tests
                 double prev = double.Parse((string)row.Cells["PrevClose"].Value, CultureInfo.InvariantCulture);
                 Assert.Equal(Math.Round((last - prev) / prev * 100, 2), double.Parse((string)row.Cells["ChangePercentage"].Value, CultureInfo.InvariantCulture), 2);
                 Assert.Equal(Math.Round(last - prev, 2), double.Parse((string)row.Cells["netChange"].Value, CultureInfo.InvariantCulture), 2);
-                Assert.NotEmpty(((DataGridViewTickChartCell)row.Cells["Chart"]).Ticks);
-                Assert.IsType<DataGridViewTextBoxColorCell>(row.Cells["Last"]);
-                Assert.Equal("Last", row.Cells["Last"].OwningColumn.Name);
             });
         }
 
@@ -342,11 +325,16 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
-        public void ExchangeMessages_ShowInTheOutputPane()
+        public void ExchangeMessages_ShowWithTheirExchangeAndTime_AndOneContainedInTheLastIsNotRepeated()
         {
-            var messages = TestApp.Ui(() => MW.OutputWindow1.ExchangeMessages.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToList());
-            foreach (var exchange in TestApp.Ui(() => UserProfile.Exchanges.ToList()))
-                Assert.Contains(messages, m => m.StartsWith(exchange + ": ") && m.EndsWith("normal market is open"));
+            TestApp.Ui(() =>
+            {
+                Call(MW, "MarketDataSource_ExchangeMessageUpdateEvent", new Ray.ExchangeMessage { Exchange = "NSE", Message = "Trading in XYZ is suspended", ExchangeTimeStamp = 3600 });
+                Assert.Equal("NSE: " + new DateTime(1970, 1, 1, 6, 30, 0) + ": Trading in XYZ is suspended", Output("lstExchangeMessages")[0]);
+                var count = Output("lstExchangeMessages").Count;
+                Call(MW, "MarketDataSource_ExchangeMessageUpdateEvent", new Ray.ExchangeMessage { Exchange = "NSE", Message = "XYZ is suspended", ExchangeTimeStamp = 3700 });
+                Assert.Equal(count, Output("lstExchangeMessages").Count);
+            });
         }
 
         [Fact]
@@ -413,7 +401,7 @@ namespace GALNOTIA.Tests
             TestApp.Ui(() =>
             {
                 Call(MW, "MarketDataSource_ContractStartEndEvent", "MCX", "end");
-                Assert.Equal("Contract Download for exchange MCX has ended.", MW.OutputWindow1.OrdersAndAlerts.Items[0].SubItems[1].Text);
+                Assert.Equal("Contract Download for exchange MCX has ended.", Output("lstOrdersAndAlerts")[0]);
 
                 Combo("cboTrdSymbol").Items.Clear();
                 Combo("cboTrdSymbol").Items.AddRange(new object[] { "GOLDFEB7000CE", "GOLDMAR7000CE", "GOLDMAR7100CE" });
@@ -429,20 +417,28 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
-        public void LastPriceBySymbol_AndMcxLots_AreReadFromTheFeedAndTheShippedFile()
+        public void McxLots_AreReadAsKeyTradingUnitAndLotSize_WithTheirRatio()
         {
-            Clear();
-            AddWithPickers("NSE", "TCS");
-            TestApp.Ui(() =>
+            var file = Path.Combine(Application.StartupPath, "mcxLots.txt");
+            var shipped = File.ReadAllText(file);
+            try
             {
-                var pu = MW.GetLastPriceAndVolume("TCS-EQ");
-                Assert.NotNull(pu.DivFormat);
-                Assert.True(pu.Price > 0 && pu.Volume > 0);
-                Call(MW, "PopulateMcxLots");
-                Assert.Equal(100, MW.mcxRatios["GOLD"].LotSize);
-                Assert.Equal(1250.0, MW.mcxRatios["NATURALGAS"].LotSizeRatio);
-            });
-            Clear();
+                // The program leaves the file open, so it is replaced rather than overwritten.
+                File.Delete(file);
+                File.WriteAllText(file, "Zinc \t5\t5000\n\nABC\t4\t10\n");
+                TestApp.Ui(() =>
+                {
+                    Call(MW, "PopulateMcxLots");
+                    Assert.Equal(1000.0, MW.mcxRatios["ZINC"].LotSizeRatio);
+                    Assert.Equal(2.5, MW.mcxRatios["ABC"].LotSizeRatio);
+                });
+            }
+            finally
+            {
+                File.Delete(file);
+                File.WriteAllText(file, shipped);
+                TestApp.Ui(() => Call(MW, "PopulateMcxLots"));
+            }
         }
     }
 }

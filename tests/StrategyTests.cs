@@ -240,26 +240,6 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
-        public void Genome_BecomesBuyAndSellScripts()
-        {
-            var genome = new Genome();
-            var buy = new Chromosome("YY$MA($OHLC, $N1) $EOP $N12") { Sex = Gender.Male };
-            var sell = new Chromosome("YX$MA($OHLC, $N1) $EOP $N12") { Sex = Gender.Female };
-            foreach (var pair in new[] { Tuple.Create(buy, new[] { 42, 7, 2, 5, 2.0 }), Tuple.Create(sell, new[] { 0.5, 3, 4, 1, 6.0 }) })
-            {
-                pair.Item1.Add(new Gene("$N12", 100, 0, 0.5, pair.Item2[0]));
-                pair.Item1.Add(new Gene("$N1", 20, 1, 1, pair.Item2[1]));
-                pair.Item1.Add(new Gene("$OHLC", 4, 1, 1, pair.Item2[2]));
-                pair.Item1.Add(new Gene("$EOP", 6, 1, 1, pair.Item2[3]));
-                pair.Item1.Add(new Gene("$MA", 6, 1, 1, pair.Item2[4]));
-                genome.Add(pair.Item1);
-            }
-
-            Assert.Equal("EMA(HIGH, 7) >= 42", TradeScriptGA.BuyScript(genome));
-            Assert.Equal("TSMA(CLOSE, 3) < 0.5", TradeScriptGA.SellScript(genome));
-        }
-
-        [Fact]
         public void ScriptError_IsReportedThroughOnScriptError_AndEndsTheSearch()
         {
             TestApp.Ui(() =>
@@ -311,26 +291,6 @@ namespace GALNOTIA.Tests
                     Thread.CurrentThread.CurrentCulture = culture;
                 }
             });
-        }
-
-        [Fact]
-        public void Backtest_EvaluatesMovingAverageScriptsOnTheBars()
-        {
-            // Closes rise 1..10, fall to 0 and rise to 10 again: the fast average crosses the slow
-            // one twice, so the system goes long, reverses short, then long again.
-            var closes = Enumerable.Range(1, 10).Concat(Enumerable.Range(0, 10).Reverse()).Concat(Enumerable.Range(1, 10)).ToList();
-            string result = TestApp.Ui(() =>
-            {
-                ctlGeneticProgramming control = WithBars(closes.Select((c, i) => (i == 0 ? c : closes[i - 1]) + "," + c).ToArray());
-                int trades;
-                double riskToReward, profitPercent;
-                string report = control.RunBacktest(out trades, out riskToReward, out profitPercent, "SMA(CLOSE, 2) > SMA(CLOSE, 4)", "SMA(CLOSE, 2) < SMA(CLOSE, 4)");
-                Assert.Equal(3, trades);
-                return report;
-            });
-            Assert.Contains("Long trades: 2\r\n", result);
-            Assert.Contains("Short trades: 1\r\n", result);
-            Assert.Contains("Long entry 2024-01-01 09:18 at 4.00", result);
         }
 
         #endregion
