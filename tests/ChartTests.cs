@@ -19,11 +19,6 @@ namespace GALNOTIA.Tests
     {
         #region helpers
 
-        private static frmMain Main
-        {
-            get { return TestApp.Main; }
-        }
-
         /// <summary>Answers a file dialog with a path.</summary>
         private static Action<Form> FileName(string path)
         {

@@ -23,16 +23,6 @@ namespace GALNOTIA.Tests
     {
         #region helpers
 
-        private static frmMain Main
-        {
-            get { return TestApp.Main; }
-        }
-
-        private static DDFDataManager MW
-        {
-            get { return Main._ddfUserMktWtchDictionary["Default"]; }
-        }
-
         private static ComboBox Combo(string name)
         {
             return (ComboBox)Field(MW, name);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using GALNOTIA.DataFeed;
 using GALNOTIA.Forms;
@@ -15,11 +14,7 @@ namespace GALNOTIA.Tests
     /// <summary>Orders at the broker stand-in: order window, order book, positions, order sticker.</summary>
     public class OrderTests
     {
-        private static frmMain Main => TestApp.Main;
-        private static DDFDataManager MW => Main._ddfUserMktWtchDictionary["Default"];
         private static OrderBook Book => OrderBook.GetInstance(Main, MW);
-
-        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
         private static void Set(object form, string box, string text) => ((Control)Field(form, box)).Text = text;
 
@@ -170,8 +165,7 @@ namespace GALNOTIA.Tests
                     Book.dgvPending.ClearSelection();
                     PendingRow(ids[0]).Selected = true;
                     // Delete: key-down, then key-up.
-                    return new[] { 0x100, 0x101 }.SelectMany(msg => Dialogs(() => Book.GetType().GetMethod("ProcessKeyPreview", Any)
-                        .Invoke(Book, new object[] { Message.Create(IntPtr.Zero, msg, (IntPtr)46, IntPtr.Zero) }), "Yes")).ToList();
+                    return new[] { 0x100, 0x101 }.SelectMany(msg => Dialogs(() => Call(Book, "ProcessKeyPreview", Message.Create(IntPtr.Zero, msg, (IntPtr)46, IntPtr.Zero)), "Yes")).ToList();
                 });
                 Assert.Single(asked);
                 Assert.StartsWith("Do you want to Cancel Order id: " + ids[0], asked[0]);

@@ -24,11 +24,6 @@ namespace GALNOTIA.Tests
     {
         #region helpers
 
-        private static frmMain Main
-        {
-            get { return TestApp.Main; }
-        }
-
         private static string UserFile
         {
             get { return Application.StartupPath + "\\Res\\userSettings.xml"; }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using GALNOTIA.DataFeed;
@@ -25,26 +24,6 @@ namespace GALNOTIA.Tests
     public class StrategyTests
     {
         #region helpers
-
-        private static frmMain Main
-        {
-            get { return TestApp.Main; }
-        }
-
-        private static T Field<T>(object target, string name)
-        {
-            Type type = target as Type ?? target.GetType();
-            FieldInfo field = null;
-            for (Type t = type; field == null && t != null; t = t.BaseType)
-                field = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-            return (T)field.GetValue(target is Type ? null : target);
-        }
-
-        private static void SetField(object target, string name, object value)
-        {
-            Type type = target as Type ?? target.GetType();
-            type.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target is Type ? null : target, value);
-        }
 
         private static string Text(object target, string control)
         {

@@ -93,10 +93,26 @@ namespace GALNOTIA.Tests
 
         private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
-        /// <summary>The value of a field of the target (of the type itself, for a static one).</summary>
+        /// <summary>The program's first market watch, "Default MW".</summary>
+        public static DDFDataManager MW
+        {
+            get { return Main._ddfUserMktWtchDictionary["Default"]; }
+        }
+
+        /// <summary>The value of a field of the target; a Type as target gives a static field of that type.</summary>
         public static object Field(object target, string name)
         {
-            return target.GetType().GetField(name, Any).GetValue(target);
+            return (target as Type ?? target.GetType()).GetField(name, Any).GetValue(target is Type ? null : target);
+        }
+
+        public static T Field<T>(object target, string name)
+        {
+            return (T)Field(target, name);
+        }
+
+        public static void SetField(object target, string name, object value)
+        {
+            (target as Type ?? target.GetType()).GetField(name, Any).SetValue(target is Type ? null : target, value);
         }
 
         /// <summary>Calls the target's method of that name taking that many arguments.</summary>
