@@ -493,30 +493,28 @@ namespace GALNOTIA
         }
 
         /// <summary>
+        /// Brings forward the document of the given title, or docks the control that create makes
+        /// under that title when none is open.
+        /// </summary>
+        private void ShowDocument(string title, Func<Control> create)
+        {
+            var open = m_DocMan.Documents.FirstOrDefault(doc => doc.Text == title);
+            if (open != null)
+            {
+                m_DocMan.ActiveDocument = open;
+                return;
+            }
+            var control = create();
+            control.Dock = DockStyle.Fill;
+            m_DockManager.DocumentManager.AddDocument(new NUIDocument(title, -1, control));
+        }
+
+        /// <summary>
         /// Shows the order book as a document; when it is already open its tab is brought forward.
         /// </summary>
         private void mnuOrderbook_Click(object sender, CommandEventArgs e)
         {
-            mnuOrderbook.Enabled = false;
-            var control = OrderBook.GetInstance(this, m_ctlData);
-            control.Dock = DockStyle.Fill;
-            var orderBookFlag = false;
-            NUIDocument orderBookDoc = null;
-            foreach (var doc in m_DocMan.Documents.Where(doc => doc.Text == "Order Book"))
-            {
-                orderBookDoc = doc;
-                orderBookFlag = true;
-                break;
-            }
-            if (orderBookFlag)
-            {
-                m_DocMan.ActiveDocument = orderBookDoc;
-                mnuOrderbook.Enabled = true;
-                return;
-            }
-            var newDoc = new NUIDocument("Order Book", -1, control);
-            m_DockManager.DocumentManager.AddDocument(newDoc);
-            mnuOrderbook.Enabled = true;
+            ShowDocument("Order Book", () => OrderBook.GetInstance(this, m_ctlData));
         }
 
         /// <summary>
@@ -525,26 +523,7 @@ namespace GALNOTIA
         /// </summary>
         private void mnuRmsHoldings_Click(object sender, CommandEventArgs e)
         {
-            mnuRmsHoldings.Enabled = false;
-            var control = ctlHoldings.GetInstance(this, m_ctlData);
-            control.Dock = DockStyle.Fill;
-            var positionsFlag = false;
-            NUIDocument positionsDoc = null;
-            foreach (var doc in m_DocMan.Documents.Where(doc => doc.Text == "Positions"))
-            {
-                positionsDoc = doc;
-                positionsFlag = true;
-                break;
-            }
-            if (positionsFlag)
-            {
-                m_DocMan.ActiveDocument = positionsDoc;
-                mnuRmsHoldings.Enabled = true;
-                return;
-            }
-            var newDoc = new NUIDocument("Positions", -1, control);
-            m_DockManager.DocumentManager.AddDocument(newDoc);
-            mnuRmsHoldings.Enabled = true;
+            ShowDocument("Positions", () => ctlHoldings.GetInstance(this, m_ctlData));
         }
 
         /// <summary>
@@ -680,18 +659,7 @@ namespace GALNOTIA
 
         private void mnuScreeners_Click(object sender, CommandEventArgs e)
         {
-            mnuScreeners.Enabled = false;
-            var screenerDoc = m_DocMan.Documents.FirstOrDefault(doc => doc.Text == "Screeners");
-            if (screenerDoc != null)
-            {
-                m_DocMan.ActiveDocument = screenerDoc;
-                mnuScreeners.Enabled = true;
-                return;
-            }
-            var control = new ctlScreeners(this);
-            control.Dock = DockStyle.Fill;
-            m_DockManager.DocumentManager.AddDocument(new NUIDocument("Screeners", -1, control));
-            mnuScreeners.Enabled = true;
+            ShowDocument("Screeners", () => new ctlScreeners(this));
         }
 
         private void mnuTradeQA_Click(object sender, CommandEventArgs e)

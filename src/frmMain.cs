@@ -949,15 +949,7 @@ namespace GALNOTIA
 		private void mnuGeneticProgramming_Click(object sender, CommandEventArgs e)
 		{
 			if (m_ctlData == null) return;
-			foreach (NUIDocument doc in m_DocMan.Documents)
-			{
-				if (doc.Text != "Genetic Programming") continue;
-				m_DocMan.ActiveDocument = doc;
-				return;
-			}
-			var geneticProgramming = new ctlGeneticProgramming(this, m_ctlData);
-			geneticProgramming.Dock = DockStyle.Fill;
-			m_DockManager.DocumentManager.AddDocument(new NUIDocument("Genetic Programming", -1, geneticProgramming));
+			ShowDocument("Genetic Programming", () => new ctlGeneticProgramming(this, m_ctlData));
 		}
 	}
 }

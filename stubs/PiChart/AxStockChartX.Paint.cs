@@ -90,17 +90,7 @@ namespace AxPiCHARTLib
 
         private void AddPlacedObject(ObjectType type, int panel, int x1, double y1, int x2, double y2, string text)
         {
-            var obj = FindObject(type, _placingKey);
-            if (obj == null)
-            {
-                obj = new ChartObject { Type = type, Key = _placingKey };
-                _objects.Add(obj);
-            }
-            obj.Panel = panel;
-            obj.X1 = x1;
-            obj.Y1 = y1;
-            obj.X2 = x2;
-            obj.Y2 = y2;
+            var obj = PlaceObject(type, _placingKey, panel, x1, y1, x2, y2);
             obj.OleColor = (uint)ColorTranslator.ToOle(LineColor);
             obj.Study = _placingStudy;
             obj.Symbol = _placingSymbol;

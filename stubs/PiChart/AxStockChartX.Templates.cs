@@ -134,17 +134,7 @@ namespace AxPiCHARTLib
                     continue;
                 if (panel < 0 || panel >= _panelTops.Count) continue;
                 var key = Unescape(f[2]);
-                var obj = FindObject((ObjectType)type, key);
-                if (obj == null)
-                {
-                    obj = new ChartObject { Type = (ObjectType)type, Key = key };
-                    _objects.Add(obj);
-                }
-                obj.Panel = panel;
-                obj.X1 = x1;
-                obj.Y1 = y1;
-                obj.X2 = x2;
-                obj.Y2 = y2;
+                var obj = PlaceObject((ObjectType)type, key, panel, x1, y1, x2, y2);
                 obj.OleColor = color;
                 obj.Weight = weight;
                 obj.Selectable = f[10] == "1";

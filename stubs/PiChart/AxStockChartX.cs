@@ -415,17 +415,7 @@ namespace AxPiCHARTLib
         /// </summary>
         public void DrawTrendLine(int panel, double y1, int x1Record, double y2, int x2Record, string key)
         {
-            var line = FindObject(ObjectType.otHTrendLine, key);
-            if (line == null)
-            {
-                line = new ChartObject { Type = ObjectType.otHTrendLine, Key = key, OleColor = (uint)ColorTranslator.ToOle(ForeColor) };
-                _objects.Add(line);
-            }
-            line.Panel = panel;
-            line.X1 = x1Record;
-            line.Y1 = y1;
-            line.X2 = x2Record;
-            line.Y2 = y2;
+            PlaceObject(ObjectType.otHTrendLine, key, panel, x1Record, y1, x2Record, y2);
             Invalidate();
         }
 
@@ -480,6 +470,23 @@ namespace AxPiCHARTLib
             foreach (var o in _objects)
                 if (o.Type == type && string.Equals(o.Key, key, StringComparison.Ordinal)) return o;
             return null;
+        }
+
+        /// <summary>The object under a type and key, added in the fore colour when there is none, moved to the given points.</summary>
+        private ChartObject PlaceObject(ObjectType type, string key, int panel, int x1, double y1, int x2, double y2)
+        {
+            var obj = FindObject(type, key);
+            if (obj == null)
+            {
+                obj = new ChartObject { Type = type, Key = key, OleColor = (uint)ColorTranslator.ToOle(ForeColor) };
+                _objects.Add(obj);
+            }
+            obj.Panel = panel;
+            obj.X1 = x1;
+            obj.Y1 = y1;
+            obj.X2 = x2;
+            obj.Y2 = y2;
+            return obj;
         }
 
         #endregion
