@@ -586,9 +586,9 @@ namespace GALNOTIA
         /// <summary>A bar of the watched symbol finished: its final values replace the chart's.</summary>
         public void BarUpdate(string Symbol, DataManager.Periodicity BarType, int BarSize, DataManager.BarData Bar, bool IsNewBar)
         {
-            if (InvokeRequired)
+            if (m_frmMain.InvokeRequired)
             {
-                BeginInvoke(new MethodInvoker(() => BarUpdate(Symbol, BarType, BarSize, Bar, IsNewBar)));
+                m_frmMain.BeginInvoke(new MethodInvoker(() => BarUpdate(Symbol, BarType, BarSize, Bar, IsNewBar)));
                 return;
             }
             if (IsDisposed || Bar == null || !string.Equals(Symbol, m_Symbol, StringComparison.OrdinalIgnoreCase)) return;
@@ -609,9 +609,9 @@ namespace GALNOTIA
         /// </summary>
         public void PriceUpdate(string Symbol, DateTime TradeDate, double LastPrice, long Volume)
         {
-            if (InvokeRequired)
+            if (m_frmMain.InvokeRequired)
             {
-                BeginInvoke(new MethodInvoker(() => PriceUpdate(Symbol, TradeDate, LastPrice, Volume)));
+                m_frmMain.BeginInvoke(new MethodInvoker(() => PriceUpdate(Symbol, TradeDate, LastPrice, Volume)));
                 return;
             }
             if (IsDisposed || _isExcelChart || m_BarList.Count == 0) return;

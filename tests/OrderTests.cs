@@ -341,7 +341,7 @@ namespace GALNOTIA.Tests
             Ltp(abb);
             TestApp.Ui(() => Submit(NewOrder(axis, "BUY", "MARKET", axis.LLotSize)));
             TestApp.Ui(() => Submit(NewOrder(abb, "BUY", "MARKET", 2)));
-            var holdings = TestApp.Ui(() => ctlHoldings.GetInstance(Main, MW));
+            var holdings = TestApp.Ui(() => { Click(Main, "mnuRmsHoldings_Click"); return ctlHoldings.GetInstance(Main, MW); });
             Func<Contract, string, DataGridViewRow> row = (c, product) => holdings.AdminPositionDataGridView.Rows.Cast<DataGridViewRow>()
                 .FirstOrDefault(r => (string)r.Cells["tradingSymbol"].Value == c.StrTrdSymbol && (string)r.Cells["productType"].Value == product);
             Assert.True(TestApp.WaitFor(() => { holdings.GetPositions(); return row(abb, "CNC") != null && row(axis, "NRML") != null; }));

@@ -58,6 +58,9 @@ namespace GALNOTIA.Tests
             thread.Start();
             Assert.True(ready.Wait(TimeSpan.FromSeconds(60)), "the main window did not open");
             Assert.True(WaitFor(() => _main.Enabled, 120), "the start-up did not finish");
+            // When the test run unloads, the program is closed as a user exits it (Yes to its exit
+            // question); else the unload breaks into its UI thread, whose exit question then waits.
+            AppDomain.CurrentDomain.DomainUnload += (s, e) => _main.BeginInvoke(new Action(() => Dialogs(_main.Close, "Yes"))).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(30));
         }
 
         /// <summary>
