@@ -58,22 +58,20 @@ namespace GALNOTIA.Tests
             thread.Start();
             Assert.True(ready.Wait(TimeSpan.FromSeconds(60)), "the main window did not open");
             Assert.True(WaitFor(() => _main.Enabled, 120), "the start-up did not finish");
-            // When the test run unloads, the program is closed as a user exits it (Yes to its exit
-            // question); else the unload breaks into its UI thread, whose exit question then waits.
-            AppDomain.CurrentDomain.DomainUnload += (s, e) => _main.BeginInvoke(new Action(() => Dialogs(_main.Close, "Yes"))).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(30));
         }
 
         /// <summary>
-        /// The program reads its shipped files (Res\, mcxLots.txt) under Application.StartupPath;
-        /// where the test host runs from another folder than the build output, they are put there.
+        /// The program reads its shipped files (Res\, mcxLots.txt) under Application.StartupPath, and
+        /// the broker stand-in its Ray\Data under the domain's base folder; where the test host runs
+        /// from another folder than the build output, they are put there.
         /// </summary>
         private static void ShipFiles()
         {
-            var shipped = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\');
+            var shipped = Path.GetDirectoryName(typeof(TestApp).Assembly.Location).TrimEnd('/', '\\');
             var used = Application.StartupPath.TrimEnd('/', '\\');
             if (Path.GetFullPath(shipped) == Path.GetFullPath(used))
                 return;
-            var files = Directory.GetFiles(Path.Combine(shipped, "Res"), "*", SearchOption.AllDirectories).Concat(new[] { Path.Combine(shipped, "mcxLots.txt") });
+            var files = new[] { "Res", "Ray" }.SelectMany(folder => Directory.GetFiles(Path.Combine(shipped, folder), "*", SearchOption.AllDirectories)).Concat(new[] { Path.Combine(shipped, "mcxLots.txt") });
             foreach (var file in files)
             {
                 var target = used + file.Substring(shipped.Length);
