@@ -461,7 +461,10 @@ namespace GALNOTIA.Tests
             {
                 Run(() =>
                 {
-                    Open(Symbols(1)[0]);
+                    // Daily bars, one a day: the import pins hour 0 to noon of that day, so no two merge, whatever the clock.
+                    var chart = Open(Symbols(1)[0]);
+                    chart.cboIntervalFrames.SelectedItem = "Day";
+                    Click(chart, "cboIntervalFrames_DropDownClosed");
                     Dialogs(() => Click(Main, "mnuFileExport_Click"), FileName(csv));
                     var lines = File.ReadAllLines(csv);
                     Assert.Equal("Date,Open,High,Low,Close,Volume", lines[0]);
