@@ -414,8 +414,9 @@ namespace GALNOTIA
                         string key = exchange + "_contract.bin";
                         if (System.IO.File.Exists(key))
                         {
-                            // File.Move throws if a ".bk" file with this name already exists, for
-                            // example one left by an earlier run on the same machine.
+                            // A backup left by an earlier refresh is older than this file, so it
+                            // gives way; File.Move would throw on it.
+                            System.IO.File.Delete(key + ".bk");
                             System.IO.File.Move(key, key + ".bk");
                         }
                     }

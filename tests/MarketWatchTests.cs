@@ -119,6 +119,18 @@ namespace GALNOTIA.Tests
                 Combo("cboType").SelectedItem = "PE";
                 Assert.Equal("NIFTY" + expiry + "22600PE", Combo("cboTrdSymbol").Text);
             });
+
+            // A later day's start finds the cache stale and a backup left by an earlier refresh:
+            // the contracts are downloaded and saved again.
+            var stale = new DateTime(2000, 1, 1);
+            foreach (var exchange in exchanges)
+            {
+                File.SetLastWriteTime(exchange + "_contract.bin", stale);
+                Global.ContractDownloadFlag[exchange] = 1;
+            }
+            File.Copy("NSE_contract.bin", "NSE_contract.bin.bk", true);
+            TestApp.Ui(() => Call(MW, "ProfileAsync"));
+            Assert.True(TestApp.WaitFor(() => !File.Exists("NSE_contract.bin.bk") && File.GetLastWriteTime("NSE_contract.bin") > stale, 60));
         }
 
         [Fact]
