@@ -222,7 +222,7 @@ namespace GALNOTIA
             {
                 RegisterEvents();
                 // The returned Task is not awaited, so the constructor returns before the profile
-                // call finishes. The exception and UI work above then happen after construction.
+                // call finishes; Initialize reports a failure of it itself.
                 Initialize();
             }
             else
@@ -318,7 +318,16 @@ namespace GALNOTIA
             // The profile is asked for once this window is in place: the start-up work it leads to
             // (workspace, documents, toolbars) needs the market watch that is still being built.
             await Task.Yield();
-            await ProfileAsync();
+            try
+            {
+                await ProfileAsync();
+            }
+            catch (Exception ex)
+            {
+                // Nothing awaits this task, so a failure is shown here or it would be lost.
+                using (var owner = new Form { TopMost = true })
+                    MessageBox.Show(owner, "Unable to load profile and contracts,please relogin " + ex.Message, Global.AppName);
+            }
         }
 
         private async Task ProfileAsync()
