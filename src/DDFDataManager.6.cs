@@ -554,11 +554,13 @@ namespace GALNOTIA
                 }
                 if (copiedBackup)
                 {
-                    MessageBox.Show(new Form { TopMost = true }, "Unable to download contracts, trying to use old contracts  " + exp.Message, Global.AppName);
+                    using (var owner = new Form { TopMost = true })
+                        MessageBox.Show(owner, "Unable to download contracts, trying to use old contracts  " + exp.Message, Global.AppName);
                 }
                 else
                 {
-                    MessageBox.Show(new Form { TopMost = true }, "Unable to download contract " + oldcontract + " ,please check internet connection/relogin  " + exp.Message, Global.AppName);
+                    using (var owner = new Form { TopMost = true })
+                        MessageBox.Show(owner, "Unable to download contract " + oldcontract + " ,please check internet connection/relogin  " + exp.Message, Global.AppName);
                 }
             }
 

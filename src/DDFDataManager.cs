@@ -447,7 +447,8 @@ namespace GALNOTIA
                 }
                 // The TopMost owner form keeps this error box in front of the main window while
                 // the profile call completes in the background.
-                MessageBox.Show(new Form { TopMost = true }, "Unable to login,please try again " + message, Global.AppName);
+                using (var owner = new Form { TopMost = true })
+                    MessageBox.Show(owner, "Unable to login,please try again " + message, Global.AppName);
                 return;
             }
         }
