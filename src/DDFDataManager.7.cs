@@ -142,7 +142,8 @@ namespace GALNOTIA
                 BeginInvoke(new MethodInvoker(StartPopulatingContract));
                 return;
             }
-            foreach (var exchange in UserProfile.Exchanges)
+            // A copy is walked, since an exchange without contracts is removed from the list.
+            foreach (var exchange in new List<string>(UserProfile.Exchanges))
             {
                 if (File.Exists(exchange + "_contract.bin.bk"))
                 {

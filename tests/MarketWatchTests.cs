@@ -131,6 +131,18 @@ namespace GALNOTIA.Tests
             File.Copy("NSE_contract.bin", "NSE_contract.bin.bk", true);
             TestApp.Ui(() => Call(MW, "ProfileAsync"));
             Assert.True(TestApp.WaitFor(() => !File.Exists("NSE_contract.bin.bk") && File.GetLastWriteTime("NSE_contract.bin") > stale, 60));
+
+            // An exchange left without contracts is dropped, and the exchanges after it are still saved.
+            TestApp.Ui(() =>
+            {
+                Main.ContractDictionary["BFO"] = new Dictionary<string, Contract>();
+                UserProfile.Exchanges.Insert(0, "BFO");
+                File.SetLastWriteTime("NSE_contract.bin", stale);
+                MW.StartPopulatingContract();
+                Assert.Equal(exchanges, UserProfile.Exchanges);
+                Assert.False(Main.ContractDictionary.ContainsKey("BFO"));
+                Assert.True(File.GetLastWriteTime("NSE_contract.bin") > stale);
+            });
         }
 
         [Fact]
