@@ -31,6 +31,8 @@ namespace GALNOTIA
                         foreach (var dataContract1 in contracts)
                         {
                             DataFeed.Contract dataContract = dataContract1.Value;
+                            // The contract is filed under its exchange name without surrounding spaces.
+                            dataContract.Exchange = dataContract.Exchange.Trim();
                             if (exchange == "BFO")
                             {
                                 switch (dataContract1.Value.StrInstType.Trim())

@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using GALNOTIA.DataFeed;
 using GALNOTIA.Forms;
@@ -109,6 +110,25 @@ namespace GALNOTIA.Tests
                 Main.ContractDictionary["NSE"].Clear();
                 Assert.True(MW.ReadSavedContractAndUpdateUi("NSE_contract.bin", "NSE"));
                 Assert.Equal(nse, Main.ContractDictionary["NSE"].ToDictionary(p => p.Key, p => p.Value.StrTrdSymbol));
+
+                // A cached contract whose exchange name has spaces around it is filed under the name.
+                var cached = new Dictionary<string, Contract>
+                {
+                    { "873002", new Contract { Exchange = "BFO ", Token = "873002", StrInstType = "IO", StrTrdSymbol = "SENSEX24JUN75000CE" } }
+                };
+                using (var stream = File.Create("BFO_contract.bin"))
+                    new BinaryFormatter().Serialize(stream, cached);
+                try
+                {
+                    Assert.True(MW.ReadSavedContractAndUpdateUi("BFO_contract.bin", "BFO"));
+                    Assert.Equal("OPTIDX", Main.ContractDictionary["BFO"]["873002"].StrSeries);
+                    Assert.False(Main.ContractDictionary.ContainsKey("BFO "));
+                }
+                finally
+                {
+                    Main.ContractDictionary.Remove("BFO");
+                    File.Delete("BFO_contract.bin");
+                }
 
                 Exchange("NFO");
                 Assert.Equal(new object[] { "FUT", "OPT" }, Combo("cboInstName").Items.Cast<object>().ToArray());
