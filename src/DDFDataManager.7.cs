@@ -38,7 +38,7 @@ namespace GALNOTIA
                                 switch (dataContract1.Value.StrInstType.Trim())
                                 {
                                     case "SO":
-                                        dataContract1.Value.StrInstType = "OPTSTK";
+                                        dataContract.StrSeries = "OPTSTK";
                                         break;
                                     case "IO":
                                         dataContract.StrSeries = "OPTIDX";

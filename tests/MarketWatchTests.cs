@@ -111,10 +111,12 @@ namespace GALNOTIA.Tests
                 Assert.True(MW.ReadSavedContractAndUpdateUi("NSE_contract.bin", "NSE"));
                 Assert.Equal(nse, Main.ContractDictionary["NSE"].ToDictionary(p => p.Key, p => p.Value.StrTrdSymbol));
 
-                // A cached contract whose exchange name has spaces around it is filed under the name.
+                // A cached contract whose exchange name has spaces around it is filed under the name,
+                // and a BFO stock option is listed under OPTSTK.
                 var cached = new Dictionary<string, Contract>
                 {
-                    { "873002", new Contract { Exchange = "BFO ", Token = "873002", StrInstType = "IO", StrTrdSymbol = "SENSEX24JUN75000CE" } }
+                    { "873002", new Contract { Exchange = "BFO ", Token = "873002", StrInstType = "IO", StrTrdSymbol = "SENSEX24JUN75000CE" } },
+                    { "873001", new Contract { Exchange = "BFO", Token = "873001", StrInstType = "SO", StrTrdSymbol = "RELIANCE24JUN2900CE" } }
                 };
                 using (var stream = File.Create("BFO_contract.bin"))
                     new BinaryFormatter().Serialize(stream, cached);
@@ -123,6 +125,7 @@ namespace GALNOTIA.Tests
                     Assert.True(MW.ReadSavedContractAndUpdateUi("BFO_contract.bin", "BFO"));
                     Assert.Equal("OPTIDX", Main.ContractDictionary["BFO"]["873002"].StrSeries);
                     Assert.False(Main.ContractDictionary.ContainsKey("BFO "));
+                    Assert.Equal("OPTSTK", Main.ContractDictionary["BFO"]["873001"].StrSeries);
                 }
                 finally
                 {
