@@ -618,8 +618,8 @@ namespace GALNOTIA
 
         internal void SubscribeScrip(Contract contract)
         {
-            // The TryParse result is ignored, so a non-numeric token makes Convert.ToInt32 throw.
-            Int32.TryParse(contract.Token, out int tkn);
+            // Non-numeric tokens, such as index names, are not feed-subscribed by number.
+            if (!Int32.TryParse(contract.Token, out int tkn)) return;
             List<Tuple<int, int>> symlist = new List<Tuple<int, int>>();
             symlist.Add(Tuple.Create(Global.ExchangeCodeMap[contract.Exchange], Convert.ToInt32(contract.Token)));
             api.Broadcaster.MarketDataSource.SubscribeMktPriceFeed(symlist);

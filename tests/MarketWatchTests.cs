@@ -386,6 +386,14 @@ namespace GALNOTIA.Tests
                 Assert.NotEmpty(((ListView)Field(indices, "lvIndices")).Items);
                 Main.mnuViewIndices.PerformClick();
                 Assert.False(indices.Visible || Main.mnuViewIndices.Checked);
+
+                // An index filed with its name as token, as the index-name callback files it, is
+                // watched like any other.
+                Call(MW, "CallBackObj_GetIndexNames", "NSE", "NIFTY NEXT 50");
+                MW.AddSymbol(Main.ContractDictionary["NSE"]["NIFTY NEXT 50"]);
+                Assert.Equal(1, Main.SymbolAcrossAllMktWtchDictionary["NSE_NIFTY NEXT 50"]);
+                MW.RemoveSymbolBasedOnExngToken("NSE_NIFTY NEXT 50");
+                Main.ContractDictionary["NSE"].Remove("NIFTY NEXT 50");
             });
         }
 
