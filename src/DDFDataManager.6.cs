@@ -595,7 +595,7 @@ namespace GALNOTIA
                         case "NSE":
                             contract.StrSeries = rayContract.symbol.Contains(" FUT") ? "FUT" : rayContract.symbol.EndsWith(" CE") ||
                                                                                                                         rayContract.symbol.EndsWith(" PE") ? "OPT" : "EQ";
-                            if (contract.StrExpiryDate == "FUT")		//means futures contract
+                            if (contract.StrSeries == "FUT")		//means futures contract
                             {
                                 contract.StrSeries = "FUT";
                                 contract.StrExpiryDate = temp[1];
@@ -603,7 +603,7 @@ namespace GALNOTIA
                                 contract.StrTrdSymbol = rayContract.symbol.Trim().Replace(" ", "");
                                 contract.StrTrdSymbol = rayContract.trading_symbol;
                             }
-                            else if (contract.StrExpiryDate == "OPT")	//means options contract
+                            else if (contract.StrSeries == "OPT")	//means options contract
                             {
                                 if (temp.Length == 4)
                                 {

@@ -133,6 +133,23 @@ namespace GALNOTIA.Tests
                     File.Delete("BFO_contract.bin");
                 }
 
+                // Futures and options of the NSE segment get their expiry, strike and option type.
+                Call(MW, "processContract", new Dictionary<string, List<Ray.RayContract>>
+                {
+                    { "NSE", new List<Ray.RayContract>
+                        {
+                            new Ray.RayContract { code = "990001", symbol = "XYZ JUN24 FUT", exchange = "NSE", trading_symbol = "XYZ24JUNFUT", lotSize = 50 },
+                            new Ray.RayContract { code = "990002", symbol = "XYZ 27JUN24 100 CE", exchange = "NSE", trading_symbol = "XYZ24JUN100CE", lotSize = 50 }
+                        }
+                    }
+                });
+                var future = Main.ContractDictionary["NSE"]["990001"];
+                var option = Main.ContractDictionary["NSE"]["990002"];
+                Main.ContractDictionary["NSE"].Remove("990001");
+                Main.ContractDictionary["NSE"].Remove("990002");
+                Assert.Equal("JUN24", future.StrExpiryDate);
+                Assert.Equal(new[] { "27JUN24", "100", "CE" }, new[] { option.StrExpiryDate, option.StrikePrice, option.StrOptionType });
+
                 Exchange("NFO");
                 Assert.Equal(new object[] { "FUT", "OPT" }, Combo("cboInstName").Items.Cast<object>().ToArray());
                 Combo("cboInstName").SelectedItem = "OPT";
