@@ -742,7 +742,7 @@ namespace GALNOTIA
                                     noException = true;
                                     temp[3] = temp[3].Replace(".0", "");
                                 }
-                                else if (Regex.Match(temp[3], @".\d+$").Length > 0)//0.0625 to 0.875 these are strikes like this in cds
+                                else if (Regex.Match(temp[3], @"\.\d+$").Length > 0)//0.0625 to 0.875 these are strikes like this in cds
                                 {
                                     noException = true;
                                 }
