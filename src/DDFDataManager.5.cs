@@ -349,7 +349,10 @@ namespace GALNOTIA
                 dgvPrices.Rows[this.m_RowIndex].Selected = true;
             }
             else
+            {
                 trdingSymb = dgvPrices.SelectedRows[0].Cells["TradingSymbol"].Value.ToString();
+                exchange = Convert.ToString(dgvPrices.SelectedRows[0].Cells["Exchange"].Value);
+            }
 
 
             if (trdingSymb.Trim() != "")
