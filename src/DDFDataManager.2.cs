@@ -535,9 +535,8 @@ namespace GALNOTIA
 
                 frmMarketIndices IndicesWindow = frmMarketIndices.Instance(m_frmMain, this);
                 var count = 0;
-                // MarketIndicesSettings is read here before the null checks on
-                // UserApplicationSettings below, so those checks do not cover this loop.
-                foreach (KeyValuePair<string, List<string>> indexDetails in m_frmMain.UserApplicationSettings.MarketIndicesSettings.MarketIndicesMap)
+                // Without user settings no index is counted, as the checks below show none.
+                foreach (KeyValuePair<string, List<string>> indexDetails in m_frmMain.UserApplicationSettings?.MarketIndicesSettings.MarketIndicesMap ?? new Dictionary<string, List<string>>())
                 {
                     if (indexDetails.Value.Count > 0)
                         count += indexDetails.Value.Count;
