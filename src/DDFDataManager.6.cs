@@ -344,6 +344,9 @@ namespace GALNOTIA
                 if (cboExpiry.Text.Length > 5)
                 {
                     val = cboExpiry.Text;
+                    // A full expiry date gives the month that the BFO month code is looked up by.
+                    if (DateTime.TryParse(cboExpiry.Text, out DateTime expiryDate))
+                        expiryMonth = expiryDate.ToString("MMM", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else if (cboExpiry.Text.Length == 3)
                 {

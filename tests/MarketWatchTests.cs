@@ -475,6 +475,22 @@ namespace GALNOTIA.Tests
                 Combo("cboStrike").Items.AddRange(new object[] { "7000", "7100" });
                 Combo("cboStrike").SelectedItem = "7100";
                 Assert.Equal("GOLDMAR7100CE", Combo("cboTrdSymbol").SelectedItem);
+
+                // A BFO option with a full expiry date finds the symbol of that month's code (6 for
+                // JUN), whichever week of it the date falls in.
+                Combo("cboExng").Text = "BFO";
+                Combo("cboInstName").Text = "OPTSTK";
+                Combo("cboSymbol").Text = "SENSEX";
+                Combo("cboTrdSymbol").Items.Clear();
+                Combo("cboTrdSymbol").Items.AddRange(new object[] { "SEN15C75000", "SEN16C75000", "SEN26C75000", "SEN36C75000", "SEN46C75000", "SEN56C75000", "SEN66C75000" });
+                Combo("cboExpiry").Items.Clear();
+                Combo("cboExpiry").Items.Add("2024-06-27");
+                Combo("cboExpiry").SelectedIndex = 0;
+                Combo("cboStrike").Items.Clear();
+                Combo("cboStrike").Items.Add("75000");
+                Combo("cboStrike").SelectedItem = "75000";
+                Assert.Matches("^SEN[1-6]6C75000$", (string)Combo("cboTrdSymbol").SelectedItem);
+                Combo("cboExng").Text = "";
             });
         }
 
