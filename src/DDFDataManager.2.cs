@@ -296,10 +296,9 @@ namespace GALNOTIA
                 {
                     String[] mainpos;
                     mainpos = strTickerInfo.Split('\t');
-                    // The duplicate check uses the trimmed key before upper-casing, while the
-                    // stored key is upper-cased, so keys differing only in case can reach Add and
-                    // throw. Blank keys are skipped.
-                    if (!mcxRatios.ContainsKey(mainpos[0].Trim()) && mainpos[0] != null && mainpos[0].Trim() != "")
+                    // Keys are stored upper-cased, so the first of two keys differing only in case
+                    // wins. Blank keys are skipped.
+                    if (!mcxRatios.ContainsKey(mainpos[0].Trim().ToUpper()) && mainpos[0] != null && mainpos[0].Trim() != "")
                     {
                         var key = mainpos[0].Trim().ToUpper();
                         mcxRatios.Add(key, new DataFeed.McxLot());
