@@ -321,7 +321,7 @@ namespace GALNOTIA
             string exchange = "";
             var hit = dgvPrices.HitTest(e.X, e.Y);
 
-            if (hit.RowIndex < 0 || dgvPrices.Rows[hit.RowIndex].Cells["TradingSymbol"].Value == (object)"")
+            if (hit.RowIndex < 0 || Convert.ToString(dgvPrices.Rows[hit.RowIndex].Cells["TradingSymbol"].Value) == "")
             {
 
                 return;
