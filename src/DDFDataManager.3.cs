@@ -376,12 +376,11 @@ namespace GALNOTIA
                     }
                 }
             }
-            if (m_frmMain != null)
+            // A null name gets no contract.
+            if (m_frmMain != null && IndexNames != null)
             {
                 if (!m_frmMain.ContractDictionary.ContainsKey(ExchangeName))
                 {
-                    // The inner dictionary is created only for a non-null name. With a null name
-                    // and no entry, the indexer on the next line throws.
                     if (IndexNames != null) m_frmMain.ContractDictionary[ExchangeName] = new Dictionary<string, Contract>();
                 }
                 var contract = m_frmMain.ContractDictionary[ExchangeName][IndexNames] = new Contract();
