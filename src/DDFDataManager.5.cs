@@ -587,6 +587,8 @@ namespace GALNOTIA
             var trdingSym = GetSelectedTrdSymbolFromGrid();
             var exchange = GetSelectedExchangeFromGrid();
             var contract = ReturnContractGivenExcgAndTrdSymbol(exchange, trdingSym);
+            // No row selected, or a separator row, has no contract to quote.
+            if (contract == null) return;
 
             var frm = new frmSnapQuote(this, contract, m_frmMain);
 

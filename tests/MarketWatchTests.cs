@@ -353,6 +353,12 @@ namespace GALNOTIA.Tests
         public void F6_OpensTheSnapQuoteOfTheSelectedRow_AndTicksUpdateIt()
         {
             Clear();
+            // In an empty market watch F6 has no row to quote.
+            TestApp.Ui(() =>
+            {
+                Key(Keys.F6);
+                Assert.Empty(Application.OpenForms.OfType<frmSnapQuote>());
+            });
             AddWithPickers("NSE", "LT");
             var quote = TestApp.Ui(() =>
             {
