@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Runtime.InteropServices;
@@ -134,10 +135,7 @@ namespace GALNOTIA
                                     {
                                         File.Delete(file);
                                     }
-                                    dynamic shell = new Shell32.Shell();
-                                    var sourceDir = shell.NameSpace(fileName);   //source of copy files
-                                    var destDir = shell.NameSpace(Application.StartupPath + @"\ExcelTrading\");  //Destinantion
-                                    destDir.CopyHere(sourceDir.Items());
+                                    ZipFile.ExtractToDirectory(fileName, Path.Combine(Application.StartupPath, "ExcelTrading"));
                                     var file1 = new FileInfo(fileName);
                                     file1.Delete();
 
@@ -175,10 +173,7 @@ namespace GALNOTIA
                                         // An older copy of the lists may sit here; without it the update goes on.
                                         if (dirInfo.Exists)
                                             dirInfo.Delete(true);
-                                        dynamic shell = new Shell32.Shell();
-                                        var sourceDir = shell.NameSpace(filePath);   //source of copy files
-                                        var destDir = shell.NameSpace(Application.StartupPath + @"\Res\Data\Stocks");  //Destinantion
-                                        destDir.CopyHere(sourceDir.Items());
+                                        ZipFile.ExtractToDirectory(filePath, Path.Combine(Application.StartupPath, "Res", "Data", "Stocks"));
                                         var file1 = new FileInfo(filePath);
                                         file1.Delete();
                                     }
