@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.IO;
 using Nevron.UI.WinForm.Controls;
 
@@ -504,33 +505,42 @@ namespace GALNOTIA
             //add numeric vars
             for (int i = 30; i > -1; i -= 1)
             {
-                if (statement.Contains("$OHLC" + i.ToString()))
+                if (Uses(statement, "$OHLC" + i.ToString()))
                     genes.Add(new Modulus.Evo2.Gene("$OHLC" + i.ToString(), 4, 1, 1, 1));
-                if (statement.Contains("$EOP" + i.ToString()))
+                if (Uses(statement, "$EOP" + i.ToString()))
                     genes.Add(new Modulus.Evo2.Gene("$EOP" + i.ToString(), 6, 1, 1, 1));
-                if (statement.Contains("$AOP" + i.ToString()))
+                if (Uses(statement, "$AOP" + i.ToString()))
                     genes.Add(new Modulus.Evo2.Gene("$AOP" + i.ToString(), 5, 1, 1, 1));
-                if (statement.Contains("$MA" + i.ToString()))
+                if (Uses(statement, "$MA" + i.ToString()))
                     genes.Add(new Modulus.Evo2.Gene("$MA" + i.ToString(), 6, 1, 1, 1));
-                if (statement.Contains("$COMP" + i.ToString()))
+                if (Uses(statement, "$COMP" + i.ToString()))
                     genes.Add(new Modulus.Evo2.Gene("$COMP" + i.ToString(), 3, 1, 1, 1));
                 // A gene is found here only if the $N tag is defined. TestScript has already
                 // refused a preview that still contains "$", so when called from OK every $N in a
                 // statement has been defined.
-                if (statement.Contains("$N" + i.ToString()))
+                if (Uses(statement, "$N" + i.ToString()))
                     genes.Add(GetNumVarAsGene("$N" + i.ToString()));
             }
-            if (statement.Contains("$OHLC"))
+            if (Uses(statement, "$OHLC"))
                 genes.Add(new Modulus.Evo2.Gene("$OHLC", 4, 1, 1, 1));
-            if (statement.Contains("$EOP"))
+            if (Uses(statement, "$EOP"))
                 genes.Add(new Modulus.Evo2.Gene("$EOP", 6, 1, 1, 1));
-            if (statement.Contains("$AOP"))
+            if (Uses(statement, "$AOP"))
                 genes.Add(new Modulus.Evo2.Gene("$AOP", 5, 1, 1, 1));
-            if (statement.Contains("$MA"))
+            if (Uses(statement, "$MA"))
                 genes.Add(new Modulus.Evo2.Gene("$MA", 6, 1, 1, 1));
-            if (statement.Contains("$COMP"))
+            if (Uses(statement, "$COMP"))
                 genes.Add(new Modulus.Evo2.Gene("$COMP", 3, 1, 1, 1));
             return genes;
+        }
+
+        /// <summary>
+        /// True when the statement holds the tag itself: a digit after it makes another tag, so
+        /// "$N12" does not hold "$N1" and "$OHLC2" does not hold "$OHLC".
+        /// </summary>
+        private static bool Uses(string statement, string tag)
+        {
+            return Regex.IsMatch(statement, Regex.Escape(tag) + @"(?!\d)");
         }
 
         private Modulus.Evo2.Gene GetNumVarAsGene(string var)

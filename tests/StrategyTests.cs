@@ -129,6 +129,17 @@ namespace GALNOTIA.Tests
                 Assert.InRange(gene.Value, gene.Min, gene.Max);
                 Assert.Equal(0, gene.Value % gene.StepSize);
             }
+
+            // The twelfth variable alone: its statement holds no "$N1", so no gene is looked up for it.
+            List<Genome> twelfth = TestApp.Ui(() =>
+            {
+                var form = new frmCreateGA();
+                Fill(form, new[] { "CLOSE > $N12" }, "$N12,40,20,5");
+                Assert.Empty(Dialogs(() => Click(form, "cmdOK_Click")));
+                return Field<List<Genome>>(typeof(frmCreateGA), "_genomes");
+            });
+            Assert.Equal(100, twelfth.Count);
+            Assert.All(twelfth.SelectMany(g => g.Genes), gene => Assert.Equal("$N12", gene.Tag));
         }
 
         [Fact]
