@@ -37,291 +37,301 @@ namespace GALNOTIA
             if (ofd.ShowDialog() == DialogResult.Cancel) return;
             Microsoft.Office.Interop.Excel.Application objApp;
             objApp = new Microsoft.Office.Interop.Excel.Application();
-            Workbook objBook = objApp.Workbooks.Open(ofd.FileName);
-
-            _objWorksheet = (Worksheet) objBook.Sheets[1];
-
-            Range objSheetRange = _objWorksheet.UsedRange;
-
-            // get total number of rows and columns
-            int rows = objSheetRange.Rows.Count;
-            int columns = objSheetRange.Columns.Count;
-
-            string symbol = ofd.SafeFileName;
-            symbol = Path.GetFileNameWithoutExtension(symbol);
-            StockChartX1.Symbol = symbol;
-
-            // Symbols may carry a suffix after "~"; only the part before it is kept. Substring(0,
-            // minIndex-1) also drops the character just before the "~", so "ABC_~1" becomes "ABC".
-            // A "~" in the first position gives a length of -1, and Substring throws.
-            var minIndex = StockChartX1.Symbol.IndexOf("~", StringComparison.Ordinal);
-            if(minIndex > -1)
+            Workbook objBook = null;
+            try
             {
-                StockChartX1.Symbol = StockChartX1.Symbol.Substring(0, minIndex-1);
-            }
+                objBook = objApp.Workbooks.Open(ofd.FileName);
 
-            int iCellRow = 1;
-            int iCellCol = 1;
+                _objWorksheet = (Worksheet) objBook.Sheets[1];
 
-            // checking the columns: Date plus Open, High, Low and Close make at least five. A
-            // refused sheet is let go, so the caller docks no empty chart.
-            if (objSheetRange.Columns.Count < 5)
-            {
-                _objWorksheet = null;
-                StockChartX1.Visible = false;
-                System.Windows.Forms.MessageBox.Show("Selection must be DateTime, Open, High, Low, Close, and optional volume.", "Invalid Selection", MessageBoxButtons.OK,
-                    MessageBoxIcon.Error);
-                return;
-            }
+                Range objSheetRange = _objWorksheet.UsedRange;
+
+                // get total number of rows and columns
+                int rows = objSheetRange.Rows.Count;
+                int columns = objSheetRange.Columns.Count;
+
+                string symbol = ofd.SafeFileName;
+                symbol = Path.GetFileNameWithoutExtension(symbol);
+                StockChartX1.Symbol = symbol;
+
+                // Symbols may carry a suffix after "~"; only the part before it is kept. Substring(0,
+                // minIndex-1) also drops the character just before the "~", so "ABC_~1" becomes "ABC".
+                // A "~" in the first position gives a length of -1, and Substring throws.
+                var minIndex = StockChartX1.Symbol.IndexOf("~", StringComparison.Ordinal);
+                if(minIndex > -1)
+                {
+                    StockChartX1.Symbol = StockChartX1.Symbol.Substring(0, minIndex-1);
+                }
+
+                int iCellRow = 1;
+                int iCellCol = 1;
+
+                // checking the columns: Date plus Open, High, Low and Close make at least five. A
+                // refused sheet is let go, so the caller docks no empty chart.
+                if (objSheetRange.Columns.Count < 5)
+                {
+                    _objWorksheet = null;
+                    StockChartX1.Visible = false;
+                    System.Windows.Forms.MessageBox.Show("Selection must be DateTime, Open, High, Low, Close, and optional volume.", "Invalid Selection", MessageBoxButtons.OK,
+                        MessageBoxIcon.Error);
+                    return;
+                }
             
-            EnableControls(false);
-            StockChartX1.Visible = false;
-            StockChartX1.RemoveAllSeries();
+                EnableControls(false);
+                StockChartX1.Visible = false;
+                StockChartX1.RemoveAllSeries();
 
-            // add the main chart panel
-            var panelIndex = StockChartX1.AddChartPanel();
-            // Each early return after EnableControls(false) leaves the controls disabled and the
-            // chart hidden.
-            if (panelIndex == -1)
-            {
-                return;
-            }
-
-            // add an open, high, low and close chart
-            StockChartX1.AddSeries(StockChartX1.Symbol + ".open", SeriesType.stCandleStick, panelIndex);
-            StockChartX1.AddSeries(StockChartX1.Symbol + ".high", SeriesType.stCandleStick, panelIndex);
-            StockChartX1.AddSeries(StockChartX1.Symbol + ".low", SeriesType.stCandleStick, panelIndex);
-            StockChartX1.AddSeries(StockChartX1.Symbol + ".close", SeriesType.stCandleStick, panelIndex);
-
-            StockChartX1.set_SeriesColor(StockChartX1.Symbol + ".close", ColorTranslator.ToOle(Color.Green));
-
-            // add a custom series for the volume (column 6, also when custom columns follow it)
-            if (objSheetRange.Columns.Count >= 6)
-            {
-                panelIndex = StockChartX1.AddChartPanel();
+                // add the main chart panel
+                var panelIndex = StockChartX1.AddChartPanel();
+                // Each early return after EnableControls(false) leaves the controls disabled and the
+                // chart hidden.
                 if (panelIndex == -1)
                 {
                     return;
                 }
 
-                StockChartX1.AddSeries(StockChartX1.Symbol + ".volume", SeriesType.stVolumeSeries, panelIndex);
-                Color colorstockchart = ColorTranslator.FromHtml("#478BE3");
-                StockChartX1.set_SeriesColor(StockChartX1.Symbol + ".volume", ColorTranslator.ToOle(colorstockchart));
-                StockChartX1.set_SeriesWeight(StockChartX1.Symbol + ".volume", 3);
-                // Panel 1's top is moved to 80% of the control height, so the volume panel takes
-                // the bottom fifth. For example, a 500 px tall chart puts Y1 at 400.
-                StockChartX1.set_PanelY1(
-                    1,
-                    (int) (StockChartX1.Height * 0.8));
-            }
+                // add an open, high, low and close chart
+                StockChartX1.AddSeries(StockChartX1.Symbol + ".open", SeriesType.stCandleStick, panelIndex);
+                StockChartX1.AddSeries(StockChartX1.Symbol + ".high", SeriesType.stCandleStick, panelIndex);
+                StockChartX1.AddSeries(StockChartX1.Symbol + ".low", SeriesType.stCandleStick, panelIndex);
+                StockChartX1.AddSeries(StockChartX1.Symbol + ".close", SeriesType.stCandleStick, panelIndex);
 
-            // Columns beyond the sixth each get their own panel and a series named "Series N",
-            // where N is the 1-based sheet column. So column 7 becomes "Series 7", and the read
-            // loop's default case uses the same name.
-            var minColumn = objSheetRange.Columns.Count - 6;
+                StockChartX1.set_SeriesColor(StockChartX1.Symbol + ".close", ColorTranslator.ToOle(Color.Green));
 
-            // add any custom columns that exist
-            for (i = 1; i <= minColumn; i++)
-            {
-                panelIndex = StockChartX1.AddChartPanel();
-                if (panelIndex == -1)
+                // add a custom series for the volume (column 6, also when custom columns follow it)
+                if (objSheetRange.Columns.Count >= 6)
                 {
-                    return;
-                }
-                StockChartX1.AddSeries("Series " + (i + 6), SeriesType.stCustomSeries, panelIndex);
-            }
-
-            double julianDate = 0.0;
-
-            Cursor = Cursors.WaitCursor;
-            m_frmMain.ShowStatus(string.Format("Importing {0}...", StockChartX1.Symbol), Color.Black);
-            // DoEvents lets the status text and wait cursor paint before the long cell-by-cell COM
-            // read blocks the UI thread.
-            System.Windows.Forms.Application.DoEvents();
-
-            // Row 1 is taken as the header, so the first data row is sheet row 2. Its date is
-            // compared with row 3 to find out whether the file runs oldest-first or newest-first.
-            DateTime.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, 2, 1), out var dateTime1);
-            DateTime dateTime2 = new DateTime();
-            if (objSheetRange.get_Offset(Type.Missing, Type.Missing).Rows.Count > 3)
-            {
-                DateTime.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, 3, 1), out dateTime2);
-            }
-            var rowIterator = objSheetRange.get_Offset(Type.Missing, Type.Missing).Rows.Count;
-            var colIterator = objSheetRange.get_Offset(Type.Missing, Type.Missing).Columns.Count;
-
-            // Rows are always appended to the chart in ascending time order. Ascending files are
-            // read from the top down (rows 2..N). Otherwise the rows are walked from the bottom
-            // up, so the newest row in the file ends up last on the chart.
-            if (dateTime2 > dateTime1)
-            {
-                for (i = 2; i <= rowIterator; i++)
-                {
-                    for (int j = 1;
-                        j <=
-                        colIterator;
-                        j++)
+                    panelIndex = StockChartX1.AddChartPanel();
+                    if (panelIndex == -1)
                     {
-                        if (j == 1)
+                        return;
+                    }
+
+                    StockChartX1.AddSeries(StockChartX1.Symbol + ".volume", SeriesType.stVolumeSeries, panelIndex);
+                    Color colorstockchart = ColorTranslator.FromHtml("#478BE3");
+                    StockChartX1.set_SeriesColor(StockChartX1.Symbol + ".volume", ColorTranslator.ToOle(colorstockchart));
+                    StockChartX1.set_SeriesWeight(StockChartX1.Symbol + ".volume", 3);
+                    // Panel 1's top is moved to 80% of the control height, so the volume panel takes
+                    // the bottom fifth. For example, a 500 px tall chart puts Y1 at 400.
+                    StockChartX1.set_PanelY1(
+                        1,
+                        (int) (StockChartX1.Height * 0.8));
+                }
+
+                // Columns beyond the sixth each get their own panel and a series named "Series N",
+                // where N is the 1-based sheet column. So column 7 becomes "Series 7", and the read
+                // loop's default case uses the same name.
+                var minColumn = objSheetRange.Columns.Count - 6;
+
+                // add any custom columns that exist
+                for (i = 1; i <= minColumn; i++)
+                {
+                    panelIndex = StockChartX1.AddChartPanel();
+                    if (panelIndex == -1)
+                    {
+                        return;
+                    }
+                    StockChartX1.AddSeries("Series " + (i + 6), SeriesType.stCustomSeries, panelIndex);
+                }
+
+                double julianDate = 0.0;
+
+                Cursor = Cursors.WaitCursor;
+                m_frmMain.ShowStatus(string.Format("Importing {0}...", StockChartX1.Symbol), Color.Black);
+                // DoEvents lets the status text and wait cursor paint before the long cell-by-cell COM
+                // read blocks the UI thread.
+                System.Windows.Forms.Application.DoEvents();
+
+                // Row 1 is taken as the header, so the first data row is sheet row 2. Its date is
+                // compared with row 3 to find out whether the file runs oldest-first or newest-first.
+                DateTime.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, 2, 1), out var dateTime1);
+                DateTime dateTime2 = new DateTime();
+                if (objSheetRange.get_Offset(Type.Missing, Type.Missing).Rows.Count > 3)
+                {
+                    DateTime.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, 3, 1), out dateTime2);
+                }
+                var rowIterator = objSheetRange.get_Offset(Type.Missing, Type.Missing).Rows.Count;
+                var colIterator = objSheetRange.get_Offset(Type.Missing, Type.Missing).Columns.Count;
+
+                // Rows are always appended to the chart in ascending time order. Ascending files are
+                // read from the top down (rows 2..N). Otherwise the rows are walked from the bottom
+                // up, so the newest row in the file ends up last on the chart.
+                if (dateTime2 > dateTime1)
+                {
+                    for (i = 2; i <= rowIterator; i++)
+                    {
+                        for (int j = 1;
+                            j <=
+                            colIterator;
+                            j++)
                         {
-                            DateTime.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, i, 1), out var date);
-
-                            int hour = date.Hour, minute = date.Minute, second = date.Second;
-
-                            // Dates with no time part (hour 0) are pinned to 12:00:00. Every such
-                            // daily bar then gets the same intraday timestamp, so ToJulianDate
-                            // returns one value per calendar day. A true midnight intraday bar is
-                            // moved to noon as well.
-                            if (date.Hour == 0)
+                            if (j == 1)
                             {
-                                hour = 12;
-                                minute = 0;
-                                second = 0;
+                                DateTime.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, i, 1), out var date);
+
+                                int hour = date.Hour, minute = date.Minute, second = date.Second;
+
+                                // Dates with no time part (hour 0) are pinned to 12:00:00. Every such
+                                // daily bar then gets the same intraday timestamp, so ToJulianDate
+                                // returns one value per calendar day. A true midnight intraday bar is
+                                // moved to noon as well.
+                                if (date.Hour == 0)
+                                {
+                                    hour = 12;
+                                    minute = 0;
+                                    second = 0;
+                                }
+
+                                julianDate = StockChartX1.ToJulianDate(date.Year, date.Month, date.Day, hour, minute,
+                                    second);
                             }
-
-                            julianDate = StockChartX1.ToJulianDate(date.Year, date.Month, date.Day, hour, minute,
-                                second);
-                        }
-                        else
-                        {
-                            double value;
-                            // A cell that fails to parse appends 0, because TryParse leaves value
-                            // at 0. Only custom columns (7 and up) treat an empty cell specially.
-                            double.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, i, j), out value);
-
-                            switch (j)
+                            else
                             {
-                                case 2:
-                                    StockChartX1.AppendValue(StockChartX1.Symbol + ".open", julianDate, value);
+                                double value;
+                                // A cell that fails to parse appends 0, because TryParse leaves value
+                                // at 0. Only custom columns (7 and up) treat an empty cell specially.
+                                double.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, i, j), out value);
 
-                                    break;
-                                case 3:
-                                    StockChartX1.AppendValue(StockChartX1.Symbol + ".high", julianDate, value);
+                                switch (j)
+                                {
+                                    case 2:
+                                        StockChartX1.AppendValue(StockChartX1.Symbol + ".open", julianDate, value);
 
-                                    break;
-                                case 4:
-                                    StockChartX1.AppendValue(StockChartX1.Symbol + ".low", julianDate, value);
+                                        break;
+                                    case 3:
+                                        StockChartX1.AppendValue(StockChartX1.Symbol + ".high", julianDate, value);
 
-                                    break;
-                                case 5:
-                                    StockChartX1.AppendValue(StockChartX1.Symbol + ".close", julianDate, value);
+                                        break;
+                                    case 4:
+                                        StockChartX1.AppendValue(StockChartX1.Symbol + ".low", julianDate, value);
 
-                                    break;
-                                case 6:
-                                    StockChartX1.AppendValue(StockChartX1.Symbol + ".volume", julianDate, value);
+                                        break;
+                                    case 5:
+                                        StockChartX1.AppendValue(StockChartX1.Symbol + ".close", julianDate, value);
 
-                                    break;
-                                default:
-                                    // An empty custom-column cell is written as -987654321. The
-                                    // same sentinel is passed as the Y value when vertical lines
-                                    // are drawn in this file.
-                                    if (string.IsNullOrEmpty(getCellValue(_objWorksheet, iCellCol, iCellRow, i, j)))
-                                    {
-                                        value = -987654321;
-                                    }
-                                    StockChartX1.AppendValue("Series " + j, julianDate, value);
+                                        break;
+                                    case 6:
+                                        StockChartX1.AppendValue(StockChartX1.Symbol + ".volume", julianDate, value);
 
-                                    break;
+                                        break;
+                                    default:
+                                        // An empty custom-column cell is written as -987654321. The
+                                        // same sentinel is passed as the Y value when vertical lines
+                                        // are drawn in this file.
+                                        if (string.IsNullOrEmpty(getCellValue(_objWorksheet, iCellCol, iCellRow, i, j)))
+                                        {
+                                            value = -987654321;
+                                        }
+                                        StockChartX1.AppendValue("Series " + j, julianDate, value);
+
+                                        break;
+                                }
                             }
                         }
                     }
                 }
-            }
-            else
-            {
-                for (i = rowIterator; i >= 2; i--)
+                else
                 {
-                    for (int j = 1; j <= colIterator; j++)
+                    for (i = rowIterator; i >= 2; i--)
                     {
-                        if (j == 1)
+                        for (int j = 1; j <= colIterator; j++)
                         {
-                            DateTime.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, i, 1), out var date);
-
-                            int hour = date.Hour, minute = date.Minute, second = date.Second;
-
-                            if (date.Hour == 0)
+                            if (j == 1)
                             {
-                                hour = 12;
-                                minute = 0;
-                                second = 0;
+                                DateTime.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, i, 1), out var date);
+
+                                int hour = date.Hour, minute = date.Minute, second = date.Second;
+
+                                if (date.Hour == 0)
+                                {
+                                    hour = 12;
+                                    minute = 0;
+                                    second = 0;
+                                }
+
+                                julianDate = StockChartX1.ToJulianDate(date.Year, date.Month, date.Day, hour, minute,
+                                    second);
                             }
-
-                            julianDate = StockChartX1.ToJulianDate(date.Year, date.Month, date.Day, hour, minute,
-                                second);
-                        }
-                        else
-                        {
-                            double value;
-                            double.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, i, j), out value);
-
-                            switch (j)
+                            else
                             {
-                                case 2:
+                                double value;
+                                double.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, i, j), out value);
 
-                                    StockChartX1.AppendValue(StockChartX1.Symbol + ".open", julianDate, value);
+                                switch (j)
+                                {
+                                    case 2:
 
-                                    break;
-                                case 3:
-                                    StockChartX1.AppendValue(StockChartX1.Symbol + ".high", julianDate, value);
+                                        StockChartX1.AppendValue(StockChartX1.Symbol + ".open", julianDate, value);
 
-                                    break;
-                                case 4:
-                                    StockChartX1.AppendValue(StockChartX1.Symbol + ".low", julianDate, value);
+                                        break;
+                                    case 3:
+                                        StockChartX1.AppendValue(StockChartX1.Symbol + ".high", julianDate, value);
 
-                                    break;
-                                case 5:
-                                    StockChartX1.AppendValue(StockChartX1.Symbol + ".close", julianDate, value);
+                                        break;
+                                    case 4:
+                                        StockChartX1.AppendValue(StockChartX1.Symbol + ".low", julianDate, value);
 
-                                    break;
-                                case 6:
-                                    StockChartX1.AppendValue(StockChartX1.Symbol + ".volume", julianDate, value);
+                                        break;
+                                    case 5:
+                                        StockChartX1.AppendValue(StockChartX1.Symbol + ".close", julianDate, value);
 
-                                    break;
-                                default:
-                                    if (string.IsNullOrEmpty(getCellValue(_objWorksheet, iCellCol, iCellRow, i, j)))
-                                    {
-                                        value = -987654321;
-                                    }
-                                    StockChartX1.AppendValue("Series " + j, julianDate, value);
-                                    break;
+                                        break;
+                                    case 6:
+                                        StockChartX1.AppendValue(StockChartX1.Symbol + ".volume", julianDate, value);
+
+                                        break;
+                                    default:
+                                        if (string.IsNullOrEmpty(getCellValue(_objWorksheet, iCellCol, iCellRow, i, j)))
+                                        {
+                                            value = -987654321;
+                                        }
+                                        StockChartX1.AppendValue("Series " + j, julianDate, value);
+                                        break;
+                                }
                             }
                         }
                     }
                 }
+
+                m_frmMain.ShowStatus("");
+                Cursor = Cursors.Arrow;
+                EnableControls(true);
+
+                StockChartX1.ThreeDStyle = false;
+                StockChartX1.UpColor = m_frmMain.AppSettings.ChartColorSettings.UpTickColor;
+                StockChartX1.DownColor = m_frmMain.AppSettings.ChartColorSettings.DownTickColor;
+                StockChartX1.DisplayTitles = true;
+                StockChartX1.Update();
+
+                // A semi-log scale is only offered when the lowest low is at least 1; otherwise the
+                // option is cleared and disabled.
+                if (StockChartX1.GetMinValue(StockChartX1.Symbol + ".low") < 1) {
+                    m_frmSettings.SemiLogCheckBox.Checked = false;
+                    m_frmSettings.SemiLogCheckBox.Enabled = false;
+                }
+                else m_frmSettings.SemiLogCheckBox.Enabled = true;
+
+                StockChartX1.Visible = true;
+                m_Symbol = StockChartX1.Symbol;
+
+                // Win32 constants: SW_SHOW (5), WM_SYSCOMMAND (0x0112) and SC_RESTORE (0xF120).
+                // Together they show, un-minimise and focus the control's window after the import.
+                const int showWindowShow = 5;
+                const int sysCommandMessage = 0x0112;
+                const int restoreCommand = 0xF120;
+
+                if (!UnmanagedMethods.IsWindowVisible(Handle))
+                    UnmanagedMethods.ShowWindow(Handle, showWindowShow);
+                if (UnmanagedMethods.IsIconic(Handle))
+                    UnmanagedMethods.SendMessage(Handle, sysCommandMessage, restoreCommand, IntPtr.Zero);
+                UnmanagedMethods.SetForegroundWindow(Handle); // Win32 stuff
             }
-
-            m_frmMain.ShowStatus("");
-            Cursor = Cursors.Arrow;
-            EnableControls(true);
-
-            StockChartX1.ThreeDStyle = false;
-            StockChartX1.UpColor = m_frmMain.AppSettings.ChartColorSettings.UpTickColor;
-            StockChartX1.DownColor = m_frmMain.AppSettings.ChartColorSettings.DownTickColor;
-            StockChartX1.DisplayTitles = true;
-            StockChartX1.Update();
-
-            // A semi-log scale is only offered when the lowest low is at least 1; otherwise the
-            // option is cleared and disabled.
-            if (StockChartX1.GetMinValue(StockChartX1.Symbol + ".low") < 1) {
-                m_frmSettings.SemiLogCheckBox.Checked = false;
-                m_frmSettings.SemiLogCheckBox.Enabled = false;
+            finally
+            {
+                // However the import ends, the workbook is closed and the spreadsheet program quit.
+                if (objBook != null) objBook.Close(false);
+                objApp.Quit();
             }
-            else m_frmSettings.SemiLogCheckBox.Enabled = true;
-
-            StockChartX1.Visible = true;
-            m_Symbol = StockChartX1.Symbol;
-
-            // Win32 constants: SW_SHOW (5), WM_SYSCOMMAND (0x0112) and SC_RESTORE (0xF120).
-            // Together they show, un-minimise and focus the control's window after the import.
-            const int showWindowShow = 5;
-            const int sysCommandMessage = 0x0112;
-            const int restoreCommand = 0xF120;
-
-            if (!UnmanagedMethods.IsWindowVisible(Handle))
-                UnmanagedMethods.ShowWindow(Handle, showWindowShow);
-            if (UnmanagedMethods.IsIconic(Handle))
-                UnmanagedMethods.SendMessage(Handle, sysCommandMessage, restoreCommand, IntPtr.Zero);
-            UnmanagedMethods.SetForegroundWindow(Handle); // Win32 stuff
         }
 
         /// <summary>
