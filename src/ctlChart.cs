@@ -146,7 +146,7 @@ namespace GALNOTIA
                 // compared with row 3 to find out whether the file runs oldest-first or newest-first.
                 DateTime.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, 2, 1), out var dateTime1);
                 DateTime dateTime2 = new DateTime();
-                if (objSheetRange.get_Offset(Type.Missing, Type.Missing).Rows.Count > 3)
+                if (objSheetRange.get_Offset(Type.Missing, Type.Missing).Rows.Count > 2)
                 {
                     DateTime.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, 3, 1), out dateTime2);
                 }
