@@ -37,9 +37,6 @@ namespace GALNOTIA
 			// extension. For example "..._Daily_5_30_ABC_NSE.ext" gives Daily, interval 5, 30
 			// days, symbol ABC, exchange NSE.
 			var FilesFullName = _FileName.Split(Convert.ToChar("_"));
-            // Set before CreateNewChart so that chart creation can tell it is restoring from disk.
-            // It is only cleared on the success path, so a failed parse leaves it set.
-            loadfromChart = true; 
 			int length = FilesFullName.Length - 1;
 			// Fewer than six fields means the name cannot hold all five values plus its leading
 			// part, so the layout is treated as old and nothing is loaded.
@@ -78,11 +75,15 @@ namespace GALNOTIA
 						break;
 				}
 
+				// Set while CreateNewChart runs so that chart creation can tell it is restoring from
+				// disk; cleared however it ends, so later new charts are not taken as restored.
+				loadfromChart = true;
 				CreateNewChart(chartSelection);
                 loadfromChart = false; 
 			}
 			catch
 			{
+				loadfromChart = false;
 				MessageBox.Show("Version of the saved chart is old/improper, please save a new chart and load it from disk.", Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
 		}

@@ -399,6 +399,13 @@ namespace GALNOTIA.Tests
                     Assert.Equal(3, loaded.StockChartX1.PanelCount);
                     Assert.Equal(level, loaded.m_horzLines.Single(l => l.Key.StartsWith("hline") && !l.Key.Contains("over")).Value.YValue, 6);
                     Assert.False(Main.loadfromChart);
+
+                    // A file not named as a saved chart is refused, and the chart opened next is a new one.
+                    CloseCharts();
+                    File.WriteAllText(Path.Combine(folder, "old.cht"), "");
+                    var refused = Dialogs(() => Click(Main, "mnuFileLoadChart_Click"), FileName(Path.Combine(folder, "old.cht")));
+                    Assert.Contains("Version of the saved chart is old/improper, please save a new chart and load it from disk.", refused);
+                    Assert.Empty(Open(symbol).addedIndicatorMap);
                 });
             }
             finally
