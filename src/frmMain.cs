@@ -700,6 +700,7 @@ namespace GALNOTIA
 				// The path is taken from templateFileName, not from the dialog's return value. The
 				// later append depends on that field already holding the chosen file.
 				_fileName = templateFileName;
+				if (string.IsNullOrEmpty(_fileName)) return;
 				if (m_ActiveChart.StockChartX1.GetObjectEndRecord(ObjectType.oblNetEarning, "key") > 0)
 				{
 					// Only the last path segment is kept, so templates with the same file name in
@@ -736,8 +737,9 @@ namespace GALNOTIA
 
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				MessageBox.Show("Unable to save the template: " + ex.Message, Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
 		}
 

@@ -433,6 +433,11 @@ namespace GALNOTIA.Tests
                     Dialogs(() => Click(Main, "cmdTemplate_Click"), FileName(file));
                     Assert.Equal(2, other.StockChartX1.get_SeriesPanel("CCI 1"));
                     Assert.Equal(Color.Blue.ToArgb(), other.StockChartX1.UpColor.ToArgb());
+
+                    // A name in a folder that does not exist saves nothing, and the user is told.
+                    var missing = Path.Combine(Path.GetTempPath(), "charttests" + Guid.NewGuid().ToString("N"), "t.sct");
+                    var refused = Dialogs(() => Click(Main, "mnuFileSaveTemplate_Click"), FileName(missing));
+                    Assert.Contains(refused, t => t.StartsWith("Unable to save the template: "));
                 });
             }
             finally
