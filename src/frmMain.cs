@@ -505,7 +505,7 @@ namespace GALNOTIA
 		/// Saves the active chart's general template (.sct), object template and
 		/// horizontal/vertical lines file (.hrz). Multiframe comes first, then change-scrip, then
 		/// save-to-disk. It then appends the added indicator list to whichever .sct path ended up
-		/// in _fileName. Any exception is swallowed.
+		/// in _fileName. A failure is shown to the user.
 		/// </summary>
 		internal void SaveTemplateMtFnViesScrip()
 		{
@@ -682,8 +682,10 @@ namespace GALNOTIA
 			 
 
 			}
-			catch(Exception)
-			{ /*Intentional*/ }
+			catch(Exception ex)
+			{
+				MessageBox.Show("Unable to save the chart's template and drawings: " + ex.Message, Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			}
 		}
 
 		/// <summary>
