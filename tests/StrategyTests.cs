@@ -220,6 +220,12 @@ namespace GALNOTIA.Tests
                     Assert.Equal(new[] { "Couldn't load data." }, Dialogs(() => Click(control, "cmdRun_Click"), Settings));
                     Assert.Equal("&Run", Text(control, "cmdRun"));
                     Assert.Empty(control.errorGraph1.Values);
+
+                    // The user declines a history above 1,000 bars: the search does not start either.
+                    SetData(control, "NOBARS-EQ", "2000");
+                    Assert.Single(Dialogs(() => Click(control, "cmdRun_Click"), "No", Settings), t => t.StartsWith("It is recommended to use less than 1,000 records."));
+                    Assert.Equal("&Run", Text(control, "cmdRun"));
+                    Assert.Empty(control.errorGraph1.Values);
                 }
                 finally
                 {
