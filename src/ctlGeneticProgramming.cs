@@ -167,7 +167,7 @@ namespace GALNOTIA
         {
           
             txtSymbol.Text = txtSymbol.Text.Trim();
-            if (m_ctlData.ReturnContractGivenSymbol(txtSymbol.Text) == null)
+            if (txtSymbol.Text != "" && m_ctlData.ReturnContractGivenSymbol(txtSymbol.Text) == null)
             {
                 MessageBox.Show("Trading Symbol does not exit.", "Charts");
                 return false;
