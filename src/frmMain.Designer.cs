@@ -990,11 +990,11 @@ namespace GALNOTIA
         #region Release Resources
         protected override void Dispose(bool disposing)
         {
-            if (this.exityesOrNo == true && components != null)
+            if (disposing && components != null)
             {
                 components.Dispose();
-                base.Dispose(exityesOrNo);
             }
+            base.Dispose(disposing);
 
 
         }
