@@ -129,6 +129,10 @@ namespace GALNOTIA.Tests
 
             TestApp.Ui(() =>
             {
+                // The pending filter row is shown, filtering on the symbol, while the order changes.
+                Click(Main, "mnuOrderbook_Click");
+                Click(Book, "btnFilterPending_Click");
+                Book.dgvPending.EditingControl.Text = "ITC";
                 var form = frmOrder.GetInstance(MW, Main);
                 form.FrmModify(Book.PendingOrders[id]);
                 Set(form, "txtQty", "2");
@@ -136,6 +140,12 @@ namespace GALNOTIA.Tests
                 Click(form, "btnModify_Click");
             });
             Assert.True(TestApp.WaitFor(() => Book.PendingOrders.ContainsKey(id) && Book.PendingOrders[id].RemQuantity == 2 && Book.PendingOrders[id].LimitPrice == above + 1));
+            Assert.True(TestApp.WaitFor(() => Convert.ToInt32(PendingRow(id).Cells["PPendingQuantity"].Value) == 2));
+            TestApp.Ui(() =>
+            {
+                Assert.Null(Book.dgvPending.Rows[0].Cells["POmsOrderID"].Value);
+                Click(Book, "btnFilterPending_Click");
+            });
 
             var order = TestApp.Ui(() => Book.PendingOrders[id]);
             TestApp.Ui(() =>

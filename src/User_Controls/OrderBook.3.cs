@@ -121,19 +121,23 @@ namespace GALNOTIA.User_Controls
                 else
                 {
                     // An update for an order already known replaces its stored Order. The loop
-                    // below then finds its grid row by OmsOrderId, ignoring case.
+                    // below then finds its grid row by OmsOrderId, ignoring case, past the filter
+                    // row; an order with no row yet gets one, as a new order does.
                     PendingOrders[oRes.OmsOrderId] = oToUpdate;
-                    for (int i = 0; i < dgvPending.Rows.Count; i++)
+                    if (FilterFlagPending)
+                        insertIndex++;
+                    for (int i = insertIndex; i < dgvPending.Rows.Count; i++)
                     {
                         if (string.Compare(dgvPending.Rows[i].Cells["POmsOrderID"].Value.ToString(), oToUpdate.OmsOrderId, StringComparison.OrdinalIgnoreCase) == 0)
                         {
-                            insertIndex = i;
+                            row = dgvPending.Rows[i];
                             break;
                         }
                     }
 
+                    if (row.Index < 0)
                     {
-                        row = dgvPending.Rows[insertIndex];
+                        dgvPending.Rows.Insert(insertIndex, row);
                     }
                 }
                 row.Cells["PExchange"].Value = oToUpdate.Exchange;
