@@ -176,7 +176,7 @@ namespace GALNOTIA.User_Controls
                                 continue;
                             }
                             // Rows whose cell in the filtered column is empty are left visible.
-                            if (!string.IsNullOrEmpty(dr.Cells[cntObject.Name].Value.ToString()))
+                            if (dr.Cells[cntObject.Name].Value != null && !string.IsNullOrEmpty(dr.Cells[cntObject.Name].Value.ToString()))
                             {
                                 if (dr.Cells[cntObject.Name].Value.ToString().ToUpper().Contains(cntObject.Text.ToUpper()))
                                 {
