@@ -127,7 +127,8 @@ namespace GALNOTIA.User_Controls
             // Right-clicking selects the row under the pointer first, so the menu's history and
             // export items act on that row.
             if (e.Button != MouseButtons.Right || dgvPending.Rows.Count <= 0 || e.RowIndex == -1) { return; }
-            dgvPending.CurrentCell = dgvPending.Rows[e.RowIndex].Cells[e.ColumnIndex];
+            if (e.ColumnIndex >= 0)
+                dgvPending.CurrentCell = dgvPending.Rows[e.RowIndex].Cells[e.ColumnIndex];
             dgvPending.Rows[e.RowIndex].Selected = true;
             dgvPending.Focus();
             ctmOrderBookWriteToExcel.Enabled = true;
@@ -138,7 +139,8 @@ namespace GALNOTIA.User_Controls
         private void dgvCompleted_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
         {
             if (e.Button != MouseButtons.Right || dgvCompleted.Rows.Count <= 0 || e.RowIndex == -1) { return; }
-            dgvCompleted.CurrentCell = dgvCompleted.Rows[e.RowIndex].Cells[e.ColumnIndex];
+            if (e.ColumnIndex >= 0)
+                dgvCompleted.CurrentCell = dgvCompleted.Rows[e.RowIndex].Cells[e.ColumnIndex];
             dgvCompleted.Rows[e.RowIndex].Selected = true;
             dgvCompleted.Focus();
             compOrderCtmWriteToExcel.Enabled = true;
