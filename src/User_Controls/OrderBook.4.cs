@@ -12,7 +12,11 @@ namespace GALNOTIA.User_Controls
     public partial class OrderBook : UserControl
     {
         private async void BOLegOrderFind(string OmsOrderId)
-        {            
+        {
+            // A failed request or a reply without a status ends the lookup, as an error reply
+            // does.
+            try
+            {
                 Dictionary<string, object> response = JsonConvert.DeserializeObject<Dictionary<string, object>>((await (RayApi.Instance(Global.data_server, Global.feed_server)).OrdersAsync()));
                 dynamic legs = null;
                 // An "errors" key ends the lookup before status or message are read.
@@ -45,6 +49,10 @@ namespace GALNOTIA.User_Controls
                         }
                     }
                 }
+            }
+            catch (Exception)
+            {
+            }
         }
     }
 }
