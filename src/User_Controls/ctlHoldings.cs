@@ -333,8 +333,8 @@ namespace GALNOTIA.User_Controls
             }
         }
         /// <summary>
-        /// Updates every row whose product matches the position. The check below needs the same
-        /// string reference, not only equal text.
+        /// Updates the row of the position: the row whose exchange, token and product make the
+        /// position's key.
         /// </summary>
         private void UpdatePositionMtm(PriceUpdate pu, Position position)
         {
@@ -346,8 +346,7 @@ namespace GALNOTIA.User_Controls
             int rowCount = AdminPositionDataGridView.RowCount;
             for (int i = 0; i < rowCount; i++)
             {
-                if (AdminPositionDataGridView.Rows[i].Cells["productType"].Value == (object)position.Product &&
-                    AdminPositionDataGridView.Rows[i].Cells["productType"].Value.ToString() == position.Product)
+                if (RowKey(AdminPositionDataGridView.Rows[i]) == position.Exchange + "_" + position.Token + ":" + position.Product)
                 {
                     // Prices come as integers scaled by Divisor. For example, Price 250050 with
                     // Divisor 100 gives 2500.50.
