@@ -177,8 +177,8 @@ namespace GALNOTIA.User_Controls
 
 
         /// <summary>
-        /// Raises a key-down for every key message except character messages, so F1/F2 reach this
-        /// control before the grid handles them.
+        /// Passes each key-down message (not key-ups or character messages) to TrappedKeyDown, so
+        /// F1/F2 reach this control before the grid handles them, once per key press.
         /// </summary>
         protected override bool ProcessKeyPreview(ref Message m)
         {
@@ -188,7 +188,8 @@ namespace GALNOTIA.User_Controls
             if (m.Msg != 0x102 && m.Msg != 0x106 && m.Msg != 0x286)
             { //WM_CHAR, WM_SYSCHAR, WM_IME_CHAR
                 e = new KeyEventArgs((Keys)((int)(long)m.WParam) | ModifierKeys);
-                TrappedKeyDown(e);
+                if (m.Msg == 0x100 || m.Msg == 0x104) //WM_KEYDOWN, WM_SYSKEYDOWN
+                    TrappedKeyDown(e);
                 if (e.SuppressKeyPress == true)
                 { //<-- allow this property to work the way it should.
                     RemovePendingMessages(0x102, 0x102); //WM_CHAR
