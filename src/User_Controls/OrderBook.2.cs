@@ -79,7 +79,7 @@ namespace GALNOTIA.User_Controls
 						row.Cells["PTradingSymbol"].Value = order.TrdSymbol = item["trading_symbol"].ToString();
 						row.Cells["PBuySell"].Value = item["transaction_type"].ToString();
 						// Enum.Parse throws if transaction_type is not a Side member name. The
-						// per-item catch then skips the rest of that order.
+						// per-item catch then drops that order.
 						order.OrdSide = Enum.Parse(typeof(Order.Side), item["transaction_type"].ToString());
 						row.Cells["PProductType"].Value = order.ProdTypeStr = item["product"];
 						row.Cells["POrderType"].Value = order.OrdTypeStr = item["order_type"];
@@ -103,14 +103,17 @@ namespace GALNOTIA.User_Controls
 						row.Cells["PAveragePrice"].Value = item["average_price"];
 						order.AvgTradePrice = item["average_price"];
 						order.LegOrder = item["leg_order_indicator"];
-						rowIndex++;
-						// Runs after the row is filled and rowIndex is advanced. A duplicate
-						// oms_order_id throws here, so the row stays in the grid but the
-						// dictionary keeps only the first order.
+						// A duplicate oms_order_id throws here, before rowIndex is advanced, so
+						// the dictionary keeps only the first order.
 						PendingOrders.Add(order.OmsOrderId, order);
+						rowIndex++;
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
+						// An order that fails to load leaves no row behind, so the rows stay
+						// aligned with the orders, and it is reported.
+						dgvPending.Rows.RemoveAt(rowIndex);
+						_ctlData.OutputWindow1.DisplayOrdersAndAlerts("Order book: a pending order could not be shown: " + ex.Message, OutputWindow.OutputIcon.Warning);
 					}
 				}
 				// A reload turns an active filter off, makes the grid read-only and restores
@@ -159,11 +162,13 @@ namespace GALNOTIA.User_Controls
 						row.Cells["ClientId"].Value = order.AccountId = item["client_id"];
 						row.Cells["AveragePrice"].Value = order.AvgTradePrice = item["average_price"];
 						row.Cells["DisclosedQuantity"].Value = item["disclosed_quantity"];
-						rowIndex++;
 						_completeOrders.Add(order.OmsOrderId, order);
+						rowIndex++;
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
+						dgvCompleted.Rows.RemoveAt(rowIndex);
+						_ctlData.OutputWindow1.DisplayOrdersAndAlerts("Order book: a completed order could not be shown: " + ex.Message, OutputWindow.OutputIcon.Warning);
 					}
 				}
 				if (FilterFlagComplete)
@@ -180,8 +185,7 @@ namespace GALNOTIA.User_Controls
 					}
 				}
 			}
-			// Counts come from the dictionaries, so rows that failed to load or had duplicate ids
-			// are not counted.
+			// Counts come from the dictionaries, which hold one order for each row.
 			gboxPendingOrders.HeaderItem.Text = "Pending Orders [" + PendingOrders.Count + "]";
 			gboxCompleteOrders.HeaderItem.Text = "Completed Orders [" + _completeOrders.Count + "]";
 		}
