@@ -12,7 +12,17 @@ namespace GALNOTIA.User_Controls
 	{
 		private async void FetchOrders()
 		{
-			Dictionary<string, dynamic> dictionary = JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(await RayApi.Instance(Global.data_server, Global.feed_server).OrdersAsync());
+			Dictionary<string, dynamic> dictionary;
+			// A failed request or a reply that is not JSON is shown as a fetch error.
+			try
+			{
+				dictionary = JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(await RayApi.Instance(Global.data_server, Global.feed_server).OrdersAsync());
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(string.Format(" Order book not fetched. Error reason : {0}.", ex.Message));
+				return;
+			}
 			dynamic pendingData = null;
 			dynamic completedData = null;
 			// An "errors" key is checked before "status", so such replies never reach the status
