@@ -38,11 +38,15 @@ namespace GALNOTIA.User_Controls
 				MessageBox.Show(text, Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return;
 			}
-			// "No Orders" returns before the grids and dictionaries are cleared, so the previously
-			// loaded rows stay on screen.
+			// "No Orders" clears the grids and dictionaries and loads no order, so no earlier row
+			// stays on screen.
 			if (dictionary["status"] == "success" && dictionary["message"].Trim() == "No Orders")
 			{
-				return;
+				pendingData = completedData = new object[0];
+				dgvPending.Rows.Clear();
+				PendingOrders.Clear();
+				_completeOrders.Clear();
+				dgvCompleted.Rows.Clear();
 			}
 			if (dictionary["status"] == "success" && dictionary["message"].Trim() != "No Orders")
 			{
