@@ -144,8 +144,13 @@ namespace GALNOTIA.Tests
             TestApp.Ui(() =>
             {
                 Assert.Null(Book.dgvPending.Rows[0].Cells["POmsOrderID"].Value);
-                Click(Book, "btnFilterPending_Click");
+                // A refresh while filtering ends the filter and reloads every cell of the orders,
+                // which keep their values when the user moves on.
+                Click(Book, "btnRefresh_Click");
+                Book.dgvPending.EndEdit();
+                Assert.Equal("NSE", (string)PendingRow(id).Cells["PExchange"].Value);
             });
+            Assert.True(TestApp.WaitFor(() => ((Control)Field(Book, "btnRefresh")).Enabled));
 
             var order = TestApp.Ui(() => Book.PendingOrders[id]);
             TestApp.Ui(() =>

@@ -55,11 +55,14 @@ namespace GALNOTIA.User_Controls
 				pendingData = Global.JsonDeserialize<object>(pendingJson);
 				completedData = Global.JsonDeserialize<object>(completedJson);
 				// Old rows and orders are cleared only once a successful payload with data is in
-				// hand. Error replies leave the previous contents untouched.
+				// hand. Error replies leave the previous contents untouched. A filter row goes with
+				// them, and the grids are read-only again before the new rows come in, so no cell of
+				// a new row is opened for filter editing and written back empty.
 				dgvPending.Rows.Clear();
 				PendingOrders.Clear();
 				_completeOrders.Clear();
 				dgvCompleted.Rows.Clear();
+				dgvPending.ReadOnly = dgvCompleted.ReadOnly = true;
 			}
 			else if (dictionary["status"] == "error")
 			{
