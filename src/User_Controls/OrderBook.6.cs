@@ -94,7 +94,7 @@ namespace GALNOTIA.User_Controls
             // before the menu can open.
             dataGrid = caller;
 
-            if (e.Button == MouseButtons.Right && dgvPending.HitTest(e.X, e.Y).Type == DataGridViewHitTestType.ColumnHeader)
+            if (e.Button == MouseButtons.Right && e.RowIndex == -1)
             {
                 ctmChooseColumn.Show(Cursor.Position);
             }
@@ -103,8 +103,7 @@ namespace GALNOTIA.User_Controls
 
         private void dgvCompleted_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            // Both grids share one handler; it uses the sender for visibility but the pending grid
-            // for the hit test.
+            // Both grids share one handler, which works on the sender.
             dgvPending_ColumnHeaderMouseClick(sender, e);
         }
 
