@@ -377,12 +377,13 @@ namespace GALNOTIA.User_Controls
         {
             if (FilterFlagPending == true)
             {
-                // The same editing control may be reused for later cells, and each call adds
-                // another TextChanged handler to it.
+                // The same editing control may be reused for later cells, so the TextChanged
+                // handler is taken off before it is added, and it runs once per change.
                 cntObject = e.Control;
                 // The control's Name holds the column being filtered, so the text handler knows
                 // which cell of each row to test.
                 cntObject.Name = dgvPending.Columns[dgvPending.CurrentCell.ColumnIndex].Name;
+                cntObject.TextChanged -= dgvPending_TextChanged;
                 cntObject.TextChanged += dgvPending_TextChanged;
             }
         }
@@ -456,12 +457,13 @@ namespace GALNOTIA.User_Controls
         {
             if (FilterFlagComplete == true)
             {
-                // The same editing control may be reused for later cells, and each call adds
-                // another TextChanged handler to it.
+                // The same editing control may be reused for later cells, so the TextChanged
+                // handler is taken off before it is added, and it runs once per change.
                 cntObject = e.Control;
                 // The control's Name holds the column being filtered, so the text handler knows
                 // which cell of each row to test.
                 cntObject.Name = dgvCompleted.Columns[dgvCompleted.CurrentCell.ColumnIndex].Name;
+                cntObject.TextChanged -= dgvCompleted_TextChanged;
                 cntObject.TextChanged += dgvCompleted_TextChanged;
             }
         }
