@@ -557,9 +557,9 @@ namespace GALNOTIA.User_Controls
                     btnFilterComplete.ImageAlign = ContentAlignment.MiddleLeft;
                     btnFilterComplete.Text = "OFF";
                     btnFilterComplete.TextAlign = ContentAlignment.MiddleRight;
-                    // Marks that the filter was just closed by losing focus, so the button click
-                    // that caused the focus loss does not reopen it.
-                    CompletePreviousControl = dgvCompleted;
+                    // Marks that the filter was just closed by a click on the filter button, so
+                    // that click does not reopen it; focus lost to anything else marks nothing.
+                    CompletePreviousControl = btnFilterComplete.ClientRectangle.Contains(btnFilterComplete.PointToClient(Cursor.Position)) ? dgvCompleted : null;
                     foreach (DataGridViewColumn column in dgvCompleted.Columns)
                     {
                         column.SortMode = DataGridViewColumnSortMode.Automatic;
@@ -591,9 +591,9 @@ namespace GALNOTIA.User_Controls
                     btnFilterPending.ImageAlign = ContentAlignment.MiddleLeft;
                     btnFilterPending.Text = "OFF";
                     btnFilterPending.TextAlign = ContentAlignment.MiddleRight;
-                    // Marks that the filter was just closed by losing focus, so the button click
-                    // that caused the focus loss does not reopen it.
-                    PendingPReviousControl = dgvPending;
+                    // Marks that the filter was just closed by a click on the filter button, so
+                    // that click does not reopen it; focus lost to anything else marks nothing.
+                    PendingPReviousControl = btnFilterPending.ClientRectangle.Contains(btnFilterPending.PointToClient(Cursor.Position)) ? dgvPending : null;
                     foreach (DataGridViewColumn column in dgvPending.Columns)
                     {
                         column.SortMode = DataGridViewColumnSortMode.Automatic;
