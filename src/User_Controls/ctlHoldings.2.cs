@@ -724,7 +724,7 @@ namespace GALNOTIA.User_Controls
         /// </summary>
         private void squareoffLTPChb_CheckedChanged(object sender, EventArgs e)
         {
-            var selectionCount = 0;
+            var selectionCount = AdminPositionDataGridView.SelectedRows.Count;
 
             if(squareoffLTPChb.Checked)
             {
