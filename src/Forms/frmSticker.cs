@@ -344,24 +344,29 @@ namespace GALNOTIA.Forms
 
         /// <summary>
         /// Validates quantity against the lot size, maps the product to a price type, picks the
-        /// limit price and, once confirmed, sends the order to the broker. Any exception inside
-        /// the try, including a zero lot size or no contract, shows the integer message and
-        /// returns.
+        /// limit price and, once confirmed, sends the order to the broker. Without a contract
+        /// nothing is placed; a quantity that does not convert shows the integer message.
         /// </summary>
         private void PlaceOrder(string buysell)
         {
             string pricType = "L";
             string login = UserProfile.LoginId;
             int qty = 0;
+            if (_contracObj == null)
+            {
+                MessageBox.Show("Choose a trading symbol first", "Order Sticker");
+                return;
+            }
             try
             {
                 qty = Convert.ToInt32(quantityTb.Text);
                 // Integer division, e.g. lot 50 and qty 120 give i = 2 and remainder 20, which is
-                // rejected. Qty 150 passes, and so does 0.
-                int i = qty / _contracObj.LLotSize;
-                if (qty - (i * _contracObj.LLotSize) > 0)
+                // rejected. Qty 150 passes; 0 or less does not. A lot size of 0 counts as 1.
+                int lot = _contracObj.LLotSize > 0 ? _contracObj.LLotSize : 1;
+                int i = qty / lot;
+                if (qty <= 0 || qty - (i * lot) > 0)
                 {
-                    MessageBox.Show("Quantity must be a multiple of Lot size, Lot size = " + _contracObj.LLotSize, "Order Sticker");
+                    MessageBox.Show("Quantity must be above 0 and a multiple of Lot size, Lot size = " + lot, "Order Sticker");
                     quantityTb.SelectAll();
                     quantityTb.Focus();
                     return;
