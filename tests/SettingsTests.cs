@@ -151,7 +151,7 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
-        public void SessionExpiryBelowTenMinutesAndMultiplierBelowOneAreRefused()
+        public void SessionExpiryEmptyOrBelowTenMinutesAndMultiplierBelowOneAreRefused()
         {
             TestApp.Ui(() =>
             {
@@ -164,6 +164,10 @@ namespace GALNOTIA.Tests
                         Assert.Equal(new[] { "Can not set system locking time below 10 minutes" }, texts);
                         Assert.Equal("10", form.SessionExpiryTextBox.Text);
                         Assert.Equal("600", Main.AppSettings.GeneralSettings.SessionExpiryTime);
+                        form.SessionExpiryTextBox.Text = "";
+                        texts = Dialogs(() => form.btnApply.PerformClick());
+                        Assert.Equal(new[] { "Can not set system locking time below 10 minutes" }, texts);
+                        Assert.Equal("10", form.SessionExpiryTextBox.Text);
                         form.tabSettings.SelectedTab = form.tabOrder;
                         form.nOrderQtyTextBoxFnO.Text = "0.5";
                         form.nOrderQtyTextBoxCM.Text = "3";

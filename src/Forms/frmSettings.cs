@@ -20,10 +20,11 @@ namespace GALNOTIA.Forms {
 		{
 			//## General
 			if (tabs.Text == "General") {
-				// Convert.ToInt32 throws on empty or non-numeric text and nothing here catches it,
-				// so an invalid entry escapes this method before anything is saved. A value below
-				// 10 resets the box to 10 and returns false without writing the file.
-				if (System.Convert.ToInt32(SessionExpiryTextBox.Text) < 10) {
+				// Minutes are read as ApplyUserApplSettings reads them. An empty or non-numeric
+				// entry, like a value below 10, resets the box to 10 and returns false without
+				// writing the file.
+				double minutes;
+				if (!double.TryParse(SessionExpiryTextBox.Text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out minutes) || minutes < 10) {
 					System.Windows.Forms.MessageBox.Show("Can not set system locking time below 10 minutes", Global.AppName);
 					SessionExpiryTextBox.Text = "10";
 					return false;
