@@ -635,12 +635,14 @@ namespace GALNOTIA
         private void mnuFilePiLock_Click(object sender, CommandEventArgs e)
         {
             var iTime = GetIdleTime();
-            reLogin = new frmUserInactiveReLogin(this, iTime);
             Settings.Default.WindowState = WindowState;
             frmMainUpdateTimetimer.Stop();
-            Enabled = false;
             if (!(AppSettings.GeneralSettings.DeActivatePiLock))
+            {
+                reLogin = new frmUserInactiveReLogin(this, iTime);
+                Enabled = false;
                 reLogin.Show();
+            }
             frmMainUpdateTimetimer.Start();
         }
 

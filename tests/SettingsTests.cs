@@ -191,6 +191,13 @@ namespace GALNOTIA.Tests
         {
             TestApp.Ui(() =>
             {
+                // With the lock deactivated in the settings, Lock leaves the main window usable.
+                Main.AppSettings.GeneralSettings.DeActivatePiLock = true;
+                Main.mnuFilePiLock.PerformClick();
+                Main.AppSettings.GeneralSettings.DeActivatePiLock = false;
+                Assert.True(Main.Enabled);
+                Assert.Null(Main.reLogin);
+
                 Main.mnuFilePiLock.PerformClick();
                 var lockForm = Main.reLogin;
                 Assert.True(lockForm.Visible);
