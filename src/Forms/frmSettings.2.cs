@@ -354,9 +354,10 @@ namespace GALNOTIA.Forms
                     MessageBox.Show("More than 50 scrips are added across all MW, please maintain count of 50 scrips or less to avail this option.", Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     // Set _ret before changing SelectedIndex. Changing the index fires this
                     // handler again, and a true _ret stops the else-branch from showing its
-                    // message for that change.
+                    // message for that change only; it is cleared once that change is done.
                     _ret = true;
                     cboMwScripCount.SelectedIndex = 1;
+                    _ret = false;
                 }
             }
             else if (_ret == false)
