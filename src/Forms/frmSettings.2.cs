@@ -394,7 +394,7 @@ namespace GALNOTIA.Forms
                     return;
                 }
 
-                XmlTextReader xrd = new XmlTextReader(sFile);
+                using XmlTextReader xrd = new XmlTextReader(sFile);
                 // Clearing the resolver stops the reader from fetching external entities or DTDs
                 // named in the file.
                 xrd.XmlResolver = null;
@@ -479,7 +479,7 @@ namespace GALNOTIA.Forms
                     return;
                 }
 
-                XmlTextReader xrd = new XmlTextReader(sFile);
+                using XmlTextReader xrd = new XmlTextReader(sFile);
                 xrd.XmlResolver = null;
                 string currentElement = null;
                 while (xrd.Read())
@@ -534,7 +534,7 @@ namespace GALNOTIA.Forms
                     return;
                 }
 
-                XmlTextReader xrd = new XmlTextReader(sFile);
+                using XmlTextReader xrd = new XmlTextReader(sFile);
                 xrd.XmlResolver = null;
                 string currentElement = null;
                 while (xrd.Read())
@@ -641,7 +641,7 @@ namespace GALNOTIA.Forms
                 return;
             }
 
-            XmlTextReader xrd = new XmlTextReader(sFile);
+            using XmlTextReader xrd = new XmlTextReader(sFile);
             xrd.XmlResolver = null;
             string currentElement = null;
             while (xrd.Read())
@@ -728,7 +728,7 @@ namespace GALNOTIA.Forms
                 return;
             }
 
-            XmlTextReader xrd = new XmlTextReader(sFile);
+            using XmlTextReader xrd = new XmlTextReader(sFile);
             xrd.XmlResolver = null;
             string currentElement = null;
             while (xrd.Read())
