@@ -229,6 +229,9 @@ namespace GALNOTIA
                 frmMainUpdateTimetimer.Start();
 
             }
+            // A logout from the lock closes this window once the lock has closed and enabled it.
+            if (sessionInvalidFlag)
+                Close();
             UserLogOutWrongPassword(reLogin);
             ExitParent(reLogin);
             _timeDisplayed = Global.LatestCurrentTime.ToLongTimeString();

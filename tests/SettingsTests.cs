@@ -222,7 +222,7 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
-        public void IdleTimeOverTheSessionExpiryLocksAndFurtherInputDoesNotLogOut()
+        public void IdleTimeOverTheSessionExpiryLocksAndFurtherInputDoesNotLogOut_ButTwoMoreIdleHoursDo()
         {
             TestApp.Ui(() =>
             {
@@ -254,6 +254,30 @@ namespace GALNOTIA.Tests
                     Dialogs(() => Call(lockForm, "PiLockedTimer_Tick", null, EventArgs.Empty));
                     Assert.False(Main.sessionInvalidFlag);
                     Assert.False(Main.IsDisposed);
+                }
+
+                // Two more idle hours under File > Lock log out: the lock closes and so does the
+                // main window (kept open here by the test alone, as the other tests use it).
+                var closes = 0;
+                FormClosingEventHandler keep = (s, e) => { closes++; e.Cancel = true; };
+                Main.FormClosing += keep;
+                try
+                {
+                    Main.mnuFilePiLock.PerformClick();
+                    var lockForm = Main.reLogin;
+                    SetField(Main, "_lastInput", DateTime.Now.AddHours(-3));
+                    Assert.Equal(new[] { "GALNOTIA logged out. Please re-login." }, Dialogs(() => Call(lockForm, "PiLockedTimer_Tick", null, EventArgs.Empty)));
+                    Assert.True(lockForm.IsDisposed);
+                    Assert.Null(Main.reLogin);
+                    SetField(Main, "_lastInput", DateTime.Now);
+                    Call(Main, "frmMainUpdateTimetimer_Tick", Main.frmMainUpdateTimetimer, EventArgs.Empty);
+                    Assert.True(closes > 0);
+                }
+                finally
+                {
+                    Main.sessionInvalidFlag = false;
+                    Main.FormClosing -= keep;
+                    Main.Enabled = true;
                 }
             });
         }

@@ -181,13 +181,14 @@ namespace GALNOTIA.Forms
                 _main.sessionInvalidFlag = true;
                 MessageBox.Show(Global.AppName + " logged out. Please re-login.", Global.AppName);
                 _main.Close();
+                this._continueExitButton = true;
                 this.Close();
             }
         }
         private void frmUserInactiveReLogin_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Any close not started by a button is cancelled. The flag is cleared so the next
-            // close attempt is checked again.
+            // Any close not started by a button or the idle logout is cancelled. The flag is
+            // cleared so the next close attempt is checked again.
             if (!this._continueExitButton)
             {
                 e.Cancel = true;
