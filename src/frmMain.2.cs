@@ -211,19 +211,19 @@ namespace GALNOTIA
            if ((GetIdleTime() > Global.Timeout) && reLogin == null || (Global.LatestCurrentTime.ToShortTimeString().Contains("3:00 AM") && reLogin == null))
             {
                 uint iTime = GetIdleTime();
-                using (var relogin = reLogin = new frmUserInactiveReLogin(this, iTime))
+                // Not disposed here: a lock left by its Exit button is shown again by ExitParent
+                // when the user does not exit.
+                var relogin = reLogin = new frmUserInactiveReLogin(this, iTime);
+                try
                 {
-                    try
-                    {
-                        frmMainUpdateTimetimer.Stop();
-                        if (!(AppSettings.GeneralSettings.DeActivatePiLock))
-                            relogin.ShowDialog();
+                    frmMainUpdateTimetimer.Stop();
+                    if (!(AppSettings.GeneralSettings.DeActivatePiLock))
+                        relogin.ShowDialog();
 
-                    }
-                    finally
-                    {
+                }
+                finally
+                {
 
-                    }
                 }
 
                 frmMainUpdateTimetimer.Start();
@@ -248,6 +248,9 @@ namespace GALNOTIA
             if (Status != null && Status.Equals("Exit") && reloginInstance != null)
             {
                 Status = null;
+                // The lock left this window disabled, and a disabled window is not closed on
+                // every system, so the exit question would not be asked.
+                Enabled = true;
                 Close();
                 if (!exityesOrNo)
                 {

@@ -247,6 +247,34 @@ namespace GALNOTIA.Tests
                 Assert.Null(Main.reLogin);
                 Assert.True(Main.Enabled);
 
+                // Exit on the idle lock asks whether to exit; No brings the same lock back.
+                var exits = 0;
+                List<string> texts;
+                try
+                {
+                    Global.Timeout = 0;
+                    texts = Dialogs(() => Call(Main, "frmMainUpdateTimetimer_Tick", Main.frmMainUpdateTimetimer, EventArgs.Empty), "No", null, () =>
+                    {
+                        var form = Application.OpenForms.OfType<frmUserInactiveReLogin>().FirstOrDefault(f => f.Visible && f.Modal);
+                        if (form == null) return;
+                        if (exits++ == 0)
+                        {
+                            ((Button)Field(form, "frmMainExitPIBTN")).PerformClick();
+                            return;
+                        }
+                        ((TextBox)Field(form, "ReloginAccountPwdTXB")).Text = "demo";
+                        ((Button)Field(form, "ReloginContinueBTN")).PerformClick();
+                    });
+                }
+                finally
+                {
+                    Global.Timeout = timeout;
+                }
+                Assert.Equal(new[] { "Do you want to exit GALNOTIA?" }, texts);
+                Assert.Equal(2, exits);
+                Assert.Null(Main.reLogin);
+                Assert.True(Main.Enabled);
+
                 // Locked after three hours idle; the user has moved since, so the idle time is
                 // below that snapshot: the two-hour logout must not fire.
                 using (var lockForm = new frmUserInactiveReLogin(Main, 3 * 3600 * 1000))
