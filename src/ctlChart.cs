@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.ServiceModel;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -38,13 +39,14 @@ namespace GALNOTIA
             Microsoft.Office.Interop.Excel.Application objApp;
             objApp = new Microsoft.Office.Interop.Excel.Application();
             Workbook objBook = null;
+            Range objSheetRange = null;
             try
             {
                 objBook = objApp.Workbooks.Open(ofd.FileName);
 
                 _objWorksheet = (Worksheet) objBook.Sheets[1];
 
-                Range objSheetRange = _objWorksheet.UsedRange;
+                objSheetRange = _objWorksheet.UsedRange;
 
                 // get total number of rows and columns
                 int rows = objSheetRange.Rows.Count;
@@ -328,9 +330,15 @@ namespace GALNOTIA
             }
             finally
             {
-                // However the import ends, the workbook is closed and the spreadsheet program quit.
+                // However the import ends, the workbook is closed, the spreadsheet program quit and
+                // each spreadsheet object taken released, the unnamed ones (cells, rows, sheets)
+                // through a garbage collection, so no spreadsheet process stays behind.
                 if (objBook != null) objBook.Close(false);
                 objApp.Quit();
+                foreach (object taken in new object[] { objSheetRange, _objWorksheet, objBook, objApp })
+                    if (taken != null && Marshal.IsComObject(taken)) Marshal.FinalReleaseComObject(taken);
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
             }
         }
 
