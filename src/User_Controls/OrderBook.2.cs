@@ -13,10 +13,13 @@ namespace GALNOTIA.User_Controls
 		private async void FetchOrders()
 		{
 			Dictionary<string, dynamic> dictionary;
-			// A failed request or a reply that is not JSON is shown as a fetch error.
+			// A failed request, a reply that is not JSON and one with neither "errors" nor "status"
+			// (such as {} or null) are shown as a fetch error.
 			try
 			{
 				dictionary = JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(await RayApi.Instance(Global.data_server, Global.feed_server).OrdersAsync());
+				if (dictionary == null || !dictionary.ContainsKey("errors") && !dictionary.ContainsKey("status"))
+					throw new JsonException("the reply holds no status");
 			}
 			catch (Exception ex)
 			{
