@@ -39,6 +39,8 @@ namespace GALNOTIA.Tests
         private static void Start()
         {
             ShipFiles();
+            // Mono's file dialogs open in the folder they last showed, else the desktop, and open no typed path while that folder is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             var ready = new ManualResetEventSlim();
             var thread = new Thread(() =>
             {
