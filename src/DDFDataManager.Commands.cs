@@ -134,7 +134,7 @@ namespace GALNOTIA
                 // Every row's Chart cell must be a DataGridViewTickChartCell, or this cast throws.
                 // Only DarkTheme gets the filled sine wave.
                 var cell = (DataGridViewTickChartCell)dgvPrices.Rows[x].Cells["Chart"];
-                cell.DispalyStyle = (style == "DarkTheme") ? DataGridViewTickChartCell.DisplayStyles.SineWaveFill : DataGridViewTickChartCell.DisplayStyles.SineWave;
+                cell.DisplayStyle = (style == "DarkTheme") ? DataGridViewTickChartCell.DisplayStyles.SineWaveFill : DataGridViewTickChartCell.DisplayStyles.SineWave;
             }
         }
      

@@ -219,10 +219,10 @@ namespace GALNOTIA
                     // falls back to Silver.
                     switch (m_frmMain.m_Style)
                     {
-                        case "Office2007Blue": chartcell.DispalyStyle = DataGridViewTickChartCell.DisplayStyles.Silver; break;
-                        case "Office2007Silver": chartcell.DispalyStyle = DataGridViewTickChartCell.DisplayStyles.Silver; break;
-                        case "DarkTheme": chartcell.DispalyStyle = DataGridViewTickChartCell.DisplayStyles.DarkTheme; break;
-                        default: chartcell.DispalyStyle = DataGridViewTickChartCell.DisplayStyles.Silver; break;
+                        case "Office2007Blue": chartcell.DisplayStyle = DataGridViewTickChartCell.DisplayStyles.Silver; break;
+                        case "Office2007Silver": chartcell.DisplayStyle = DataGridViewTickChartCell.DisplayStyles.Silver; break;
+                        case "DarkTheme": chartcell.DisplayStyle = DataGridViewTickChartCell.DisplayStyles.DarkTheme; break;
+                        default: chartcell.DisplayStyle = DataGridViewTickChartCell.DisplayStyles.Silver; break;
                     }
 
                     // The previous close is stored in Global.MIndexL so that later ticks without a

@@ -60,7 +60,7 @@ namespace GALNOTIA
 
         /// <summary>How the chart is drawn: dark or silver back with a line, or a line alone with
         /// (SineWaveFill) or without (SineWave) the area under it filled.</summary>
-        public DisplayStyles DispalyStyle
+        public DisplayStyles DisplayStyle
         {
             get { return _style; }
             set

@@ -302,12 +302,12 @@ namespace GALNOTIA.Tests
                 Main.mnuMWGridLines.PerformClick();
                 Main.mnuStyle.Commands.First(c => c.Properties.Text == "DarkTheme").PerformClick();
                 Assert.Equal(Color.FromArgb(34, 34, 34).ToArgb(), MW.BackColor.ToArgb());
-                Assert.Equal(DataGridViewTickChartCell.DisplayStyles.SineWaveFill, chart.DispalyStyle);
+                Assert.Equal(DataGridViewTickChartCell.DisplayStyles.SineWaveFill, chart.DisplayStyle);
                 Assert.True(Main.mnuMWGridLines.Checked);
                 Main.mnuMWGridLines.PerformClick();
                 Main.mnuStyle.Commands.First(c => c.Properties.Text == "Office2007Blue").PerformClick();
                 Assert.Equal(Color.FromArgb(183, 215, 255).ToArgb(), MW.BackColor.ToArgb());
-                Assert.Equal(DataGridViewTickChartCell.DisplayStyles.SineWave, chart.DispalyStyle);
+                Assert.Equal(DataGridViewTickChartCell.DisplayStyles.SineWave, chart.DisplayStyle);
                 Assert.Equal(DataGridViewCellBorderStyle.None, MW.dgvPrices.CellBorderStyle);
                 Assert.False(Main.mnuMWGridLines.Checked);
                 Assert.Equal("Office2007Blue", GALNOTIA.Properties.Settings.Default.Style);
