@@ -32,8 +32,8 @@ namespace GALNOTIA
 			{
 				if (dgvPrices.Rows[k].Cells["Exchange"].Value != null)
 				{
-					string value = dgvPrices.Rows[k].Cells["Exchange"].Value.ToString() + "_" + dgvPrices.Rows[k].Cells["Token"].Value.ToString();
-					if (value == null || string.Compare(value, ExngToken, StringComparison.OrdinalIgnoreCase) == 0)
+					string rowKey = dgvPrices.Rows[k].Cells["Exchange"].Value.ToString() + "_" + dgvPrices.Rows[k].Cells["Token"].Value.ToString();
+					if (rowKey == null || string.Compare(rowKey, ExngToken, StringComparison.OrdinalIgnoreCase) == 0)
 					{
 						dgvPrices.Rows.RemoveAt(k);
 						break;
@@ -57,17 +57,17 @@ namespace GALNOTIA
 		/// Entries are "EXCHANGE_TOKEN", or blank spacer rows whose text contains "space". Every
 		/// non-spacer entry needs a '_', or parts[1] throws.
 		/// </summary>
-		public void LoadSymbols(List<string> ExngToken, string exch = "")
+		public void LoadSymbols(List<string> exngTokens, string exch = "")
 		{
 			DefaultworkIndex = 0;
-			for (int n = 0; n < ExngToken.Count; n++)
+			for (int n = 0; n < exngTokens.Count; n++)
 			{
 				Contract contract = null;
-				string[] parts = ExngToken[n].Split(new char[]
+				string[] parts = exngTokens[n].Split(new char[]
 				{
 					'_'
 				});
-				if (!ExngToken[n].Contains("space"))
+				if (!exngTokens[n].Contains("space"))
 				{
 					if (exch == "")
 					{
@@ -81,14 +81,14 @@ namespace GALNOTIA
 					{
 						// Unknown contracts are removed from the caller's own list. n--
 						// re-examines the element that shifted into this slot.
-						ExngToken.Remove(ExngToken[n]);
+						exngTokens.Remove(exngTokens[n]);
 						n--;
 					}
 				}
 			}
 			// This stores the same list reference, so the Clear() in AddGridRecord also empties
 			// the caller's list.
-			Wrkspaceloadsymbolslist = ExngToken;
+			Wrkspaceloadsymbolslist = exngTokens;
 			int lastIndex = m_symbols.Count - 1;
 			if (lastIndex >= 0)
 			{
@@ -104,27 +104,27 @@ namespace GALNOTIA
 			// The rows are gone, so no symbol counts as already given a row.
 			_addedContractsToDataGrid.Clear();
 			this.m_symbols.Clear();
-			lastIndex = ExngToken.Count - 1;
+			lastIndex = exngTokens.Count - 1;
 			for (int i = 0; i <= lastIndex; i++)
 			{
-				if (ExngToken[i].Contains("space"))
+				if (exngTokens[i].Contains("space"))
 				{
 					// Passing i as the insert position keeps grid rows, spacers included, in list
 					// order.
-					AddGridRecord(ExngToken[i].ToString(), null, i);
+					AddGridRecord(exngTokens[i].ToString(), null, i);
 				}
 				else
 				{
 					// A duplicate entry is counted and stored once, but it still gets its own row
 					// and watch call.
-					if (this.m_symbols.IndexOf(ExngToken[i]) == -1)
+					if (this.m_symbols.IndexOf(exngTokens[i]) == -1)
 					{
-						this.m_symbols.Add(ExngToken[i]);
+						this.m_symbols.Add(exngTokens[i]);
 						this.m_frmMain.SymbolCountAcrossAllMw++;
 						this.m_frmMain.nStatusBarPanel5.Text = this.m_frmMain.SymbolCountAcrossAllMw.ToString();
 					}
 					Contract rowContract = null;
-					string[] rowParts = ExngToken[i].Split(new char[]
+					string[] rowParts = exngTokens[i].Split(new char[]
 					{
 						'_'
 					});
@@ -138,14 +138,14 @@ namespace GALNOTIA
 					}
 					if (rowContract != null)
 					{
-						AddGridRecord(ExngToken[i].ToString(), rowContract, i);
+						AddGridRecord(exngTokens[i].ToString(), rowContract, i);
 						// A zero circuit limit or tick size means static info is missing, so it is
 						// requested asynchronously. The row is shown meanwhile.
 						if (rowContract.Hpr == 0.0 || rowContract.Lpr == 0.0 || rowContract.LTickSize == 0.0)
 						{
 							Ray.RayApi.Instance(Global.data_server, Global.feed_server).ScripinfoAsync(rowContract.Exchange, rowContract.Token);
 						}
-						OmneWatch(ExngToken[i]);
+						OmneWatch(exngTokens[i]);
 					}
 				}
 			}
@@ -156,18 +156,18 @@ namespace GALNOTIA
 		/// Tokens are bare and paired with exch. No grid rows are inserted here, unlike
 		/// LoadSymbols; only watches and static-info requests are placed.
 		/// </summary>
-		public void LoadPreDefMwSymbols(List<string> token, string exch)
+		public void LoadPreDefMwSymbols(List<string> tokens, string exch)
 		{
 			DefaultworkIndex = 0;
-			for (int i = 0; i < token.Count; i++)
+			for (int i = 0; i < tokens.Count; i++)
 			{
-				if (ReturnContractGivenExchangeAndToken(exch, token[i]) == null)
+				if (ReturnContractGivenExchangeAndToken(exch, tokens[i]) == null)
 				{
-					token.Remove(token[i]);
+					tokens.Remove(tokens[i]);
 					i--;
 				}
 			}
-			Wrkspaceloadsymbolslist = token;
+			Wrkspaceloadsymbolslist = tokens;
 			int lastIndex = m_symbols.Count - 1;
 			if (lastIndex >= 0)
 			{
@@ -180,14 +180,14 @@ namespace GALNOTIA
 			dgvPrices.Rows.Clear();
 			_addedContractsToDataGrid.Clear();
 			m_symbols.Clear();
-			lastIndex = token.Count - 1;
+			lastIndex = tokens.Count - 1;
 			for (int k = 0; k <= lastIndex; k++)
 			{
-				Contract contract = ReturnContractGivenExchangeAndToken(exch, token[k]);
+				Contract contract = ReturnContractGivenExchangeAndToken(exch, tokens[k]);
 				if (contract != null)
 				{
-					string text = contract.Exchange + "_" + contract.Token;
-					OmneWatch(text);
+					string exchangeToken = contract.Exchange + "_" + contract.Token;
+					OmneWatch(exchangeToken);
 					if (contract.Hpr == 0.0 || contract.Lpr == 0.0 || contract.LTickSize == 0.0)
 					{
 						Ray.RayApi.Instance(Global.data_server, Global.feed_server).ScripinfoAsync(contract.Exchange, contract.Token);
@@ -199,11 +199,11 @@ namespace GALNOTIA
 		}
 		public bool RemoveSymbolWatch(string ExchangeToken, IDataSubscriber Subscriber)
 		{
-			string[] array = ExchangeToken.Split(new char[]
+			string[] parts = ExchangeToken.Split(new char[]
 			{
 				'_'
 			});
-			Contract contract = this.ReturnContractGivenExchangeAndToken(array[0], array[1]);
+			Contract contract = this.ReturnContractGivenExchangeAndToken(parts[0], parts[1]);
 			// The chart entry is dropped even when the contract cannot be resolved or the unwatch
 			// fails.
 			if (chartIndices_symbols.Contains(ExchangeToken))
@@ -273,18 +273,18 @@ namespace GALNOTIA
 		/// </summary>
 		public void UpdateGrid(DDFDataManager.PriceUpdate pu, int multiplier)
 		{
-			bool flag = false;
+			bool watched = false;
 			int lastIndex = m_symbols.Count - 1;
-			string text = pu.Exchange + "_" + pu.Token;
-			if (string.IsNullOrEmpty(text))
+			string exchangeToken = pu.Exchange + "_" + pu.Token;
+			if (string.IsNullOrEmpty(exchangeToken))
 			{
 				return;
 			}
 			for (int i = 0; i <= lastIndex; i++)
 			{
-				if (string.Compare(m_symbols[i], text, StringComparison.OrdinalIgnoreCase) == 0)
+				if (string.Compare(m_symbols[i], exchangeToken, StringComparison.OrdinalIgnoreCase) == 0)
 				{
-					flag = true;
+					watched = true;
 				}
 			}
 			Contract contract = this.m_frmMain.ContractDictionary[pu.Exchange][pu.Token];
@@ -292,7 +292,7 @@ namespace GALNOTIA
 			{
 				return;
 			}
-			if (flag)
+			if (watched)
 			{
 				int rowCount = dgvPrices.RowCount;
 				for (int j = 0; j <= rowCount - 1; j++)
@@ -300,7 +300,7 @@ namespace GALNOTIA
 					if (dgvPrices.Rows[j].Cells["Token"].Value != null && !dgvPrices.Rows[j].Cells["Token"].Value.ToString().Contains("space"))
 					{
 						string rowKey = dgvPrices.Rows[j].Cells["Exchange"].Value.ToString() + "_" + dgvPrices.Rows[j].Cells["Token"].Value.ToString();
-						if (rowKey != null && string.Compare(rowKey, text, StringComparison.OrdinalIgnoreCase) == 0)
+						if (rowKey != null && string.Compare(rowKey, exchangeToken, StringComparison.OrdinalIgnoreCase) == 0)
 						{
 							// Raw feed prices are scaled, e.g. Price 245050 with Divisor 100 and
 							// Precision 2 shows as 2450.50 under DivFormat.
@@ -399,13 +399,13 @@ namespace GALNOTIA
 						}
 					}
 				}
-				if (!m_symbols.Contains(text))
+				if (!m_symbols.Contains(exchangeToken))
 				{
 					return;
 				}
 				// Symbols already given a row by AddGridRecord(string, ...) are never added a
 				// second time here.
-				if (_addedContractsToDataGrid.Contains(text))
+				if (_addedContractsToDataGrid.Contains(exchangeToken))
 				{
 					return;
 				}
@@ -438,10 +438,10 @@ namespace GALNOTIA
 				}));
 				return;
 			}
-			string text = GALNOTIA.Properties.Settings.Default.Style;
-			if (string.IsNullOrEmpty(text))
+			string style = GALNOTIA.Properties.Settings.Default.Style;
+			if (string.IsNullOrEmpty(style))
 			{
-				text = "DarkTheme";
+				style = "DarkTheme";
 			}
 			// Row insertion and index arithmetic run under _objectDatagridWrite so concurrent adds
 			// cannot pick the same index.
@@ -463,9 +463,9 @@ namespace GALNOTIA
 					}
 					if (m_frmMain.DefaultWorkspace && Wrkspaceloadsymbolslist.Count > 0)
 					{
-						foreach (DataGridViewRow dataGridViewRow in dgvPrices.Rows)
+						foreach (DataGridViewRow row in dgvPrices.Rows)
 						{
-							rowIndex = dataGridViewRow.Index;
+							rowIndex = row.Index;
 						}
 						// During a default-workspace load, the first row goes to index 0. After
 						// that DefaultworkIndex is 1, so each row lands after the current last
@@ -488,13 +488,13 @@ namespace GALNOTIA
 					{
 						// Outside workspace loading, the row goes at the last selected row's index
 						// (0 if none), pushing that row down.
-						foreach (DataGridViewRow dataGridViewRow2 in dgvPrices.SelectedRows)
+						foreach (DataGridViewRow row in dgvPrices.SelectedRows)
 						{
-							rowIndex = dataGridViewRow2.Index;
+							rowIndex = row.Index;
 						}
 					}
-					DataGridViewRow dataGridViewRow3 = new DataGridViewRow();
-					dgvPrices.Rows.Insert(rowIndex, dataGridViewRow3);
+					DataGridViewRow newRow = new DataGridViewRow();
+					dgvPrices.Rows.Insert(rowIndex, newRow);
 					if (pu == null)
 					{
 						// A null update makes a spacer row, which UpdateGrid skips by the "space"
@@ -505,7 +505,7 @@ namespace GALNOTIA
 					else
 					{
 						DataGridViewTickChartCell chartCell;
-						if (text == "DarkTheme")
+						if (style == "DarkTheme")
 						{
 							chartCell = new DataGridViewTickChartCell(DataGridViewTickChartCell.DisplayStyles.DarkTheme, pu.TradingSymbol);
 						}
@@ -582,20 +582,20 @@ namespace GALNOTIA
 				}
 			}
 		}
-		private void AddGridRecord(string Symbol, Contract contract, int index)
+		private void AddGridRecord(string exchangeToken, Contract contract, int index)
 		{
 			try
 			{
-				DataGridViewRow dataGridViewRow = new DataGridViewRow();
+				DataGridViewRow newRow = new DataGridViewRow();
 				// index must not exceed Rows.Count. Otherwise Insert throws and the catch resets
 				// workspace state.
-				dgvPrices.Rows.Insert(index, dataGridViewRow);
+				dgvPrices.Rows.Insert(index, newRow);
 				// Recorded before filling, spacers included, so UpdateGrid will not add a
 				// duplicate row for this key.
-				this._addedContractsToDataGrid.Add(Symbol);
-				if (Symbol.Contains("space"))
+				this._addedContractsToDataGrid.Add(exchangeToken);
+				if (exchangeToken.Contains("space"))
 				{
-					dgvPrices.Rows[index].Cells["Token"].Value = Symbol;
+					dgvPrices.Rows[index].Cells["Token"].Value = exchangeToken;
 					dgvPrices.Rows[index].Cells["TradingSymbol"].Value = "";
 				}
 				else
@@ -604,11 +604,11 @@ namespace GALNOTIA
 					{
 						return;
 					}
-					dataGridViewRow.Cells["Token"].Value = contract.Token;
-					dataGridViewRow.Cells["TradingSymbol"].Value = contract.StrTrdSymbol;
+					newRow.Cells["Token"].Value = contract.Token;
+					newRow.Cells["TradingSymbol"].Value = contract.StrTrdSymbol;
 					if (contract.Exchange != null && Global.ExchangeMap.ContainsKey(contract.Exchange))
 					{
-						dataGridViewRow.Cells["Exchange"].Value = Global.ExchangeMap[contract.Exchange];
+						newRow.Cells["Exchange"].Value = Global.ExchangeMap[contract.Exchange];
 					}
 					dgvPrices.Rows[index].Cells["Last"] = new DataGridViewTextBoxColorCell();
 					dgvPrices.Rows[index].Cells["Bid"] = new DataGridViewTextBoxColorCell();
