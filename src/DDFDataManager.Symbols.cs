@@ -113,7 +113,7 @@ namespace GALNOTIA
 
 
 
-                    int lvindex = 0;
+                    int rowIndex = 0;
                     try
                     {
                         // During a workspace load, the insert position is the last row's index
@@ -123,9 +123,9 @@ namespace GALNOTIA
                         {
                             foreach (DataGridViewRow row in this.dgvPrices.Rows)
                             {
-                                lvindex = row.Index;
+                                rowIndex = row.Index;
                             }
-                            lvindex = lvindex + DefaultworkIndex;
+                            rowIndex = rowIndex + DefaultworkIndex;
                             if (DefaultworkIndex == 0)
                             {
                                 DefaultworkIndex = 1;
@@ -146,7 +146,7 @@ namespace GALNOTIA
                             // selected row, or at 0 when nothing is selected.
                             foreach (DataGridViewRow row in this.dgvPrices.SelectedRows)
                             {
-                                lvindex = row.Index;
+                                rowIndex = row.Index;
                             }
 
                         }
@@ -165,41 +165,41 @@ namespace GALNOTIA
                     }
 
                     double prevClose = 0;
-                    var insertrow = new DataGridViewRow();
-                    dgvPrices.Rows.Insert(lvindex, insertrow);
-                    dgvPrices.Rows[lvindex].Cells["Symbol"].Value = index.StrIndexName;
-                    dgvPrices.Rows[lvindex].Cells["TradingSymbol"].Value = index.StrIndexName;
+                    var newRow = new DataGridViewRow();
+                    dgvPrices.Rows.Insert(rowIndex, newRow);
+                    dgvPrices.Rows[rowIndex].Cells["Symbol"].Value = index.StrIndexName;
+                    dgvPrices.Rows[rowIndex].Cells["TradingSymbol"].Value = index.StrIndexName;
                     // Global.ExchangeMap throws if it has no key for the segment.
-                    dgvPrices.Rows[lvindex].Cells["Exchange"].Value = Global.ExchangeMap[index.StrExchSeg];
-                    DataGridViewRow mRow = dgvPrices.Rows[lvindex];
+                    dgvPrices.Rows[rowIndex].Cells["Exchange"].Value = Global.ExchangeMap[index.StrExchSeg];
+                    DataGridViewRow indexRow = dgvPrices.Rows[rowIndex];
 
                     // A colour cell replaces the default text cell so that Last can be coloured.
                     // N2 gives thousands separators here, while the update path writes "0.00".
-                    dgvPrices.Rows[lvindex].Cells["Last"] = new DataGridViewTextBoxColorCell() { Value = (index.LValue / 100.0).ToString("N2") };
+                    dgvPrices.Rows[rowIndex].Cells["Last"] = new DataGridViewTextBoxColorCell() { Value = (index.LValue / 100.0).ToString("N2") };
 
                     // Zero or negative fields mean no value was sent, so those cells stay empty
                     // rather than showing 0.00.
                     if (index.LHighValue > 0)
                     {
-                        mRow.Cells["High"].Value = String.Format(formatForIndices, Math.Round((double)index.LHighValue / exponent, round));
+                        indexRow.Cells["High"].Value = String.Format(formatForIndices, Math.Round((double)index.LHighValue / exponent, round));
 
                     }
 
                     if (index.LLowValue > 0)
                     {
-                        mRow.Cells["Low"].Value = string.Format(formatForIndices, Math.Round((double)index.LLowValue / exponent, round));
+                        indexRow.Cells["Low"].Value = string.Format(formatForIndices, Math.Round((double)index.LLowValue / exponent, round));
 
                     }
 
                     if (index.LOpenValue > 0)
                     {
-                        mRow.Cells["Open"].Value = string.Format(formatForIndices, Math.Round((double)index.LOpenValue / exponent, round));
+                        indexRow.Cells["Open"].Value = string.Format(formatForIndices, Math.Round((double)index.LOpenValue / exponent, round));
 
                     }
 
                     if (index.LCloseValue > 0)
                     {
-                        mRow.Cells["PrevClose"].Value = string.Format(formatForIndices, Math.Round((double)index.LCloseValue / exponent, round));
+                        indexRow.Cells["PrevClose"].Value = string.Format(formatForIndices, Math.Round((double)index.LCloseValue / exponent, round));
                         // prevClose keeps the raw scaled value. LValue is scaled the same way, so
                         // the ratio is not affected. For example, 18500/18000 - 1 = 0.0278, shown
                         // as "2.78".
@@ -208,13 +208,13 @@ namespace GALNOTIA
                     }
                     if (index.LValue > 0 && prevClose > 0)
                     {
-                        mRow.Cells["ChangePercentage"].Value = ((index.LValue / prevClose - 1) * 100).ToString("N2");
+                        indexRow.Cells["ChangePercentage"].Value = ((index.LValue / prevClose - 1) * 100).ToString("N2");
                     }
 
 
                     // Adding Ticker chart style corresponding to Workspace Style
                     DataGridViewTickChartCell chartcell = new DataGridViewTickChartCell(DataGridViewTickChartCell.DisplayStyles.DarkTheme, index.StrIndexName);
-                    dgvPrices.Rows[lvindex].Cells["Chart"] = chartcell;
+                    dgvPrices.Rows[rowIndex].Cells["Chart"] = chartcell;
                     // The tick-chart colours follow the main window style, and any unlisted style
                     // falls back to Silver.
                     switch (m_frmMain.m_Style)
@@ -255,43 +255,43 @@ namespace GALNOTIA
                     prevClose = Global.MIndexL[index.StrIndexName];
                 }
 
-                DataGridViewRow r = dgvPrices.Rows[rowNum];
+                DataGridViewRow row = dgvPrices.Rows[rowNum];
 
                 // On updates, the exchange segment is appended to Symbol in brackets.
                 // TradingSymbol stays bare because the row lookup compares against it.
-                r.Cells["Symbol"].Value = index.StrIndexName + " [" + index.StrExchSeg + "]";
+                row.Cells["Symbol"].Value = index.StrIndexName + " [" + index.StrExchSeg + "]";
                 if (index.LValue > 0)
                 {
-                    r.Cells["Last"].Value = string.Format(formatForIndices, Math.Round((double)index.LValue / exponent, round));
+                    row.Cells["Last"].Value = string.Format(formatForIndices, Math.Round((double)index.LValue / exponent, round));
                 }
 
                 if (index.LHighValue > 0)
                 {
-                    r.Cells["High"].Value = String.Format(formatForIndices, Math.Round((double)index.LHighValue / exponent, round));
+                    row.Cells["High"].Value = String.Format(formatForIndices, Math.Round((double)index.LHighValue / exponent, round));
 
                 }
 
                 if (index.LLowValue > 0)
                 {
-                    r.Cells["Low"].Value = string.Format(formatForIndices, Math.Round((double)index.LLowValue / exponent, round));
+                    row.Cells["Low"].Value = string.Format(formatForIndices, Math.Round((double)index.LLowValue / exponent, round));
 
                 }
 
                 if (index.LOpenValue > 0)
                 {
-                    r.Cells["Open"].Value = string.Format(formatForIndices, Math.Round((double)index.LOpenValue / exponent, round));
+                    row.Cells["Open"].Value = string.Format(formatForIndices, Math.Round((double)index.LOpenValue / exponent, round));
 
                 }
 
                 if (index.LCloseValue > 0)
                 {
-                    r.Cells["PrevClose"].Value = string.Format(formatForIndices, Math.Round((double)index.LCloseValue / exponent, round));
+                    row.Cells["PrevClose"].Value = string.Format(formatForIndices, Math.Round((double)index.LCloseValue / exponent, round));
                     prevClose = index.LCloseValue;
 
                 }
                 if (index.LValue > 0 && prevClose > 0)
                 {
-                    r.Cells["ChangePercentage"].Value = ((index.LValue / prevClose - 1) * 100).ToString("N2");
+                    row.Cells["ChangePercentage"].Value = ((index.LValue / prevClose - 1) * 100).ToString("N2");
                 }
 
                 ((DataGridViewTickChartCell)dgvPrices.Rows[rowNum].Cells["Chart"]).UpdateTickChart(index.LValue);
@@ -307,44 +307,44 @@ namespace GALNOTIA
                         // Rounding through decimal and a "0.00" string makes the average use the
                         // same two-decimal value that the grid shows.
                         double indexValue = Convert.ToDouble(string.Format("{0:0.00}", Math.Round((decimal)index.LValue / 100, 2)));
-                        int count_tmp = QtyMovingAvg[index.StrIndexName];
+                        int count = QtyMovingAvg[index.StrIndexName];
                         // The counter starts at 1 and only grows, so this check guards against
                         // division by zero.
-                        if (count_tmp > 0)
+                        if (count > 0)
                         {
-                            double ma_tmp = (((QtyMovingAvg[index.StrIndexName] - 1) * IndexMovingAvg[index.StrIndexName]) + indexValue) / (count_tmp);
+                            double movingAvg = (((QtyMovingAvg[index.StrIndexName] - 1) * IndexMovingAvg[index.StrIndexName]) + indexValue) / (count);
 
-                            r.Cells["movingAvgPrice"].Value = string.Format("{0:0.00}", Math.Round(ma_tmp, 2));
+                            row.Cells["movingAvgPrice"].Value = string.Format("{0:0.00}", Math.Round(movingAvg, 2));
 
-                            IndexMovingAvg[index.StrIndexName] = ma_tmp;
-                            QtyMovingAvg[index.StrIndexName] = count_tmp + 1;
+                            IndexMovingAvg[index.StrIndexName] = movingAvg;
+                            QtyMovingAvg[index.StrIndexName] = count + 1;
                         }
                     }
 
                 }
                 // The spreadsheet gets the values shown in the row after scaling. Empty cells
                 // convert to 0.
-                PriceUpdate t1 = new PriceUpdate();
-                t1.Price = Convert.ToDouble(r.Cells["Last"].Value);
-                t1.TradingSymbol = index.StrIndexName;
-                t1.HighPrice = Convert.ToDouble(r.Cells["High"].Value);
-                t1.LowPrice = Convert.ToDouble(r.Cells["Low"].Value);
-                t1.OpenPrice = Convert.ToDouble(r.Cells["Open"].Value);
-                t1.PrevClose = Convert.ToDouble(r.Cells["PrevClose"].Value);
-                t1.Exchange = index.StrExchSeg;
+                PriceUpdate priceUpdate = new PriceUpdate();
+                priceUpdate.Price = Convert.ToDouble(row.Cells["Last"].Value);
+                priceUpdate.TradingSymbol = index.StrIndexName;
+                priceUpdate.HighPrice = Convert.ToDouble(row.Cells["High"].Value);
+                priceUpdate.LowPrice = Convert.ToDouble(row.Cells["Low"].Value);
+                priceUpdate.OpenPrice = Convert.ToDouble(row.Cells["Open"].Value);
+                priceUpdate.PrevClose = Convert.ToDouble(row.Cells["PrevClose"].Value);
+                priceUpdate.Exchange = index.StrExchSeg;
                 // If ExchangeDateTime does not parse, TryParse leaves dt at DateTime.MinValue, not
                 // 1970.
                 var dt = new DateTime(1970, 1, 1);
                 DateTime.TryParse(index.ExchangeDateTime, out dt);
-                t1.ExchangeTradeTime = dt;
-                t1.TradeDateTime = dt;
+                priceUpdate.ExchangeTradeTime = dt;
+                priceUpdate.TradeDateTime = dt;
                 // The price is already divided by 100 above, so no further scaling is applied.
-                t1.Divisor = 1;      // Index value need not be divided by 100
+                priceUpdate.Divisor = 1;      // Index value need not be divided by 100
 
 
 
 
-                m_frmMain.Senddatatoexcel(t1);
+                m_frmMain.Senddatatoexcel(priceUpdate);
                 #endregion
             }
         }
@@ -353,46 +353,46 @@ namespace GALNOTIA
         /// This records one index name for an exchange in IndexExchangeList, without duplicates,
         /// and builds an INDEX contract whose token, symbol and trading symbol are all that name.
         /// </summary>
-        private void CallBackObj_GetIndexNames(string ExchangeName, string IndexNames)
+        private void CallBackObj_GetIndexNames(string exchangeName, string indexName)
         {
-            if (!IndexExchangeList.ContainsKey(ExchangeName))
+            if (!IndexExchangeList.ContainsKey(exchangeName))
             {
-                IndexExchangeList.Add(ExchangeName, new List<string>());
-                if (IndexNames != null)
+                IndexExchangeList.Add(exchangeName, new List<string>());
+                if (indexName != null)
                 {
-                    if (IndexExchangeList.ContainsKey(ExchangeName))
+                    if (IndexExchangeList.ContainsKey(exchangeName))
                     {
-                        IndexExchangeList[ExchangeName].Add(IndexNames);
+                        IndexExchangeList[exchangeName].Add(indexName);
                     }
                 }
             }
-            else if (IndexExchangeList.ContainsKey(ExchangeName))
+            else if (IndexExchangeList.ContainsKey(exchangeName))
             {
-                if (IndexExchangeList.ContainsKey(ExchangeName))
+                if (IndexExchangeList.ContainsKey(exchangeName))
                 {
-                    if (!IndexExchangeList[ExchangeName].Contains(IndexNames))
+                    if (!IndexExchangeList[exchangeName].Contains(indexName))
                     {
-                        IndexExchangeList[ExchangeName].Add(IndexNames);
+                        IndexExchangeList[exchangeName].Add(indexName);
                     }
                 }
             }
             // A null name gets no contract.
-            if (m_frmMain != null && IndexNames != null)
+            if (m_frmMain != null && indexName != null)
             {
-                if (!m_frmMain.ContractDictionary.ContainsKey(ExchangeName))
+                if (!m_frmMain.ContractDictionary.ContainsKey(exchangeName))
                 {
-                    if (IndexNames != null) m_frmMain.ContractDictionary[ExchangeName] = new Dictionary<string, Contract>();
+                    if (indexName != null) m_frmMain.ContractDictionary[exchangeName] = new Dictionary<string, Contract>();
                 }
-                var contract = m_frmMain.ContractDictionary[ExchangeName][IndexNames] = new Contract();
-                contract.Exchange = ExchangeName;
-                contract.Token = IndexNames;
-                contract.StrSymbolName = IndexNames;
+                var contract = m_frmMain.ContractDictionary[exchangeName][indexName] = new Contract();
+                contract.Exchange = exchangeName;
+                contract.Token = indexName;
+                contract.StrSymbolName = indexName;
                 contract.StrSeries = "INDEX";
-                contract.StrTrdSymbol = IndexNames;
+                contract.StrTrdSymbol = indexName;
                 contract.LMultiplier = 1;
                 contract.LPrecision = 2;
                 contract.StrSeries = "INDEX";
-                m_frmMain.ContractDictionary[ExchangeName][IndexNames] = contract;
+                m_frmMain.ContractDictionary[exchangeName][indexName] = contract;
             }
         }
         #endregion
@@ -498,8 +498,8 @@ namespace GALNOTIA
             if (contractSplit.Length == 2)
             {
                 //update number of subscriptions
-                Contract token = this.ReturnContractGivenExchangeAndToken(contractSplit[0], contractSplit[1]);
-                if (token != null)
+                Contract contract = this.ReturnContractGivenExchangeAndToken(contractSplit[0], contractSplit[1]);
+                if (contract != null)
                 {
                     if (m_frmMain.SymbolAcrossAllMktWtchDictionary.ContainsKey(exngToken))
                     {
@@ -514,10 +514,10 @@ namespace GALNOTIA
                     {
                         // Non-numeric tokens, such as index names, were never feed-subscribed by
                         // number, so they are skipped.
-                        if (Int32.TryParse(token.Token, out int tkn))
+                        if (Int32.TryParse(contract.Token, out int tkn))
                         {
                             List<Tuple<int, int>> symlist = new List<Tuple<int, int>>();
-                            symlist.Add(Tuple.Create(Global.ExchangeCodeMap[token.Exchange], Convert.ToInt32(token.Token)));
+                            symlist.Add(Tuple.Create(Global.ExchangeCodeMap[contract.Exchange], Convert.ToInt32(contract.Token)));
                             api.Broadcaster.MarketDataSource.UnSubMktPriceFeed(symlist);
                         }
 
@@ -546,13 +546,13 @@ namespace GALNOTIA
             {
                 if (ExchangeToken != null)
                 {
-                    Contract token = null;
+                    Contract contract = null;
                     string[] contractSplit = ExchangeToken.Split('_');
                     if (contractSplit.Length == 2)
                     {
-                        token = this.ReturnContractGivenExchangeAndToken(contractSplit[0], contractSplit[1]);
+                        contract = this.ReturnContractGivenExchangeAndToken(contractSplit[0], contractSplit[1]);
                     }
-                    if (token != null)
+                    if (contract != null)
                     {
                         //update number of subscriptions
                         if (m_frmMain.SymbolAcrossAllMktWtchDictionary.ContainsKey(ExchangeToken))
@@ -564,7 +564,7 @@ namespace GALNOTIA
                         }
                         if (!m_frmMain.SymbolAcrossAllMktWtchDictionary.ContainsKey(ExchangeToken))
                         {
-                            UnsubscribeScrip(token);
+                            UnsubscribeScrip(contract);
                         }
                     }
                 }
@@ -590,23 +590,23 @@ namespace GALNOTIA
             if (m_Disposed) return;
 
             if (contract == null) return;
-            string t = contract.Exchange + "_" + contract.Token;
+            string exchangeToken = contract.Exchange + "_" + contract.Token;
             if (this.SIMULATION == true)
             {
-                _simulatedSymbols.Add(new SimulatedSymbol(t));
+                _simulatedSymbols.Add(new SimulatedSymbol(exchangeToken));
             }
             else
             {
-                if (!String.IsNullOrWhiteSpace(t))
+                if (!String.IsNullOrWhiteSpace(exchangeToken))
                 {
-                    if (!m_frmMain.SymbolAcrossAllMktWtchDictionary.ContainsKey(t))
+                    if (!m_frmMain.SymbolAcrossAllMktWtchDictionary.ContainsKey(exchangeToken))
                     {
-                        m_frmMain.SymbolAcrossAllMktWtchDictionary.Add(t, 1);
+                        m_frmMain.SymbolAcrossAllMktWtchDictionary.Add(exchangeToken, 1);
                     }
-                    else if (m_frmMain.SymbolAcrossAllMktWtchDictionary.ContainsKey(t))
+                    else if (m_frmMain.SymbolAcrossAllMktWtchDictionary.ContainsKey(exchangeToken))
                     {
-                        int val = m_frmMain.SymbolAcrossAllMktWtchDictionary[t];
-                        m_frmMain.SymbolAcrossAllMktWtchDictionary[t] = val + 1;
+                        int count = m_frmMain.SymbolAcrossAllMktWtchDictionary[exchangeToken];
+                        m_frmMain.SymbolAcrossAllMktWtchDictionary[exchangeToken] = count + 1;
                     }
 
                     SubscribeScrip(contract);
@@ -666,15 +666,15 @@ namespace GALNOTIA
             }
             Contract contract = ReturnContractGivenExcgAndTrdSymbol(cboExng.Text.Trim(), cboTrdSymbol.Text.Trim());
             if (contract == null) return;
-            int RCount = 0;
+            int symbolRowCount = 0;
             for (int i = 0; i < dgvPrices.RowCount; i++)
             {
-                if (dgvPrices.Rows[i].Cells["TradingSymbol"].Value.ToString().Trim() != "") RCount++;
+                if (dgvPrices.Rows[i].Cells["TradingSymbol"].Value.ToString().Trim() != "") symbolRowCount++;
             }
             // The configured limit is capped at 500 rows for each market watch.
             if (Global.ScripCount > 500)
                 Global.ScripCount = 500;
-            if (RCount >= Global.ScripCount)
+            if (symbolRowCount >= Global.ScripCount)
             {
                 m_frmMain.nStatusBarPanel1.Text = "Max Limit of " + Global.ScripCount + " has reached for scripts in Market Watch";
                 m_frmMain.nStatusBarPanel1.ForeColor = Color.Red;
@@ -697,12 +697,12 @@ namespace GALNOTIA
             }
             // A quote already cached for this token fills the row at once, and is marked as shown
             // so it is not added again.
-            foreach (var Priceupdate in m_frmMain.m_priceUpdates)
+            foreach (var priceUpdate in m_frmMain.m_priceUpdates)
             {
-                if (Priceupdate.Key == exngToken)
+                if (priceUpdate.Key == exngToken)
                 {
-                    AddGridRecord(Priceupdate.Value);
-                    Priceupdate.Value.AddedinMW = true;
+                    AddGridRecord(priceUpdate.Value);
+                    priceUpdate.Value.AddedinMW = true;
                     break;
                 }
             }
@@ -733,15 +733,15 @@ namespace GALNOTIA
             Contract contract = ReturnContractGivenExchangeAndToken(exngTokenArray[0], exngTokenArray[1]);
             if (contract == null) return;
             AddSymbol(contract);
-            int RCount = 0;
+            int rowsUnder50 = 0;
             // The global symbol counter rises only while this grid has fewer than 50 rows, while
             // m_symbols is still added to.
-            RCount = 50 - dgvPrices.RowCount;
+            rowsUnder50 = 50 - dgvPrices.RowCount;
             
             if (m_symbols.IndexOf(exngToken) == -1)
             {
                 m_symbols.Add(exngToken);
-                if (RCount > 0)
+                if (rowsUnder50 > 0)
                 {
                     m_frmMain.SymbolCountAcrossAllMw = m_frmMain.SymbolCountAcrossAllMw + 1;
                     m_frmMain.nStatusBarPanel5.Text = m_frmMain.SymbolCountAcrossAllMw.ToString();
