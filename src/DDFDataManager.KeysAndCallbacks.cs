@@ -62,11 +62,11 @@ namespace GALNOTIA
         private void TrappedKeyDown(KeyEventArgs e)
         {
             // The exchange, symbol and contract are looked up before the key is known, so every
-            // shortcut sees the same selected row; squoteContract is null when no row is selected
+            // shortcut sees the same selected row; selectedContract is null when no row is selected
             // or the row has no symbol.
-            var tmpExchObj = GetSelectedExchangeFromGrid();
-            var tmpScripObj = GetSelectedTrdSymbolFromGrid();
-            Contract squoteContract = ReturnContractValue(tmpExchObj, tmpScripObj);
+            var exchange = GetSelectedExchangeFromGrid();
+            var tradingSymbol = GetSelectedTrdSymbolFromGrid();
+            Contract selectedContract = ReturnContractValue(exchange, tradingSymbol);
             // Return is tested in its own if; it opens the add command and returns before the
             // else-if chain is reached.
             if (e.KeyCode == Keys.Return)
@@ -87,8 +87,8 @@ namespace GALNOTIA
                 {
                     rowIndex = row.Index;
                 }
-                DataGridViewRow dgvr = new DataGridViewRow();
-                dgvPrices.Rows.Insert(rowIndex, dgvr);
+                DataGridViewRow newRow = new DataGridViewRow();
+                dgvPrices.Rows.Insert(rowIndex, newRow);
                 // A blank row gets a unique "space"-prefixed token built from its index, e.g.
                 // "space3", so it can sit in the grid beside real tokens; its empty symbol marks
                 // it as a separator.
@@ -107,10 +107,10 @@ namespace GALNOTIA
             {
                 e.Handled = true;
                 e.SuppressKeyPress = true;
-                if (tmpScripObj == null) return;
+                if (tradingSymbol == null) return;
                 // An empty symbol means the row is a separator inserted with Space, which is
                 // removed straight from the grid instead of going through the remove command.
-                if (tmpScripObj.Trim() == "")
+                if (tradingSymbol.Trim() == "")
                 {
                     DataGridViewSelectedRowCollection selRowColl = dgvPrices.SelectedRows;
                     // Only the first selected row is removed here.
@@ -151,10 +151,10 @@ namespace GALNOTIA
             {
                 // Script properties open only when the selected row resolves to a contract;
                 // GetInstance may give back null, which is checked before Show.
-                if (squoteContract == null)
+                if (selectedContract == null)
                     return;
                 frmScriptProperties scriptPropertiesForm;
-                scriptPropertiesForm = frmScriptProperties.GetInstance(squoteContract, m_frmMain);
+                scriptPropertiesForm = frmScriptProperties.GetInstance(selectedContract, m_frmMain);
                 if (scriptPropertiesForm != null)
                     scriptPropertiesForm.Show();
                 return;
@@ -181,12 +181,12 @@ namespace GALNOTIA
             }
             else if (e.KeyCode == Keys.F1 && e.Modifiers == (Keys.Shift | Keys.Control))
             {
-                if (squoteContract == null)
+                if (selectedContract == null)
                     return;
                 // Two-leg orders are offered only for futures series whose token splits on
                 // whitespace into more than one part; other contracts fall out of the chain and
                 // nothing happens.
-                if (squoteContract.StrSeries.StartsWith("FUT") && squoteContract.Token.Split().Count() > 1)
+                if (selectedContract.StrSeries.StartsWith("FUT") && selectedContract.Token.Split().Count() > 1)
                 {
                     ctmBuy2LegOrder.PerformClick();
                     return;
@@ -194,9 +194,9 @@ namespace GALNOTIA
             }
             else if (e.KeyCode == Keys.F2 && e.Modifiers == (Keys.Shift | Keys.Control))
             {
-                if (squoteContract == null)
+                if (selectedContract == null)
                     return;
-                if (squoteContract.StrSeries.StartsWith("FUT") && squoteContract.Token.Split().Count() > 1)
+                if (selectedContract.StrSeries.StartsWith("FUT") && selectedContract.Token.Split().Count() > 1)
                 {
                     ctmSell2LegOrder.PerformClick();
                     return;
@@ -204,10 +204,10 @@ namespace GALNOTIA
             }
             else if (e.KeyCode == Keys.F1 && e.Modifiers == (Keys.Shift | Keys.Alt))
             {
-                if (squoteContract == null)
+                if (selectedContract == null)
                     return;
                 // Three-leg orders are offered only for series starting with "OPT".
-                if (squoteContract.StrSeries.StartsWith("OPT"))
+                if (selectedContract.StrSeries.StartsWith("OPT"))
                 {
                     ctmBuy3LegOrder.PerformClick();
                     return;
@@ -215,9 +215,9 @@ namespace GALNOTIA
             }
             else if (e.KeyCode == Keys.F2 && e.Modifiers == (Keys.Shift | Keys.Alt))
             {
-                if (squoteContract == null)
+                if (selectedContract == null)
                     return;
-                if (squoteContract.StrSeries.StartsWith("OPT"))
+                if (selectedContract.StrSeries.StartsWith("OPT"))
                 {
                     ctmSell3LegOrder.PerformClick();
                     return;
@@ -225,27 +225,27 @@ namespace GALNOTIA
             }
             else if (e.KeyCode == Keys.F1 || e.KeyCode == Keys.F2)
             {
-                if (squoteContract == null)
+                if (selectedContract == null)
                     return;
 
-                frmOrder ofrm = frmOrder.GetInstance(this, m_frmMain);
-                if (squoteContract.MarketType != "SPREAD")
+                frmOrder orderForm = frmOrder.GetInstance(this, m_frmMain);
+                if (selectedContract.MarketType != "SPREAD")
                 {
-                    ofrm.FrmNewOrder(squoteContract, e.KeyCode == Keys.F1 ? "BUY" : "SELL", 1, "CNC", false);
-                    ofrm.Activate();
+                    orderForm.FrmNewOrder(selectedContract, e.KeyCode == Keys.F1 ? "BUY" : "SELL", 1, "CNC", false);
+                    orderForm.Activate();
                 }
                 return;
             }
             else if (e.KeyCode == Keys.Add || e.KeyCode == Keys.Subtract)
             {
-                if (squoteContract == null)
+                if (selectedContract == null)
                     return;
 
-                frmOrder ofrm = frmOrder.GetInstance(this, m_frmMain);
-                if (squoteContract.MarketType != "SPREAD")
+                frmOrder orderForm = frmOrder.GetInstance(this, m_frmMain);
+                if (selectedContract.MarketType != "SPREAD")
                 {
-                    ofrm.FrmNewOrder(squoteContract, e.KeyCode == Keys.Add ? "BUY" : "SELL", 1, "CNC", false);
-                    ofrm.Activate();
+                    orderForm.FrmNewOrder(selectedContract, e.KeyCode == Keys.Add ? "BUY" : "SELL", 1, "CNC", false);
+                    orderForm.Activate();
                 }
                 return;
             }
@@ -280,32 +280,32 @@ namespace GALNOTIA
             // The map is replaced on every call, so earlier entries are dropped before the file is
             // read again.
             mcxRatios = new Dictionary<string, DataFeed.McxLot>();
-            StreamReader objfsReader = null;
-            String strTickerInfo;
+            StreamReader reader = null;
+            String line;
             try
             {
-                objfsReader = new StreamReader(Application.StartupPath + @"\mcxLots.txt", System.Text.Encoding.GetEncoding("iso-8859-1"));
+                reader = new StreamReader(Application.StartupPath + @"\mcxLots.txt", System.Text.Encoding.GetEncoding("iso-8859-1"));
             }
             catch (Exception) { }
-            if (objfsReader == null)
+            if (reader == null)
                 return;
 
-            while ((strTickerInfo = objfsReader.ReadLine()) != null)
+            while ((line = reader.ReadLine()) != null)
             {
-                if (strTickerInfo != "")
+                if (line != "")
                 {
-                    String[] mainpos;
-                    mainpos = strTickerInfo.Split('\t');
+                    String[] fields;
+                    fields = line.Split('\t');
                     // Keys are stored upper-cased, so the first of two keys differing only in case
                     // wins. Blank keys are skipped.
-                    if (!mcxRatios.ContainsKey(mainpos[0].Trim().ToUpper()) && mainpos[0] != null && mainpos[0].Trim() != "")
+                    if (!mcxRatios.ContainsKey(fields[0].Trim().ToUpper()) && fields[0] != null && fields[0].Trim() != "")
                     {
-                        var key = mainpos[0].Trim().ToUpper();
+                        var key = fields[0].Trim().ToUpper();
                         mcxRatios.Add(key, new DataFeed.McxLot());
                         // A line with fewer than three fields or a non-numeric value throws here,
                         // and the exception ends the load.
-                        mcxRatios[key].TradingUnit = Convert.ToInt32(mainpos[1].Trim());
-                        mcxRatios[key].LotSize = Convert.ToInt32(mainpos[2].Trim());
+                        mcxRatios[key].TradingUnit = Convert.ToInt32(fields[1].Trim());
+                        mcxRatios[key].LotSize = Convert.ToInt32(fields[2].Trim());
                         // The ratio is lot size over trading unit as a double, e.g. 100 / 10 gives
                         // 10.0; a zero trading unit gives infinity or NaN, not an exception.
                         mcxRatios[key].LotSizeRatio = (double)mcxRatios[key].LotSize / (double)mcxRatios[key].TradingUnit;
@@ -376,57 +376,57 @@ namespace GALNOTIA
             Order orderObject = new Order(orderObj);
             // Notices whose execution time is more than five minutes older than the local clock
             // are dropped, which keeps stale updates from being shown.
-            var timesp = DateTime.Now - orderObject.ExecTime;
-            if (timesp.TotalMinutes > 5) return;
+            var age = DateTime.Now - orderObject.ExecTime;
+            if (age.TotalMinutes > 5) return;
 
-            string sExchSegment = "";
+            string side = "";
 
-            int prec = 2;
-            Contract contracton = ReturnContractGivenExcgAndTrdSymbol(orderObject.Exchange, orderObject.TrdSymbol);
+            int precision = 2;
+            Contract contract = ReturnContractGivenExcgAndTrdSymbol(orderObject.Exchange, orderObject.TrdSymbol);
 
-            if (contracton == null)
+            if (contract == null)
                 return;
             // A zero or negative multiplier is replaced by 1 on the shared contract itself, which
             // keeps the division below from going by zero.
-            contracton.LMultiplier = contracton.LMultiplier > 0 ? contracton.LMultiplier : 1;
+            contract.LMultiplier = contract.LMultiplier > 0 ? contract.LMultiplier : 1;
 
             if (orderObject.Exchange == "CDS")
-                prec = 4;
-            // Prices arrive as scaled integers: divided by multiplier × 10^prec, with 2 decimals,
+                precision = 4;
+            // Prices arrive as scaled integers: divided by multiplier × 10^precision, with 2 decimals,
             // or 4 for CDS. E.g. 123456 with multiplier 1 becomes 1234.56.
-            orderObject.LimitPrice = orderObject.LimitPrice / (contracton.LMultiplier * Math.Pow(10, prec));
-            orderObject.AvgTradePrice = orderObject.AvgTradePrice / (contracton.LMultiplier * Math.Pow(10, prec));
-            orderObject.TriggerPrice = orderObject.TriggerPrice / (contracton.LMultiplier * Math.Pow(10, prec));
+            orderObject.LimitPrice = orderObject.LimitPrice / (contract.LMultiplier * Math.Pow(10, precision));
+            orderObject.AvgTradePrice = orderObject.AvgTradePrice / (contract.LMultiplier * Math.Pow(10, precision));
+            orderObject.TriggerPrice = orderObject.TriggerPrice / (contract.LMultiplier * Math.Pow(10, precision));
             if (orderObject.Exchange == "MCX")
             {
                 // MCX quantities are turned from units into lots by division; if these fields are
                 // integers the division truncates, and a zero LLotSize would throw.
-                orderObject.TradedQuantity = orderObject.TradedQuantity / contracton.LLotSize;
-                orderObject.InitQuantity = orderObject.InitQuantity / contracton.LLotSize;
-                orderObject.DiscQuantity = orderObject.DiscQuantity / contracton.LLotSize;
-                orderObject.RemQuantity = orderObject.RemQuantity / contracton.LLotSize;
+                orderObject.TradedQuantity = orderObject.TradedQuantity / contract.LLotSize;
+                orderObject.InitQuantity = orderObject.InitQuantity / contract.LLotSize;
+                orderObject.DiscQuantity = orderObject.DiscQuantity / contract.LLotSize;
+                orderObject.RemQuantity = orderObject.RemQuantity / contract.LLotSize;
             }
             switch (orderObject.OrdSide)
             {
-                case Order.Side.BUY: sExchSegment = "BUY"; break;
-                case Order.Side.SELL: sExchSegment = "SELL"; break;
+                case Order.Side.BUY: side = "BUY"; break;
+                case Order.Side.SELL: side = "SELL"; break;
             }
             string price = "";
             switch (orderObject.OrdTypeEnum)
             {
                 case Order.OrderType.Limit:
-                    // The format keeps prec decimal places, e.g. "{0:0.00}" for two and
+                    // The format keeps precision decimal places, e.g. "{0:0.00}" for two and
                     // "{0:0.0000}" for four.
-                    price = string.Format("{0:0." + new string('0', prec) + "}", orderObject.LimitPrice);
+                    price = string.Format("{0:0." + new string('0', precision) + "}", orderObject.LimitPrice);
                     break;
                 case Order.OrderType.Market:
-                    price = string.Format("{0:0." + new string('0', prec) + "}", orderObject.AvgTradePrice);
+                    price = string.Format("{0:0." + new string('0', precision) + "}", orderObject.AvgTradePrice);
                     break;
                 case Order.OrderType.StopMarket:
-                    price = " Trigger Price -" + string.Format("{0:0." + new string('0', prec) + "}", orderObject.TriggerPrice);
+                    price = " Trigger Price -" + string.Format("{0:0." + new string('0', precision) + "}", orderObject.TriggerPrice);
                     break;
                 case Order.OrderType.StopLimit:
-                    price = " Trigger Price -" + string.Format("{0:0." + new string('0', prec) + "}", orderObject.TriggerPrice) + " Limit Price-" + string.Format("{0:0." + new string('0', prec) + "}", orderObject.LimitPrice);
+                    price = " Trigger Price -" + string.Format("{0:0." + new string('0', precision) + "}", orderObject.TriggerPrice) + " Limit Price-" + string.Format("{0:0." + new string('0', precision) + "}", orderObject.LimitPrice);
                     break;
             }
 
@@ -434,7 +434,7 @@ namespace GALNOTIA
             // shown for every order type.
             if ((orderObject.OrdStatus == Order.Status.Confirmed && orderObject.OrdTypeEnum != Order.OrderType.Market) || orderObject.OrdStatus == Order.Status.ModifyConfirmed)
             {
-                var msg = orderObject.ExecTime.ToString("ddMMMyyyy hh:mm:ss tt") + ",   Exchange- " + orderObject.Exchange.ToUpper() + ",    Order-" + orderObject.OrdTypeEnum.ToString() + ",   Status - " + orderObject.OrdStatus.ToString() + "  " + sExchSegment + " " + orderObject.TrdSymbol + "   Total QTY-" + (orderObject.RemQuantity + orderObject.TradedQuantity) + "   DisQty - " + orderObject.DiscQuantity + "   OpenQty- " + orderObject.RemQuantity + "   Filled Qty-" + orderObject.TradedQuantity + " at " + price + " for CLI " + orderObject.AccountId + "   Oms order id - " + orderObject.OmsOrderId + "   Exchange id-" + orderObject.ExgOrderId;
+                var msg = orderObject.ExecTime.ToString("ddMMMyyyy hh:mm:ss tt") + ",   Exchange- " + orderObject.Exchange.ToUpper() + ",    Order-" + orderObject.OrdTypeEnum.ToString() + ",   Status - " + orderObject.OrdStatus.ToString() + "  " + side + " " + orderObject.TrdSymbol + "   Total QTY-" + (orderObject.RemQuantity + orderObject.TradedQuantity) + "   DisQty - " + orderObject.DiscQuantity + "   OpenQty- " + orderObject.RemQuantity + "   Filled Qty-" + orderObject.TradedQuantity + " at " + price + " for CLI " + orderObject.AccountId + "   Oms order id - " + orderObject.OmsOrderId + "   Exchange id-" + orderObject.ExgOrderId;
 
                 if (Order.Side.BUY == orderObject.OrdSide)
                 {
@@ -452,7 +452,7 @@ namespace GALNOTIA
             }
             else if (orderObject.OrdStatus == Order.Status.Filled || orderObject.OrdStatus == Order.Status.PartialFill)
             {
-                var msg = "Exchange -" + orderObject.Exchange.ToUpper() + ",   Order -" + orderObject.OrdTypeEnum.ToString() + ",   Status - " + orderObject.OrdStatus.ToString() + "  " + sExchSegment + " " + orderObject.TrdSymbol + "   Total Qty-" + (orderObject.TradedQuantity + orderObject.RemQuantity) + "   DisQty - " + orderObject.DiscQuantity + "   OpenQty - " + orderObject.RemQuantity + "   Filled Qty-" + orderObject.TradedQuantity + " at " + price + " for CLI " + orderObject.AccountId + "   Oms order id - " + orderObject.OmsOrderId + "   Exchange id-" + orderObject.ExgOrderId + "   TradeId - " + orderObject.TradeId + " Exchange Time -" + orderObject.ExecTime;
+                var msg = "Exchange -" + orderObject.Exchange.ToUpper() + ",   Order -" + orderObject.OrdTypeEnum.ToString() + ",   Status - " + orderObject.OrdStatus.ToString() + "  " + side + " " + orderObject.TrdSymbol + "   Total Qty-" + (orderObject.TradedQuantity + orderObject.RemQuantity) + "   DisQty - " + orderObject.DiscQuantity + "   OpenQty - " + orderObject.RemQuantity + "   Filled Qty-" + orderObject.TradedQuantity + " at " + price + " for CLI " + orderObject.AccountId + "   Oms order id - " + orderObject.OmsOrderId + "   Exchange id-" + orderObject.ExgOrderId + "   TradeId - " + orderObject.TradeId + " Exchange Time -" + orderObject.ExecTime;
 
                 if (Order.Side.BUY == orderObject.OrdSide)
                 {
@@ -467,14 +467,14 @@ namespace GALNOTIA
             }
             else if (orderObject.OrdStatus == Order.Status.Pending)
             {
-                var msg = "Exchange -" + orderObject.Exchange.ToUpper() + "   Order -" + orderObject.OrdTypeEnum.ToString() + "   Status - Pending  " + sExchSegment + " " + orderObject.TrdSymbol + " Total Qty-" + (orderObject.RemQuantity + orderObject.TradedQuantity) + "   DisQty - " + orderObject.DiscQuantity + "   Open Qty- " + orderObject.RemQuantity + "   Filled Qty-" + orderObject.TradedQuantity + " at " + price + " for CLI " + orderObject.AccountId + "   Oms order id - " + orderObject.OmsOrderId + "   Exchange id- NA";
+                var msg = "Exchange -" + orderObject.Exchange.ToUpper() + "   Order -" + orderObject.OrdTypeEnum.ToString() + "   Status - Pending  " + side + " " + orderObject.TrdSymbol + " Total Qty-" + (orderObject.RemQuantity + orderObject.TradedQuantity) + "   DisQty - " + orderObject.DiscQuantity + "   Open Qty- " + orderObject.RemQuantity + "   Filled Qty-" + orderObject.TradedQuantity + " at " + price + " for CLI " + orderObject.AccountId + "   Oms order id - " + orderObject.OmsOrderId + "   Exchange id- NA";
                 OutputWindow1.DisplayConnectionStatus(msg, OutputWindow.OutputIcon.Info, "", Global.LatestCurrentTime.ToString(), Color.Black);
                 m_frmMain.ShowStatus(msg, SystemColors.ControlText);
 
             }
             else if (orderObject.OrdStatus == Order.Status.Rejected)
             {
-                var msg = "Exchange -" + orderObject.Exchange.ToUpper() + "   Order -" + orderObject.OrdTypeEnum.ToString() + "   Status - Rejected,  Reasons -" + orderObject.OrdRejReason + ",  " + sExchSegment + "   " + orderObject.TrdSymbol + "   Total Qty-" + (orderObject.RemQuantity + orderObject.TradedQuantity) + "   DisQty - " + orderObject.DiscQuantity + "   Open Qty- " + orderObject.RemQuantity + "   Filled Qty-" + orderObject.TradedQuantity + " at " + price + " for CLI " + orderObject.AccountId + "   Oms order id - " + orderObject.OmsOrderId + "   Exchange id- NA";
+                var msg = "Exchange -" + orderObject.Exchange.ToUpper() + "   Order -" + orderObject.OrdTypeEnum.ToString() + "   Status - Rejected,  Reasons -" + orderObject.OrdRejReason + ",  " + side + "   " + orderObject.TrdSymbol + "   Total Qty-" + (orderObject.RemQuantity + orderObject.TradedQuantity) + "   DisQty - " + orderObject.DiscQuantity + "   Open Qty- " + orderObject.RemQuantity + "   Filled Qty-" + orderObject.TradedQuantity + " at " + price + " for CLI " + orderObject.AccountId + "   Oms order id - " + orderObject.OmsOrderId + "   Exchange id- NA";
                 OutputWindow1.DisplayConnectionStatus(msg, OutputWindow.OutputIcon.Info, "", Global.LatestCurrentTime.ToString(), Color.Black);
                 m_frmMain.ShowStatus(msg, SystemColors.ControlText);
             }
@@ -482,7 +482,7 @@ namespace GALNOTIA
             {
                 // A cancel with all quantities zero produces no notice.
                 if (orderObject.RemQuantity == 0 && orderObject.TradedQuantity == 0 && orderObject.DiscQuantity == 0) return;
-                var msg = "Exchange -" + orderObject.Exchange.ToUpper() + "   Order -" + orderObject.OrdTypeEnum.ToString() + "   Status - Cancelled,  " + sExchSegment + "   " + orderObject.TrdSymbol + "   Total Qty-" + (orderObject.RemQuantity + orderObject.TradedQuantity) + "   DisQty - " + orderObject.DiscQuantity + "   Open Qty- " + orderObject.RemQuantity + "   Filled Qty-" + orderObject.TradedQuantity + " at " + price + " for CLI " + orderObject.AccountId + "   Oms order id - " + orderObject.OmsOrderId + "   Exchange id- NA";
+                var msg = "Exchange -" + orderObject.Exchange.ToUpper() + "   Order -" + orderObject.OrdTypeEnum.ToString() + "   Status - Cancelled,  " + side + "   " + orderObject.TrdSymbol + "   Total Qty-" + (orderObject.RemQuantity + orderObject.TradedQuantity) + "   DisQty - " + orderObject.DiscQuantity + "   Open Qty- " + orderObject.RemQuantity + "   Filled Qty-" + orderObject.TradedQuantity + " at " + price + " for CLI " + orderObject.AccountId + "   Oms order id - " + orderObject.OmsOrderId + "   Exchange id- NA";
                 OutputWindow1.DisplayConnectionStatus(msg, OutputWindow.OutputIcon.Info, "", Global.LatestCurrentTime.ToString(), Color.Black);
                 m_frmMain.ShowStatus(msg, SystemColors.ControlText);
             }
@@ -532,7 +532,7 @@ namespace GALNOTIA
             {
 
 
-                frmMarketIndices IndicesWindow = frmMarketIndices.Instance(m_frmMain, this);
+                frmMarketIndices indicesWindow = frmMarketIndices.Instance(m_frmMain, this);
                 var count = 0;
                 // Without user settings no index is counted, as the checks below show none.
                 foreach (KeyValuePair<string, List<string>> indexDetails in m_frmMain.UserApplicationSettings?.MarketIndicesSettings.MarketIndicesMap ?? new Dictionary<string, List<string>>())
@@ -548,14 +548,14 @@ namespace GALNOTIA
                 // index is configured.
                 if (m_frmMain.mnuViewIndices.Checked && count > 0)
                 {
-                    IndicesWindow.Show();
+                    indicesWindow.Show();
 
 
                     if (m_frmMain.UserApplicationSettings != null)
                     {
                         frmMarketIndices.MIndex = m_frmMain.UserApplicationSettings.MarketIndicesSettings.MarketIndicesMap;
                     }
-                    IndicesWindow.SubscribeIndex();
+                    indicesWindow.SubscribeIndex();
                 }
                 m_frmMain.DefaultWorkspace = true;
                 m_frmMain.LoadWorkspace();
@@ -582,8 +582,8 @@ namespace GALNOTIA
                 dgvPrices.Enabled = true;
                 m_frmMain.mnuOrderbook.PerformClick();
                 m_frmMain.mnuRmsHoldings.PerformClick();
-                NUIDocument defaultWorkspace = m_frmMain.m_DocMan.GetDocumentByText("Default MW");
-                m_frmMain.m_DockManager.DocumentManager.ActiveDocument = defaultWorkspace;
+                NUIDocument defaultMarketWatch = m_frmMain.m_DocMan.GetDocumentByText("Default MW");
+                m_frmMain.m_DockManager.DocumentManager.ActiveDocument = defaultMarketWatch;
                 if (m_frmMain.UserApplicationSettings != null && !m_frmMain.UserApplicationSettings.ChartColorSettings.FloatingToolbar)
                 {
                     m_frmMain.nDockingToolbar5.Visible = true;
@@ -602,8 +602,8 @@ namespace GALNOTIA
                     m_frmMain.mnuNSE.Properties.Visible = cboExng.Items.Contains("NSE") ? true : false;
                 }
 
-                List<int> indexTypeId = new List<int>() { 1, 2, 3, 4, 6 };
-                api.Broadcaster.MarketDataSource.SubscribeExchangeMessages(indexTypeId);
+                List<int> messageTypeIds = new List<int>() { 1, 2, 3, 4, 6 };
+                api.Broadcaster.MarketDataSource.SubscribeExchangeMessages(messageTypeIds);
                 foreach (string s in UserProfile.Exchanges)
                 {
                     // Every exchange in the profile starts with a normal-market-open status,
@@ -643,36 +643,36 @@ namespace GALNOTIA
         void CallBackObj_ConnectionUpdate(short iEngine, short iStatus)
         {
         }
-        void CallBackObj_ExchangeUpdate(string strParam)
+        void CallBackObj_ExchangeUpdate(string exchange)
         {
             // Updates are ignored after StopData and for blank names, before any thread switch.
             if (m_Disposed) return;
-            if (strParam.Trim() == "") return;
+            if (exchange.Trim() == "") return;
             if (this.InvokeRequired)
             {
-                this.BeginInvoke(new MethodInvoker(() => CallBackObj_ExchangeUpdate(strParam)));
+                this.BeginInvoke(new MethodInvoker(() => CallBackObj_ExchangeUpdate(exchange)));
                 return;
             }
             // Only exchanges known to Global.ExchangeMap are added; the combo shows the mapped
             // name, while the contract dictionary is keyed by the trimmed raw name.
-            if (!Global.ExchangeMap.ContainsKey(strParam)) return;
-            SymbolSelector.Instance(m_frmMain.ContractDictionary).PopulateExchanges(strParam);
-            if (!cboExng.Items.Contains(Global.ExchangeMap[strParam]))
-                cboExng.Items.Add(Global.ExchangeMap[strParam]);
+            if (!Global.ExchangeMap.ContainsKey(exchange)) return;
+            SymbolSelector.Instance(m_frmMain.ContractDictionary).PopulateExchanges(exchange);
+            if (!cboExng.Items.Contains(Global.ExchangeMap[exchange]))
+                cboExng.Items.Add(Global.ExchangeMap[exchange]);
             // An existing symbol dictionary is kept, so repeat updates for one exchange do not
             // drop its loaded contracts.
-            if (m_frmMain.ContractDictionary.ContainsKey(strParam.Trim()))
+            if (m_frmMain.ContractDictionary.ContainsKey(exchange.Trim()))
                 return;
 
-            Dictionary<string, Contract> dicSymbol = new Dictionary<string, Contract>();
-            m_frmMain.ContractDictionary.Add(strParam.Trim(), dicSymbol);
+            Dictionary<string, Contract> contracts = new Dictionary<string, Contract>();
+            m_frmMain.ContractDictionary.Add(exchange.Trim(), contracts);
         }
-        void CallBackObj_LoggableMessages(string strParam, int window)
+        void CallBackObj_LoggableMessages(string message, int window)
         {
             if (m_Disposed) return;
             if (this.InvokeRequired)
             {
-                this.BeginInvoke(new MethodInvoker(() => CallBackObj_LoggableMessages(strParam, window)));
+                this.BeginInvoke(new MethodInvoker(() => CallBackObj_LoggableMessages(message, window)));
                 return;
             }
             switch (window)
@@ -681,13 +681,13 @@ namespace GALNOTIA
                 // 2 goes to the exchange-message pane. Text containing "[ERROR]" gets the Report
                 // icon.
                 case 1:
-                    OutputWindow1.DisplayOrdersAndAlerts(strParam, strParam.Contains("[ERROR]") ? OutputWindow.OutputIcon.Report : OutputWindow.OutputIcon.Info);
+                    OutputWindow1.DisplayOrdersAndAlerts(message, message.Contains("[ERROR]") ? OutputWindow.OutputIcon.Report : OutputWindow.OutputIcon.Info);
                     break;
                 case 2:
-                    OutputWindow1.DisplayExchangeMessage(strParam, strParam.Contains("[ERROR]") ? OutputWindow.OutputIcon.Report : OutputWindow.OutputIcon.Info);
+                    OutputWindow1.DisplayExchangeMessage(message, message.Contains("[ERROR]") ? OutputWindow.OutputIcon.Report : OutputWindow.OutputIcon.Info);
                     break;
                 default:
-                    OutputWindow1.DisplayOrdersAndAlerts(strParam, strParam.Contains("[ERROR]") ? OutputWindow.OutputIcon.Report : OutputWindow.OutputIcon.Info);
+                    OutputWindow1.DisplayOrdersAndAlerts(message, message.Contains("[ERROR]") ? OutputWindow.OutputIcon.Report : OutputWindow.OutputIcon.Info);
                     break;
             }
             
