@@ -46,14 +46,14 @@ namespace GALNOTIA
                     if (dgvPrices.Rows.Count <= e.RowIndex) return;
                     dgvPrices.Rows[e.RowIndex].Selected = true;
 
-                    var exhange = (string)dgvPrices.SelectedRows[0].Cells["Exchange"].Value;
-                    if (string.IsNullOrEmpty(exhange)) return;
+                    var exchange = (string)dgvPrices.SelectedRows[0].Cells["Exchange"].Value;
+                    if (string.IsNullOrEmpty(exchange)) return;
                     var symbol = (string)dgvPrices.SelectedRows[0].Cells["TradingSymbol"].Value;
                     if (string.IsNullOrEmpty(symbol)) return;
-                    var cc = ReturnContractGivenExcgAndTrdSymbol(exhange, symbol);
-                    if (cc == null) return;
+                    var contract = ReturnContractGivenExcgAndTrdSymbol(exchange, symbol);
+                    if (contract == null) return;
                     // Index rows have no snap quote, so a double-click on them does nothing.
-                    if (cc.StrSeries == "INDEX") return;
+                    if (contract.StrSeries == "INDEX") return;
                     Settings.Default.Symbol = symbol;
                     ctmSnapQuote.PerformClick();
 
@@ -316,7 +316,7 @@ namespace GALNOTIA
     }
 
             if (dgvPrices.RowCount <= 0) return;
-            string trdingSymb;
+            string tradingSymbol;
 
             string exchange = "";
             var hit = dgvPrices.HitTest(e.X, e.Y);
@@ -343,21 +343,21 @@ namespace GALNOTIA
             ctmAfterMarketOrder.Enabled = true;
             if (hit.Type == DataGridViewHitTestType.Cell)
             {
-                trdingSymb = dgvPrices.Rows[hit.RowIndex].Cells["TradingSymbol"].Value.ToString();
+                tradingSymbol = dgvPrices.Rows[hit.RowIndex].Cells["TradingSymbol"].Value.ToString();
                 exchange = dgvPrices.Rows[hit.RowIndex].Cells["Exchange"].Value.ToString();
                 this.m_RowIndex = hit.RowIndex;
                 dgvPrices.Rows[this.m_RowIndex].Selected = true;
             }
             else
             {
-                trdingSymb = dgvPrices.SelectedRows[0].Cells["TradingSymbol"].Value.ToString();
+                tradingSymbol = dgvPrices.SelectedRows[0].Cells["TradingSymbol"].Value.ToString();
                 exchange = Convert.ToString(dgvPrices.SelectedRows[0].Cells["Exchange"].Value);
             }
 
 
-            if (trdingSymb.Trim() != "")
+            if (tradingSymbol.Trim() != "")
             {
-                var instrument = ReturnContractGivenExcgAndTrdSymbol(exchange, trdingSymb);
+                var instrument = ReturnContractGivenExcgAndTrdSymbol(exchange, tradingSymbol);
                 if (instrument.Exchange.Contains("NSE")) ctmSpreadOrder.Enabled = false;
                 if (instrument.MarketType == "SPREAD")
                 {
@@ -420,7 +420,7 @@ namespace GALNOTIA
             m_ContextMenuStrip.Show(Cursor.Position);
             ctmRemove.Enabled = true;
 
-            if (!string.IsNullOrEmpty(trdingSymb))
+            if (!string.IsNullOrEmpty(tradingSymbol))
             {
                 ctmCharts.Enabled = true;
             }
@@ -429,7 +429,7 @@ namespace GALNOTIA
                 ctmCharts.Enabled = false;
             }
             // Other handlers reading Settings.Default.Symbol then see the right-clicked symbol.
-            Settings.Default.Symbol = trdingSymb;
+            Settings.Default.Symbol = tradingSymbol;
         }
 
         private void ctmBuy_Click(object sender, EventArgs e)
@@ -474,18 +474,18 @@ namespace GALNOTIA
 
         private void ctmBracketOrderBuy_Click(object sender, EventArgs e)
         {
-            var exhange = GetSelectedExchangeFromGrid();
-            if (exhange != null)
+            var exchange = GetSelectedExchangeFromGrid();
+            if (exchange != null)
             {
                 // BFO and BSE are refused before any order window is created. When no row is
                 // selected the exchange is null and the checks are skipped.
-                if (exhange == "BFO")
+                if (exchange == "BFO")
                 {
                     MessageBox.Show(@"Bracket Order not enabled for BFO", Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
                
-                if (exhange == "BSE")
+                if (exchange == "BSE")
                 {
                     MessageBox.Show(@"Bracket Order not enabled for BSE", Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
@@ -499,16 +499,16 @@ namespace GALNOTIA
 
         private void ctmBracketOrderSell_Click(object sender, EventArgs e)
         {
-            var exhange = GetSelectedExchangeFromGrid();
-            if (exhange != null)
+            var exchange = GetSelectedExchangeFromGrid();
+            if (exchange != null)
             {
-                if (exhange == "BFO")
+                if (exchange == "BFO")
                 {
                     MessageBox.Show(@"Bracket Order not enabled for BFO", Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
                
-                if (exhange == "BSE")
+                if (exchange == "BSE")
                 {
                     MessageBox.Show(@"Bracket Order not enabled for BSE", Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
@@ -584,15 +584,15 @@ namespace GALNOTIA
 
         private void ctmSnapQuote_Click(object sender, EventArgs e)
         {
-            var trdingSym = GetSelectedTrdSymbolFromGrid();
+            var tradingSymbol = GetSelectedTrdSymbolFromGrid();
             var exchange = GetSelectedExchangeFromGrid();
-            var contract = ReturnContractGivenExcgAndTrdSymbol(exchange, trdingSym);
+            var contract = ReturnContractGivenExcgAndTrdSymbol(exchange, tradingSymbol);
             // No row selected, or a separator row, has no contract to quote.
             if (contract == null) return;
 
             var frm = new frmSnapQuote(this, contract, m_frmMain);
 
-            frm.Text = "SnapQuote: " + Global.ExchangeMap[contract.Exchange] + ", " + trdingSym;
+            frm.Text = "SnapQuote: " + Global.ExchangeMap[contract.Exchange] + ", " + tradingSymbol;
             frm.ContractData = contract;
             // The last snap-quote position is restored only when one was stored. Otherwise Windows
             // places the form.
@@ -608,9 +608,9 @@ namespace GALNOTIA
 
         private void ctmScripProperty_Click(object sender, EventArgs e)
         {
-            var trdingSym = GetSelectedTrdSymbolFromGrid();
+            var tradingSymbol = GetSelectedTrdSymbolFromGrid();
             var exchange = GetSelectedExchangeFromGrid();
-            var instance = GALNOTIA.Forms.frmScriptProperties.GetInstance(ReturnContractGivenExcgAndTrdSymbol(exchange, trdingSym), m_frmMain);
+            var instance = GALNOTIA.Forms.frmScriptProperties.GetInstance(ReturnContractGivenExcgAndTrdSymbol(exchange, tradingSymbol), m_frmMain);
             instance?.Show();
         }
 
@@ -620,11 +620,11 @@ namespace GALNOTIA
             // Exchanges listed in the user profile go through OmneRemove, and all others go
             // through cmdRemove_Click.
             Settings.Default.Symbol = GetSelectedExchangeAppendedTokenFromGrid();
-            var exhange = GetSelectedExchangeFromGrid();
-            if (!UserProfile.Exchanges.Contains(exhange))
+            var exchange = GetSelectedExchangeFromGrid();
+            if (!UserProfile.Exchanges.Contains(exchange))
                 cmdRemove_Click(Settings.Default.Symbol);
             else
-                OmneRemove(Settings.Default.Symbol, exhange);
+                OmneRemove(Settings.Default.Symbol, exchange);
         }
 
         internal void ctmCharts_Click(object sender, EventArgs e)
@@ -659,21 +659,21 @@ namespace GALNOTIA
         public frmOrder CreateOrderWindow(string buyOrSell="BUY")
         {
             var instance = frmOrder.GetInstance(this, m_frmMain);
-            var trdingSym = GetSelectedTrdSymbolFromGrid();
+            var tradingSymbol = GetSelectedTrdSymbolFromGrid();
             var exchange = GetSelectedExchangeFromGrid();
             // With no selected row the shared window comes back without a new order filled in.
             // Null is returned only when an exchange is present but the symbol is empty, and
             // callers then do nothing.
             if (string.IsNullOrEmpty(exchange)) return instance;
             exchange = GetSelectedExchangeFromGrid();
-            if (string.IsNullOrEmpty(trdingSym)) return null;
-            var contract = ReturnContractGivenExcgAndTrdSymbol(exchange, trdingSym);
+            if (string.IsNullOrEmpty(tradingSymbol)) return null;
+            var contract = ReturnContractGivenExcgAndTrdSymbol(exchange, tradingSymbol);
             // SPREAD contracts get the window but no prefilled order. Other contracts start with
             // quantity 1.
             if (contract != null && contract.MarketType != "SPREAD")
             {
                 const int quantity = 1;
-                instance.FrmNewOrder(trdingSym == null ? null : contract, buyOrSell, quantity);
+                instance.FrmNewOrder(tradingSymbol == null ? null : contract, buyOrSell, quantity);
 
             }
             return instance;
@@ -681,14 +681,14 @@ namespace GALNOTIA
         public frmOrder CreateOrderWindow(DataFeed.Contract contract, string buyOrSell = "BUY")
         {
             var instance = frmOrder.GetInstance(this, m_frmMain);
-            var trdingSym = contract.StrSymbolName;
+            var symbolName = contract.StrSymbolName;
             // The contract must not be null, because its Exchange and StrSymbolName are read here.
             if (string.IsNullOrEmpty(contract.Exchange)) return instance;
-            if (string.IsNullOrEmpty(trdingSym)) return null;
+            if (string.IsNullOrEmpty(symbolName)) return null;
             if (contract != null && contract.MarketType != "SPREAD")
             {
                 const int quantity = 1;
-                instance.FrmNewOrder(trdingSym == null ? null : contract, buyOrSell, quantity);
+                instance.FrmNewOrder(symbolName == null ? null : contract, buyOrSell, quantity);
 
             }
             return instance;
@@ -697,9 +697,9 @@ namespace GALNOTIA
         internal void ctmBasicAlert_Click(object sender, System.EventArgs e)
         {
           
-            var trdingSym = GetSelectedTrdSymbolFromGrid();
+            var tradingSymbol = GetSelectedTrdSymbolFromGrid();
             var exchange = GetSelectedExchangeFromGrid();
-            var contract = ReturnContractGivenExcgAndTrdSymbol(exchange, trdingSym);
+            var contract = ReturnContractGivenExcgAndTrdSymbol(exchange, tradingSymbol);
             if (contract == null) return;
             var ltp = GetSelectedLTPFromGrid();
             var frm = new frmBasicAlert(contract, m_frmMain,ltp) {ContractData = contract };
