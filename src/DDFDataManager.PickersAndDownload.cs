@@ -302,31 +302,31 @@ namespace GALNOTIA
         private void cboExpiry_SelectedIndexChanged(object sender, EventArgs e)
         {
             string expiryMonth = "";
-            string expiryDate = "";
-            string exp = cboExpiry.Text.Trim();
+            string expiryYear = "";
+            string expiry = cboExpiry.Text.Trim();
             //if date + month + year
-            if (exp.Length == 5)
+            if (expiry.Length == 5)
             {
-                expiryMonth = exp.Substring(0, 3);
-                expiryDate = exp.Substring(exp.Length - 2);
+                expiryMonth = expiry.Substring(0, 3);
+                expiryYear = expiry.Substring(expiry.Length - 2);
 
             }
-            else if (exp.Length == 3)
+            else if (expiry.Length == 3)
             {
-                expiryMonth = exp;
+                expiryMonth = expiry;
             }
-            else if (exp.Length > 5)
+            else if (expiry.Length > 5)
             {
-                expiryMonth = exp;
+                expiryMonth = expiry;
             }
 
             // The first trading symbol containing the expiry text is selected before strikes are
             // reloaded.
             foreach (string symbol in this.cboTrdSymbol.Items)
             {
-                var temp = expiryDate + expiryMonth;
+                var searchText = expiryYear + expiryMonth;
                 //futures have the date in th prefix.
-                if (symbol.Contains(temp.ToUpper()))
+                if (symbol.Contains(searchText.ToUpper()))
                 {
                     this.cboTrdSymbol.SelectedItem = symbol;
                     break;
@@ -340,10 +340,10 @@ namespace GALNOTIA
             try
             {
                 string expiryMonth = "";
-                string val = "";
+                string expiryText = "";
                 if (cboExpiry.Text.Length > 5)
                 {
-                    val = cboExpiry.Text;
+                    expiryText = cboExpiry.Text;
                     // A full expiry date gives the month that the BFO month code is looked up by.
                     if (DateTime.TryParse(cboExpiry.Text, out DateTime expiryDate))
                         expiryMonth = expiryDate.ToString("MMM", System.Globalization.CultureInfo.InvariantCulture);
@@ -351,7 +351,7 @@ namespace GALNOTIA
                 else if (cboExpiry.Text.Length == 3)
                 {
                     // A three-letter expiry is the month alone and is searched as it is.
-                    val = cboExpiry.Text;
+                    expiryText = cboExpiry.Text;
                 }
                 else
                 {
@@ -360,7 +360,7 @@ namespace GALNOTIA
                     expiryMonth = cboExpiry.Text.Substring(0, 3);
                     // A five-character month-plus-year expiry becomes year digits then month, the
                     // order processContract composes.
-                    val = cboExpiry.Text.Substring(cboExpiry.Text.Length - 2, 2) + expiryMonth;
+                    expiryText = cboExpiry.Text.Substring(cboExpiry.Text.Length - 2, 2) + expiryMonth;
                 }
 
                 foreach (string symbol in this.cboTrdSymbol.Items)
@@ -379,16 +379,16 @@ namespace GALNOTIA
                             symbolWeOpenedWithTheOption = symbolWeOpenedWithTheOption.Substring(0, symbolWeOpenedWithTheOption.Length - 3);
                             if (symbol.Contains(symbolWeOpenedWithTheOption))
                             {
-                                string temp = symbol.Substring(symbolWeOpenedWithTheOption.Length, symbol.Length - symbolWeOpenedWithTheOption.Length);
+                                string remainder = symbol.Substring(symbolWeOpenedWithTheOption.Length, symbol.Length - symbolWeOpenedWithTheOption.Length);
                                 string strike = cboStrike.Text;
                                 if (strike.Trim() == "")
                                     continue;
-                                temp = temp.Substring(0, temp.Length - strike.Length);
+                                remainder = remainder.Substring(0, remainder.Length - strike.Length);
                                 // This branch has no break, so when several symbols match, the
                                 // last one in the list stays selected.
-                                if (temp.Length == 3)// we now have got probably month and option flage Z-option W-week Y-option
+                                if (remainder.Length == 3)// we now have got probably month and option flage Z-option W-week Y-option
                                 {
-                                    char[] val1 = temp.ToCharArray();
+                                    char[] codes = remainder.ToCharArray();
                                     var currentExpiryWeekNumber = FindIndexOfExpiryDate(cboExpiry.Text);
                                     // The remainder after the name prefix, minus the strike, must
                                     // be three characters: a week code checked against
@@ -397,7 +397,7 @@ namespace GALNOTIA
                                     // BfoMonthMapping, and the first letter of the option type.
                                     // With strike "500" and remainder "XYZ500", "XYZ" is what gets
                                     // checked.
-                                    if (val1[0] == Global.BfoWeekExpiryMapping[currentExpiryWeekNumber] && val1[1] == Global.BfoMonthMapping[expiryMonth.ToUpper()] && cboType.Text[0] == val1[2])
+                                    if (codes[0] == Global.BfoWeekExpiryMapping[currentExpiryWeekNumber] && codes[1] == Global.BfoMonthMapping[expiryMonth.ToUpper()] && cboType.Text[0] == codes[2])
                                     {
                                         //okay found correct option
                                         this.cboTrdSymbol.SelectedItem = symbol;
@@ -406,7 +406,7 @@ namespace GALNOTIA
                             }
                         }
                     }
-                    else if (symbol.Contains((val + cboStrike.Text).ToUpper()) && symbol.Substring(symbol.Length - 2).Equals(cboType.Text.ToUpper()))
+                    else if (symbol.Contains((expiryText + cboStrike.Text).ToUpper()) && symbol.Substring(symbol.Length - 2).Equals(cboType.Text.ToUpper()))
                     {
                         if (cboExng.Text == "CDS" && cboInstName.Text.StartsWith("OPT"))
                         {
@@ -442,28 +442,28 @@ namespace GALNOTIA
             try
             {
                 string expiryMonth = "";
-                string exp = cboExpiry.Text.Trim();
+                string expiry = cboExpiry.Text.Trim();
                 //if date + month + year
-                switch (exp.Length)
+                switch (expiry.Length)
                 {
                     case 3:
                         {
-                            expiryMonth = exp;
+                            expiryMonth = expiry;
                             break;
                         }
                     case 5:
                         {
                             // For a five-character expiry this takes the month (first three
                             // characters) and puts the two year digits in front of it.
-                            string forYear = cboExpiry.Text.Substring(cboExpiry.Text.Length - 5, 3);
-                            expiryMonth = cboExpiry.Text.Substring(cboExpiry.Text.Length - 2, 2) + forYear;
+                            string month = cboExpiry.Text.Substring(cboExpiry.Text.Length - 5, 3);
+                            expiryMonth = cboExpiry.Text.Substring(cboExpiry.Text.Length - 2, 2) + month;
                             break;
                         }
                     default:
                         {
-                            if (exp.Length > 5)
+                            if (expiry.Length > 5)
                             {
-                                expiryMonth = exp;
+                                expiryMonth = expiry;
                             }
                             break;
                         }
@@ -495,13 +495,13 @@ namespace GALNOTIA
 
         private void BankniftyWeeklynMonthlyContractFix()
         {
-            string forYear = cboExpiry.Text.Substring(cboExpiry.Text.Length - 5, 3);
-            string val = cboExpiry.Text.Substring(cboExpiry.Text.Length - 2, 2) + forYear;
+            string month = cboExpiry.Text.Substring(cboExpiry.Text.Length - 5, 3);
+            string expiryText = cboExpiry.Text.Substring(cboExpiry.Text.Length - 2, 2) + month;
 
             foreach (string symbol in this.cboTrdSymbol.Items)
             {
                 // Symbols longer than 21 characters are never picked here.
-                if (symbol.Length <= 21 && symbol.Contains((val + cboStrike.Text).ToUpper()) && symbol.Substring(symbol.Length - 2).Equals(cboType.Text.ToUpper()))
+                if (symbol.Length <= 21 && symbol.Contains((expiryText + cboStrike.Text).ToUpper()) && symbol.Substring(symbol.Length - 2).Equals(cboType.Text.ToUpper()))
                 {
                     this.cboTrdSymbol.SelectedItem = symbol;
                     break;
@@ -517,53 +517,53 @@ namespace GALNOTIA
                 this.BeginInvoke(new MethodInvoker(DownloadContracts));
                 return;
             }
-            string oldcontract = "NSE";
+            string currentExchange = "NSE";
             try
             {
                 // One try covers the whole loop, so a failure on one exchange skips every exchange
                 // after it.
-                foreach (string exchng in UserProfile.Exchanges)
+                foreach (string exchange in UserProfile.Exchanges)
                 {
                     // Remembers the exchange being fetched so the failure message can name it.
-                    oldcontract = exchng;
-                    OutputWindow1.DisplayOrdersAndAlerts("Downloading contracts for exchange " + exchng, OutputWindow.OutputIcon.Info);
+                    currentExchange = exchange;
+                    OutputWindow1.DisplayOrdersAndAlerts("Downloading contracts for exchange " + exchange, OutputWindow.OutputIcon.Info);
                     // An entry containing spaces is sent as several exchange names in one request.
-                    var output = await RayApi.Instance(Global.data_server, Global.feed_server).Contracts(new List<string>(exchng.Split(' ')));
+                    var output = await RayApi.Instance(Global.data_server, Global.feed_server).Contracts(new List<string>(exchange.Split(' ')));
                     // The response is keyed by segment, such as "NSE-FUT". Keys with no case below
                     // still produce a contract holding only token, name and exchange.
                     var contractDictionaries = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, List<RayContract>>>(output);
                     processContract(contractDictionaries);
                     // An exchange is listed in cboExng only after its contracts were processed
                     // without error.
-                    if (!cboExng.Items.Contains(exchng))
+                    if (!cboExng.Items.Contains(exchange))
                     {
-                        cboExng.Items.Add(exchng);
+                        cboExng.Items.Add(exchange);
                     }
                 }
             }
-            catch (Exception exp)
+            catch (Exception ex)
             {
                 // On failure, each exchange's "_contract.bin.bk" in the working directory is
                 // renamed to "_contract.bin", and the message depends on whether any backup
                 // existed.
                 bool copiedBackup = false;
-                foreach (string exchng in UserProfile.Exchanges)
+                foreach (string exchange in UserProfile.Exchanges)
                 {
-                    if (File.Exists(exchng + "_contract.bin.bk"))
+                    if (File.Exists(exchange + "_contract.bin.bk"))
                     {
                         copiedBackup = true;
-                        File.Move(exchng + "_contract.bin.bk", exchng + "_contract.bin");
+                        File.Move(exchange + "_contract.bin.bk", exchange + "_contract.bin");
                     }
                 }
                 if (copiedBackup)
                 {
                     using (var owner = new Form { TopMost = true })
-                        MessageBox.Show(owner, "Unable to download contracts, trying to use old contracts  " + exp.Message, Global.AppName);
+                        MessageBox.Show(owner, "Unable to download contracts, trying to use old contracts  " + ex.Message, Global.AppName);
                 }
                 else
                 {
                     using (var owner = new Form { TopMost = true })
-                        MessageBox.Show(owner, "Unable to download contract " + oldcontract + " ,please check internet connection/relogin  " + exp.Message, Global.AppName);
+                        MessageBox.Show(owner, "Unable to download contract " + currentExchange + " ,please check internet connection/relogin  " + ex.Message, Global.AppName);
                 }
             }
 
@@ -573,27 +573,27 @@ namespace GALNOTIA
         }
 
 
-        void processContract(Dictionary<string, List<RayContract>> objects)
+        void processContract(Dictionary<string, List<RayContract>> contractsBySegment)
         {
-            foreach (var instrument in objects)
+            foreach (var segment in contractsBySegment)
             {
-                foreach (var rayContract in instrument.Value)
+                foreach (var rayContract in segment.Value)
                 {
                     Contract contract = new Contract
                     {
                         Token = rayContract.code
                     };
 
-                    // The feed symbol is split on single spaces. temp[0] is the base name, and the
+                    // The feed symbol is split on single spaces. words[0] is the base name, and the
                     // other parts' meaning depends on the segment key below.
-                    var temp = rayContract.symbol.Trim().Split(' ');
-                    contract.StrSymbolName = temp[0];
+                    var words = rayContract.symbol.Trim().Split(' ');
+                    contract.StrSymbolName = words[0];
                     contract.Exchange = rayContract.exchange;
 
 
                     #region New Code
                     //NSE
-                    switch (instrument.Key)
+                    switch (segment.Key)
                     {
                         case "NSE":
                             contract.StrSeries = rayContract.symbol.Contains(" FUT") ? "FUT" : rayContract.symbol.EndsWith(" CE") ||
@@ -601,25 +601,25 @@ namespace GALNOTIA
                             if (contract.StrSeries == "FUT")		//means futures contract
                             {
                                 contract.StrSeries = "FUT";
-                                contract.StrExpiryDate = temp[1];
+                                contract.StrExpiryDate = words[1];
 
                                 contract.StrTrdSymbol = rayContract.symbol.Trim().Replace(" ", "");
                                 contract.StrTrdSymbol = rayContract.trading_symbol;
                             }
                             else if (contract.StrSeries == "OPT")	//means options contract
                             {
-                                if (temp.Length == 4)
+                                if (words.Length == 4)
                                 {
-                                    contract.StrExpiryDate = temp[1];
-                                    contract.StrikePrice = temp[2];
-                                    contract.StrOptionType = temp[temp.Length - 1];
+                                    contract.StrExpiryDate = words[1];
+                                    contract.StrikePrice = words[2];
+                                    contract.StrOptionType = words[words.Length - 1];
 
                                 }
-                                else if (temp.Length == 5)
+                                else if (words.Length == 5)
                                 {
-                                    contract.StrExpiryDate = temp[1] + temp[2];
-                                    contract.StrikePrice = temp[3];
-                                    contract.StrOptionType = temp[temp.Length - 1];
+                                    contract.StrExpiryDate = words[1] + words[2];
+                                    contract.StrikePrice = words[3];
+                                    contract.StrOptionType = words[words.Length - 1];
 
                                     DateTime date = DateTime.ParseExact(contract.StrExpiryDate, "dMMMyy", System.Globalization.CultureInfo.InvariantCulture);
 
@@ -647,8 +647,8 @@ namespace GALNOTIA
 
                         case "NSE-FUT":
 
-                            contract.StrSeries = instrument.Key.Substring(instrument.Key.Length - 3, 3).Trim();
-                            contract.StrExpiryDate = temp[1];
+                            contract.StrSeries = segment.Key.Substring(segment.Key.Length - 3, 3).Trim();
+                            contract.StrExpiryDate = words[1];
                             // CDS contracts whose symbol starts with a digit are filed as OTHERS,
                             // not FUT.
                             if (string.Compare(contract.Exchange, "CDS", StringComparison.OrdinalIgnoreCase) == 0 && Regex.Match(rayContract.symbol, @"^\d").Length > 0)
@@ -676,7 +676,7 @@ namespace GALNOTIA
                                 {
                                     year = DateTime.Now.Year % 100;
                                 }
-                                contract.StrTrdSymbol = $"{temp[0]}{year}{contract.StrExpiryDate}{temp[2]}";
+                                contract.StrTrdSymbol = $"{words[0]}{year}{contract.StrExpiryDate}{words[2]}";
                                 // A three-letter expiry is stored as month then two-digit year,
                                 // the five-character form the expiry handlers expect.
                                 contract.StrExpiryDate = contract.StrExpiryDate + year;
@@ -691,16 +691,16 @@ namespace GALNOTIA
                             break;
 
                         case "NSE-OPT":
-                            contract.StrSeries = instrument.Key.Substring(instrument.Key.Length - 3, 3).Trim();
-                            if (temp.Length == 4)
+                            contract.StrSeries = segment.Key.Substring(segment.Key.Length - 3, 3).Trim();
+                            if (words.Length == 4)
                             {
 
-                                contract.StrExpiryDate = temp[1];
+                                contract.StrExpiryDate = words[1];
                                 // A trailing ".0" is dropped from the strike, so "100.0" is stored
                                 // as "100".
-                                if (Regex.Match(temp[2], @"\.0$").Length > 0)
+                                if (Regex.Match(words[2], @"\.0$").Length > 0)
                                 {
-                                    temp[2] = temp[2].Replace(".0", "");
+                                    words[2] = words[2].Replace(".0", "");
                                 }
                                 if (contract.StrExpiryDate.Length == 3)
                                 {
@@ -714,7 +714,7 @@ namespace GALNOTIA
                                     {
                                         year = DateTime.Now.Year % 100;
                                     }
-                                    contract.StrTrdSymbol = $"{temp[0]}{year}{contract.StrExpiryDate}{temp[2]}{temp[3]}";
+                                    contract.StrTrdSymbol = $"{words[0]}{year}{contract.StrExpiryDate}{words[2]}{words[3]}";
                                     contract.StrExpiryDate = contract.StrExpiryDate + year;
 
                                     contract.StrTrdSymbol = rayContract.trading_symbol;
@@ -724,32 +724,32 @@ namespace GALNOTIA
                                     contract.StrTrdSymbol = rayContract.symbol.Trim().Replace(" ", "");
                                     contract.StrTrdSymbol = rayContract.trading_symbol;
                                 }
-                                contract.StrikePrice = temp[2];
-                                contract.StrOptionType = temp[temp.Length - 1];
+                                contract.StrikePrice = words[2];
+                                contract.StrOptionType = words[words.Length - 1];
 
 
                             }
-                            else if (temp.Length == 5)
+                            else if (words.Length == 5)
                             {
-                                bool noException = false;
-                                if (Regex.Match(temp[1], @"^\d$").Length > 0) //day is a single digit
+                                bool composeSymbol = false;
+                                if (Regex.Match(words[1], @"^\d$").Length > 0) //day is a single digit
                                 {
                                     // A single-digit day is padded to two digits so the composed
                                     // symbol always carries two day digits. The "d" format still
                                     // parses "05".
-                                    temp[1] = "0" + temp[1];
-                                    noException = true;
+                                    words[1] = "0" + words[1];
+                                    composeSymbol = true;
                                 }
-                                if (Regex.Match(temp[3], @"\.0$").Length > 0)
+                                if (Regex.Match(words[3], @"\.0$").Length > 0)
                                 {
-                                    noException = true;
-                                    temp[3] = temp[3].Replace(".0", "");
+                                    composeSymbol = true;
+                                    words[3] = words[3].Replace(".0", "");
                                 }
-                                else if (Regex.Match(temp[3], @"\.\d+$").Length > 0)//0.0625 to 0.875 these are strikes like this in cds
+                                else if (Regex.Match(words[3], @"\.\d+$").Length > 0)//0.0625 to 0.875 these are strikes like this in cds
                                 {
-                                    noException = true;
+                                    composeSymbol = true;
                                 }
-                                contract.StrExpiryDate = temp[1] + temp[2];
+                                contract.StrExpiryDate = words[1] + words[2];
                                 // ParseExact throws on a day/month/year that does not fit
                                 // "dMMMyy". Nothing here catches it, so one bad row ends
                                 // processing and DownloadContracts falls into its catch. Contracts
@@ -759,15 +759,15 @@ namespace GALNOTIA
                                 // ContractDictionary.
                                 if (date < DateTime.Now.Date)
                                     continue;
-                                contract.StrikePrice = temp[3];
+                                contract.StrikePrice = words[3];
                                 contract.StrTrdSymbol = rayContract.symbol.Trim().Replace(" ", "");
                                 contract.StrTrdSymbol = rayContract.trading_symbol;
-                                if (noException)
+                                if (composeSymbol)
                                 {
-                                    // When noException is set, this composed symbol (name,
+                                    // When composeSymbol is set, this composed symbol (name,
                                     // two-digit day, month and year, strike, type) is the stored
                                     // trading symbol instead of the feed's.
-                                    contract.StrTrdSymbol = $"{temp[0]}{temp[1]}{temp[2]}{temp[3]}{temp[4]}";
+                                    contract.StrTrdSymbol = $"{words[0]}{words[1]}{words[2]}{words[3]}{words[4]}";
                                     if (contract.Exchange.Contains("CDS"))
                                     {
                                         string cdsExpiryMonthNumber = "1";
@@ -824,10 +824,10 @@ namespace GALNOTIA
                                         // OCT expiry with year YY gives name + YY + "O" + "07" +
                                         // strike + type. When no month name matches, the code
                                         // stays "1".
-                                        contract.AlternateTrdSymbol = $"{temp[0]}{date.ToString("yy")}{cdsExpiryMonthNumber}{date.ToString("dd")}{temp[3]}{temp[4]}";
+                                        contract.AlternateTrdSymbol = $"{words[0]}{date.ToString("yy")}{cdsExpiryMonthNumber}{date.ToString("dd")}{words[3]}{words[4]}";
                                     }
                                 }
-                                contract.StrOptionType = temp[temp.Length - 1];
+                                contract.StrOptionType = words[words.Length - 1];
                             }
                             else
                             {
@@ -839,7 +839,7 @@ namespace GALNOTIA
                         case "NSE-OTH":
 
                             // The second word is the series. A single-word symbol defaults to EQ.
-                            contract.StrSeries = temp.Length > 1 ? temp[1] : "EQ";
+                            contract.StrSeries = words.Length > 1 ? words[1] : "EQ";
 
                             contract.StrTrdSymbol = contract.StrSymbolName + "-" + contract.StrSeries;
                             contract.StrTrdSymbol = rayContract.trading_symbol;
@@ -851,16 +851,16 @@ namespace GALNOTIA
                                                                                                                         rayContract.symbol.EndsWith(" PE") ? "OPT" : "OTHERS";
 
                             // MCX rows whose first word ends in a digit are skipped entirely.
-                            if (Regex.Match(temp[0], @"\d$").Length > 0)
+                            if (Regex.Match(words[0], @"\d$").Length > 0)
                             {
                                 continue;
                             }
                             // In MCX rows, three words are treated as name, expiry, suffix, and
                             // four words as name, expiry, strike, type. Any other count keeps the
                             // raw symbol and becomes INDEX only when the feed flags it.
-                            if (temp.Length == 3)
+                            if (words.Length == 3)
                             {
-                                contract.StrExpiryDate = temp[1];
+                                contract.StrExpiryDate = words[1];
                                 if (contract.StrExpiryDate.Length == 3)
                                 {
                                     int currentMonth = (int)Enum.Parse(typeof(Global.Month), DateTime.Now.ToString("MMM").ToUpper());
@@ -873,7 +873,7 @@ namespace GALNOTIA
                                     {
                                         year = DateTime.Now.Year % 100;
                                     }
-                                    contract.StrTrdSymbol = $"{temp[0]}{year}{contract.StrExpiryDate}{temp[2]}";
+                                    contract.StrTrdSymbol = $"{words[0]}{year}{contract.StrExpiryDate}{words[2]}";
                                     contract.StrExpiryDate = contract.StrExpiryDate + year;
 
                                     contract.StrTrdSymbol = rayContract.trading_symbol;
@@ -885,11 +885,11 @@ namespace GALNOTIA
                                 }
 
                             }
-                            else if (temp.Length == 4)
+                            else if (words.Length == 4)
                             {
-                                contract.StrExpiryDate = temp[1];
-                                contract.StrikePrice = temp[2];
-                                contract.StrOptionType = temp[temp.Length - 1];
+                                contract.StrExpiryDate = words[1];
+                                contract.StrikePrice = words[2];
+                                contract.StrOptionType = words[words.Length - 1];
                                 if (contract.StrExpiryDate.Length == 3)
                                 {
                                     int currentMonth = (int)Enum.Parse(typeof(Global.Month), DateTime.Now.ToString("MMM").ToUpper());
@@ -902,7 +902,7 @@ namespace GALNOTIA
                                     {
                                         year = DateTime.Now.Year % 100;
                                     }
-                                    contract.StrTrdSymbol = $"{temp[0]}{year}{contract.StrExpiryDate}{temp[2]}{temp[3]}";
+                                    contract.StrTrdSymbol = $"{words[0]}{year}{contract.StrExpiryDate}{words[2]}{words[3]}";
                                     contract.StrExpiryDate = contract.StrExpiryDate + year;
                                     contract.StrTrdSymbol = rayContract.trading_symbol;
                                 }
@@ -927,21 +927,21 @@ namespace GALNOTIA
 
                             contract.StrSeries = contract.StrSymbolName.StartsWith("$") ? "OTHERS" : "EQ";
                             var seg = "";
-                            if (temp.Length > 1)
+                            if (words.Length > 1)
                             {
                                 // This loop runs once, so seg is always the last space-separated
                                 // word.
-                                for (var i = temp.Length - 1; i > 0; i--)
+                                for (var i = words.Length - 1; i > 0; i--)
                                 {
-                                    seg = temp[i];
+                                    seg = words[i];
                                     break;
                                 }
                             }
 
                             // A BSE row with more than one word uses its last word as the series.
                             // A single word gives EQ.
-                            contract.StrSeries = temp.Length > 1 ? seg : "EQ";
-                            contract.StrTrdSymbol = temp[0];
+                            contract.StrSeries = words.Length > 1 ? seg : "EQ";
+                            contract.StrTrdSymbol = words[0];
                             contract.StrTrdSymbol = rayContract.trading_symbol;
                             break;
 
@@ -980,20 +980,20 @@ namespace GALNOTIA
                     if (contract.LLotSize == 0)
                         contract.LLotSize = 1;
 
-                    string exchng = contract.Exchange;
+                    string exchange = contract.Exchange;
                     // Exchanges are counted by contract.Exchange, not by segment key, so several
                     // segments of one exchange bump _exchangesDownloadedComplete and set
                     // ContractDownloadFlag only once.
-                    if (!m_frmMain.ContractDictionary.ContainsKey(exchng))
+                    if (!m_frmMain.ContractDictionary.ContainsKey(exchange))
                     {
                         _exchangesDownloadedComplete++;
-                        Global.ContractDownloadFlag[exchng] = 1;
-                        m_frmMain.ContractDictionary.Add(exchng, new Dictionary<string, Contract>());
+                        Global.ContractDownloadFlag[exchange] = 1;
+                        m_frmMain.ContractDictionary.Add(exchange, new Dictionary<string, Contract>());
                     }
                     // A duplicate token in the same exchange keeps the first contract seen.
-                    if (!m_frmMain.ContractDictionary[exchng].ContainsKey(contract.Token))
+                    if (!m_frmMain.ContractDictionary[exchange].ContainsKey(contract.Token))
                     {
-                        m_frmMain.ContractDictionary[exchng].Add(contract.Token, contract);
+                        m_frmMain.ContractDictionary[exchange].Add(contract.Token, contract);
                     }
                 }
             }
