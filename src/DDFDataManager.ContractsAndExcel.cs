@@ -24,18 +24,18 @@ namespace GALNOTIA
             {
                 if (stream.Length > 0)
                 {
-                    BinaryFormatter bformatter = new BinaryFormatter();
+                    BinaryFormatter formatter = new BinaryFormatter();
                     try
                     {
-                        Dictionary<string, DataFeed.Contract> contracts = (Dictionary<string, DataFeed.Contract>)bformatter.Deserialize(stream);
-                        foreach (var dataContract1 in contracts)
+                        Dictionary<string, DataFeed.Contract> contracts = (Dictionary<string, DataFeed.Contract>)formatter.Deserialize(stream);
+                        foreach (var pair in contracts)
                         {
-                            DataFeed.Contract dataContract = dataContract1.Value;
+                            DataFeed.Contract dataContract = pair.Value;
                             // The contract is filed under its exchange name without surrounding spaces.
                             dataContract.Exchange = dataContract.Exchange.Trim();
                             if (exchange == "BFO")
                             {
-                                switch (dataContract1.Value.StrInstType.Trim())
+                                switch (pair.Value.StrInstType.Trim())
                                 {
                                     case "SO":
                                         dataContract.StrSeries = "OPTSTK";
@@ -162,8 +162,8 @@ namespace GALNOTIA
 
                     using (Stream stream = File.Open(path, FileMode.Create))
                     {
-                        var bformatter = new BinaryFormatter();
-                        bformatter.Serialize(stream, m_frmMain.ContractDictionary[exchange]);
+                        var formatter = new BinaryFormatter();
+                        formatter.Serialize(stream, m_frmMain.ContractDictionary[exchange]);
                     }
 
                 }
@@ -189,11 +189,11 @@ namespace GALNOTIA
                 return;
             }
 
-            foreach (var key in m_frmMain.ContractDictionary[exchange])
+            foreach (var pair in m_frmMain.ContractDictionary[exchange])
             {
-                string series = key.Value.StrSymbolName, series1 = key.Value.StrSeries, tsymbol = key.Value.StrTrdSymbol,
-                    expiry = key.Value.StrExpiryDate, strikeprice = key.Value.StrikePrice;
-                if (tsymbol != null)
+                string symbolName = pair.Value.StrSymbolName, series = pair.Value.StrSeries, trdSymbol = pair.Value.StrTrdSymbol,
+                    expiry = pair.Value.StrExpiryDate, strikeprice = pair.Value.StrikePrice;
+                if (trdSymbol != null)
                 {
                     string normspread = "NORMAL";
                     if (!NormOrSpread.ContainsKey(exchange))
@@ -202,132 +202,132 @@ namespace GALNOTIA
                         normspread = "NORMAL";
                     }
 
-                    if (!InstName.ContainsKey(exchange + "_" + normspread) && series1.Trim() != "")
+                    if (!InstName.ContainsKey(exchange + "_" + normspread) && series.Trim() != "")
                     {
-                        InstName[exchange + "_" + normspread] = new List<string> { series1 };
+                        InstName[exchange + "_" + normspread] = new List<string> { series };
                     }
                     else
                     {
-                        if (series1 == "")
+                        if (series == "")
                         {
                             continue;
                         }
-                        if (!InstName[exchange + "_" + normspread].Contains(series1) && series1.Trim() != "")
+                        if (!InstName[exchange + "_" + normspread].Contains(series) && series.Trim() != "")
                         {
-                            InstName[exchange + "_" + normspread].Add(series1);
+                            InstName[exchange + "_" + normspread].Add(series);
                         }
                     }
 
-                    if (!Symbols.ContainsKey(exchange + "_" + normspread + "_" + series1))
+                    if (!Symbols.ContainsKey(exchange + "_" + normspread + "_" + series))
                     {
-                        Symbols[exchange + "_" + normspread + "_" + series1] = new List<string> { key.Value.StrSymbolName };
+                        Symbols[exchange + "_" + normspread + "_" + series] = new List<string> { pair.Value.StrSymbolName };
                     }
                     else
                     {
-                        if (!Symbols[exchange + "_" + normspread + "_" + series1].Contains(series))
+                        if (!Symbols[exchange + "_" + normspread + "_" + series].Contains(symbolName))
                         {
-                            Symbols[exchange + "_" + normspread + "_" + series1].Add(series);
+                            Symbols[exchange + "_" + normspread + "_" + series].Add(symbolName);
                         }
                     }
 
-                    if (!TrdSymbols.ContainsKey(exchange + "_" + normspread + "_" + series1 + "_" + series))
+                    if (!TrdSymbols.ContainsKey(exchange + "_" + normspread + "_" + series + "_" + symbolName))
                     {
-                        TrdSymbols[exchange + "_" + normspread + "_" + series1 + "_" + series] = new List<string> { tsymbol };
+                        TrdSymbols[exchange + "_" + normspread + "_" + series + "_" + symbolName] = new List<string> { trdSymbol };
                     }
                     else
                     {
-                        if (!TrdSymbols[exchange + "_" + normspread + "_" + series1 + "_" + series].Contains(tsymbol))
+                        if (!TrdSymbols[exchange + "_" + normspread + "_" + series + "_" + symbolName].Contains(trdSymbol))
                         {
-                            TrdSymbols[exchange + "_" + normspread + "_" + series1 + "_" + series].Add(tsymbol);
+                            TrdSymbols[exchange + "_" + normspread + "_" + series + "_" + symbolName].Add(trdSymbol);
                         }
                     }
 
-                    if (series1.StartsWith("FUT") || series1.StartsWith("OPT"))
+                    if (series.StartsWith("FUT") || series.StartsWith("OPT"))
                     {
                         if (normspread != "SPREAD")
                         {
-                            if (!Expiry.ContainsKey(exchange + "_" + normspread + "_" + series1 + "_" + series))
+                            if (!Expiry.ContainsKey(exchange + "_" + normspread + "_" + series + "_" + symbolName))
                             {
-                                Expiry[exchange + "_" + normspread + "_" + series1 + "_" + series] = new List<string> { expiry };
+                                Expiry[exchange + "_" + normspread + "_" + series + "_" + symbolName] = new List<string> { expiry };
                             }
                             else
                             {
-                                if (!Expiry[exchange + "_" + normspread + "_" + series1 + "_" + series].Contains(expiry))
+                                if (!Expiry[exchange + "_" + normspread + "_" + series + "_" + symbolName].Contains(expiry))
                                 {
-                                    Expiry[exchange + "_" + normspread + "_" + series1 + "_" + series].Add(expiry);
+                                    Expiry[exchange + "_" + normspread + "_" + series + "_" + symbolName].Add(expiry);
                                 }
                             }
                         }
                     }
 
-                    if (series1.StartsWith("OPT") && normspread != "SPREAD")
+                    if (series.StartsWith("OPT") && normspread != "SPREAD")
                     {
-                        if (!Strike.ContainsKey(exchange + "_" + normspread + "_" + series1 + "_" + series + "_" + expiry))
+                        if (!Strike.ContainsKey(exchange + "_" + normspread + "_" + series + "_" + symbolName + "_" + expiry))
                         {
-                            Strike[exchange + "_" + normspread + "_" + series1 + "_" + series + "_" + expiry] = new List<string> { strikeprice };
+                            Strike[exchange + "_" + normspread + "_" + series + "_" + symbolName + "_" + expiry] = new List<string> { strikeprice };
                         }
                         else
                         {
-                            if (!Strike[exchange + "_" + normspread + "_" + series1 + "_" + series + "_" + expiry].Contains(strikeprice))
+                            if (!Strike[exchange + "_" + normspread + "_" + series + "_" + symbolName + "_" + expiry].Contains(strikeprice))
                             {
-                                Strike[exchange + "_" + normspread + "_" + series1 + "_" + series + "_" + expiry].Add(strikeprice);
+                                Strike[exchange + "_" + normspread + "_" + series + "_" + symbolName + "_" + expiry].Add(strikeprice);
                             }
                         }
                     }
                 }
             }
 
-            foreach (var value in InstName)
+            foreach (var pair in InstName)
             {
-                value.Value.Sort();
+                pair.Value.Sort();
             }
 
-            foreach (var value in Symbols)
+            foreach (var pair in Symbols)
             {
-                value.Value.Sort();
+                pair.Value.Sort();
             }
 
-            foreach (var value in TrdSymbols)
+            foreach (var pair in TrdSymbols)
             {
-                value.Value.Sort();
+                pair.Value.Sort();
             }
 
-            foreach (var value in Expiry)
+            foreach (var pair in Expiry)
             {
-                if (!value.Key.Contains("SPREAD"))
+                if (!pair.Key.Contains("SPREAD"))
                 {
                     try
                     {
-                        if (value.Key.Contains("OPT"))
+                        if (pair.Key.Contains("OPT"))
                         {
-                            var datenosec1 = new List<double>();
-                            var exists1 = new Dictionary<double, string>();
-                            foreach (string expiry1 in value.Value)
+                            var expirySeconds = new List<double>();
+                            var expiryBySeconds = new Dictionary<double, string>();
+                            foreach (string expiryText in pair.Value)
                             {
-                                DateTime ddfExpiryDate = new DateTime();
+                                DateTime expiryDate = new DateTime();
                                 try
                                 {
-                                    ddfExpiryDate = DateTime.ParseExact(expiry1, "dMMMyy", CultureInfo.InvariantCulture);
+                                    expiryDate = DateTime.ParseExact(expiryText, "dMMMyy", CultureInfo.InvariantCulture);
                                 }
                                 catch
                                 {
-                                    ddfExpiryDate = DateTime.ParseExact(expiry1, "MMMyy", CultureInfo.InvariantCulture);
-                                    var daysinmonth = DateTime.DaysInMonth(ddfExpiryDate.Year, ddfExpiryDate.Month);
-                                    ddfExpiryDate = new DateTime(ddfExpiryDate.Year, ddfExpiryDate.Month, daysinmonth).AddMinutes(1);
+                                    expiryDate = DateTime.ParseExact(expiryText, "MMMyy", CultureInfo.InvariantCulture);
+                                    var daysinmonth = DateTime.DaysInMonth(expiryDate.Year, expiryDate.Month);
+                                    expiryDate = new DateTime(expiryDate.Year, expiryDate.Month, daysinmonth).AddMinutes(1);
                                 }
-                                datenosec1.Add(ddfExpiryDate.Subtract(new DateTime(1970, 1, 1)).TotalSeconds);
-                                exists1[ddfExpiryDate.Subtract(new DateTime(1970, 1, 1)).TotalSeconds] = expiry1;
+                                expirySeconds.Add(expiryDate.Subtract(new DateTime(1970, 1, 1)).TotalSeconds);
+                                expiryBySeconds[expiryDate.Subtract(new DateTime(1970, 1, 1)).TotalSeconds] = expiryText;
                             }
-                            datenosec1.Sort();
-                            value.Value.Clear();
-                            foreach (var sec in datenosec1)
+                            expirySeconds.Sort();
+                            pair.Value.Clear();
+                            foreach (var sec in expirySeconds)
                             {
-                                value.Value.Add(exists1[sec]);
+                                pair.Value.Add(expiryBySeconds[sec]);
                             }
                         }
                         else
                         {
-                            value.Value.Sort((a, b) => DateTime.ParseExact(a, "MMMyy", CultureInfo.InvariantCulture).CompareTo(DateTime.ParseExact(b, "MMMyy", CultureInfo.InvariantCulture)));
+                            pair.Value.Sort((a, b) => DateTime.ParseExact(a, "MMMyy", CultureInfo.InvariantCulture).CompareTo(DateTime.ParseExact(b, "MMMyy", CultureInfo.InvariantCulture)));
                         }
                     }
                     catch (Exception)
@@ -337,11 +337,11 @@ namespace GALNOTIA
 
             }
 
-            foreach (var value in Strike)
+            foreach (var pair in Strike)
             {
                 try
                 {
-                    value.Value.Sort((a, b) => Convert.ToDouble(a).CompareTo(Convert.ToDouble(b)));
+                    pair.Value.Sort((a, b) => Convert.ToDouble(a).CompareTo(Convert.ToDouble(b)));
                 }
                 catch (Exception)
                 {
@@ -364,7 +364,7 @@ namespace GALNOTIA
         }
 
         // Display an approximation of the full string for incomplete input
-        public void AutoSearch(ComboBox xcb, KeyPressEventArgs e, bool blnLimitToList)
+        public void AutoSearch(ComboBox combo, KeyPressEventArgs e, bool limitToList)
         {
             var searchExpression = "";
 
@@ -372,38 +372,38 @@ namespace GALNOTIA
             if (e.KeyChar == 8)
             {
 
-                if (xcb.SelectionStart <= 1)
+                if (combo.SelectionStart <= 1)
                 {
-                    xcb.Text = "";
+                    combo.Text = "";
                     return;
                 }
             }
             else
             {
-                if (xcb.Text.Length < xcb.SelectionStart || xcb.SelectionStart < 0)
+                if (combo.Text.Length < combo.SelectionStart || combo.SelectionStart < 0)
                 {
                     return;
                 }
 
-                if (xcb.SelectionLength == 0)
+                if (combo.SelectionLength == 0)
                 {
-                    searchExpression = xcb.Text + e.KeyChar;
+                    searchExpression = combo.Text + e.KeyChar;
                 }
                 else
                 {
-                    searchExpression = xcb.Text.Substring(0, xcb.SelectionStart) + e.KeyChar;
+                    searchExpression = combo.Text.Substring(0, combo.SelectionStart) + e.KeyChar;
                 }
 
                 int index = -1;
 
-                index = xcb.FindString(searchExpression);
+                index = combo.FindString(searchExpression);
 
                 if (index != -1)
                 {
-                    xcb.SelectedText = "";
-                    xcb.SelectedIndex = index;
-                    xcb.SelectionStart = searchExpression.Length;
-                    xcb.SelectionLength = xcb.Text.Length;
+                    combo.SelectedText = "";
+                    combo.SelectedIndex = index;
+                    combo.SelectionStart = searchExpression.Length;
+                    combo.SelectionLength = combo.Text.Length;
                     e.Handled = true;
                 }
                 else
@@ -428,9 +428,9 @@ namespace GALNOTIA
             if (o1 == null || o2 == null)
                 return 0;
             double d1, d2;
-            bool e1 = double.TryParse(o1.ToString(), out d1);
-            bool e2 = double.TryParse(o2.ToString(), out d2);
-            if (e1 && e2)
+            bool parsed1 = double.TryParse(o1.ToString(), out d1);
+            bool parsed2 = double.TryParse(o2.ToString(), out d2);
+            if (parsed1 && parsed2)
             {
                 return d1.CompareTo(d2);
             }
@@ -445,10 +445,10 @@ namespace GALNOTIA
         {
             if ((int)e.KeyCode >= (int)Keys.A && (int)e.KeyCode <= (int)Keys.Z)
             {
-                string shorcutkey = GetCharsFromKeys(e.KeyCode, false).ToUpper();
-                if (_oldkey != null && _oldkey.ContainsKey(shorcutkey))
+                string shortcutKey = GetCharsFromKeys(e.KeyCode, false).ToUpper();
+                if (_oldkey != null && _oldkey.ContainsKey(shortcutKey))
                 {
-                    _oldkey[shorcutkey]++;
+                    _oldkey[shortcutKey]++;
                     _samekey = true;
                 }
                 else
@@ -456,7 +456,7 @@ namespace GALNOTIA
                     _oldkey.Clear();
                     _samekey = false;
                 }
-                search(shorcutkey, _samekey);
+                search(shortcutKey, _samekey);
             }
         }
 
@@ -583,10 +583,10 @@ namespace GALNOTIA
 
             try
             {
-                string DdfPath = Application.StartupPath + @"\LinkExcel";
-                if (!Directory.Exists(DdfPath))
+                string linkExcelFolder = Application.StartupPath + @"\LinkExcel";
+                if (!Directory.Exists(linkExcelFolder))
                 {
-                    Directory.CreateDirectory(DdfPath);
+                    Directory.CreateDirectory(linkExcelFolder);
                 }
                 var cols = new List<string> { "Exchange", "TradingSymbol", "Last", "LTQ", "Ask", "AskSize", "Bid", "BidSize", "Open", "High", "Low", "PrevClose", "Volume", "AverageTradePrice", "UpperCktPrice", "LowerCktPrice", "OpenInterest", "lastTradeTime", "lastUpdateTime", "TotalBidQty", "TotalAskQty" };
                 int ver = Convert.ToInt16(excelVersion());
@@ -600,13 +600,13 @@ namespace GALNOTIA
                 {
                     MessageBox.Show(@"This version of Windows OS is old,link to excel may not work!", Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
-                string newpath = DdfPath + "\\" + m_frmMain.activeMarketWatch + ".xlsx";
+                string workbookPath = linkExcelFolder + "\\" + m_frmMain.activeMarketWatch + ".xlsx";
                 if (ver <= 11)
-                    newpath = DdfPath + "\\" + m_frmMain.activeMarketWatch + ".xls";
+                    workbookPath = linkExcelFolder + "\\" + m_frmMain.activeMarketWatch + ".xls";
 
-                if (File.Exists(newpath))
+                if (File.Exists(workbookPath))
                 {
-                    if (MessageBox.Show(new Form { TopMost = true }, newpath + " already exists, do you want to replace it ?", Global.AppName, MessageBoxButtons.YesNo) == DialogResult.No)
+                    if (MessageBox.Show(new Form { TopMost = true }, workbookPath + " already exists, do you want to replace it ?", Global.AppName, MessageBoxButtons.YesNo) == DialogResult.No)
                     {
                         Microsoft.Office.Interop.Excel.Application app1 = new Microsoft.Office.Interop.Excel.Application();
                         app1.Visible = true;
@@ -616,31 +616,31 @@ namespace GALNOTIA
 
                         try
                         {
-                            File.Open(newpath, System.IO.FileMode.Open, System.IO.FileAccess.Read).Close();
-                            wb.Workbooks.Open(newpath, 0, false, 5, "", "", true, Microsoft.Office.Interop.Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
+                            File.Open(workbookPath, System.IO.FileMode.Open, System.IO.FileAccess.Read).Close();
+                            wb.Workbooks.Open(workbookPath, 0, false, 5, "", "", true, Microsoft.Office.Interop.Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
                         }
                         catch
                         {
                             // file is readonly open a copy
 
-                            wb.Workbooks.Open(newpath, 0, true, 5, "", "", true, Microsoft.Office.Interop.Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
+                            wb.Workbooks.Open(workbookPath, 0, true, 5, "", "", true, Microsoft.Office.Interop.Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
 
                         }
                         return;
                     }
                     closeExcel();
                     Thread.Sleep(100);
-                    File.Delete(newpath);
+                    File.Delete(workbookPath);
                 }
                 Microsoft.Office.Interop.Excel.Application app = new Microsoft.Office.Interop.Excel.Application();
                 app.Visible = true;
                 Thread.Sleep(500);
-                Microsoft.Office.Interop.Excel.Workbook wb1 = app.Workbooks.Add(1);
-                Microsoft.Office.Interop.Excel.Worksheet xlWorkSheet = (Microsoft.Office.Interop.Excel.Worksheet)wb1.Worksheets[1];
+                Microsoft.Office.Interop.Excel.Workbook workbook = app.Workbooks.Add(1);
+                Microsoft.Office.Interop.Excel.Worksheet xlWorkSheet = (Microsoft.Office.Interop.Excel.Worksheet)workbook.Worksheets[1];
 
                 if (ver >= 12) // for excel 2007 or greater version
                 {
-                    xlWorkSheet.SaveAs(newpath, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+                    xlWorkSheet.SaveAs(workbookPath, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
                 }
                 xlWorkSheet.Name = m_frmMain.activeMarketWatch;
                 xlWorkSheet.Rows.HorizontalAlignment = HorizontalAlignment.Center;
@@ -657,8 +657,8 @@ namespace GALNOTIA
                 for (int i = 0, rowno = ((DataGridView)dgvPrices).Rows.Count; i < rowno; i++)
                 {
                     j = 0;
-                    string tokenExchSy = ((DataGridView)dgvPrices).Rows[i].Cells["Exchange"].Value + "_" + ((DataGridView)dgvPrices).Rows[i].Cells["TradingSymbol"].Value;
-                    if (tokenExchSy == "")
+                    string rtdTopic = ((DataGridView)dgvPrices).Rows[i].Cells["Exchange"].Value + "_" + ((DataGridView)dgvPrices).Rows[i].Cells["TradingSymbol"].Value;
+                    if (rtdTopic == "")
                     {
                         continue;
                     }
@@ -667,7 +667,7 @@ namespace GALNOTIA
                         string header = ((DataGridView)dgvPrices).Columns[c].Name;
                         if (cols.Contains(header))
                         {
-                            string formula = "=RTD(\"Pi.RtdServer\", ," + "\"" + tokenExchSy + "\"" + ", " + "\"" + header + "\"" + ")";
+                            string formula = "=RTD(\"Pi.RtdServer\", ," + "\"" + rtdTopic + "\"" + ", " + "\"" + header + "\"" + ")";
                             xlWorkSheet.Cells[i + 2, j + 1] = formula;
                             j++;
                         }
@@ -675,13 +675,13 @@ namespace GALNOTIA
                 }
                 if (ver <= 11)  // for 2000 to 2003 versions of excel
                 {
-                    wb1.Saved = true;
-                    wb1.SaveCopyAs(newpath);
+                    workbook.Saved = true;
+                    workbook.SaveCopyAs(workbookPath);
                     Thread.Sleep(100);
                     closeExcel();
                     Microsoft.Office.Interop.Excel.Application excelOpen1 = new Microsoft.Office.Interop.Excel.Application();
                     excelOpen1.Visible = true;
-                    excelOpen1.Workbooks.Open(newpath, 0, false, 5, "", "", true, Microsoft.Office.Interop.Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
+                    excelOpen1.Workbooks.Open(workbookPath, 0, false, 5, "", "", true, Microsoft.Office.Interop.Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
                 }
             }
             catch (Exception exc)
@@ -708,8 +708,8 @@ namespace GALNOTIA
             RegistryKey excel = Registry.ClassesRoot.OpenSubKey(key, false);
             if (excel != null)
             {
-                string exeStr = (string)excel.GetValue(string.Empty);
-                return exeStr.Substring(exeStr.LastIndexOf(".") + 1);
+                string curVer = (string)excel.GetValue(string.Empty);
+                return curVer.Substring(curVer.LastIndexOf(".") + 1);
             }
             return null;
         }
