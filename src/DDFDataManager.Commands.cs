@@ -167,9 +167,9 @@ namespace GALNOTIA
             ResizeMe();
             // The splitter is placed only on the first resize. Later resizes just lay out the
             // controls.
-            if (!init)
+            if (!splitterPlaced)
             {
-                init = true;
+                splitterPlaced = true;
                 // Only a positive distance is assigned. For example, a height of 400 and an output
                 // window of 150 give 235.
                 if (this.Height - OutputWindow1.Height - 15 > 0)

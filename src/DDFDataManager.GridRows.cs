@@ -88,7 +88,7 @@ namespace GALNOTIA
 			}
 			// This stores the same list reference, so the Clear() in AddGridRecord also empties
 			// the caller's list.
-			Wrkspaceloadsymbolslist = exngTokens;
+			workspaceSymbolsToLoad = exngTokens;
 			int lastIndex = m_symbols.Count - 1;
 			if (lastIndex >= 0)
 			{
@@ -167,7 +167,7 @@ namespace GALNOTIA
 					i--;
 				}
 			}
-			Wrkspaceloadsymbolslist = tokens;
+			workspaceSymbolsToLoad = tokens;
 			int lastIndex = m_symbols.Count - 1;
 			if (lastIndex >= 0)
 			{
@@ -461,7 +461,7 @@ namespace GALNOTIA
 							return;
 						}
 					}
-					if (m_frmMain.DefaultWorkspace && Wrkspaceloadsymbolslist.Count > 0)
+					if (m_frmMain.DefaultWorkspace && workspaceSymbolsToLoad.Count > 0)
 					{
 						foreach (DataGridViewRow row in dgvPrices.Rows)
 						{
@@ -477,11 +477,11 @@ namespace GALNOTIA
 						}
 						// Checked before the insert. Once this row brings the grid to Count - 1
 						// rows, default-workspace mode ends and the shared list is cleared.
-						if (dgvPrices.Rows.Count == Wrkspaceloadsymbolslist.Count - 1)
+						if (dgvPrices.Rows.Count == workspaceSymbolsToLoad.Count - 1)
 						{
 							m_frmMain.DefaultWorkspace = false;
 							DefaultworkIndex = 0;
-							Wrkspaceloadsymbolslist.Clear();
+							workspaceSymbolsToLoad.Clear();
 						}
 					}
 					else
@@ -578,7 +578,7 @@ namespace GALNOTIA
 					// selection-based placement.
 					m_frmMain.DefaultWorkspace = false;
 					DefaultworkIndex = 0;
-					Wrkspaceloadsymbolslist.Clear();
+					workspaceSymbolsToLoad.Clear();
 				}
 			}
 		}
@@ -619,7 +619,7 @@ namespace GALNOTIA
 			{
 				m_frmMain.DefaultWorkspace = false;
 				DefaultworkIndex = 0;
-				Wrkspaceloadsymbolslist.Clear();
+				workspaceSymbolsToLoad.Clear();
 			}
 		}
 	}

@@ -54,13 +54,13 @@ namespace GALNOTIA
             // While a default workspace is loading, rows must appear in the saved order. A tick is
             // taken only if its name matches the list entry at position RowCount, which is the
             // next slot to fill.
-            if (m_frmMain.DefaultWorkspace == true && Wrkspaceloadsymbolslist.Count() > 0)
+            if (m_frmMain.DefaultWorkspace == true && workspaceSymbolsToLoad.Count() > 0)
             {
                 // Once RowCount passes the end of the list, the indexer throws. The empty catch
                 // then lets the tick through instead of dropping it.
                 try
                 {
-                    if (!index.StrIndexName.Contains(Wrkspaceloadsymbolslist[dgvPrices.RowCount]))
+                    if (!index.StrIndexName.Contains(workspaceSymbolsToLoad[dgvPrices.RowCount]))
                     {
                         return;
                     }
@@ -119,7 +119,7 @@ namespace GALNOTIA
                         // During a workspace load, the insert position is the last row's index
                         // plus DefaultworkIndex. Because DefaultworkIndex becomes 1 after the
                         // first insert, each new row lands below the existing ones.
-                        if (m_frmMain.DefaultWorkspace == true && Wrkspaceloadsymbolslist.Count() > 0)
+                        if (m_frmMain.DefaultWorkspace == true && workspaceSymbolsToLoad.Count() > 0)
                         {
                             foreach (DataGridViewRow row in this.dgvPrices.Rows)
                             {
@@ -133,11 +133,11 @@ namespace GALNOTIA
                             // The load is treated as finished when the row count reaches one less
                             // than the list length, before this row is inserted. After that,
                             // inserts fall back to the selected-row position.
-                            if (dgvPrices.Rows.Count == Wrkspaceloadsymbolslist.Count() - 1)
+                            if (dgvPrices.Rows.Count == workspaceSymbolsToLoad.Count() - 1)
                             {
                                 m_frmMain.DefaultWorkspace = false;
                                 DefaultworkIndex = 0;
-                                Wrkspaceloadsymbolslist.Clear();
+                                workspaceSymbolsToLoad.Clear();
                             }
                         }
                         else
@@ -160,7 +160,7 @@ namespace GALNOTIA
                         // load is abandoned, so later ticks no longer wait for the saved order.
                         m_frmMain.DefaultWorkspace = false;
                         DefaultworkIndex = 0;
-                        Wrkspaceloadsymbolslist.Clear();
+                        workspaceSymbolsToLoad.Clear();
 
                     }
 
@@ -638,7 +638,7 @@ namespace GALNOTIA
             {
                 m_frmMain.DefaultWorkspace = false;
                 DefaultworkIndex = 0;
-                Wrkspaceloadsymbolslist.Clear();
+                workspaceSymbolsToLoad.Clear();
             }
             if (String.IsNullOrEmpty(this.cboExng.Text)) return;
 

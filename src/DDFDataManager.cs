@@ -45,7 +45,7 @@ namespace GALNOTIA
         private Dictionary<string, Dictionary<string, DataFeed.Contract>> _contractTobeUpdated = new Dictionary<string, Dictionary<string, DataFeed.Contract>>();
         public bool _contractDownloaded = false;
         private bool m_Disposed = false;
-        public int m_AlertIntances = 0;
+        public int m_AlertInstances = 0;
         private int _exchangesDownloadedComplete = 0;
         private Dictionary<string, Ray.MarketTicker> WebsocketMap = new Dictionary<string, Ray.MarketTicker>();
         public int DefaultworkIndex;
@@ -69,7 +69,7 @@ namespace GALNOTIA
         private GALNOTIA.DataFeed.RayCallBack rayCall = GALNOTIA.DataFeed.RayCallBack.Instance();
         private Ray.RayApi api = Ray.RayApi.Instance(Global.data_server, Global.feed_server);
         public Dictionary<string, DataFeed.McxLot> mcxRatios = new Dictionary<string, DataFeed.McxLot>();
-        public List<string> Wrkspaceloadsymbolslist = new List<string>();
+        public List<string> workspaceSymbolsToLoad = new List<string>();
         public readonly List<string> _addedContractsToDataGrid = new List<string>();
         public string displaystatus = "";
 
@@ -87,7 +87,7 @@ namespace GALNOTIA
         private frmColor m_Color;
         private ctlChart m_ctlChart;
         private bool _receivedData;
-        private static bool init;
+        private static bool splitterPlaced;
 
         private IContainer components;
         internal NDockingToolbar m_MenuToolbar;
@@ -339,11 +339,11 @@ namespace GALNOTIA
             // silently.
             if (response["status"] == "success")
             {
-                string response1 = JsonConvert.SerializeObject(response["data"]);
+                string profileJson = JsonConvert.SerializeObject(response["data"]);
 
 
                 JsonSerializerSettings settings = new JsonSerializerSettings();
-                var profileResponse = Global.JsonDeserialize<ProfileResponse>(response1);
+                var profileResponse = Global.JsonDeserialize<ProfileResponse>(profileJson);
                 UserProfile.BackOfficeEnabled = profileResponse.backoffice_enabled;
                 UserProfile.Banks = profileResponse.banks;
                 UserProfile.BrokerName = profileResponse.broker_name;
@@ -368,13 +368,12 @@ namespace GALNOTIA
                     // The path is relative, so the file is resolved against the process working
                     // directory. The same name is used below when moving the file to a ".bk"
                     // backup.
-                    var key = exchange + "_contract.bin";
-                    FileInfo fi = new FileInfo(key);
-                    // These names are swapped: creationDate holds the last write time and modDate
-                    // holds the creation time. Only creationDate (the write time) is used for the
-                    // freshness test below.
-                    DateTime creationDate = fi.LastWriteTime;
-                    DateTime modDate = fi.CreationTime;
+                    var fileName = exchange + "_contract.bin";
+                    FileInfo fi = new FileInfo(fileName);
+                    // Only lastWriteTime is used for the freshness test below; creationTime is
+                    // read but not used.
+                    DateTime lastWriteTime = fi.LastWriteTime;
+                    DateTime creationTime = fi.CreationTime;
                     // Refresh runs after LastWriteTime and CreationTime were already read, so it
                     // only affects the Exists check. For a missing file the times read above are
                     // placeholder values, but Exists being false keeps them from mattering.
@@ -382,11 +381,11 @@ namespace GALNOTIA
                     // A saved file is used if it was written on the current trading day, or at any
                     // age when DownloadContract is off. Otherwise the loop stops and every
                     // exchange is downloaded fresh.
-                    if (fi.Exists && (creationDate.Date == Global.LatestCurrentTime.Date || !Global.DownloadContract))
+                    if (fi.Exists && (lastWriteTime.Date == Global.LatestCurrentTime.Date || !Global.DownloadContract))
                     {
                         OutputWindow1.DisplayOrdersAndAlerts("Reading contracts for exchange " + exchange,
                            OutputWindow.OutputIcon.Info);
-                        success = ReadSavedContractAndUpdateUi(key, exchange, true);
+                        success = ReadSavedContractAndUpdateUi(fileName, exchange, true);
                         if (!success)
                         {
                             // A single failed read abandons all cached files. The else branch
@@ -420,13 +419,13 @@ namespace GALNOTIA
                 {
                     foreach (var exchange in UserProfile.Exchanges)
                     {
-                        string key = exchange + "_contract.bin";
-                        if (System.IO.File.Exists(key))
+                        string fileName = exchange + "_contract.bin";
+                        if (System.IO.File.Exists(fileName))
                         {
                             // A backup left by an earlier refresh is older than this file, so it
                             // gives way; File.Move would throw on it.
-                            System.IO.File.Delete(key + ".bk");
-                            System.IO.File.Move(key, key + ".bk");
+                            System.IO.File.Delete(fileName + ".bk");
+                            System.IO.File.Move(fileName, fileName + ".bk");
                         }
                     }
                     DownloadContracts();
