@@ -443,7 +443,7 @@ namespace GALNOTIA
 
         private void dgvPrices_KeyUp(object sender, KeyEventArgs e)
         {
-            if ((int)e.KeyCode >= (int)Keys.A && (int)e.KeyCode <= (int)Keys.Z)
+            if (e.KeyCode >= Keys.A && e.KeyCode <= Keys.Z)
             {
                 string shortcutKey = GetCharsFromKeys(e.KeyCode, false).ToUpper();
                 if (_oldkey != null && _oldkey.ContainsKey(shortcutKey))
@@ -479,17 +479,17 @@ namespace GALNOTIA
 
         private void search(string searchvalue, bool samekey = false)
         {
-            ((DataGridView)dgvPrices).SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            dgvPrices.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             try
             {
                 if (!samekey)
                     _oldkey.Add(searchvalue, 0);
                 bool found = false;
-                for (int i = _oldkey[searchvalue]; i < ((DataGridView)dgvPrices).Rows.Count; i++)
+                for (int i = _oldkey[searchvalue]; i < dgvPrices.Rows.Count; i++)
                 {
-                    if (((DataGridView)dgvPrices).Rows[i].Cells["TradingSymbol"].Value.ToString().StartsWith(searchvalue))
+                    if (dgvPrices.Rows[i].Cells["TradingSymbol"].Value.ToString().StartsWith(searchvalue))
                     {
-                        ((DataGridView)dgvPrices).Rows[i].Selected = true;
+                        dgvPrices.Rows[i].Selected = true;
                         _oldkey[searchvalue] = i;
                         found = true;
                         break;
@@ -499,11 +499,11 @@ namespace GALNOTIA
                 if (samekey && !found)
                 {
                     _oldkey[searchvalue] = 0;
-                    for (int i = _oldkey[searchvalue]; i < ((DataGridView)dgvPrices).Rows.Count; i++)
+                    for (int i = _oldkey[searchvalue]; i < dgvPrices.Rows.Count; i++)
                     {
-                        if (((DataGridView)dgvPrices).Rows[i].Cells["TradingSymbol"].Value.ToString().StartsWith(searchvalue))
+                        if (dgvPrices.Rows[i].Cells["TradingSymbol"].Value.ToString().StartsWith(searchvalue))
                         {
-                            ((DataGridView)dgvPrices).Rows[i].Selected = true;
+                            dgvPrices.Rows[i].Selected = true;
                             _oldkey[searchvalue] = i;
                             found = true;
                             break;
@@ -644,27 +644,27 @@ namespace GALNOTIA
                 }
                 xlWorkSheet.Name = m_frmMain.activeMarketWatch;
                 xlWorkSheet.Rows.HorizontalAlignment = HorizontalAlignment.Center;
-                int j = 0; int colno = ((DataGridView)dgvPrices).Columns.Count + 1;
+                int j = 0; int colno = dgvPrices.Columns.Count + 1;
                 for (int c = 1; c < colno; c++)
                 {
-                    if (cols.Contains(((DataGridView)dgvPrices).Columns[c - 1].Name))
+                    if (cols.Contains(dgvPrices.Columns[c - 1].Name))
                     {
-                        xlWorkSheet.Cells[1, j + 1] = ((DataGridView)dgvPrices).Columns[c - 1].HeaderText;
+                        xlWorkSheet.Cells[1, j + 1] = dgvPrices.Columns[c - 1].HeaderText;
                         j++;
                     }
                 }
                 xlWorkSheet.Cells.EntireColumn.AutoFit();
-                for (int i = 0, rowno = ((DataGridView)dgvPrices).Rows.Count; i < rowno; i++)
+                for (int i = 0, rowno = dgvPrices.Rows.Count; i < rowno; i++)
                 {
                     j = 0;
-                    string rtdTopic = ((DataGridView)dgvPrices).Rows[i].Cells["Exchange"].Value + "_" + ((DataGridView)dgvPrices).Rows[i].Cells["TradingSymbol"].Value;
+                    string rtdTopic = dgvPrices.Rows[i].Cells["Exchange"].Value + "_" + dgvPrices.Rows[i].Cells["TradingSymbol"].Value;
                     if (rtdTopic == "")
                     {
                         continue;
                     }
                     for (int c = 0; c < colno - 1; c++)
                     {
-                        string header = ((DataGridView)dgvPrices).Columns[c].Name;
+                        string header = dgvPrices.Columns[c].Name;
                         if (cols.Contains(header))
                         {
                             string formula = "=RTD(\"Pi.RtdServer\", ," + "\"" + rtdTopic + "\"" + ", " + "\"" + header + "\"" + ")";

@@ -111,7 +111,7 @@ namespace GALNOTIA
 				{
 					// Passing i as the insert position keeps grid rows, spacers included, in list
 					// order.
-					AddGridRecord(exngTokens[i].ToString(), null, i);
+					AddGridRecord(exngTokens[i], null, i);
 				}
 				else
 				{
@@ -138,7 +138,7 @@ namespace GALNOTIA
 					}
 					if (rowContract != null)
 					{
-						AddGridRecord(exngTokens[i].ToString(), rowContract, i);
+						AddGridRecord(exngTokens[i], rowContract, i);
 						// A zero circuit limit or tick size means static info is missing, so it is
 						// requested asynchronously. The row is shown meanwhile.
 						if (rowContract.Hpr == 0.0 || rowContract.Lpr == 0.0 || rowContract.LTickSize == 0.0)
@@ -378,15 +378,15 @@ namespace GALNOTIA
 							// _predictivePriceStartTime.._predictivePriceEndTime window.
 							if (pu.TradeDateTime.GetHashCode() != 0 && (dgvPrices.Rows[j].Cells["Exchange"].Value == "NSE" || dgvPrices.Rows[j].Cells["Exchange"].Value == "NFO" || dgvPrices.Rows[j].Cells["Exchange"].Value == "BSE") && pu.TradeDateTime.TimeOfDay >= this._predictivePriceStartTime && pu.TradeDateTime.TimeOfDay <= this._predictivePriceEndTime)
 							{
-								double tradeValue = Convert.ToDouble(string.Format(pu.DivFormat, Math.Round(pu.Price / pu.Divisor, pu.Precision))) * (double)pu.LastTradeQty;
-								long newQtyWindow = pu.QtyWindow + (long)pu.LastTradeQty;
+								double tradeValue = Convert.ToDouble(string.Format(pu.DivFormat, Math.Round(pu.Price / pu.Divisor, pu.Precision))) * pu.LastTradeQty;
+								long newQtyWindow = pu.QtyWindow + pu.LastTradeQty;
 								if (newQtyWindow > 0L)
 								{
 									// Quantity-weighted running average. E.g. window 100 at 2400
 									// plus 50 traded at 2406 gives (240000 + 120300) / 150 = 2402.
 									// It uses the displayed, rounded price, and the > 0 check
 									// avoids dividing by zero.
-									double newMovingAvg = (pu.QtyWindow * pu.MovingAvg + tradeValue) / (double)newQtyWindow;
+									double newMovingAvg = (pu.QtyWindow * pu.MovingAvg + tradeValue) / newQtyWindow;
 									dgvPrices.Rows[j].Cells["movingAvgPrice"].Value = string.Format(pu.DivFormat, Math.Round(newMovingAvg, pu.Precision));
 									// State is written back to pu so the next tick continues the
 									// same window.

@@ -308,7 +308,7 @@ namespace GALNOTIA
                         mcxRatios[key].LotSize = Convert.ToInt32(fields[2].Trim());
                         // The ratio is lot size over trading unit as a double, e.g. 100 / 10 gives
                         // 10.0; a zero trading unit gives infinity or NaN, not an exception.
-                        mcxRatios[key].LotSizeRatio = (double)mcxRatios[key].LotSize / (double)mcxRatios[key].TradingUnit;
+                        mcxRatios[key].LotSizeRatio = (double)mcxRatios[key].LotSize / mcxRatios[key].TradingUnit;
                     }
                 }
             }

@@ -435,7 +435,7 @@ namespace GALNOTIA
             {
                 // The message is re-serialized JSON, so a string value keeps its surrounding
                 // quotes. The "unauthorised" check is case-insensitive on this text.
-                var message = Convert.ToString(JsonConvert.SerializeObject(response["message"]));
+                var message = JsonConvert.SerializeObject(response["message"]);
                 if (message.ToLower().Contains("unauthorised"))
                 {
                     // On an unauthorised response a new instance of the executable is started and
