@@ -522,8 +522,7 @@ namespace GALNOTIA
         #region Find Symbol
         public void AddToGridViewFromFindSymbol(string exchange, string normalOrSpread, string series, string symbol, string expiry, string callOrPutType, string strikePrice, string tradingSymbol, string instrType)
         {
-            string exch = exchange;
-            cboExng.SelectedItem = exch;
+            cboExng.SelectedItem = exchange;
             if (cboNormOrSpread.Enabled)
             {
                 cboNormOrSpread.SelectedItem = normalOrSpread;
@@ -610,20 +609,19 @@ namespace GALNOTIA
                     {
                         Microsoft.Office.Interop.Excel.Application app1 = new Microsoft.Office.Interop.Excel.Application();
                         app1.Visible = true;
-                        Microsoft.Office.Interop.Excel.Application wb = app1;
 
                         // Throws exception if file is open.
 
                         try
                         {
                             File.Open(workbookPath, System.IO.FileMode.Open, System.IO.FileAccess.Read).Close();
-                            wb.Workbooks.Open(workbookPath, 0, false, 5, "", "", true, Microsoft.Office.Interop.Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
+                            app1.Workbooks.Open(workbookPath, 0, false, 5, "", "", true, Microsoft.Office.Interop.Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
                         }
                         catch
                         {
                             // file is readonly open a copy
 
-                            wb.Workbooks.Open(workbookPath, 0, true, 5, "", "", true, Microsoft.Office.Interop.Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
+                            app1.Workbooks.Open(workbookPath, 0, true, 5, "", "", true, Microsoft.Office.Interop.Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
 
                         }
                         return;

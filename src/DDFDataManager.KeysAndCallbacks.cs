@@ -112,9 +112,8 @@ namespace GALNOTIA
                 // removed straight from the grid instead of going through the remove command.
                 if (tradingSymbol.Trim() == "")
                 {
-                    DataGridViewSelectedRowCollection selRowColl = dgvPrices.SelectedRows;
                     // Only the first selected row is removed here.
-                    dgvPrices.Rows.Remove(selRowColl[0]);
+                    dgvPrices.Rows.Remove(dgvPrices.SelectedRows[0]);
                 }
                 else
                     ctmRemove.PerformClick();

@@ -682,8 +682,6 @@ namespace GALNOTIA
                 return;
             }
             m_frmMain.nStatusBarPanel1.Text = "";
-            String symbol = Utils.GetValue(Settings.Default.Symbol, "ACC-EQ");
-            string tradingSymbol = contract.StrTrdSymbol;
             String exngToken = contract.Exchange + "_" + contract.Token;
             if (String.IsNullOrEmpty(exngToken)) return;
 

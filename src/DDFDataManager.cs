@@ -342,7 +342,6 @@ namespace GALNOTIA
                 string profileJson = JsonConvert.SerializeObject(response["data"]);
 
 
-                JsonSerializerSettings settings = new JsonSerializerSettings();
                 var profileResponse = Global.JsonDeserialize<ProfileResponse>(profileJson);
                 UserProfile.BackOfficeEnabled = profileResponse.backoffice_enabled;
                 UserProfile.Banks = profileResponse.banks;
