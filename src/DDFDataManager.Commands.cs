@@ -31,7 +31,7 @@ namespace GALNOTIA
 
                 // A double-click on column 2 opens a chart. Any other column opens a snap quote
                 // for the row.
-                if (dgvPrices.CurrentCell.ColumnIndex.Equals(2) && e.RowIndex != -1)
+                if (dgvPrices.CurrentCell.ColumnIndex.Equals(Chart.Index) && e.RowIndex != -1)
                 {
                     if (dgvPrices.CurrentCell != null && dgvPrices.CurrentCell.Value != null)
                     {

@@ -306,7 +306,7 @@ namespace GALNOTIA
                     {
                         // Rounding through decimal and a "0.00" string makes the average use the
                         // same two-decimal value that the grid shows.
-                        double indexValue = Convert.ToDouble(string.Format("{0:0.00}", Math.Round((decimal)index.LValue / 100, 2)));
+                        double indexValue = Convert.ToDouble(string.Format("{0:0.00}", Math.Round((decimal)index.LValue / exponent, round)));
                         int count = QtyMovingAvg[index.StrIndexName];
                         // The counter starts at 1 and only grows, so this check guards against
                         // division by zero.
@@ -314,7 +314,7 @@ namespace GALNOTIA
                         {
                             double movingAvg = (((QtyMovingAvg[index.StrIndexName] - 1) * IndexMovingAvg[index.StrIndexName]) + indexValue) / (count);
 
-                            row.Cells["movingAvgPrice"].Value = string.Format("{0:0.00}", Math.Round(movingAvg, 2));
+                            row.Cells["movingAvgPrice"].Value = string.Format("{0:0.00}", Math.Round(movingAvg, round));
 
                             IndexMovingAvg[index.StrIndexName] = movingAvg;
                             QtyMovingAvg[index.StrIndexName] = count + 1;
