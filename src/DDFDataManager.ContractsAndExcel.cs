@@ -416,7 +416,7 @@ namespace GALNOTIA
         private void dgvPrices_SortCompare(object sender, DataGridViewSortCompareEventArgs e)
         {
             if (e.Column == ChangePercentage || e.Column == Last || e.Column == Bid || e.Column == Ask || e.Column == Open || e.Column == High || e.Column == Low || e.Column == PrevClose || e.Column == UpperCktPrice || e.Column == LowerCktPrice
-                || e.Column == AverageTradePrice || e.Column == netChange // added columns
+                || e.Column == AverageTradePrice || e.Column == netChange
                 )
             {
                 e.Handled = true;

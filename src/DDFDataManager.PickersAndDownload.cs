@@ -590,8 +590,6 @@ namespace GALNOTIA
                     contract.StrSymbolName = words[0];
                     contract.Exchange = rayContract.exchange;
 
-
-                    #region New Code
                     //NSE
                     switch (segment.Key)
                     {
@@ -962,8 +960,6 @@ namespace GALNOTIA
                         default:
                             break;
                     }
-
-                    #endregion
 
                     // Multiplier and divisor are always 1 for downloaded contracts.
                     contract.LMultiplier = 1;
