@@ -11,7 +11,7 @@ namespace GALNOTIA.User_Controls
 {
     public partial class OrderBook : UserControl
     {
-        private async void BOLegOrderFind(string OmsOrderId)
+        private async void BOLegOrderFind(string omsOrderId)
         {
             // A failed request or a reply without a status ends the lookup, as an error reply
             // does.
@@ -30,7 +30,7 @@ namespace GALNOTIA.User_Controls
                     return;
                 if (legs != null)
                 {
-                    foreach (var _leg in legs)
+                    foreach (var leg in legs)
                     {
                         // An exception from one leg is swallowed, so the remaining legs are still
                         // checked.
@@ -38,10 +38,10 @@ namespace GALNOTIA.User_Controls
                         {
                             // Every leg with the requested id writes its indicator to the same
                             // local order, so the last match wins.
-                            if (_leg["oms_order_id"] == OmsOrderId && PendingOrders.Count > 0)
+                            if (leg["oms_order_id"] == omsOrderId && PendingOrders.Count > 0)
                             {
-                                Order Pending_order = PendingOrders[OmsOrderId];
-                                Pending_order.LegOrder = _leg["leg_order_indicator"];
+                                Order pendingOrder = PendingOrders[omsOrderId];
+                                pendingOrder.LegOrder = leg["leg_order_indicator"];
                             }
                         }
                         catch (Exception)

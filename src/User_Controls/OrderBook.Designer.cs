@@ -428,7 +428,7 @@ namespace GALNOTIA.User_Controls
             this.Controls.Add(this.footerPanel);
             this.Name = "OrderBook";
             this.Size = new System.Drawing.Size(1024, 584);
-            this.Load += new System.EventHandler(this.ctlOrderBook_Load);
+            this.Load += new System.EventHandler(this.OrderBook_Load);
             ((System.ComponentModel.ISupportInitialize)(this.dgvPending)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.dgvCompleted)).EndInit();
             this.gboxPendingOrders.ResumeLayout(false);

@@ -142,7 +142,7 @@ namespace GALNOTIA.User_Controls
 				{
 					FilterFlagPending = false;
 					dgvPending.ReadOnly = true;
-					PendingPReviousControl = null;
+					PendingPreviousControl = null;
 					btnFilterPending.ImageAlign = ContentAlignment.MiddleLeft;
 					btnFilterPending.Text = "OFF";
 					btnFilterPending.TextAlign = ContentAlignment.MiddleRight;

@@ -20,23 +20,23 @@ namespace GALNOTIA.User_Controls
             if (dgvPending.HitTest(e.X, e.Y).RowIndex < 0) { return; }
 
 
-            var rowSelectedCol = dgvPending.SelectedRows;
-            if (rowSelectedCol != null && rowSelectedCol.Count > 0)
+            var selectedRows = dgvPending.SelectedRows;
+            if (selectedRows != null && selectedRows.Count > 0)
             {
 
 
-                var row = rowSelectedCol[0];
+                var row = selectedRows[0];
                 // Pending grid columns carry a "P" prefix; the completed grid uses the same names
                 // without it.
                 var orderId = (string)row.Cells["POmsOrderID"].Value;
                 var tradingSymbol = (string)row.Cells["PTradingSymbol"].Value;
                 var exchange = (string)row.Cells["PExchange"].Value;
                 var rejReason = (string)row.Cells["PRejectionReason"].Value;
-                var ctrt = _ctlData.ReturnContractGivenExcgAndTrdSymbol(exchange, tradingSymbol);
+                var contract = _ctlData.ReturnContractGivenExcgAndTrdSymbol(exchange, tradingSymbol);
                 // No history is shown when the exchange and symbol do not resolve to a known
                 // contract.
-                if (ctrt == null) { return; }
-                PopulateOrderHistory(orderId, ctrt, rejReason);
+                if (contract == null) { return; }
+                PopulateOrderHistory(orderId, contract, rejReason);
             }
             else
             {
@@ -51,19 +51,19 @@ namespace GALNOTIA.User_Controls
             if (dgvCompleted.HitTest(e.X, e.Y).RowIndex < 0) { return; }
 
 
-            var rowSelectedCol = dgvCompleted.SelectedRows;
-            if (rowSelectedCol != null && rowSelectedCol.Count > 0)
+            var selectedRows = dgvCompleted.SelectedRows;
+            if (selectedRows != null && selectedRows.Count > 0)
             {
 
 
-                var row = rowSelectedCol[0];
+                var row = selectedRows[0];
                 var orderId = (string)row.Cells["OmsOrderID"].Value;
                 var tradingSymbol = (string)row.Cells["TradingSymbol"].Value;
                 var exchange = (string)row.Cells["Exchange"].Value;
                 var rejReason = (string)row.Cells["RejectionReason"].Value;
-                var ctrt = _ctlData.ReturnContractGivenExcgAndTrdSymbol(exchange, tradingSymbol);
-                if (ctrt == null) { return; }
-                PopulateOrderHistory(orderId, ctrt, rejReason);
+                var contract = _ctlData.ReturnContractGivenExcgAndTrdSymbol(exchange, tradingSymbol);
+                if (contract == null) { return; }
+                PopulateOrderHistory(orderId, contract, rejReason);
             }
             else
             {
@@ -161,9 +161,9 @@ namespace GALNOTIA.User_Controls
 
         private void ctmOrderBookHistoryDetail_Click(object sender, EventArgs e)
         {
-            var rowSelectedCol = dgvPending.SelectedRows;
-            if (rowSelectedCol == null || rowSelectedCol.Count <= 0) { return; }
-            var row = rowSelectedCol[0];
+            var selectedRows = dgvPending.SelectedRows;
+            if (selectedRows == null || selectedRows.Count <= 0) { return; }
+            var row = selectedRows[0];
             var orderId = (string)row.Cells["POmsOrderID"].Value;
             var tradingSymbol = (string)row.Cells["PTradingSymbol"].Value;
             var exchange = (string)row.Cells["PExchange"].Value;
@@ -171,23 +171,23 @@ namespace GALNOTIA.User_Controls
 
             // A row with no exchange, such as the empty filter row, opens no history.
             if (string.IsNullOrEmpty(exchange)){ return; }
-            var ctrt = _ctlData.ReturnContractGivenExcgAndTrdSymbol(exchange, tradingSymbol);
-            PopulateOrderHistory(orderId, ctrt, rejReason);
+            var contract = _ctlData.ReturnContractGivenExcgAndTrdSymbol(exchange, tradingSymbol);
+            PopulateOrderHistory(orderId, contract, rejReason);
         }
 
         private void compOrderCtmHistoryDetail_Click(object sender, EventArgs e)
         {
-            var rowSelectedCol = dgvCompleted.SelectedRows;
-            if (rowSelectedCol == null || rowSelectedCol.Count <= 0) { return; }
-            var row = rowSelectedCol[0];
+            var selectedRows = dgvCompleted.SelectedRows;
+            if (selectedRows == null || selectedRows.Count <= 0) { return; }
+            var row = selectedRows[0];
             var orderId = (string)row.Cells["OmsOrderID"].Value;
             var tradingSymbol = (string)row.Cells["TradingSymbol"].Value;
             var exchange = (string)row.Cells["Exchange"].Value;
             var rejReason = (string)row.Cells["RejectionReason"].Value;
             // A row with no exchange, such as the empty filter row, opens no history.
             if (string.IsNullOrEmpty(exchange)) { return; }
-            var ctrt = _ctlData.ReturnContractGivenExcgAndTrdSymbol(exchange, tradingSymbol);
-            PopulateOrderHistory(orderId, ctrt, rejReason);
+            var contract = _ctlData.ReturnContractGivenExcgAndTrdSymbol(exchange, tradingSymbol);
+            PopulateOrderHistory(orderId, contract, rejReason);
         }
 
         #region b.          Filter Button For GridView User Control
@@ -228,7 +228,7 @@ namespace GALNOTIA.User_Controls
                            dgvCompleted.Rows[0].DefaultCellStyle.BackColor = Color.LightBlue;
                            // Clearing the editor reference stops text left over from an earlier
                            // edit from filtering before a new filter cell is opened.
-                           cntObject = null;
+                           filterEditingControl = null;
                         dgvCompleted.ReadOnly = false;
                         dgvCompleted.EditMode = DataGridViewEditMode.EditOnEnter;
                         dgvCompleted.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
@@ -266,9 +266,9 @@ namespace GALNOTIA.User_Controls
                         btnFilterComplete.ImageAlign = ContentAlignment.MiddleLeft;
                         btnFilterComplete.Text = "OFF";
                         btnFilterComplete.TextAlign = ContentAlignment.MiddleRight;
-                        foreach (DataGridViewRow row5 in dgvCompleted.Rows)
+                        foreach (DataGridViewRow row in dgvCompleted.Rows)
                         {
-                            row5.Visible = true;
+                            row.Visible = true;
                         }
                         foreach (DataGridViewColumn column in dgvCompleted.Columns)
                         {
@@ -302,9 +302,9 @@ namespace GALNOTIA.User_Controls
                         // Clicking the filter button moves focus off the grid, so its Leave
                         // handler may already have closed the filter row and set this marker; the
                         // click is then taken as the turn-off and must not open a new filter row.
-                        if (dgvPending == PendingPReviousControl)
+                        if (dgvPending == PendingPreviousControl)
                         {
-                            PendingPReviousControl = null; 
+                            PendingPreviousControl = null; 
                             return;
                         }
                         var row = new DataGridViewRow();
@@ -315,7 +315,7 @@ namespace GALNOTIA.User_Controls
                         dgvPending.Rows[0].DefaultCellStyle.BackColor = Color.LightBlue;
                         // Clearing the editor reference stops text left over from an earlier edit
                         // from filtering before a new filter cell is opened.
-                        cntObject = null;
+                        filterEditingControl = null;
                         dgvPending.ReadOnly = false;
                         dgvPending.EditMode = DataGridViewEditMode.EditOnEnter;
                         dgvPending.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
@@ -349,13 +349,13 @@ namespace GALNOTIA.User_Controls
                         }
                         FilterFlagPending = false;
                         dgvPending.ReadOnly = true;
-                        PendingPReviousControl = null;
+                        PendingPreviousControl = null;
                         btnFilterPending.ImageAlign = ContentAlignment.MiddleLeft;
                         btnFilterPending.Text = "OFF";
                         btnFilterPending.TextAlign = ContentAlignment.MiddleRight;
-                        foreach (DataGridViewRow row5 in dgvPending.Rows)
+                        foreach (DataGridViewRow row in dgvPending.Rows)
                         {
-                            row5.Visible = true;
+                            row.Visible = true;
                         }
                         foreach (DataGridViewColumn column in dgvPending.Columns)
                         {
@@ -379,21 +379,21 @@ namespace GALNOTIA.User_Controls
             {
                 // The same editing control may be reused for later cells, so the TextChanged
                 // handler is taken off before it is added, and it runs once per change.
-                cntObject = e.Control;
+                filterEditingControl = e.Control;
                 // The control's Name holds the column being filtered, so the text handler knows
                 // which cell of each row to test.
-                cntObject.Name = dgvPending.Columns[dgvPending.CurrentCell.ColumnIndex].Name;
-                cntObject.TextChanged -= dgvPending_TextChanged;
-                cntObject.TextChanged += dgvPending_TextChanged;
+                filterEditingControl.Name = dgvPending.Columns[dgvPending.CurrentCell.ColumnIndex].Name;
+                filterEditingControl.TextChanged -= dgvPending_TextChanged;
+                filterEditingControl.TextChanged += dgvPending_TextChanged;
             }
         }
         private void dgvPending_TextChanged(object sender, EventArgs e)
         {
             try
             {
-                if (cntObject != null && !_escapekey)
+                if (filterEditingControl != null && !_escapekey)
                 {
-                    if (cntObject.Text != string.Empty)
+                    if (filterEditingControl.Text != string.Empty)
                     {
                         int i = 0;
                         // The match is a case-insensitive substring test; for example "inf" keeps
@@ -408,9 +408,9 @@ namespace GALNOTIA.User_Controls
                             }
                             else
                             {
-                                if (row.Cells[cntObject.Name].Value != null && !string.IsNullOrEmpty(row.Cells[cntObject.Name].Value.ToString()))
+                                if (row.Cells[filterEditingControl.Name].Value != null && !string.IsNullOrEmpty(row.Cells[filterEditingControl.Name].Value.ToString()))
                                 {
-                                    if (row.Cells[cntObject.Name].Value.ToString().ToUpper().Contains(cntObject.Text.ToUpper()))
+                                    if (row.Cells[filterEditingControl.Name].Value.ToString().ToUpper().Contains(filterEditingControl.Text.ToUpper()))
                                     { row.Visible = true; }
                                     else
                                     { row.Visible = false; }
@@ -423,9 +423,9 @@ namespace GALNOTIA.User_Controls
                     {
                         // Clearing the filter text ends filtering: all rows are shown, the filter
                         // row is removed and sorting comes back.
-                        foreach (DataGridViewRow row5 in dgvPending.Rows)
+                        foreach (DataGridViewRow row in dgvPending.Rows)
                         {
-                            row5.Visible = true;
+                            row.Visible = true;
                         }
                         if (FilterFlagPending == true)
                         {
@@ -435,7 +435,7 @@ namespace GALNOTIA.User_Controls
                             }
                             FilterFlagPending = false;
                             dgvPending.ReadOnly = true;
-                            PendingPReviousControl = null;
+                            PendingPreviousControl = null;
                             btnFilterPending.ImageAlign = ContentAlignment.MiddleLeft;
                             btnFilterPending.Text = "OFF";
                             btnFilterPending.TextAlign = ContentAlignment.MiddleRight;
@@ -459,21 +459,21 @@ namespace GALNOTIA.User_Controls
             {
                 // The same editing control may be reused for later cells, so the TextChanged
                 // handler is taken off before it is added, and it runs once per change.
-                cntObject = e.Control;
+                filterEditingControl = e.Control;
                 // The control's Name holds the column being filtered, so the text handler knows
                 // which cell of each row to test.
-                cntObject.Name = dgvCompleted.Columns[dgvCompleted.CurrentCell.ColumnIndex].Name;
-                cntObject.TextChanged -= dgvCompleted_TextChanged;
-                cntObject.TextChanged += dgvCompleted_TextChanged;
+                filterEditingControl.Name = dgvCompleted.Columns[dgvCompleted.CurrentCell.ColumnIndex].Name;
+                filterEditingControl.TextChanged -= dgvCompleted_TextChanged;
+                filterEditingControl.TextChanged += dgvCompleted_TextChanged;
             }
         }
         private void dgvCompleted_TextChanged(object sender, EventArgs e)
         {
             try
             {
-                if (cntObject != null && !_escapekey)
+                if (filterEditingControl != null && !_escapekey)
                 {
-                    if (cntObject.Text != string.Empty)
+                    if (filterEditingControl.Text != string.Empty)
                     {
                         int i = 0;
                         // The match is a case-insensitive substring test; for example "inf" keeps
@@ -488,11 +488,11 @@ namespace GALNOTIA.User_Controls
                             }
                             else
                             {
-                                if (row.Cells[cntObject.Name].Value != null)
+                                if (row.Cells[filterEditingControl.Name].Value != null)
                                 {
-                                    if (!string.IsNullOrEmpty(row.Cells[cntObject.Name].Value.ToString()))
+                                    if (!string.IsNullOrEmpty(row.Cells[filterEditingControl.Name].Value.ToString()))
                                     {
-                                        if (row.Cells[cntObject.Name].Value.ToString().ToUpper().Contains(cntObject.Text.ToUpper()))
+                                        if (row.Cells[filterEditingControl.Name].Value.ToString().ToUpper().Contains(filterEditingControl.Text.ToUpper()))
                                         { row.Visible = true; }
                                         else
                                         { row.Visible = false; }
@@ -506,9 +506,9 @@ namespace GALNOTIA.User_Controls
                     {
                         // Clearing the filter text ends filtering: all rows are shown, the filter
                         // row is removed and sorting comes back.
-                        foreach (DataGridViewRow row5 in dgvCompleted.Rows)
+                        foreach (DataGridViewRow row in dgvCompleted.Rows)
                         {
-                            row5.Visible = true;
+                            row.Visible = true;
                         }
                         if (FilterFlagComplete == true)
                         {
@@ -540,13 +540,13 @@ namespace GALNOTIA.User_Controls
         {
             // The filter is closed on leave only when nothing has been typed; a non-empty filter
             // stays in place after focus moves away.
-            if (cntObject == null || cntObject.Text == string.Empty)
+            if (filterEditingControl == null || filterEditingControl.Text == string.Empty)
             {
                 if (FilterFlagComplete == true)
                 {
-                    foreach (DataGridViewRow row5 in dgvCompleted.Rows)
+                    foreach (DataGridViewRow row in dgvCompleted.Rows)
                     {
-                        row5.Visible = true;
+                        row.Visible = true;
                     }
                     if (dgvCompleted.Rows.Count > 0)
                     {
@@ -574,13 +574,13 @@ namespace GALNOTIA.User_Controls
         {
             // The filter is closed on leave only when nothing has been typed; a non-empty filter
             // stays in place after focus moves away.
-            if (cntObject == null || cntObject.Text == string.Empty)
+            if (filterEditingControl == null || filterEditingControl.Text == string.Empty)
             {
                 if (FilterFlagPending == true)
                 {
-                    foreach (DataGridViewRow row5 in dgvPending.Rows)
+                    foreach (DataGridViewRow row in dgvPending.Rows)
                     {
-                        row5.Visible = true;
+                        row.Visible = true;
                     }
                     if (dgvPending.Rows.Count > 0)
                     {
@@ -593,7 +593,7 @@ namespace GALNOTIA.User_Controls
                     btnFilterPending.TextAlign = ContentAlignment.MiddleRight;
                     // Marks that the filter was just closed by a click on the filter button, so
                     // that click does not reopen it; focus lost to anything else marks nothing.
-                    PendingPReviousControl = btnFilterPending.ClientRectangle.Contains(btnFilterPending.PointToClient(Cursor.Position)) ? dgvPending : null;
+                    PendingPreviousControl = btnFilterPending.ClientRectangle.Contains(btnFilterPending.PointToClient(Cursor.Position)) ? dgvPending : null;
                     foreach (DataGridViewColumn column in dgvPending.Columns)
                     {
                         column.SortMode = DataGridViewColumnSortMode.Automatic;

@@ -22,14 +22,14 @@ namespace GALNOTIA.User_Controls
             // detail is shown.
             if (input.ContainsKey("errors"))
             {
-                var vstrErrorMsg = "Error occurred: ";
-                var objMessage = JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(input["errors"].ToString());
-                if (objMessage.ContainsKey("detail"))
+                var errorMessage = "Error occurred: ";
+                var errors = JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(input["errors"].ToString());
+                if (errors.ContainsKey("detail"))
                 {
-                    vstrErrorMsg += objMessage["detail"];
+                    errorMessage += errors["detail"];
                 }
 
-                MessageBox.Show(vstrErrorMsg, Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(errorMessage, Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
@@ -59,7 +59,7 @@ namespace GALNOTIA.User_Controls
             }
 
 
-            var data_array = new List<GALNOTIA.DataFeed.OrderDetails>();
+            var orderDetails = new List<GALNOTIA.DataFeed.OrderDetails>();
 
             foreach (var d in data)
             {
@@ -80,11 +80,11 @@ namespace GALNOTIA.User_Controls
                 order.Status = d["order_status"];
                 order.Price = d["price_to_fill"];
 
-                data_array.Add(order);
+                orderDetails.Add(order);
             }
 
             // The dialog is modal; the using block disposes the form once it closes.
-            using (var history = GALNOTIA.Forms.frmOrderHistoryForm.Instance(orderNumber, data_array, contractDetail, rejectedReason))
+            using (var history = GALNOTIA.Forms.frmOrderHistoryForm.Instance(orderNumber, orderDetails, contractDetail, rejectedReason))
             {
                 history.ShowDialog();
             }

@@ -26,18 +26,18 @@ namespace GALNOTIA.User_Controls
             }
             return _instance;
         }
-        private void DataApi_OrdUpdtEvent(StOrderUpdate orderDetailObj)
+        private void DataApi_OrdUpdtEvent(StOrderUpdate orderUpdate)
         {
             // Broker updates can arrive off the UI thread. This re-posts the same call to the UI
             // thread and returns, so grids and dictionaries are only touched there.
             if (this.InvokeRequired)
             {
                 this.BeginInvoke(new MethodInvoker(
-                () => DataApi_OrdUpdtEvent(orderDetailObj)
+                () => DataApi_OrdUpdtEvent(orderUpdate)
                 ));
                 return;
             }
-            var oRes = orderDetailObj;
+            var oRes = orderUpdate;
             var orderstatus = oRes.OrdStatusStr;
             // Intermediate states are dropped here. They produce no message and no grid change, so
             // the row keeps its last final state until a later update. "open pending" must be
@@ -162,9 +162,9 @@ namespace GALNOTIA.User_Controls
                 row.Cells["PAveragePrice"].Value = oToUpdate.AvgTradePrice;
                 // After each pending change the active filter is reapplied to every row. Row 0 is
                 // skipped because it is the filter row itself.
-                if (FilterFlagPending == true && cntObject != null)
+                if (FilterFlagPending == true && filterEditingControl != null)
                 {
-                    if (cntObject.Text != string.Empty)
+                    if (filterEditingControl.Text != string.Empty)
                     {
                         int i = 0;
                         foreach (DataGridViewRow dr in dgvPending.Rows)
@@ -176,9 +176,9 @@ namespace GALNOTIA.User_Controls
                                 continue;
                             }
                             // Rows whose cell in the filtered column is empty are left visible.
-                            if (dr.Cells[cntObject.Name].Value != null && !string.IsNullOrEmpty(dr.Cells[cntObject.Name].Value.ToString()))
+                            if (dr.Cells[filterEditingControl.Name].Value != null && !string.IsNullOrEmpty(dr.Cells[filterEditingControl.Name].Value.ToString()))
                             {
-                                if (dr.Cells[cntObject.Name].Value.ToString().ToUpper().Contains(cntObject.Text.ToUpper()))
+                                if (dr.Cells[filterEditingControl.Name].Value.ToString().ToUpper().Contains(filterEditingControl.Text.ToUpper()))
                                 {
                                     dr.Visible = true;
                                 }
@@ -203,7 +203,7 @@ namespace GALNOTIA.User_Controls
                                 dgvPending.Rows.RemoveAt(0);
                             FilterFlagPending = false;
                             dgvPending.ReadOnly = true;
-                            PendingPReviousControl = null;
+                            PendingPreviousControl = null;
                             btnFilterPending.ImageAlign = ContentAlignment.MiddleLeft;
                             btnFilterPending.Text = "OFF";
                             btnFilterPending.TextAlign = ContentAlignment.MiddleRight;
@@ -298,10 +298,10 @@ namespace GALNOTIA.User_Controls
                     {
                         if (FilterFlagPending == true && dr.Index == 0)
                             continue;
-                        var selposstatus = dr.Cells["POrderType"].Value.ToString();
+                        var orderType = dr.Cells["POrderType"].Value.ToString();
                         // Stop-loss order types show the trigger price in the prompt. Other types
                         // show the limit price.
-                        object price = selposstatus.Contains("SL")
+                        object price = orderType.Contains("SL")
                             ? dr.Cells["PTriggerPrice"].Value
                             : dr.Cells["PPrice"].Value;
                         string selposOmsOrdId = dr.Cells["POmsOrderID"].Value.ToString();
@@ -346,7 +346,7 @@ namespace GALNOTIA.User_Controls
                         continue;
 
                     string selposOmsOrdId = "";
-                    string selposstatus = "";
+                    string orderType = "";
                     string selposOrderStatus = "";
                     try
                     {
@@ -362,7 +362,7 @@ namespace GALNOTIA.User_Controls
                         }
 
                         selposOmsOrdId = dr.Cells["POmsOrderID"].Value.ToString();
-                        selposstatus = dr.Cells["POrderType"].Value.ToString();
+                        orderType = dr.Cells["POrderType"].Value.ToString();
                         selposOrderStatus = dr.Cells["PStatus"].Value.ToString();
                     }
                     catch (Exception)
@@ -428,13 +428,13 @@ namespace GALNOTIA.User_Controls
         }
         private void btnRefresh_Click(object sender, EventArgs e)
         {
-            buttonrefresh();
+            RefreshOrders();
         }
         /// <summary>
         /// Disables Refresh until timer1 ticks, which limits how often the trader can fetch orders
         /// again.
         /// </summary>
-        private void buttonrefresh()
+        private void RefreshOrders()
         {
             timer1.Start();
             btnRefresh.Enabled = false;
@@ -478,10 +478,10 @@ namespace GALNOTIA.User_Controls
                 {
                     continue;
                 }
-                var scr = _ctlData.ReturnContractGivenExcgAndTrdSymbol(o.Exchange, o.TrdSymbol);
+                var contract = _ctlData.ReturnContractGivenExcgAndTrdSymbol(o.Exchange, o.TrdSymbol);
                 // Orders whose contract cannot be resolved from exchange and symbol are left out
                 // of every total.
-                if (scr == null) continue;
+                if (contract == null) continue;
                 switch (o.OrdSide.ToString())
                 {
                     case "BUY":
@@ -522,7 +522,7 @@ namespace GALNOTIA.User_Controls
                         continue;
 
                     string selposOmsOrdId = "";
-                    string selposstatus = "";
+                    string orderType = "";
                     string selposproduct = "";
                     string userName = "";
                     selposOmsOrdId = dr.Cells["POmsOrderId"].Value.ToString();
@@ -541,7 +541,7 @@ namespace GALNOTIA.User_Controls
                                     "OrderBook", MessageBoxButtons.YesNo) != DialogResult.Yes) continue;
                         }
 
-                        selposstatus = dr.Cells["POrderType"].Value.ToString();
+                        orderType = dr.Cells["POrderType"].Value.ToString();
                         userName = Properties.Settings.Default.Username;
                     }
                     catch (Exception)

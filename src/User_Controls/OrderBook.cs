@@ -44,7 +44,7 @@ namespace GALNOTIA.User_Controls
 
         bool _escapekey;
 
-        System.Windows.Forms.Control cntObject, CompletePreviousControl, PendingPReviousControl;
+        System.Windows.Forms.Control filterEditingControl, CompletePreviousControl, PendingPreviousControl;
 
         private IContainer components;
         private System.Windows.Forms.Timer timer1;
@@ -188,7 +188,7 @@ namespace GALNOTIA.User_Controls
 
         }
 
-        private void ctlOrderBook_Load(object sender, EventArgs e)
+        private void OrderBook_Load(object sender, EventArgs e)
         {
             var pendingindex = 0; var completedindex = 0;
             // The saved layout holds one entry more than the column list, so a count mismatch
@@ -204,11 +204,11 @@ namespace GALNOTIA.User_Controls
                     if (column != null)
                     {
                         column.Visible = columnVisible[0].Trim() != "0";
-                        short frozenIndex = 0;
+                        short displayIndex = 0;
                         // A display index that does not parse is ignored and the column keeps its
                         // current position.
-                        if (short.TryParse(columnVisible[1].Trim(), out frozenIndex))
-                            column.DisplayIndex = frozenIndex;
+                        if (short.TryParse(columnVisible[1].Trim(), out displayIndex))
+                            column.DisplayIndex = displayIndex;
                         if (columnVisible.Count() > 2)
                         {
                             // Unlike the display index, the width goes through Convert.ToInt16,
@@ -232,9 +232,9 @@ namespace GALNOTIA.User_Controls
                     if (column != null)
                     {
                         column.Visible = columnVisible[0].Trim() != "0";
-                        short frozenIndex = 0;
-                        if (short.TryParse(columnVisible[1].Trim(), out frozenIndex))
-                            column.DisplayIndex = frozenIndex;
+                        short displayIndex = 0;
+                        if (short.TryParse(columnVisible[1].Trim(), out displayIndex))
+                            column.DisplayIndex = displayIndex;
                         if (columnVisible.Count() > 2)
                         {
                             column.Width = (int)Convert.ToInt16(columnVisible[2]);
@@ -352,14 +352,14 @@ namespace GALNOTIA.User_Controls
             // the modify branch above.
             if (e.KeyCode == Keys.F1 || e.KeyCode == Keys.F2)
             {
-                string futtype = "BUY";
+                string buySell = "BUY";
                 if (e.KeyCode == Keys.F2)
                 {
-                    futtype = "SELL";
+                    buySell = "SELL";
                 }
                 // The order form is fetched before any row check, so it is obtained even when no
                 // order entry opens.
-                frmOrder frmOrdrbk = frmOrder.GetInstance(_ctlData, _main);
+                frmOrder orderForm = frmOrder.GetInstance(_ctlData, _main);
                 DataGridViewSelectedRowCollection rows = null;
                 string symbolColumn = "";
                 string exchangeColumn = "";
@@ -384,15 +384,15 @@ namespace GALNOTIA.User_Controls
                     var exchange = (string)dr.Cells[exchangeColumn].Value;
                     if (string.IsNullOrEmpty(exchange))
                         return;
-                    var Contract = _ctlData.ReturnContractGivenExcgAndTrdSymbol(exchange, trdSym);
+                    var contract = _ctlData.ReturnContractGivenExcgAndTrdSymbol(exchange, trdSym);
                     // Spread contracts never open an entry. Otherwise the entry starts at quantity
                     // 1 with product "CNC".
-                    if (Contract != null && Contract.MarketType != "SPREAD")
+                    if (contract != null && contract.MarketType != "SPREAD")
                     {
                         int quantity = 1;
 
                         // A contract with no trading symbol is passed as null.
-                        frmOrdrbk.FrmNewOrder(Contract.StrTrdSymbol == null ? null : Contract, futtype, quantity, "CNC", false);
+                        orderForm.FrmNewOrder(contract.StrTrdSymbol == null ? null : contract, buySell, quantity, "CNC", false);
                     }
                 }
             }
@@ -407,7 +407,7 @@ namespace GALNOTIA.User_Controls
         private void BackgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
             var str = e.Argument.ToString().Split(',');
-            string wordut = "";
+            string previousWord = "";
             foreach (var src in str)
             {
                 var value = src;
@@ -416,7 +416,7 @@ namespace GALNOTIA.User_Controls
                     value = value.Substring(1, value.Length - 2);
                     // Letter-by-letter playback happens only for single-character values or after
                     // "symbol", "news alert" or "trade alert".
-                    if (value.Length > 1 && wordut != "symbol" && wordut != "news alert" && wordut != "trade alert")
+                    if (value.Length > 1 && previousWord != "symbol" && previousWord != "news alert" && previousWord != "trade alert")
                     {
                         UnmanagedMethods.PlaySound(System.Windows.Forms.Application.StartupPath + "\\Res\\multiple.wav", 0, (int)UnmanagedMethods.SoundFlags.FILENAME);
                     }
@@ -434,7 +434,7 @@ namespace GALNOTIA.User_Controls
                 }
                 // The stripped value becomes the previous word, so a bracketed token can itself
                 // decide how the next one plays.
-                wordut = value;
+                previousWord = value;
             }
         }
 
