@@ -18,10 +18,10 @@ namespace GALNOTIA.User_Controls
                 string key = pair.Key;
                 // The key is "exchange_token:product". The part before ':' is split on '_' into
                 // exchange and token, so a key without '_' throws here.
-                var arrstrtps = key.Split(':')[0];
-                var arrstr = arrstrtps.Split('_');
-                var exchange = arrstr[0];
-                var token = arrstr[1];
+                var exchangeAndToken = key.Split(':')[0];
+                var parts = exchangeAndToken.Split('_');
+                var exchange = parts[0];
+                var token = parts[1];
                 var contract = _mCtlData.ReturnContractGivenExchangeAndToken(exchange, token);
                 if (contract != null)
                 {
@@ -176,7 +176,7 @@ namespace GALNOTIA.User_Controls
                     // carried-forward quantity.
                     qty = _dayOrNetWise == "daywise" ? Math.Abs(lots) : Math.Abs(cfbuyqty + cfsellqty);
 
-                    var bs = "BUY";
+                    var side = "BUY";
 
                     if (lots == 0)
                     {
@@ -198,20 +198,20 @@ namespace GALNOTIA.User_Controls
                         }
                         else if (cfbuyqty > 0)
                         {
-                            bs = "BUY";
+                            side = "BUY";
                         }
                         else if (cfsellqty > 0)
                         {
-                            bs = "SELL";
+                            side = "SELL";
                         }
                     }
                     else
                     {
                         // Day-wise side follows the sign of NetQty: positive buys, negative sells.
-                        bs = lots > 0 ? "BUY" : "SELL";
+                        side = lots > 0 ? "BUY" : "SELL";
                     }
 
-                    using (var convertPosition = GALNOTIA.Forms.ConvertPosition.GetInstance(this, contract, _dayOrNetWise, producttype, bs, qty))
+                    using (var convertPosition = GALNOTIA.Forms.ConvertPosition.GetInstance(this, contract, _dayOrNetWise, producttype, side, qty))
                     {
 
                         if (convertPosition.ShowDialog() == DialogResult.Cancel)
@@ -310,8 +310,8 @@ namespace GALNOTIA.User_Controls
                 producttype = selectedRow.Cells["productType"].Value.ToString();
                 // This rebuilds the PositionsMap key as "exchange_token:product", the same shape
                 // AddPositionToGridView splits apart. The indexer throws if no entry matches.
-                var pkey = selectedRow.Cells["ExchangeSeg"].Value.ToString() + "_" + selectedRow.Cells["token"].Value.ToString() + ":" + producttype;
-                var pos = PositionsMap[pkey];
+                var positionKey = selectedRow.Cells["ExchangeSeg"].Value.ToString() + "_" + selectedRow.Cells["token"].Value.ToString() + ":" + producttype;
+                var pos = PositionsMap[positionKey];
 
                 var contract = _mCtlData.ReturnContractGivenExchangeAndToken(pos.Exchange, pos.Token);
                 if (contract == null)
@@ -346,7 +346,7 @@ namespace GALNOTIA.User_Controls
                     MessageBox.Show("Cannot square-off CO/BO orders", Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 else
                 {
-                    int lots1 = 0;
+                    int wholeLots = 0;
                     if (!squareoffQuantityChb.Checked)
                     {
                         try
@@ -376,10 +376,10 @@ namespace GALNOTIA.User_Controls
                             // Round the quantity down to a whole number of lots, e.g. 130 with a
                             // lot size of 50 gives 2 lots and 100. A quantity under one lot drops
                             // to 0 and the row is skipped below.
-                            lots1 = qty / contract.LLotSize;
-                            if (qty - (lots1 * contract.LLotSize) > 0)
+                            wholeLots = qty / contract.LLotSize;
+                            if (qty - (wholeLots * contract.LLotSize) > 0)
                             {
-                                qty = lots1 * contract.LLotSize;
+                                qty = wholeLots * contract.LLotSize;
                             }
 
                             if (qty == 0)
@@ -402,7 +402,7 @@ namespace GALNOTIA.User_Controls
                         // Full-quantity mode closes |NetQty|, scaled by lot size on the same
                         // exchange rules as above.
                         qty = Math.Abs(lots);
-                        lots1 = qty / contract.LLotSize;
+                        wholeLots = qty / contract.LLotSize;
 
                         if ((contract.Exchange.Trim().Contains("NFO") || contract.Exchange.Trim().Contains("BFO")))
                         {
@@ -544,9 +544,9 @@ namespace GALNOTIA.User_Controls
                 GALNOTIA.DataFeed.Order.OrderType ordType = GALNOTIA.DataFeed.Order.OrderType.Limit;
                 string ordertype = "LIMIT";
                 var side = "BUY";
-                var pt = row.Cells["productType"].Value.ToString();
-                var pkey = row.Cells["ExchangeSeg"].Value.ToString() + "_" + row.Cells["token"].Value.ToString() + ":" + pt;
-                var pos = PositionsMap[pkey];
+                var product = row.Cells["productType"].Value.ToString();
+                var positionKey = row.Cells["ExchangeSeg"].Value.ToString() + "_" + row.Cells["token"].Value.ToString() + ":" + product;
+                var pos = PositionsMap[positionKey];
 
 
                 var contract = _mCtlData.ReturnContractGivenExchangeAndToken(pos.Exchange, pos.Token);
@@ -607,7 +607,7 @@ namespace GALNOTIA.User_Controls
                     price = pu.Price / pu.Divisor;
                 }
 
-                GALNOTIA.DataFeed.Order order = new GALNOTIA.DataFeed.Order() { OrderId = "", Exchange = contract.Exchange, TrdSymbol = contract.StrTrdSymbol, Symbol = contract.Token, OrdSide = (side == "BUY") ? GALNOTIA.DataFeed.Order.Side.BUY : GALNOTIA.DataFeed.Order.Side.SELL, InitQuantity = qty == 0 ? 1 : qty, LimitPrice = price, TriggerPrice = 0.0, ProdTypeStr = pt, DiscQuantity = 0, OrdTypeEnum = ordType, OrdTypeStr = ordertype, Validity = "DAY" };
+                GALNOTIA.DataFeed.Order order = new GALNOTIA.DataFeed.Order() { OrderId = "", Exchange = contract.Exchange, TrdSymbol = contract.StrTrdSymbol, Symbol = contract.Token, OrdSide = (side == "BUY") ? GALNOTIA.DataFeed.Order.Side.BUY : GALNOTIA.DataFeed.Order.Side.SELL, InitQuantity = qty == 0 ? 1 : qty, LimitPrice = price, TriggerPrice = 0.0, ProdTypeStr = product, DiscQuantity = 0, OrdTypeEnum = ordType, OrdTypeStr = ordertype, Validity = "DAY" };
                 if (string.IsNullOrEmpty(order.OrderId))
                     order.OrderId = ctlPortfolio.CreateOrderId();
                 if (order.OrderId.Length > 15)
@@ -759,12 +759,12 @@ namespace GALNOTIA.User_Controls
         private void txtQuantity_KeyPress(object sender, KeyPressEventArgs e)
         {
             if (sender == null) return;
-            var txtPriceTextBox = sender as TextBox;
-            if (txtPriceTextBox == null) return;
-            txtPriceTextBox.ReadOnly = false;
+            var quantityTextBox = sender as TextBox;
+            if (quantityTextBox == null) return;
+            quantityTextBox.ReadOnly = false;
             if (!(char.IsDigit(e.KeyChar) || e.KeyChar == (char)Keys.Back || e.KeyChar == '.'))
             {
-                txtPriceTextBox.ReadOnly = true;
+                quantityTextBox.ReadOnly = true;
             }
         }
 

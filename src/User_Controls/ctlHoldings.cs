@@ -257,23 +257,23 @@ namespace GALNOTIA.User_Controls
             // settings belong to a different layout, so all are ignored.
             if (_columnVisible != null && Global.AdminPosColumnList.Count == (_columnVisible.Length - 1))
             {
-                foreach (var hText in Global.AdminPosColumnList)
+                foreach (var columnName in Global.AdminPosColumnList)
                 {
-                    var col = AdminPositionDataGridView.Columns[hText];
-                    var clmnValues = _columnVisible[i].Split(',');
+                    var col = AdminPositionDataGridView.Columns[columnName];
+                    var columnValues = _columnVisible[i].Split(',');
                     if (col != null)
                     {
-                        col.Visible = clmnValues[0].Trim() != "0";
+                        col.Visible = columnValues[0].Trim() != "0";
                         short index;
                         // An index that does not parse leaves the column where it is.
-                        if (short.TryParse(clmnValues[1].Trim(), out index) && AdminPositionDataGridView.Columns.Count >= index)
+                        if (short.TryParse(columnValues[1].Trim(), out index) && AdminPositionDataGridView.Columns.Count >= index)
                         {
                             col.DisplayIndex = index;
                         }
 
-                        if (clmnValues.Count() > 2)
+                        if (columnValues.Count() > 2)
                         {
-                            col.Width = Convert.ToInt16(clmnValues[2]);
+                            col.Width = Convert.ToInt16(columnValues[2]);
                         }
                     }
                     // i advances even when a column name is not found, so entries stay matched to
@@ -289,12 +289,12 @@ namespace GALNOTIA.User_Controls
         private void RegisterEvents()
         {
             _oMain.DataApi.TrdUpdtEvent += DataApi_TrdUpdtEvent;
-            _oMain.DataApi.MarketDataUpdate += CallBackObj_MarketDataUpdate;
+            _oMain.DataApi.MarketDataUpdate += DataApi_MarketDataUpdate;
         }
         private void DeregisterEvents()
         {
             _oMain.DataApi.TrdUpdtEvent -= DataApi_TrdUpdtEvent;
-            _oMain.DataApi.MarketDataUpdate -= CallBackObj_MarketDataUpdate;
+            _oMain.DataApi.MarketDataUpdate -= DataApi_MarketDataUpdate;
         }
         /// <summary>
         /// Trade updates can come from a feed thread; the handler goes back to the UI thread before
@@ -316,18 +316,18 @@ namespace GALNOTIA.User_Controls
         /// compared with the quote, ignoring case. Quotes for contracts the data store does not
         /// know are skipped.
         /// </summary>
-        private void CallBackObj_MarketDataUpdate(PriceUpdate quote)
+        private void DataApi_MarketDataUpdate(PriceUpdate quote)
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new MethodInvoker(() => { CallBackObj_MarketDataUpdate(quote); }));
+                BeginInvoke(new MethodInvoker(() => { DataApi_MarketDataUpdate(quote); }));
                 return;
             }
             var compoundToken = quote.Exchange + "_" + quote.Key;
             foreach (var kPos in PositionsMap)
             {
-                string[] compnsKey = kPos.Key.Split(':');
-                if (string.Compare(compoundToken, compnsKey[0], StringComparison.OrdinalIgnoreCase) == 0 && _mCtlData.ReturnContractGivenExchangeAndToken(quote.Exchange, quote.Key)!=null)
+                string[] keyParts = kPos.Key.Split(':');
+                if (string.Compare(compoundToken, keyParts[0], StringComparison.OrdinalIgnoreCase) == 0 && _mCtlData.ReturnContractGivenExchangeAndToken(quote.Exchange, quote.Key)!=null)
                 {
                     UpdatePositionMtm(quote, kPos.Value);
                 }
@@ -402,12 +402,12 @@ namespace GALNOTIA.User_Controls
                     // skipped on this pass.
                     for (int index = 0; index < _oMain._SnapQuoteAvgPriceList.Count; index++)
                     {
-                        var wscsqAvgPrice = _oMain._SnapQuoteAvgPriceList[index];
-                        if (wscsqAvgPrice.TradingSymbol == position.TrdSymbol)
+                        var snapQuoteAvgPrice = _oMain._SnapQuoteAvgPriceList[index];
+                        if (snapQuoteAvgPrice.TradingSymbol == position.TrdSymbol)
                         {
-                            wscsqAvgPrice.MTM = Convert.ToDouble(netMtm);
+                            snapQuoteAvgPrice.MTM = Convert.ToDouble(netMtm);
                             _oMain._SnapQuoteAvgPriceList.RemoveAt(index);
-                            _oMain._SnapQuoteAvgPriceList.Add(wscsqAvgPrice);
+                            _oMain._SnapQuoteAvgPriceList.Add(snapQuoteAvgPrice);
                         }
                     }
                     // These returns leave the loop, so rows after this one are not updated by this
