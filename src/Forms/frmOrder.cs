@@ -190,27 +190,27 @@ namespace GALNOTIA.Forms
 
             string _orderIdentifier = main.AppSettings.OrderSettings.TransactionPassword.ToString();
 
-            int _lTradedQty = 1;
+            int _quantity = 1;
             double _price = 0;
             double _triggerPrice = 0;
             int _discqty = 0;
             // These conversions run before any order-type branch, so a blank or non-numeric
             // quantity, price, trigger or disclosed quantity throws here and nothing is placed.
-            _lTradedQty = Convert.ToInt32(txtQty.Text);
+            _quantity = Convert.ToInt32(txtQty.Text);
             _price = Convert.ToDouble(txtPrice.Text);
             _triggerPrice = Convert.ToDouble(txtTriggerPrice.Text);
             _discqty = Convert.ToInt32(txtDiscQty.Text);
 
             // InitQuantity is forced to 1 when the quantity box parses to 0, but the confirmation
-            // dialogs below still show _lTradedQty, so they can display 0 while 1 is sent.
-            Order order2 = new Order()
+            // dialogs below still show _quantity, so they can display 0 while 1 is sent.
+            Order order = new Order()
             {
                 OrderId = _strategyname,
                 Exchange = ContractObj.Exchange,
                 TrdSymbol = ContractObj.StrTrdSymbol,
                 Symbol = ContractObj.Token,
                 OrdSide = rboBuy.Checked ? Order.Side.BUY : Order.Side.SELL,
-                InitQuantity = _lTradedQty == 0 ? 1 : _lTradedQty,
+                InitQuantity = _quantity == 0 ? 1 : _quantity,
                 LimitPrice = _price,
                 TriggerPrice = _triggerPrice,
                 ProdTypeStr = cboProduct.Text,
@@ -218,40 +218,40 @@ namespace GALNOTIA.Forms
             };
             // An empty or null _strategyname falls back to a portfolio-generated id, so OrderId is
             // non-empty before the length check below.
-            if (string.IsNullOrEmpty(order2.OrderId))
+            if (string.IsNullOrEmpty(order.OrderId))
             {
-                order2.OrderId = ctlPortfolio.CreateOrderId();
+                order.OrderId = ctlPortfolio.CreateOrderId();
             }
             // The order id is cut to its first 15 characters whether it came from _strategyname or
             // from ctlPortfolio.CreateOrderId(); for example a 20-character id keeps characters 0
             // to 14.
-            if (order2.OrderId.Length > 15)
+            if (order.OrderId.Length > 15)
             {
-                order2.OrderId = order2.OrderId.Remove(15, order2.OrderId.Length - 15);
+                order.OrderId = order.OrderId.Remove(15, order.OrderId.Length - 15);
             }
             // An order type text outside these four cases leaves OrdTypeStr at whatever the Order
             // initializer gave it; the bracket branch treats a null value as LIMIT.
             switch (cboOrderType.Text)
             {
                 case "LIMIT":
-                    order2.OrdTypeEnum = Order.OrderType.Limit;
-                    order2.OrdTypeStr = "LIMIT";
+                    order.OrdTypeEnum = Order.OrderType.Limit;
+                    order.OrdTypeStr = "LIMIT";
                     break;
                 case "MARKET":
-                    order2.OrdTypeEnum = Order.OrderType.Market;
-                    order2.OrdTypeStr = "MARKET";
+                    order.OrdTypeEnum = Order.OrderType.Market;
+                    order.OrdTypeStr = "MARKET";
                     // A market order always sends a limit price of 0, even when the price box
                     // holds a value; _price itself is left unchanged and still feeds the
                     // confirmation text.
-                    order2.LimitPrice = 0;
+                    order.LimitPrice = 0;
                     break;
                 case "SL":
-                    order2.OrdTypeEnum = Order.OrderType.StopLimit;
-                    order2.OrdTypeStr = "SL";
+                    order.OrdTypeEnum = Order.OrderType.StopLimit;
+                    order.OrdTypeStr = "SL";
                     break;
                 case "SL-M":
-                    order2.OrdTypeEnum = Order.OrderType.StopMarket;
-                    order2.OrdTypeStr = "SL-M";
+                    order.OrdTypeEnum = Order.OrderType.StopMarket;
+                    order.OrdTypeStr = "SL-M";
                     break;
             }
             switch (_brodOrderType)
@@ -260,12 +260,12 @@ namespace GALNOTIA.Forms
 
                     if (ContractObj.Exchange.Contains("MCX"))
                     {
-                        order2.InitQuantity = order2.InitQuantity * ContractObj.LLotSize;
-                        order2.InitQtyLeg2 = order2.InitQtyLeg2;
-                        order2.InitQtyLeg3 = order2.InitQtyLeg3;
-                        order2.DiscQuantity = order2.DiscQuantity * ContractObj.LLotSize;
-                        order2.DiscQtyLeg2 = order2.DiscQtyLeg2;
-                        order2.DiscQtyLeg3 = order2.DiscQtyLeg3;
+                        order.InitQuantity = order.InitQuantity * ContractObj.LLotSize;
+                        order.InitQtyLeg2 = order.InitQtyLeg2;
+                        order.InitQtyLeg3 = order.InitQtyLeg3;
+                        order.DiscQuantity = order.DiscQuantity * ContractObj.LLotSize;
+                        order.DiscQtyLeg2 = order.DiscQtyLeg2;
+                        order.DiscQtyLeg3 = order.DiscQtyLeg3;
                     }
                     if (main.AppSettings.OrderSettings.ConfirmOrder)
                     {
@@ -277,16 +277,16 @@ namespace GALNOTIA.Forms
                             _priceStr = "market price";
                         }
                         
-                        if (MessageBox.Show("Submit Order " + order2.TrdSymbol + " Qty " + _lTradedQty + " product type " + order2.ProdTypeStr + " OrderType " + order2.OrdTypeStr + " at " + _priceStr + " ?", "Order", MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
+                        if (MessageBox.Show("Submit Order " + order.TrdSymbol + " Qty " + _quantity + " product type " + order.ProdTypeStr + " OrderType " + order.OrdTypeStr + " at " + _priceStr + " ?", "Order", MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
                         {
                             return;
                         }
                     }
-                    order2.Validity = cboValidity.Text;
+                    order.Validity = cboValidity.Text;
                     // The symbol sent to the API is the contract token parsed as an int, so a
                     // token that is not numeric throws here after the user has already confirmed.
-                    Ray.RayApi.Instance(Global.data_server, Global.feed_server).PlaceOrder(order2.Exchange, order2.Validity, order2.OrdSide == Order.Side.BUY ? "BUY" : "SELL", order2.OrdTypeStr, order2.InitQuantity, order2.DiscQuantity, Convert.ToInt32(order2.Symbol), Convert.ToDecimal(order2.TriggerPrice), order2.ProdTypeStr, Convert.ToDecimal(order2.LimitPrice), "web");
-                    DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order2.Exchange + " ] " + "[" + order2.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[" + order2.ProdTypeStr + "] " + "[" + order2.OrdSide + "] " + "[" + order2.InitQuantity + "] " + "[" + order2.LimitPrice + "] " + "[" + order2.TriggerPrice + "] " + "[" + order2.DiscQuantity + "] " + "[" + order2.OrderId + "]", "OrderLogFile");
+                    Ray.RayApi.Instance(Global.data_server, Global.feed_server).PlaceOrder(order.Exchange, order.Validity, order.OrdSide == Order.Side.BUY ? "BUY" : "SELL", order.OrdTypeStr, order.InitQuantity, order.DiscQuantity, Convert.ToInt32(order.Symbol), Convert.ToDecimal(order.TriggerPrice), order.ProdTypeStr, Convert.ToDecimal(order.LimitPrice), "web");
+                    DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order.Exchange + " ] " + "[" + order.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[" + order.ProdTypeStr + "] " + "[" + order.OrdSide + "] " + "[" + order.InitQuantity + "] " + "[" + order.LimitPrice + "] " + "[" + order.TriggerPrice + "] " + "[" + order.DiscQuantity + "] " + "[" + order.OrderId + "]", "OrderLogFile");
                     break;
                 case BrodOrderType.CoverOrder:
                     // The trigger must be a whole number of ticks; the count is compared with its
@@ -307,61 +307,61 @@ namespace GALNOTIA.Forms
                         {
                             _priceStr = "market price";
                         }
-                        if (MessageBox.Show("Submit Cover Order " + order2.TrdSymbol + " Qty " + _lTradedQty + " at " + _priceStr + " ?", "Order", MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
+                        if (MessageBox.Show("Submit Cover Order " + order.TrdSymbol + " Qty " + _quantity + " at " + _priceStr + " ?", "Order", MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
                         {
                             return;
                         }
                     }
                     // The cover order trigger price comes from its own box and replaces the value
                     // read from txtTriggerPrice, after the confirmation has been answered.
-                    order2.TriggerPrice = Convert.ToDouble(txtCoTriggerPrice.Text);
-                    order2.MarketProtectionPerc = Convert.ToDouble(txtPercMax.Text);
+                    order.TriggerPrice = Convert.ToDouble(txtCoTriggerPrice.Text);
+                    order.MarketProtectionPerc = Convert.ToDouble(txtPercMax.Text);
 
                     if (ContractObj.Exchange.Contains("MCX"))
                     {
-                        order2.InitQuantity = order2.InitQuantity * ContractObj.LLotSize;
-                        order2.InitQtyLeg2 = order2.InitQtyLeg2;
-                        order2.InitQtyLeg3 = order2.InitQtyLeg3;
-                        order2.DiscQuantity = order2.DiscQuantity * ContractObj.LLotSize;
-                        order2.DiscQtyLeg2 = order2.DiscQtyLeg2;
-                        order2.DiscQtyLeg3 = order2.DiscQtyLeg3;
+                        order.InitQuantity = order.InitQuantity * ContractObj.LLotSize;
+                        order.InitQtyLeg2 = order.InitQtyLeg2;
+                        order.InitQtyLeg3 = order.InitQtyLeg3;
+                        order.DiscQuantity = order.DiscQuantity * ContractObj.LLotSize;
+                        order.DiscQtyLeg2 = order.DiscQtyLeg2;
+                        order.DiscQtyLeg3 = order.DiscQtyLeg3;
                     }
 
-                    order2.Validity = cboValidity.Text;
-                    Ray.RayApi.Instance(Global.data_server, Global.feed_server).PlaceCoverOrder(order2.Exchange, order2.OrdTypeStr, Convert.ToInt32(order2.Symbol), order2.InitQuantity, order2.DiscQuantity, order2.Validity, Convert.ToDecimal(order2.TriggerPrice), Convert.ToDecimal(order2.LimitPrice), "web", order2.OrdSide == Order.Side.BUY ? "BUY" : "SELL", "CO");
-                    DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order2.Exchange + "] " + "[" + order2.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[CO] " + "[" + order2.OrdSide + "] " + "[" + order2.InitQuantity + "] " + "[" + order2.LimitPrice + "] " + "[" + order2.TriggerPrice + "] " + "[" + order2.DiscQuantity + "] ", "OrderLogFile");
+                    order.Validity = cboValidity.Text;
+                    Ray.RayApi.Instance(Global.data_server, Global.feed_server).PlaceCoverOrder(order.Exchange, order.OrdTypeStr, Convert.ToInt32(order.Symbol), order.InitQuantity, order.DiscQuantity, order.Validity, Convert.ToDecimal(order.TriggerPrice), Convert.ToDecimal(order.LimitPrice), "web", order.OrdSide == Order.Side.BUY ? "BUY" : "SELL", "CO");
+                    DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order.Exchange + "] " + "[" + order.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[CO] " + "[" + order.OrdSide + "] " + "[" + order.InitQuantity + "] " + "[" + order.LimitPrice + "] " + "[" + order.TriggerPrice + "] " + "[" + order.DiscQuantity + "] ", "OrderLogFile");
                     break;
                 case BrodOrderType.AmoOrder:
                     if (ContractObj.Exchange.Contains("MCX"))
                     {
-                        order2.InitQuantity = order2.InitQuantity * ContractObj.LLotSize;
-                        order2.InitQtyLeg2 = order2.InitQtyLeg2;
-                        order2.InitQtyLeg3 = order2.InitQtyLeg3;
+                        order.InitQuantity = order.InitQuantity * ContractObj.LLotSize;
+                        order.InitQtyLeg2 = order.InitQtyLeg2;
+                        order.InitQtyLeg3 = order.InitQtyLeg3;
 
-                        order2.DiscQuantity = order2.DiscQuantity * ContractObj.LLotSize;
-                        order2.DiscQtyLeg2 = order2.DiscQtyLeg2;
-                        order2.DiscQtyLeg3 = order2.DiscQtyLeg3;
+                        order.DiscQuantity = order.DiscQuantity * ContractObj.LLotSize;
+                        order.DiscQtyLeg2 = order.DiscQtyLeg2;
+                        order.DiscQtyLeg3 = order.DiscQtyLeg3;
                     }
-                    if (main.AppSettings.OrderSettings.ConfirmOrder && MessageBox.Show("Submit After Market Order " + order2.TrdSymbol + " Qty " + _lTradedQty + " product type " + order2.ProdTypeStr + " OrderType " + order2.OrdTypeStr + " at INR " + _price + " ?", "Order", MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
+                    if (main.AppSettings.OrderSettings.ConfirmOrder && MessageBox.Show("Submit After Market Order " + order.TrdSymbol + " Qty " + _quantity + " product type " + order.ProdTypeStr + " OrderType " + order.OrdTypeStr + " at INR " + _price + " ?", "Order", MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
                     {
                         return;
                     }
 
                     // The short forms "L" and "MKT" are mapped to the full names the AMO call
                     // uses; the order type switch above only ever writes the full names.
-                    if (order2.OrdTypeStr == "L")
+                    if (order.OrdTypeStr == "L")
                     {
-                        order2.OrdTypeStr = "LIMIT";
+                        order.OrdTypeStr = "LIMIT";
                     }
-                    else if (order2.OrdTypeStr == "MKT")
+                    else if (order.OrdTypeStr == "MKT")
                     {
-                        order2.OrdTypeStr = "MARKET";
+                        order.OrdTypeStr = "MARKET";
                     }
 
 
-                    order2.Validity = cboValidity.Text;
-                    Ray.RayApi.Instance(Global.data_server, Global.feed_server).PlaceAmoOrder(order2.Exchange, order2.Validity, order2.OrdSide == Order.Side.BUY ? "BUY" : "SELL", order2.OrdTypeStr, order2.InitQuantity, order2.DiscQuantity, Convert.ToInt32(order2.Symbol), Convert.ToDecimal(order2.TriggerPrice), order2.ProdTypeStr, Convert.ToDecimal(order2.LimitPrice), "web");
-                    DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order2.Exchange + "] " + "[" + order2.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[AMO] " + "[" + order2.OrdSide + "] " + "[" + order2.InitQuantity + "] " + "[" + order2.LimitPrice + "] " + "[" + order2.TriggerPrice + "] " + "[" + order2.DiscQuantity + "] ", "OrderLogFile");
+                    order.Validity = cboValidity.Text;
+                    Ray.RayApi.Instance(Global.data_server, Global.feed_server).PlaceAmoOrder(order.Exchange, order.Validity, order.OrdSide == Order.Side.BUY ? "BUY" : "SELL", order.OrdTypeStr, order.InitQuantity, order.DiscQuantity, Convert.ToInt32(order.Symbol), Convert.ToDecimal(order.TriggerPrice), order.ProdTypeStr, Convert.ToDecimal(order.LimitPrice), "web");
+                    DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order.Exchange + "] " + "[" + order.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[AMO] " + "[" + order.OrdSide + "] " + "[" + order.InitQuantity + "] " + "[" + order.LimitPrice + "] " + "[" + order.TriggerPrice + "] " + "[" + order.DiscQuantity + "] ", "OrderLogFile");
 
                     m_ctlData.OutputWindow1.DisplayOrdersAndAlerts("AMO Order placed", OutputWindow.OutputIcon.Info);
                     main.ShowStatus("AMO Order placed", Color.Black);
@@ -386,59 +386,59 @@ namespace GALNOTIA.Forms
                         }
                         if (main.AppSettings.OrderSettings.ConfirmOrder)
                         {
-                            if (MessageBox.Show("Submit Bracket Order " + order2.TrdSymbol + " Qty " + _lTradedQty + " at INR " + _price + " ?", "Order", MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
+                            if (MessageBox.Show("Submit Bracket Order " + order.TrdSymbol + " Qty " + _quantity + " at INR " + _price + " ?", "Order", MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
                             {
                                 return;
                             }
                         }
 
-                        order2.LtpOrAtp = LTPSqOffRadioBtn.Checked ? "LTP" : "ATP";
-                        order2.SqrAbsoluteOrTicks = AbsoluteSqOffRadioBtn.Checked ? "Absolute" : "Ticks";
-                        order2.StopLossAbsOrTicks = AbsoluteSLRadioBtn.Checked ? "Absolute" : "Ticks";
-                        order2.SqrOffValue = Convert.ToDouble(SquareOffTextBox.Text);
-                        order2.StopLossValue = Convert.ToDouble(StopLossTextBox.Text);
+                        order.LtpOrAtp = LTPSqOffRadioBtn.Checked ? "LTP" : "ATP";
+                        order.SqrAbsoluteOrTicks = AbsoluteSqOffRadioBtn.Checked ? "Absolute" : "Ticks";
+                        order.StopLossAbsOrTicks = AbsoluteSLRadioBtn.Checked ? "Absolute" : "Ticks";
+                        order.SqrOffValue = Convert.ToDouble(SquareOffTextBox.Text);
+                        order.StopLossValue = Convert.ToDouble(StopLossTextBox.Text);
                         if (TrailingStopLossChkBox.Checked)
                         {
-                            order2.TrailingSl = "Y";
-                            order2.TrailingStopLossTicks = Convert.ToDouble(trailingTicksTextBox.Text);
+                            order.TrailingSl = "Y";
+                            order.TrailingStopLossTicks = Convert.ToDouble(trailingTicksTextBox.Text);
                         }
                         else
                         {
-                            order2.TrailingSl = "N";
-                            order2.TrailingStopLossTicks = 0;
+                            order.TrailingSl = "N";
+                            order.TrailingStopLossTicks = 0;
                         }
                         // Falls back to a LIMIT order when no order type case matched above.
-                        if (order2.OrdTypeStr == null)
+                        if (order.OrdTypeStr == null)
                         {
-                            order2.OrdTypeStr = "LIMIT";
-                            order2.OrdTypeEnum = Order.OrderType.Limit;
+                            order.OrdTypeStr = "LIMIT";
+                            order.OrdTypeEnum = Order.OrderType.Limit;
                         }
 
                         if (ContractObj.Exchange.Contains("MCX"))
                         {
-                            order2.InitQuantity = order2.InitQuantity * ContractObj.LLotSize;
-                            order2.InitQtyLeg2 = order2.InitQtyLeg2;
-                            order2.InitQtyLeg3 = order2.InitQtyLeg3;
-                            order2.DiscQuantity = order2.DiscQuantity * ContractObj.LLotSize;
-                            order2.DiscQtyLeg2 = order2.DiscQtyLeg2;
-                            order2.DiscQtyLeg3 = order2.DiscQtyLeg3;
+                            order.InitQuantity = order.InitQuantity * ContractObj.LLotSize;
+                            order.InitQtyLeg2 = order.InitQtyLeg2;
+                            order.InitQtyLeg3 = order.InitQtyLeg3;
+                            order.DiscQuantity = order.DiscQuantity * ContractObj.LLotSize;
+                            order.DiscQtyLeg2 = order.DiscQtyLeg2;
+                            order.DiscQtyLeg3 = order.DiscQtyLeg3;
                         }
                         else if (!ContractObj.Exchange.Contains("BSE") && ContractObj.Exchange.Contains("CDS"))
                         {
                             if (AbsoluteSqOffRadioBtn.Checked)
                             {
-                                order2.SqrOffValue = Convert.ToDouble(SquareOffTextBox.Text);
-                                order2.SqrAbsoluteOrTicks = "Ticks";
+                                order.SqrOffValue = Convert.ToDouble(SquareOffTextBox.Text);
+                                order.SqrAbsoluteOrTicks = "Ticks";
                             }
                             if (AbsoluteSLRadioBtn.Checked)
                             {
-                                order2.StopLossValue = Convert.ToDouble(StopLossTextBox.Text);
-                                order2.StopLossAbsOrTicks = "Ticks";
+                                order.StopLossValue = Convert.ToDouble(StopLossTextBox.Text);
+                                order.StopLossAbsOrTicks = "Ticks";
                             }
                         }
-                        order2.Validity = cboValidity.Text;
-                        Ray.RayApi.Instance(Global.data_server, Global.feed_server).PlaceBracketOrder(order2.Exchange, Convert.ToInt32(order2.Symbol), order2.OrdSide == Order.Side.BUY ? "BUY" : "SELL", order2.InitQuantity, order2.DiscQuantity, order2.Validity, Convert.ToDecimal(order2.SqrOffValue), Convert.ToDecimal(order2.StopLossValue), Convert.ToDecimal(order2.LimitPrice), "web", Convert.ToDecimal(order2.TrailingStopLossTicks), order2.OrdTypeStr, Convert.ToDecimal(order2.TriggerPrice));
-                        DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order2.Exchange + "] " + "[" + order2.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[BO] " + "[" + order2.OrdSide + "] " + "[" + order2.InitQuantity + "] " + "[" + order2.LimitPrice + "] " + "[" + order2.TriggerPrice + "] " + "[" + order2.DiscQuantity + "]", "OrderLogFile");
+                        order.Validity = cboValidity.Text;
+                        Ray.RayApi.Instance(Global.data_server, Global.feed_server).PlaceBracketOrder(order.Exchange, Convert.ToInt32(order.Symbol), order.OrdSide == Order.Side.BUY ? "BUY" : "SELL", order.InitQuantity, order.DiscQuantity, order.Validity, Convert.ToDecimal(order.SqrOffValue), Convert.ToDecimal(order.StopLossValue), Convert.ToDecimal(order.LimitPrice), "web", Convert.ToDecimal(order.TrailingStopLossTicks), order.OrdTypeStr, Convert.ToDecimal(order.TriggerPrice));
+                        DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order.Exchange + "] " + "[" + order.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[BO] " + "[" + order.OrdSide + "] " + "[" + order.InitQuantity + "] " + "[" + order.LimitPrice + "] " + "[" + order.TriggerPrice + "] " + "[" + order.DiscQuantity + "]", "OrderLogFile");
                         break;
                     }
                 case BrodOrderType.TwoLegOrder:
@@ -453,18 +453,18 @@ namespace GALNOTIA.Forms
                         }
                     }
                     if (!Validate2LegParams()) return;
-                    order2.SymbolLeg2 = ctlContract2Leg.ContractObj.StrTrdSymbol;
-                    order2.InitQtyLeg2 = Convert.ToInt32(txtQty2Leg.Text);
-                    order2.DiscQtyLeg2 = Convert.ToInt32(txtDiscQty2lOrder.Text);
-                    order2.PriceLeg2 = Convert.ToDouble(txtPrice2Leg.Text);
-                    order2.OrdSideLeg2 = rboBuy2lOrder.Checked ? Order.Side.BUY : Order.Side.SELL;
+                    order.SymbolLeg2 = ctlContract2Leg.ContractObj.StrTrdSymbol;
+                    order.InitQtyLeg2 = Convert.ToInt32(txtQty2Leg.Text);
+                    order.DiscQtyLeg2 = Convert.ToInt32(txtDiscQty2lOrder.Text);
+                    order.PriceLeg2 = Convert.ToDouble(txtPrice2Leg.Text);
+                    order.OrdSideLeg2 = rboBuy2lOrder.Checked ? Order.Side.BUY : Order.Side.SELL;
 
                     // The two-leg and three-leg branches fill the leg fields, log, and place each
                     // leg as its own order: the first as entered, the others at their own price
                     // (at market when the first leg is a market order).
-                    DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order2.Exchange + "] " + "[" + order2.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[" + order2.ProdTypeStr + "] " + "[IOC] " + "[" + cboOrderType.Text + "] " + "[" + order2.OrdSide + "] " + "[" + order2.InitQuantity + "] " + "[" + order2.LimitPrice + "] " + "[" + order2.TriggerPrice + "] " + "[" + order2.DiscQuantity + "] " + "[" + order2.OrderId + "]", "OrderLogFile");
-                    order2.Validity = cboValidity.Text;
-                    PlaceLegs(order2, false);
+                    DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order.Exchange + "] " + "[" + order.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[" + order.ProdTypeStr + "] " + "[IOC] " + "[" + cboOrderType.Text + "] " + "[" + order.OrdSide + "] " + "[" + order.InitQuantity + "] " + "[" + order.LimitPrice + "] " + "[" + order.TriggerPrice + "] " + "[" + order.DiscQuantity + "] " + "[" + order.OrderId + "]", "OrderLogFile");
+                    order.Validity = cboValidity.Text;
+                    PlaceLegs(order, false);
                     break;
                 case BrodOrderType.ThreeLegOrder:
                     if (main.AppSettings.OrderSettings.ConfirmOrder)
@@ -480,21 +480,21 @@ namespace GALNOTIA.Forms
                     if (!Validate2LegParams()) return;
                     if (!Validate3LegParams()) return;
 
-                    order2.SymbolLeg2 = ctlContract2Leg.ContractObj.StrTrdSymbol;
-                    order2.InitQtyLeg2 = Convert.ToInt32(txtQty2Leg.Text);
-                    order2.DiscQtyLeg2 = Convert.ToInt32(txtDiscQty2lOrder.Text);
-                    order2.PriceLeg2 = Convert.ToDouble(txtPrice2Leg.Text);
-                    order2.OrdSideLeg2 = rboBuy2lOrder.Checked ? Order.Side.BUY : Order.Side.SELL;
+                    order.SymbolLeg2 = ctlContract2Leg.ContractObj.StrTrdSymbol;
+                    order.InitQtyLeg2 = Convert.ToInt32(txtQty2Leg.Text);
+                    order.DiscQtyLeg2 = Convert.ToInt32(txtDiscQty2lOrder.Text);
+                    order.PriceLeg2 = Convert.ToDouble(txtPrice2Leg.Text);
+                    order.OrdSideLeg2 = rboBuy2lOrder.Checked ? Order.Side.BUY : Order.Side.SELL;
 
-                    order2.SymbolLeg3 = ctlContract3Leg.ContractObj.StrTrdSymbol;
-                    order2.InitQtyLeg3 = Convert.ToInt32(txtQty3Leg.Text);
-                    order2.DiscQtyLeg3 = Convert.ToInt32(txtDiscQty3lOrder.Text);
-                    order2.PriceLeg3 = Convert.ToDouble(txtPrice3Leg.Text);
-                    order2.OrdSideLeg3 = rboBuy3lOrder.Checked ? Order.Side.BUY : Order.Side.SELL;
+                    order.SymbolLeg3 = ctlContract3Leg.ContractObj.StrTrdSymbol;
+                    order.InitQtyLeg3 = Convert.ToInt32(txtQty3Leg.Text);
+                    order.DiscQtyLeg3 = Convert.ToInt32(txtDiscQty3lOrder.Text);
+                    order.PriceLeg3 = Convert.ToDouble(txtPrice3Leg.Text);
+                    order.OrdSideLeg3 = rboBuy3lOrder.Checked ? Order.Side.BUY : Order.Side.SELL;
 
-                    DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order2.Exchange + "] " + "[" + order2.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[" + order2.ProdTypeStr + "] " + "[" + order2.OrdSide + "] " + "[" + order2.InitQuantity + "] " + "[" + order2.LimitPrice + "] " + "[" + order2.TriggerPrice + "] " + "[" + order2.DiscQuantity + "] " + "[" + order2.OrderId + "]", "OrderLogFile");
-                    order2.Validity = cboValidity.Text;
-                    PlaceLegs(order2, true);
+                    DataManager.LogFile("[" + DateTime.Now + "] " + "[" + order.Exchange + "] " + "[" + order.TrdSymbol + "] " + "[" + cboClientCode.Text + "] " + "[" + order.ProdTypeStr + "] " + "[" + order.OrdSide + "] " + "[" + order.InitQuantity + "] " + "[" + order.LimitPrice + "] " + "[" + order.TriggerPrice + "] " + "[" + order.DiscQuantity + "] " + "[" + order.OrderId + "]", "OrderLogFile");
+                    order.Validity = cboValidity.Text;
+                    PlaceLegs(order, true);
                     break;
             }
             // The form closes with OK only after the chosen branch completes; every earlier return
@@ -524,7 +524,7 @@ namespace GALNOTIA.Forms
             // A multiplier of zero or below is reset to 1 on the shared contract object before
             // building the modification.
             ContractObj.LMultiplier = ContractObj.LMultiplier > 0 ? ContractObj.LMultiplier : 1;
-            int _lTradedQty = 0;
+            int _quantity = 0;
             double _price = 0;
             double _triggerPrice = 0;
             int _discqty = 0;
@@ -534,11 +534,11 @@ namespace GALNOTIA.Forms
             // submit path instead tests Contains("MCX").
             if (ContractObj.Exchange == "MCX")
             {
-                _lTradedQty = Convert.ToInt32(txtQty.Text) * ContractObj.LLotSize;
+                _quantity = Convert.ToInt32(txtQty.Text) * ContractObj.LLotSize;
             }
             else
             {
-                _lTradedQty = Convert.ToInt32(txtQty.Text);
+                _quantity = Convert.ToInt32(txtQty.Text);
             }
 
             _price = Convert.ToDouble(txtPrice.Text);
@@ -585,7 +585,7 @@ namespace GALNOTIA.Forms
             OrderObjModifyOnly.TriggerPrice = _triggerPrice;
             OrderObjModifyOnly.DiscQuantity = _discqty;
             // The new quantity is sent as the remaining quantity, not the initial one.
-            OrderObjModifyOnly.RemQuantity = _lTradedQty;
+            OrderObjModifyOnly.RemQuantity = _quantity;
 
             // For bracket orders only one of the two prices is written again, based on whether the
             // type is a limit; both were already assigned above.
