@@ -16,7 +16,7 @@ namespace GALNOTIA.Forms
         /// marks that its list was already built into _instName or _symbols, so each list is built
         /// only once.
         /// </summary>
-        private readonly Dictionary<string, bool> _enabled = new Dictionary<string, bool>();
+        private readonly Dictionary<string, bool> _listsBuilt = new Dictionary<string, bool>();
         private readonly Dictionary<string, object[]> _instName = new Dictionary<string, object[]>();
         private readonly Dictionary<string, object[]> _symbols = new Dictionary<string, object[]>();
         private readonly DDFDataManager _mCtlData;
@@ -26,7 +26,7 @@ namespace GALNOTIA.Forms
         private static frmSticker _instance;
 
         private frmMain _main;
-        private Contract _contracObj;
+        private Contract _contract;
         private PriceUpdate _priceUpdate;
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace GALNOTIA.Forms
             }
             FillTrdSymbolComboBox();
             cboTrdSymbol.SelectedItem = contract.StrTrdSymbol;
-            _contracObj = contract;
+            _contract = contract;
         }
 
         private void PopulateStrikePrice()
@@ -160,9 +160,9 @@ namespace GALNOTIA.Forms
            
             // The first visit to an exchange builds its instrument list. Later visits reuse the
             // cached array.
-            if (!_enabled.ContainsKey("INST_" + cboExng.Text))
+            if (!_listsBuilt.ContainsKey("INST_" + cboExng.Text))
             {
-                _enabled.Add("INST_" + cboExng.Text, true);
+                _listsBuilt.Add("INST_" + cboExng.Text, true);
                 int i = 0;
                 List<string> list = new List<string>();
                 if (DDFDataManager.InstName.ContainsKey(cboExng.Text + "_NORMAL"))
@@ -206,9 +206,9 @@ namespace GALNOTIA.Forms
         private void cboInstName_SelectedIndexChanged(object sender, EventArgs e)
         {
             
-            if (!_enabled.ContainsKey("SYM_" + cboExng.Text + "_" + cboInstName.Text))
+            if (!_listsBuilt.ContainsKey("SYM_" + cboExng.Text + "_" + cboInstName.Text))
             {
-                _enabled.Add("SYM_" + cboExng.Text + "_" + cboInstName.Text, true);
+                _listsBuilt.Add("SYM_" + cboExng.Text + "_" + cboInstName.Text, true);
                 int i = 0;
                 List<string> list = new List<string>();
                 if (DDFDataManager.Symbols.ContainsKey(cboExng.Text + "_NORMAL_" + cboInstName.Text))
@@ -349,10 +349,10 @@ namespace GALNOTIA.Forms
         /// </summary>
         private void PlaceOrder(string buysell)
         {
-            string pricType = "L";
+            string priceType = "L";
             string login = UserProfile.LoginId;
             int qty = 0;
-            if (_contracObj == null)
+            if (_contract == null)
             {
                 MessageBox.Show("Choose a trading symbol first", "Order Sticker");
                 return;
@@ -362,7 +362,7 @@ namespace GALNOTIA.Forms
                 qty = Convert.ToInt32(quantityTb.Text);
                 // Integer division, e.g. lot 50 and qty 120 give i = 2 and remainder 20, which is
                 // rejected. Qty 150 passes; 0 or less does not. A lot size of 0 counts as 1.
-                int lot = _contracObj.LLotSize > 0 ? _contracObj.LLotSize : 1;
+                int lot = _contract.LLotSize > 0 ? _contract.LLotSize : 1;
                 int i = qty / lot;
                 if (qty <= 0 || qty - (i * lot) > 0)
                 {
@@ -384,33 +384,33 @@ namespace GALNOTIA.Forms
             switch (cboProduct.Text)
             {
                 case "Limit":
-                    pricType = "L";
+                    priceType = "L";
                     break;
                 case "Market":
-                    pricType = "MKT";
+                    priceType = "MKT";
                     break;
             }
-            double amt=0;
-            _priceUpdate = _mCtlData.GetLastPriceAndVolume(_contracObj);
+            double price=0;
+            _priceUpdate = _mCtlData.GetLastPriceAndVolume(_contract);
             // A limit buy takes the ask and a limit sell takes the bid, scaled by the feed divisor
-            // as the square-off does. Market orders keep amt at 0.
-            if (pricType == "L" && _priceUpdate.Divisor > 0)
+            // as the square-off does. Market orders keep price at 0.
+            if (priceType == "L" && _priceUpdate.Divisor > 0)
             {
                 if (buysell == "B")
                 {
-                    amt = _priceUpdate.Ask / _priceUpdate.Divisor;
+                    price = _priceUpdate.Ask / _priceUpdate.Divisor;
                 }
                 else
                 {
-                    amt = _priceUpdate.Bid / _priceUpdate.Divisor;
+                    price = _priceUpdate.Bid / _priceUpdate.Divisor;
                 }
             }
             if (MessageBox.Show("Place " + cboProduct.Text + " order with quantity = " + qty, "Order Sticker", MessageBoxButtons.YesNo) != DialogResult.Yes)
                 return;
             // Cash exchanges trade delivery (CNC), the others carry forward (NRML).
-            string product = (_contracObj.Exchange == "NSE" || _contracObj.Exchange == "BSE") ? "CNC" : "NRML";
-            Ray.RayApi.Instance(Global.data_server, Global.feed_server).PlaceOrder(_contracObj.Exchange, "DAY", buysell == "B" ? "BUY" : "SELL", pricType == "L" ? "LIMIT" : "MARKET", qty, 0, Convert.ToInt32(_contracObj.Token), 0, product, Convert.ToDecimal(amt), "web");
-            DataManager.LogFile("[" + DateTime.Now + "] [" + _contracObj.Exchange + "] [" + _contracObj.StrTrdSymbol + "] [" + login + "] [" + product + "] [" + (buysell == "B" ? "BUY" : "SELL") + "] [" + qty + "] [" + amt + "] [0] [0]", "OrderLogFile");
+            string product = (_contract.Exchange == "NSE" || _contract.Exchange == "BSE") ? "CNC" : "NRML";
+            Ray.RayApi.Instance(Global.data_server, Global.feed_server).PlaceOrder(_contract.Exchange, "DAY", buysell == "B" ? "BUY" : "SELL", priceType == "L" ? "LIMIT" : "MARKET", qty, 0, Convert.ToInt32(_contract.Token), 0, product, Convert.ToDecimal(price), "web");
+            DataManager.LogFile("[" + DateTime.Now + "] [" + _contract.Exchange + "] [" + _contract.StrTrdSymbol + "] [" + login + "] [" + product + "] [" + (buysell == "B" ? "BUY" : "SELL") + "] [" + qty + "] [" + price + "] [0] [0]", "OrderLogFile");
         }
           
         private void buyButton_Click(object sender, EventArgs e)
@@ -430,9 +430,9 @@ namespace GALNOTIA.Forms
             // The picked symbol becomes the contract that is priced and ordered, and its quotes
             // are subscribed.
             var contract = _mCtlData.ReturnContractGivenExcgAndTrdSymbol(cboExng.Text, cboTrdSymbol.Text);
-            if (contract != null && contract != _contracObj)
+            if (contract != null && contract != _contract)
             {
-                _contracObj = contract;
+                _contract = contract;
                 _mCtlData.AddSymbol(contract);
             }
         }
@@ -443,9 +443,9 @@ namespace GALNOTIA.Forms
         /// </summary>
         private void timer1_Tick(object sender, EventArgs e)
         {
-            if (_contracObj == null) return;
+            if (_contract == null) return;
             if (!Visible || cboTrdSymbol.Text == "") return;
-            _priceUpdate = _mCtlData.GetLastPriceAndVolume(_contracObj);
+            _priceUpdate = _mCtlData.GetLastPriceAndVolume(_contract);
             
             // With no format the buttons keep their last text.
             if (_priceUpdate.DivFormat == null) return;
