@@ -40,8 +40,7 @@ namespace GALNOTIA.User_Controls
                             // local order, so the last match wins.
                             if (leg["oms_order_id"] == omsOrderId && PendingOrders.Count > 0)
                             {
-                                Order pendingOrder = PendingOrders[omsOrderId];
-                                pendingOrder.LegOrder = leg["leg_order_indicator"];
+                                PendingOrders[omsOrderId].LegOrder = leg["leg_order_indicator"];
                             }
                         }
                         catch (Exception)

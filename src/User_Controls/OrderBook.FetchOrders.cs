@@ -79,7 +79,7 @@ namespace GALNOTIA.User_Controls
 					// logged-out session.
 					Environment.Exit(0);
 				}
-				MessageBox.Show(string.Format(" Order book not fetched. Error reason : {0}.", (object)JsonConvert.SerializeObject(dictionary["message"])));
+				MessageBox.Show(string.Format(" Order book not fetched. Error reason : {0}.", JsonConvert.SerializeObject(dictionary["message"])));
 				return;
 			}
 			// The epoch is midnight 1970-01-01 plus 5 h 30 min, so every order_entry_time is shown

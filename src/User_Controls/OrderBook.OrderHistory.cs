@@ -52,8 +52,7 @@ namespace GALNOTIA.User_Controls
                 }
 
 
-                string strmsg = " Orderhistory not fetched. Error reason : {0}.";
-                MessageBox.Show(string.Format(strmsg, JsonConvert.SerializeObject(input["message"])));
+                MessageBox.Show(string.Format(" Orderhistory not fetched. Error reason : {0}.", JsonConvert.SerializeObject(input["message"])));
 
                 return;
             }

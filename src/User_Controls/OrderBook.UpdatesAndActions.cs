@@ -37,8 +37,7 @@ namespace GALNOTIA.User_Controls
                 ));
                 return;
             }
-            var oRes = orderUpdate;
-            var orderstatus = oRes.OrdStatusStr;
+            var orderstatus = orderUpdate.OrdStatusStr;
             // Intermediate states are dropped here. They produce no message and no grid change, so
             // the row keeps its last final state until a later update. "open pending" must be
             // caught here, before the "open" check below.
@@ -47,7 +46,7 @@ namespace GALNOTIA.User_Controls
                 return;
             }
             var outputcolor = Color.Blue;
-            if (oRes.OrdSide == "SELL")
+            if (orderUpdate.OrdSide == "SELL")
                 outputcolor = Color.Red;
             // Any remaining status containing "open" is renamed "pending", so it lands in the
             // pending grid. "trigger pending" is not renamed and is matched by name further down.
@@ -57,60 +56,59 @@ namespace GALNOTIA.User_Controls
                 outputcolor = Color.Black;
 
 
-            var output = "";
-            output = $"{orderstatus.ToUpper()}: {oRes.OrdSide} order for {oRes.TrdSymbol}, quantity: {oRes.InitQuantity}, at price: {oRes.LimitPrice}, ordertype: {oRes.OrderType}, product: {oRes.ProdTypeStr},oms orderid: {oRes.OmsOrderId}";
+            var output = $"{orderstatus.ToUpper()}: {orderUpdate.OrdSide} order for {orderUpdate.TrdSymbol}, quantity: {orderUpdate.InitQuantity}, at price: {orderUpdate.LimitPrice}, ordertype: {orderUpdate.OrderType}, product: {orderUpdate.ProdTypeStr},oms orderid: {orderUpdate.OmsOrderId}";
             // The rejection reason is appended only when the broker sent a non-empty one.
-            if (oRes.OrdRejReason != "")
-                output += $", rejection reason: {oRes.OrdRejReason}";
+            if (orderUpdate.OrdRejReason != "")
+                output += $", rejection reason: {orderUpdate.OrdRejReason}";
             {
                 _ctlData.OutputWindow1.DisplayOrdersAndAlerts(output + ".", OutputWindow.OutputIcon.Info);
                 _main.ShowStatus(output, outputcolor);
             }
 
             Order oToUpdate = new Order();
-            oToUpdate.AccountId = oRes.AccountId;
-            oToUpdate.TrdSymbol = oRes.TrdSymbol;
-            oToUpdate.ProdTypeStr = oRes.ProdTypeStr;
-            oToUpdate.Exchange = oRes.Exchange;
-            oToUpdate.OrderSide = oRes.OrdSide;
+            oToUpdate.AccountId = orderUpdate.AccountId;
+            oToUpdate.TrdSymbol = orderUpdate.TrdSymbol;
+            oToUpdate.ProdTypeStr = orderUpdate.ProdTypeStr;
+            oToUpdate.Exchange = orderUpdate.Exchange;
+            oToUpdate.OrderSide = orderUpdate.OrdSide;
             // Defaults to BUY. Any side string other than exactly "SELL" is treated as a buy.
             oToUpdate.OrdSide = Order.Side.BUY;
             if (oToUpdate.OrderSide == "SELL")
                 oToUpdate.OrdSide = Order.Side.SELL;
-            oToUpdate.OrdTypeStr = oRes.OrderType;
-            oToUpdate.LimitPrice = oRes.LimitPrice;
-            oToUpdate.TriggerPrice = oRes.TriggerPrice;
+            oToUpdate.OrdTypeStr = orderUpdate.OrderType;
+            oToUpdate.LimitPrice = orderUpdate.LimitPrice;
+            oToUpdate.TriggerPrice = orderUpdate.TriggerPrice;
 
-            oToUpdate.InitQuantity = oRes.InitQuantity;
-            oToUpdate.DiscQuantity = oRes.DiscQuantity;
-            oToUpdate.RemQuantity = oRes.RemQuantity;
+            oToUpdate.InitQuantity = orderUpdate.InitQuantity;
+            oToUpdate.DiscQuantity = orderUpdate.DiscQuantity;
+            oToUpdate.RemQuantity = orderUpdate.RemQuantity;
             // The update carries no traded quantity; what is no longer pending was traded.
-            oToUpdate.TradedQuantity = oRes.InitQuantity - oRes.RemQuantity;
-            oToUpdate.OmsOrderId = oRes.OmsOrderId;
+            oToUpdate.TradedQuantity = orderUpdate.InitQuantity - orderUpdate.RemQuantity;
+            oToUpdate.OmsOrderId = orderUpdate.OmsOrderId;
 
             // ExchangeTime is seconds after Global.UnixBaseTime, shown in local time. Zero or less
             // leaves ExecTime at its default. For example, 90 gives the base time plus one and a
             // half minutes, converted to local time.
-            if (oRes.ExchangeTime > 0)
-                oToUpdate.ExecTime = Global.UnixBaseTime.AddSeconds(oRes.ExchangeTime).ToLocalTime();
-            oToUpdate.OrdRejReason = oRes.OrdRejReason;
-            oToUpdate.Validity = oRes.Validity;
-            oToUpdate.OrdStatusStr = oRes.OrdStatusStr;
-            oToUpdate.UserId = oRes.UserId;
-            oToUpdate.AccountId = oRes.AccountId;
+            if (orderUpdate.ExchangeTime > 0)
+                oToUpdate.ExecTime = Global.UnixBaseTime.AddSeconds(orderUpdate.ExchangeTime).ToLocalTime();
+            oToUpdate.OrdRejReason = orderUpdate.OrdRejReason;
+            oToUpdate.Validity = orderUpdate.Validity;
+            oToUpdate.OrdStatusStr = orderUpdate.OrdStatusStr;
+            oToUpdate.UserId = orderUpdate.UserId;
+            oToUpdate.AccountId = orderUpdate.AccountId;
 
-            oToUpdate.AvgTradePrice = oRes.AvgTradePrice;
+            oToUpdate.AvgTradePrice = orderUpdate.AvgTradePrice;
 
-            oToUpdate.ExgOrderId = oRes.ExgOrderId;
+            oToUpdate.ExgOrderId = orderUpdate.ExgOrderId;
             int insertIndex = 0;
             // Only these two exact strings go to the pending grid. Any other status not in the
             // completed branch is reported to the output window but changes no grid.
             if (orderstatus == "pending" || orderstatus == "trigger pending")
             {
                 var row = new DataGridViewRow();
-                if (!PendingOrders.ContainsKey(oRes.OmsOrderId))
+                if (!PendingOrders.ContainsKey(orderUpdate.OmsOrderId))
                 {
-                    PendingOrders.Add(oRes.OmsOrderId, oToUpdate);
+                    PendingOrders.Add(orderUpdate.OmsOrderId, oToUpdate);
                     // While the pending filter is on, row 0 of the grid is the filter input row.
                     // New orders go in at index 1, so the newest order sits just under the filter
                     // row.
@@ -123,7 +121,7 @@ namespace GALNOTIA.User_Controls
                     // An update for an order already known replaces its stored Order. The loop
                     // below then finds its grid row by OmsOrderId, ignoring case, past the filter
                     // row; an order with no row yet gets one, as a new order does.
-                    PendingOrders[oRes.OmsOrderId] = oToUpdate;
+                    PendingOrders[orderUpdate.OmsOrderId] = oToUpdate;
                     if (FilterFlagPending)
                         insertIndex++;
                     for (int i = insertIndex; i < dgvPending.Rows.Count; i++)
@@ -238,13 +236,13 @@ namespace GALNOTIA.User_Controls
                 }
                 // A repeat final update for the same order overwrites the stored entry. A new row
                 // is still inserted in the completed grid below.
-                if (!_completeOrders.ContainsKey(oRes.OmsOrderId))
+                if (!_completeOrders.ContainsKey(orderUpdate.OmsOrderId))
                 {
-                    _completeOrders.Add(oRes.OmsOrderId, oToUpdate);
+                    _completeOrders.Add(orderUpdate.OmsOrderId, oToUpdate);
                 }
                 else
                 {
-                    _completeOrders[oRes.OmsOrderId] = oToUpdate;
+                    _completeOrders[orderUpdate.OmsOrderId] = oToUpdate;
                 }
 
                 // Completed rows are inserted at the top, or just under the filter row, so the

@@ -213,7 +213,7 @@ namespace GALNOTIA.User_Controls
                         {
                             // Unlike the display index, the width goes through Convert.ToInt16,
                             // which throws on non-numeric text or values above 32767.
-                            column.Width = (int)Convert.ToInt16(columnVisible[2]);
+                            column.Width = Convert.ToInt16(columnVisible[2]);
                         }
                     }
                     // The index advances even when the grid has no column of that name, so entries
@@ -237,7 +237,7 @@ namespace GALNOTIA.User_Controls
                             column.DisplayIndex = displayIndex;
                         if (columnVisible.Count() > 2)
                         {
-                            column.Width = (int)Convert.ToInt16(columnVisible[2]);
+                            column.Width = Convert.ToInt16(columnVisible[2]);
                         }
                     }
                     ++completedindex;

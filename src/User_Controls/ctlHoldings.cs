@@ -405,7 +405,7 @@ namespace GALNOTIA.User_Controls
                         var snapQuoteAvgPrice = _oMain._SnapQuoteAvgPriceList[index];
                         if (snapQuoteAvgPrice.TradingSymbol == position.TrdSymbol)
                         {
-                            snapQuoteAvgPrice.MTM = Convert.ToDouble(netMtm);
+                            snapQuoteAvgPrice.MTM = netMtm;
                             _oMain._SnapQuoteAvgPriceList.RemoveAt(index);
                             _oMain._SnapQuoteAvgPriceList.Add(snapQuoteAvgPrice);
                         }
