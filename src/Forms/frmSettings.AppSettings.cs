@@ -34,7 +34,7 @@ namespace GALNOTIA.Forms
         /// True once Load has filled the controls from the settings.
         /// </summary>
         private bool _loadfrmsetting;
-        private bool _ret;
+        private bool _scripCountSetByCode;
 
         #endregion
 

@@ -332,16 +332,16 @@ namespace GALNOTIA.Forms
 
         /// <summary>
         /// Sets how many scrips a market watch may hold. Index 0 is the option that needs 50 or
-        /// fewer scrips across all market watches; the other index is the 50 option. _ret marks a
+        /// fewer scrips across all market watches; the other index is the 50 option. _scripCountSetByCode marks a
         /// change the code made itself, so the warnings below are not shown twice.
         /// </summary>
         private void cboMwScripCount_SelectedIndexChanged(object sender, EventArgs e)
         {
             // While the form is still loading, a selection change comes from initialisation, not
-            // from the user. Clear _ret and skip all prompts.
+            // from the user. Clear _scripCountSetByCode and skip all prompts.
             if (!_loadfrmsetting)
             {
-                _ret = false;
+                _scripCountSetByCode = false;
                 return;
             }
 
@@ -352,15 +352,15 @@ namespace GALNOTIA.Forms
                 if (_main.SymbolCountAcrossAllMw > 50)
                 {
                     MessageBox.Show("More than 50 scrips are added across all MW, please maintain count of 50 scrips or less to avail this option.", Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                    // Set _ret before changing SelectedIndex. Changing the index fires this
-                    // handler again, and a true _ret stops the else-branch from showing its
+                    // Set _scripCountSetByCode before changing SelectedIndex. Changing the index fires this
+                    // handler again, and a true _scripCountSetByCode stops the else-branch from showing its
                     // message for that change only; it is cleared once that change is done.
-                    _ret = true;
+                    _scripCountSetByCode = true;
                     cboMwScripCount.SelectedIndex = 1;
-                    _ret = false;
+                    _scripCountSetByCode = false;
                 }
             }
-            else if (_ret == false)
+            else if (_scripCountSetByCode == false)
             {
                 // The scrip count cannot move to 250 while the Default market watch is popped out.
                 // The text is put back to "50" and the user is told to close it first.
