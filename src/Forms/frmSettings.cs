@@ -16,10 +16,10 @@ namespace GALNOTIA.Forms {
 		/// return early writes the whole settings object to the file and reapplies it, even when a
 		/// validation message was shown on the Order Window tab.
 		/// </summary>
-		private bool UserSettingChanges(Nevron.UI.WinForm.Controls.NTabPage tabs)
+		private bool UserSettingChanges(Nevron.UI.WinForm.Controls.NTabPage tab)
 		{
 			//## General
-			if (tabs.Text == "General") {
+			if (tab.Text == "General") {
 				// Minutes are read as ApplyUserApplSettings reads them. An empty or non-numeric
 				// entry, like a value below 10, resets the box to 10 and returns false without
 				// writing the file.
@@ -46,12 +46,12 @@ namespace GALNOTIA.Forms {
 				this._main.AppSettings.GeneralSettings.FontStyle = (System.Drawing.FontStyle)System.Enum.Parse(typeof(System.Drawing.FontStyle), FontStyleTextbox.Text.Trim(), true);
 				this._main.AppSettings.GeneralSettings.Color = FontColourTextbox.BackColor;
 				//## Sound Settings
-			} else if (tabs.Text == "Sound Alerts") {
+			} else if (tab.Text == "Sound Alerts") {
 				this._main.AppSettings.SoundSettings.Alerts = nCheckBoxAlerts.Checked;
 				this._main.AppSettings.SoundSettings.ExpertAdvisor = nCheckBoxExpertAdvisor.Checked;
 				this._main.AppSettings.SoundSettings.OrderEvent = nCheckBoxOrder.Checked;
 				//## Market Watch
-			} else if (tabs.Text == "MarketWatch") {
+			} else if (tab.Text == "MarketWatch") {
 				// The global market watch colours and the stored font settings are both taken from
 				// the main form, not from controls on this dialog, so they must be set on the main
 				// form before this runs.
@@ -66,13 +66,13 @@ namespace GALNOTIA.Forms {
 				this._main.AppSettings.FontSettings.Layout = saveLayoutCheckBox.Checked;
 				this._main.AppSettings.FontSettings.MarketWatch = marketwatchSaveCheckBox.Checked;
 				//## Market Indices
-			} else if (tabs.Text == "Market Indices") {
+			} else if (tab.Text == "Market Indices") {
 				this._main.AppSettings.MarketIndicesSettings.ShowMarketIndices = nCheckBoxMarketIndices.Checked;
 				// Stores a reference to the dialog's own map of visible indices, so later edits to
 				// that map also reach the settings object.
 				this._main.AppSettings.MarketIndicesSettings.MarketIndicesMap = _visibleMarketIndices;
 				//## Pibridge
-			} else if (tabs.Text == "Bridge") {
+			} else if (tab.Text == "Bridge") {
 				// The first checked button wins in this order. If none is checked, the previous
 				// mode is kept unchanged.
 				if ((bool)nMockTradeBtn.Checked) {
@@ -86,7 +86,7 @@ namespace GALNOTIA.Forms {
 				}
 				this._main.AppSettings.PiBridgeSetting.StartPiBridgeServerAutomatically = StartPiServer.Checked;
 				//## Chart Settings
-			} else if (tabs.Text == "Chart Settings") {
+			} else if (tab.Text == "Chart Settings") {
 				this._main.AppSettings.ChartColorSettings.SemilogScale = SemiLogCheckBox.Checked;
 				this._main.AppSettings.ChartColorSettings.XGrid = XGridCheckBox.Checked;
 				this._main.AppSettings.ChartColorSettings.YGrid = YGridCheckBox.Checked;
@@ -350,7 +350,7 @@ namespace GALNOTIA.Forms {
 					}
 				}
 				//## Order Window
-			} else if (tabs.Text == "Order Window") {
+			} else if (tab.Text == "Order Window") {
 				// Product and order types are stored as combo indexes, so the item order in these
 				// combos must stay stable; -1 is stored when nothing is selected.
 				this._main.AppSettings.OrderSettings.ProducttypeFO = System.Convert.ToInt32(cboOrderFO.SelectedIndex);
