@@ -107,7 +107,7 @@ namespace GALNOTIA.Forms
         internal System.Windows.Forms.RadioButton nOrderQtyBtn;
         internal System.Windows.Forms.RadioButton nDefaultQtyBtn;
         internal System.Windows.Forms.CheckBox ConfirmOrder;
-        internal System.Windows.Forms.CheckBox TranscationPassCheckbox;
+        internal System.Windows.Forms.CheckBox TransactionPassCheckbox;
         private System.Windows.Forms.Label lblDisQ;
         internal System.Windows.Forms.TextBox nDisQTextBox;
         private System.Windows.Forms.Label lblOrderQtyFnO;
@@ -233,7 +233,7 @@ namespace GALNOTIA.Forms
             this.nOrderQtyBtn = new System.Windows.Forms.RadioButton();
             this.nDefaultQtyBtn = new System.Windows.Forms.RadioButton();
             this.ConfirmOrder = new System.Windows.Forms.CheckBox();
-            this.TranscationPassCheckbox = new System.Windows.Forms.CheckBox();
+            this.TransactionPassCheckbox = new System.Windows.Forms.CheckBox();
             this.lblDisQ = new System.Windows.Forms.Label();
             this.nDisQTextBox = new System.Windows.Forms.TextBox();
             this.lblOrderQtyFnO = new System.Windows.Forms.Label();
@@ -366,7 +366,7 @@ namespace GALNOTIA.Forms
             this.tabOrder.Controls.Add(this.cboOrdertype);
             this.tabOrder.Controls.Add(this.grpOrderQty);
             this.tabOrder.Controls.Add(this.ConfirmOrder);
-            this.tabOrder.Controls.Add(this.TranscationPassCheckbox);
+            this.tabOrder.Controls.Add(this.TransactionPassCheckbox);
             this.tabOrder.Controls.Add(this.lblDisQ);
             this.tabOrder.Controls.Add(this.nDisQTextBox);
             this.tabOrder.Controls.Add(this.lblOrderQtyFnO);
@@ -973,12 +973,12 @@ namespace GALNOTIA.Forms
             this.ConfirmOrder.TabIndex = 7;
             this.ConfirmOrder.Text = "Confirm before placing orders";
             this.ConfirmOrder.UseVisualStyleBackColor = true;
-            this.TranscationPassCheckbox.Location = new System.Drawing.Point(16, 200);
-            this.TranscationPassCheckbox.Name = "TranscationPassCheckbox";
-            this.TranscationPassCheckbox.Size = new System.Drawing.Size(300, 21);
-            this.TranscationPassCheckbox.TabIndex = 8;
-            this.TranscationPassCheckbox.Text = "Ask for transaction password";
-            this.TranscationPassCheckbox.UseVisualStyleBackColor = true;
+            this.TransactionPassCheckbox.Location = new System.Drawing.Point(16, 200);
+            this.TransactionPassCheckbox.Name = "TransactionPassCheckbox";
+            this.TransactionPassCheckbox.Size = new System.Drawing.Size(300, 21);
+            this.TransactionPassCheckbox.TabIndex = 8;
+            this.TransactionPassCheckbox.Text = "Ask for transaction password";
+            this.TransactionPassCheckbox.UseVisualStyleBackColor = true;
             this.lblDisQ.AutoSize = true;
             this.lblDisQ.Location = new System.Drawing.Point(16, 234);
             this.lblDisQ.Name = "lblDisQ";

@@ -868,7 +868,7 @@ namespace GALNOTIA.Forms
             nOrderQtyBtn.Checked = order.OrderQty;
             nDefaultQtyBtn.Checked = !order.OrderQty;
             ConfirmOrder.Checked = order.ConfirmOrder;
-            TranscationPassCheckbox.Checked = order.TransactionPassword;
+            TransactionPassCheckbox.Checked = order.TransactionPassword;
             nDisQTextBox.Text = Convert.ToString(order.DisclosedQty);
             nOrderQtyTextBoxFnO.Text = Convert.ToString(order.OrderQtyFnO);
             nOrderQtyTextBoxCM.Text = Convert.ToString(order.OrderQtyCm);

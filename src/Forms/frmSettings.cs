@@ -359,7 +359,7 @@ namespace GALNOTIA.Forms {
 				this._main.AppSettings.OrderSettings.OrderQty = nOrderQtyBtn.Checked;
 				this._main.AppSettings.OrderSettings.DefaultQty = nDefaultQtyBtn.Checked;
 				this._main.AppSettings.OrderSettings.ConfirmOrder = ConfirmOrder.Checked;
-				this._main.AppSettings.OrderSettings.TransactionPassword = TranscationPassCheckbox.Checked;
+				this._main.AppSettings.OrderSettings.TransactionPassword = TransactionPassCheckbox.Checked;
 				try {
 					// Empty or zero means no disclosed quantity. Values under 10 show a message
 					// and keep the previous value, and values over 100 are clamped to 100.
