@@ -41,13 +41,13 @@ namespace GALNOTIA.Forms
         private void ReloginContinueBTN_Click(object sender, EventArgs e)
         {
             string relogin_pass = this.ReloginAccountPwdTXB.Text.Trim();
-            string familyPassword = _main.Password;
+            string loginPassword = _main.Password;
 
-            if (!string.IsNullOrEmpty(relogin_pass) && !string.IsNullOrEmpty(familyPassword))
+            if (!string.IsNullOrEmpty(relogin_pass) && !string.IsNullOrEmpty(loginPassword))
             {
                 // The password is trimmed before comparing, and an empty entry or an empty stored
                 // password never counts as a try.
-                if (familyPassword.Equals(relogin_pass))
+                if (loginPassword.Equals(relogin_pass))
                 {
                     validationLBL.ForeColor = Color.Green;
                     validationLBL.Text = "Re-login successful";
