@@ -11,12 +11,12 @@ namespace GALNOTIA.Forms
     {
         frmMain _main;
         /// <summary>
-        /// frmIdleTime is the idle reading taken when the lock was raised; each timer tick measures
+        /// idleTimeAtLock is the idle reading taken when the lock was raised; each timer tick measures
         /// against it.
         /// </summary>
-        public frmUserInactiveReLogin(frmMain main, uint frmIdleTime)
+        public frmUserInactiveReLogin(frmMain main, uint idleTimeAtLock)
         {
-            this._frmMainIdleTime = frmIdleTime;
+            this._idleTimeAtLock = idleTimeAtLock;
             this._main = main;
             InitializeComponent();
 
@@ -36,7 +36,7 @@ namespace GALNOTIA.Forms
 
 
         private bool _continueExitButton = false;
-        private uint _frmMainIdleTime;
+        private uint _idleTimeAtLock;
 
         private void ReloginContinueBTN_Click(object sender, EventArgs e)
         {
@@ -175,7 +175,7 @@ namespace GALNOTIA.Forms
             // 7200000 ms is 2 hours of further idle time measured against the snapshot taken at
             // lock time. Any input makes the idle time smaller than the snapshot, so the difference
             // turns negative and does not log out.
-            if (Convert.ToInt32(_main.GetIdleTime()) - Convert.ToInt32(_frmMainIdleTime) >= 7200000)
+            if (Convert.ToInt32(_main.GetIdleTime()) - Convert.ToInt32(_idleTimeAtLock) >= 7200000)
             {
                 PiLockedTimer.Stop();
                 _main.sessionInvalidFlag = true;
