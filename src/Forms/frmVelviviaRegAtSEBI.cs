@@ -55,8 +55,8 @@ namespace GALNOTIA.Forms
             string nse_cds = "";
             string sebi_no = "";
 
-            string cmn_name = "";
-            string cmd_name = "";
+            string equity_firm_name = "";
+            string commodity_firm_name = "";
 
             // An unknown broker name leaves every value empty, so only the final line prints, with
             // a blank registration number.
@@ -74,8 +74,8 @@ namespace GALNOTIA.Forms
                 nse_fno = "INB/F/E 230643634";
                 nse_cds = "INB/F/E 230643634";
                 sebi_no = "INZ000087536";
-                cmn_name = "Fabrikam Equities Limited";
-                cmd_name = "Fabrikam Commodities Limited";
+                equity_firm_name = "Fabrikam Equities Limited";
+                commodity_firm_name = "Fabrikam Commodities Limited";
             }
             else if (Global.BrokerName == "sas")
             {
@@ -102,7 +102,7 @@ namespace GALNOTIA.Forms
             // Segments with no number are left out of the text.
             if (nse_cm != "")
             {
-                regAtSebirtb.AppendText(Environment.NewLine + "    "+ cmn_name + " " + Environment.NewLine + Environment.NewLine + "    NSE CM: " + nse_cm);
+                regAtSebirtb.AppendText(Environment.NewLine + "    "+ equity_firm_name + " " + Environment.NewLine + Environment.NewLine + "    NSE CM: " + nse_cm);
                 regAtSebirtb.AppendText(Environment.NewLine);
             }
             if (nse_fno != "")
@@ -116,7 +116,7 @@ namespace GALNOTIA.Forms
                 regAtSebirtb.AppendText(Environment.NewLine);
             }
             // This line is always appended, even when both the name and the number are empty.
-            regAtSebirtb.AppendText(Environment.NewLine + "    "+ cmd_name + " " + Environment.NewLine + "    SEBI Regn. No. " + sebi_no);
+            regAtSebirtb.AppendText(Environment.NewLine + "    "+ commodity_firm_name + " " + Environment.NewLine + "    SEBI Regn. No. " + sebi_no);
         }
 
         private void frmVelviviaRegAtSEBI_KeyDown(object sender, KeyEventArgs e)
