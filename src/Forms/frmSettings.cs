@@ -75,13 +75,13 @@ namespace GALNOTIA.Forms {
 			} else if (tab.Text == "Bridge") {
 				// The first checked button wins in this order. If none is checked, the previous
 				// mode is kept unchanged.
-				if ((bool)nMockTradeBtn.Checked) {
+				if (nMockTradeBtn.Checked) {
 					this._main.AppSettings.PiBridgeSetting.Mode = PiBridgeAccessType.MOCK;
-				} else if ((bool)nLiveSemiAutoTradeBtn.Checked) {
+				} else if (nLiveSemiAutoTradeBtn.Checked) {
 					this._main.AppSettings.PiBridgeSetting.Mode = PiBridgeAccessType.SEMIAUTO;
-				} else if ((bool)nLiveAutomatedTradeBtn.Checked) {
+				} else if (nLiveAutomatedTradeBtn.Checked) {
 					this._main.AppSettings.PiBridgeSetting.Mode = PiBridgeAccessType.FULLYAUTO;
-				} else if ((bool)nLiveSemiAuto2wayBtn.Checked) {
+				} else if (nLiveSemiAuto2wayBtn.Checked) {
 					this._main.AppSettings.PiBridgeSetting.Mode = PiBridgeAccessType.TWOWAYSEMI;
 				}
 				this._main.AppSettings.PiBridgeSetting.StartPiBridgeServerAutomatically = StartPiServer.Checked;
@@ -353,9 +353,9 @@ namespace GALNOTIA.Forms {
 			} else if (tab.Text == "Order Window") {
 				// Product and order types are stored as combo indexes, so the item order in these
 				// combos must stay stable; -1 is stored when nothing is selected.
-				this._main.AppSettings.OrderSettings.ProducttypeFO = System.Convert.ToInt32(cboOrderFO.SelectedIndex);
-				this._main.AppSettings.OrderSettings.ProducttypeCM = System.Convert.ToInt32(cboOrderCM.SelectedIndex);
-				this._main.AppSettings.OrderSettings.Ordertype = System.Convert.ToInt32(cboOrdertype.SelectedIndex);
+				this._main.AppSettings.OrderSettings.ProducttypeFO = cboOrderFO.SelectedIndex;
+				this._main.AppSettings.OrderSettings.ProducttypeCM = cboOrderCM.SelectedIndex;
+				this._main.AppSettings.OrderSettings.Ordertype = cboOrdertype.SelectedIndex;
 				this._main.AppSettings.OrderSettings.OrderQty = nOrderQtyBtn.Checked;
 				this._main.AppSettings.OrderSettings.DefaultQty = nDefaultQtyBtn.Checked;
 				this._main.AppSettings.OrderSettings.ConfirmOrder = ConfirmOrder.Checked;
