@@ -175,8 +175,7 @@ namespace GALNOTIA.Forms {
 				// Pushes the stored chart settings into every open chart document; documents
 				// captioned "Excel Chart" are skipped.
 				foreach (Nevron.UI.WinForm.Controls.NUIDocument d in this._main.m_DocMan.Documents) {
-					var doc_name = d.Client.Name;
-					if (doc_name == "ctlChart" && d.Text != "Excel Chart") {
+					if (d.Client.Name == "ctlChart" && d.Text != "Excel Chart") {
 						((ctlChart)(d.Client)).StockChartX1.LineColor = this._main.AppSettings.ChartColorSettings.ToolColor;
 						((ctlChart)(d.Client)).StockChartX1.DownColor = this._main.AppSettings.ChartColorSettings.DownTickColor;
 						((ctlChart)(d.Client)).StockChartX1.UpColor = this._main.AppSettings.ChartColorSettings.UpTickColor;
@@ -389,8 +388,7 @@ namespace GALNOTIA.Forms {
 					} else {
 						this._main.AppSettings.OrderSettings.OrderQtyFnO = System.Convert.ToDouble(nOrderQtyTextBoxFnO.Text);
 						foreach (Nevron.UI.WinForm.Controls.NUIDocument d in this._main.m_DocMan.Documents) {
-							var doc_name = d.Client.Name;
-							if (doc_name == "ctlChart" && d.Text != "Excel Chart") {
+							if (d.Client.Name == "ctlChart" && d.Text != "Excel Chart") {
 								((ctlChart)(d.Client)).QuickOrderQty();
 							}
 						}
@@ -410,8 +408,7 @@ namespace GALNOTIA.Forms {
 					} else {
 						this._main.AppSettings.OrderSettings.OrderQtyCm = System.Convert.ToDouble(nOrderQtyTextBoxCM.Text);
 						foreach (Nevron.UI.WinForm.Controls.NUIDocument d in this._main.m_DocMan.Documents) {
-							var doc_name = d.Client.Name;
-							if (doc_name == "ctlChart" && d.Text != "Excel Chart") {
+							if (d.Client.Name == "ctlChart" && d.Text != "Excel Chart") {
 								((ctlChart)(d.Client)).QuickOrderQty();
 							}
 						}
