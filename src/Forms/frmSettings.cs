@@ -189,7 +189,7 @@ namespace GALNOTIA.Forms {
 						//Darvas
 						((ctlChart)(d.Client)).StockChartX1.DarvasBoxes = this._main.AppSettings.ChartColorSettings.DarvasBox;
 						//Chart Tools Thickness
-						((ctlChart)(d.Client)).StockChartX1.set_ObjectWeight((PiCHARTLib.ObjectType)604, this._vertkey, this._main.AppSettings.ChartColorSettings.ThickChartTools);
+						((ctlChart)(d.Client)).StockChartX1.set_ObjectWeight(PiCHARTLib.ObjectType.otHTrendLine, this._vertkey, this._main.AppSettings.ChartColorSettings.ThickChartTools);
 						((ctlChart)(d.Client)).RepaintHorizontalLines(true, false);
 						((ctlChart)(d.Client)).RepaintVerticalLines(true);
 						//Day Separator

@@ -27,8 +27,7 @@ namespace PiCHARTLib
 
     public enum ObjectType
     {
-        /// <summary>A line drawn by DrawTrendLine or placed by AddUserTrendLine. The settings form
-        /// addresses these lines by the raw number 604.</summary>
+        /// <summary>A line drawn by DrawTrendLine or placed by AddUserTrendLine.</summary>
         otHTrendLine = 604,
         /// <summary>A buy, sell or exit marker placed by AddUserSymbolObject.</summary>
         oblChartSym,
