@@ -33,7 +33,7 @@ namespace GALNOTIA.Forms
         /// <summary>
         /// True once Load has filled the controls from the settings.
         /// </summary>
-        private bool _loadfrmsetting;
+        private bool _loaded;
         private bool _scripCountSetByCode;
 
         #endregion

@@ -319,13 +319,13 @@ namespace GALNOTIA.Forms
         {
             // The colour buttons fire while the form is loading. Changes are pushed to the main
             // window only after loading ends.
-            if (!_loadfrmsetting) return;
+            if (!_loaded) return;
             _main.UpPrice = btnColorUpPrice.Color;
         }
 
         private void btnColorDownPrice_ColorChanged(object sender, EventArgs e)
         {
-            if (!_loadfrmsetting) return;
+            if (!_loaded) return;
             _main.DownPrice = btnColorDownPrice.Color;
         }
         #endregion
@@ -339,7 +339,7 @@ namespace GALNOTIA.Forms
         {
             // While the form is still loading, a selection change comes from initialisation, not
             // from the user. Clear _scripCountSetByCode and skip all prompts.
-            if (!_loadfrmsetting)
+            if (!_loaded)
             {
                 _scripCountSetByCode = false;
                 return;
@@ -775,7 +775,7 @@ namespace GALNOTIA.Forms
         /// </summary>
         private void frmSettings_Load(object sender, EventArgs e)
         {
-            _loadfrmsetting = false;
+            _loaded = false;
             var settings = _main.AppSettings;
             //## General
             SessionExpiryTextBox.Text = settings.GeneralSettings.SessionExpiryTime;
@@ -874,7 +874,7 @@ namespace GALNOTIA.Forms
             nOrderQtyTextBoxCM.Text = Convert.ToString(order.OrderQtyCm);
 
             _btnSearchClick = false;
-            _loadfrmsetting = true;
+            _loaded = true;
         }
 
         /// <summary>
