@@ -225,18 +225,18 @@ namespace GALNOTIA
                         default: chartcell.DisplayStyle = DataGridViewTickChartCell.DisplayStyles.Silver; break;
                     }
 
-                    // The previous close is stored in Global.MIndexL so that later ticks without a
+                    // The previous close is stored in Global.IndexPrevClose so that later ticks without a
                     // close can still compute the change percentage.
                     if (index.LCloseValue > 0)
                     {
-                        if (Global.MIndexL.ContainsKey(index.StrIndexName))
+                        if (Global.IndexPrevClose.ContainsKey(index.StrIndexName))
                         {
-                            Global.MIndexL[index.StrIndexName] = index.LCloseValue;
+                            Global.IndexPrevClose[index.StrIndexName] = index.LCloseValue;
                         }
                         else
                         {
 
-                            Global.MIndexL.Add(index.StrIndexName, index.LCloseValue);
+                            Global.IndexPrevClose.Add(index.StrIndexName, index.LCloseValue);
                         }
                     }
 
@@ -250,9 +250,9 @@ namespace GALNOTIA
                 // below.
                 double prevClose = 0.00;
 
-                if (Global.MIndexL.ContainsKey(index.StrIndexName))
+                if (Global.IndexPrevClose.ContainsKey(index.StrIndexName))
                 {
-                    prevClose = Global.MIndexL[index.StrIndexName];
+                    prevClose = Global.IndexPrevClose[index.StrIndexName];
                 }
 
                 DataGridViewRow row = dgvPrices.Rows[rowNum];

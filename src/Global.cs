@@ -53,7 +53,7 @@ namespace GALNOTIA
         {
             { "NSE", 0 }, { "BSE", 0 }, { "NFO", 0 }, { "BFO", 0 }, { "MCX", 0 }, { "CDS", 0 }
         };
-        public static readonly Dictionary<string, long> MIndexL = new Dictionary<string, long>();
+        public static readonly Dictionary<string, long> IndexPrevClose = new Dictionary<string, long>();
 
         public static readonly char[] BfoWeekExpiryMapping = { '1', '2', '3', '4', '5', '6' };
         public static readonly Dictionary<string, char> BfoMonthMapping = new Dictionary<string, char>
