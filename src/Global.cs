@@ -26,7 +26,7 @@ namespace GALNOTIA
         public static string data_server = Settings.Default.DataServer;
         public static string feed_server = Settings.Default.FeedServer;
         public static string winser = Settings.Default.WinServer;
-        public static string ServerIp = Settings.Default.ChartServer;
+        public static string ChartServer = Settings.Default.ChartServer;
 
         public static DateTime LatestCurrentTime = DateTime.Now;
         public static readonly DateTime UnixBaseTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);

@@ -109,7 +109,7 @@ namespace GALNOTIA
                         }
                         else if (d.Contains("chsrv"))
                         {
-                            Global.ServerIp = tm[1];
+                            Global.ChartServer = tm[1];
                         }
                         else if (d.Contains("excel"))
                         {
