@@ -1,7 +1,6 @@
 using static GALNOTIA.DataManager;
 using GALNOTIA.Forms;
 using GALNOTIA.Properties;
-using Microsoft.VisualBasic.CompilerServices;
 using Nevron.UI.WinForm.Controls;
 using Nevron.UI.WinForm.Docking;
 using System;
@@ -10,7 +9,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
@@ -393,123 +391,123 @@ namespace GALNOTIA
 			if (this.m_ActiveChart == null)
 			{
 				string itemText = this.cboPriceStyleChartFixed.GetItemText(this.cboPriceStyleChartFixed.SelectedItem);
-				if (Operators.CompareString(itemText, "Line Chart", false) == 0)
+				if (itemText == "Line Chart")
 				{
 					this.cmdChartTypeFixed.Properties.Text = "Line";
 				}
-				else if (Operators.CompareString(itemText, "Bar Chart", false) == 0)
+				else if (itemText == "Bar Chart")
 				{
 					this.cmdChartTypeFixed.Properties.Text = "Bar-Ch";
 				}
-				else if (Operators.CompareString(itemText, "Candle Chart", false) == 0)
+				else if (itemText == "Candle Chart")
 				{
 					this.cmdChartTypeFixed.Properties.Text = "Candle";
 				}
-				else if (Operators.CompareString(itemText, "Candle Volume", false) == 0)
+				else if (itemText == "Candle Volume")
 				{
 					this.cmdChartTypeFixed.Properties.Text = "CanVol";
 				}
-				else if (Operators.CompareString(itemText, "EquiVolume", false) == 0)
+				else if (itemText == "EquiVolume")
 				{
 					// The PadLeft widths differ per label so that labels of different lengths sit
 					// alike on the fixed-width button.
 					this.cmdChartTypeFixed.Properties.Text = "Eq-Vol".PadLeft(7);
 				}
-				else if (Operators.CompareString(itemText, "EquiVolume Shadow", false) == 0)
+				else if (itemText == "EquiVolume Shadow")
 				{
 					this.cmdChartTypeFixed.Properties.Text = "E-Shad";
 				}
-				else if (Operators.CompareString(itemText, "Heikin Ashi", false) == 0)
+				else if (itemText == "Heikin Ashi")
 				{
 					this.cmdChartTypeFixed.Properties.Text = "H-Ashi".PadLeft(7);
 				}
-				else if (Operators.CompareString(itemText, "Kagi", false) == 0)
+				else if (itemText == "Kagi")
 				{
 					this.cmdChartTypeFixed.Properties.Text = "KagiCh";
 				}
-				else if (Operators.CompareString(itemText, "Point & Figure", false) == 0)
+				else if (itemText == "Point & Figure")
 				{
 					// The ampersand is doubled so the button shows a single "&" instead of
 					// treating it as a mnemonic marker.
 					this.cmdChartTypeFixed.Properties.Text = "P&&Fig".PadLeft(8);
 				}
-				else if (Operators.CompareString(itemText, "Renko", false) == 0)
+				else if (itemText == "Renko")
 				{
 					this.cmdChartTypeFixed.Properties.Text = "Renko".PadLeft(6);
 				}
-				else if (Operators.CompareString(itemText, "Three Line Break", false) == 0)
+				else if (itemText == "Three Line Break")
 				{
 					this.cmdChartTypeFixed.Properties.Text = "3LBrk".PadLeft(7);
 				}
 			}
-			else if (Operators.CompareString(chartname, "Line Chart", false) == 0)
+			else if (chartname == "Line Chart")
 			{
 				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
 				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
 				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
 			}
-			else if (Operators.CompareString(chartname, "Bar Chart", false) == 0)
+			else if (chartname == "Bar Chart")
 			{
 				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
 				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
 				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
 			}
-			else if (Operators.CompareString(chartname, "Candle Chart", false) == 0)
+			else if (chartname == "Candle Chart")
 			{
 				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
 				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
 				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
 			}
-			else if (Operators.CompareString(chartname, "Candle Volume", false) == 0)
+			else if (chartname == "Candle Volume")
 			{
 				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
 				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
 				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
 				this.m_ActiveChart.mnuDaySeperator.Checked = false;
 			}
-			else if (Operators.CompareString(chartname, "EquiVolume", false) == 0)
+			else if (chartname == "EquiVolume")
 			{
 				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
 				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(7);
 				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(7);
 				this.m_ActiveChart.mnuDaySeperator.Checked = false;
 			}
-			else if (Operators.CompareString(chartname, "EquiVolume Shadow", false) == 0)
+			else if (chartname == "EquiVolume Shadow")
 			{
 				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
 				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
 				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
 				this.m_ActiveChart.mnuDaySeperator.Checked = false;
 			}
-			else if (Operators.CompareString(chartname, "Heikin Ashi", false) == 0)
+			else if (chartname == "Heikin Ashi")
 			{
 				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
 				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(7);
 				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(7);
 				this.m_ActiveChart.mnuDaySeperator.Checked = false;
 			}
-			else if (Operators.CompareString(chartname, "Kagi", false) == 0)
+			else if (chartname == "Kagi")
 			{
 				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
 				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
 				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle];
 				this.m_ActiveChart.mnuDaySeperator.Checked = false;
 			}
-			else if (Operators.CompareString(chartname, "Point & Figure", false) == 0)
+			else if (chartname == "Point & Figure")
 			{
 				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
 				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(8);
 				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(8);
 				this.m_ActiveChart.mnuDaySeperator.Checked = false;
 			}
-			else if (Operators.CompareString(chartname, "Renko", false) == 0)
+			else if (chartname == "Renko")
 			{
 				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
 				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(6);
 				this.cmdChartTypeFixed.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(6);
 				this.m_ActiveChart.mnuDaySeperator.Checked = false;
 			}
-			else if (Operators.CompareString(chartname, "Three Line Break", false) == 0)
+			else if (chartname == "Three Line Break")
 			{
 				this.cboPriceStyleChartFixed.SelectedItem = this.m_ActiveChart.Chartpricestyle;
 				this.m_ActiveChart.mnuPriceStyleChart.Properties.Text = this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle].PadLeft(7);
@@ -525,7 +523,7 @@ namespace GALNOTIA
 				this.m_ActiveChart.Chartpricestyle = this.cboPriceStyleChartFixed.GetItemText(this.cboPriceStyleChartFixed.SelectedItem);
 				// The button text is padded, so it is trimmed before comparing with the map. The
 				// chart is only restyled when the chosen style differs from what is shown.
-				if (Operators.CompareString(this.cmdChartTypeFixed.Properties.Text.Trim(), this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle], false) != 0)
+				if (this.cmdChartTypeFixed.Properties.Text.Trim() != this.m_ActiveChart.PriceStyleMap[this.m_ActiveChart.Chartpricestyle])
 				{
 					this.m_ActiveChart.ChartPriceStyle(this.m_ActiveChart.Chartpricestyle);
 					this.PriceStyleNameFixed(this.m_ActiveChart.Chartpricestyle);
@@ -559,9 +557,9 @@ namespace GALNOTIA
 					IEnumerator enumerator = this.cboTechnicalAnalysisFixed.Items.GetEnumerator();
 					while (enumerator.MoveNext())
 					{
-						if (Operators.CompareString(RuntimeHelpers.GetObjectValue(RuntimeHelpers.GetObjectValue(enumerator.Current)).ToString(), itemText, false) == 0)
+						if (enumerator.Current.ToString() == itemText)
 						{
-							this.cboTechnicalAnalysisFixed.SelectedItem = RuntimeHelpers.GetObjectValue(RuntimeHelpers.GetObjectValue(enumerator.Current));
+							this.cboTechnicalAnalysisFixed.SelectedItem = enumerator.Current;
 							break;
 						}
 					}
@@ -598,7 +596,7 @@ namespace GALNOTIA
 		{
 			ctlChart ctlChart = null;
 			NUIDocument activeDocument = this.m_DockManager.DocumentManager.ActiveDocument;
-			if (Operators.CompareString(activeDocument.Client.Name, "ctlChart", false) == 0)
+			if (activeDocument.Client.Name == "ctlChart")
 			{
 				ctlChart = (ctlChart)activeDocument.Client;
 			}
@@ -610,40 +608,40 @@ namespace GALNOTIA
 				this.cboIntervalFrameFixed.Visible = false;
 				// The chart is only reloaded when the chosen interval differs from the trimmed
 				// button text.
-				if (Operators.CompareString(Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).Trim(), this.cmdMTFCFixed.Properties.Text.Trim(), false) != 0)
+				if (this.cboIntervalFrameFixed.SelectedItem.ToString().Trim() != this.cmdMTFCFixed.Properties.Text.Trim())
 				{
-					ctlChart.Multiframetimecall(Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).Trim());
+					ctlChart.Multiframetimecall(this.cboIntervalFrameFixed.SelectedItem.ToString().Trim());
 				}
 				// Splitting on runs of non-digits leaves the count first, so "15M" gives "15". The
 				// result is only read in the minute/hour branch. For "Wkl" or "Day" the first
 				// element is empty.
-				string[] array = Regex.Split(Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).Trim(), "\\D+");
-				if (Operators.CompareString(Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)), "Wkl", false) == 0)
+				string[] array = Regex.Split(this.cboIntervalFrameFixed.SelectedItem.ToString().Trim(), "\\D+");
+				if (this.cboIntervalFrameFixed.SelectedItem.ToString() == "Wkl")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Wkl".PadLeft(4);
 					this.ChangeMonthtoyear(ctlChart.Localvarmonths);
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(ctlChart.ChartDailyMonths);
                 }
-				else if (Operators.CompareString(Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)), "Mo", false) == 0)
+				else if (this.cboIntervalFrameFixed.SelectedItem.ToString() == "Mo")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Mo".PadLeft(4);
 					this.ChangeMonthtoyear(ctlChart.Localvarmonths);
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(ctlChart.ChartDailyMonths);
 				}
-				else if (Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).Contains("M") | Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).Contains("H"))
+				else if (this.cboIntervalFrameFixed.SelectedItem.ToString().Contains("M") | this.cboIntervalFrameFixed.SelectedItem.ToString().Contains("H"))
 				{
-					if (Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).Contains("H"))
+					if (this.cboIntervalFrameFixed.SelectedItem.ToString().Contains("H"))
 					{
-						this.cmdMTFCFixed.Properties.Text = Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).PadLeft(5);
+						this.cmdMTFCFixed.Properties.Text = this.cboIntervalFrameFixed.SelectedItem.ToString().PadLeft(5);
 					}
 					else
 					{
 						// Counts of 5 or less are padded to 4 characters, so "5M" becomes "  5M".
 						// Larger counts are shown as they are. A count that does not fit in a
 						// short throws.
-						this.cmdMTFCFixed.Properties.Text = (Conversions.ToShort(array[0]) > 5) ? Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)) : Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)).PadLeft(4);
+						this.cmdMTFCFixed.Properties.Text = (Convert.ToInt16(array[0]) > 5) ? this.cboIntervalFrameFixed.SelectedItem.ToString() : this.cboIntervalFrameFixed.SelectedItem.ToString().PadLeft(4);
 					}
 					// 0 days means intraday. Counts of 5 or less are left-padded so the label
 					// keeps its width.
@@ -662,7 +660,7 @@ namespace GALNOTIA
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(ctlChart.ChartMinHourDays);
 				}
-				else if (Operators.CompareString(Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboIntervalFrameFixed.SelectedItem)), "Day", false) == 0)
+				else if (this.cboIntervalFrameFixed.SelectedItem.ToString() == "Day")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Day".PadLeft(4);
 					this.ChangeMonthtoyear(ctlChart.Localvarmonths);
@@ -694,21 +692,21 @@ namespace GALNOTIA
 				this.cboDaysChartFixed.Location = new Point(536, 24);
 				this.cboTechnicalAnalysisFixed.Location = new Point(654, 27);
 				this.cboPriceStyleChartFixed.Location = new Point(591, 27);
-				if (Operators.CompareString(array[array.Length - 1], "Daily", false) == 0)
+				if (array[array.Length - 1] == "Daily")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Day".PadLeft(4);
 					this.ChangeMonthtoyear(this.m_ActiveChart.Localvarmonths);
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(this.m_ActiveChart.ChartDailyMonths);
 				}
-				else if (Operators.CompareString(array[array.Length - 1], "Weekly", false) == 0)
+				else if (array[array.Length - 1] == "Weekly")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Wkl".PadLeft(4);
 					this.ChangeMonthtoyear(this.m_ActiveChart.Localvarmonths);
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(this.m_ActiveChart.ChartDailyMonths);
 				}
-				else if (Operators.CompareString(array[array.Length - 1], "Monthly", false) == 0)
+				else if (array[array.Length - 1] == "Monthly")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Mo".PadLeft(4);
 					this.ChangeMonthtoyear(this.m_ActiveChart.Localvarmonths);
@@ -779,7 +777,7 @@ namespace GALNOTIA
 						this.cmdSearchScripFixed.Enabled = false;
 						this.cboPriceStyleChartFixed.Enabled = false;
 					}
-					else if (this.m_ActiveChart._hidecnt == 0 & this.m_ActiveChart._showcnt == 0 && Operators.CompareString(this.m_ActiveDocumentName, "ctlChart", false) == 0)
+					else if (this.m_ActiveChart._hidecnt == 0 & this.m_ActiveChart._showcnt == 0 && this.m_ActiveDocumentName == "ctlChart")
 					{
 						this.cmdMTFCFixed.Enabled = true;
 						this.cmdDayFixed.Enabled = true;
@@ -825,7 +823,7 @@ namespace GALNOTIA
 		{
 			if (this.m_ActiveChart != null)
 			{
-				if (Operators.CompareString(this.m_ActiveDocumentName, "ctlChart", false) != 0)
+				if (this.m_ActiveDocumentName != "ctlChart")
 				{
 					return;
 				}
@@ -839,7 +837,7 @@ namespace GALNOTIA
 					int num = 0;
 					string[] array = Regex.Split(this.cboDaysChartFixed.SelectedItem.ToString().Trim(), "\\D+");
 					// "Intra" maps to 0. Otherwise the leading digits are used, so "3Y" gives 3.
-					num = (Operators.ConditionalCompareObjectEqual(RuntimeHelpers.GetObjectValue(this.cboDaysChartFixed.SelectedItem), "Intra", false) ? 0 : Convert.ToInt32(array[0]));
+					num = (this.cboDaysChartFixed.SelectedItem.ToString() == "Intra" ? 0 : Convert.ToInt32(array[0]));
 					// For daily, weekly and monthly charts the list holds years, which are turned
 					// into months (1→12 … 5→60, 10→120). Any other number passes through
 					// unchanged.
@@ -872,7 +870,7 @@ namespace GALNOTIA
 					}
 					// The chart is only reloaded when the pick differs from the trimmed button
 					// text.
-					if (Operators.CompareString(this.cmdDayFixed.Properties.Text.Trim(), Conversions.ToString(RuntimeHelpers.GetObjectValue(this.cboDaysChartFixed.SelectedItem)), false) != 0)
+					if (this.cmdDayFixed.Properties.Text.Trim() != this.cboDaysChartFixed.SelectedItem.ToString())
 					{
 						this.m_ActiveChart.Dayschange(num);
 					}
