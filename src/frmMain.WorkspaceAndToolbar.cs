@@ -594,13 +594,13 @@ namespace GALNOTIA
         /// </summary>
         private void cboIntervalFrameFixed_DropDownClosed(object sender, EventArgs e)
 		{
-			ctlChart ctlChart = null;
+			ctlChart chart = null;
 			NUIDocument activeDocument = this.m_DockManager.DocumentManager.ActiveDocument;
 			if (activeDocument.Client.Name == "ctlChart")
 			{
-				ctlChart = (ctlChart)activeDocument.Client;
+				chart = (ctlChart)activeDocument.Client;
 			}
-			if (ctlChart != null)
+			if (chart != null)
 			{
 				// The combo is disabled while the chart reloads and re-enabled once the toolbar is
 				// updated.
@@ -610,25 +610,25 @@ namespace GALNOTIA
 				// button text.
 				if (this.cboIntervalFrameFixed.SelectedItem.ToString().Trim() != this.cmdMTFCFixed.Properties.Text.Trim())
 				{
-					ctlChart.Multiframetimecall(this.cboIntervalFrameFixed.SelectedItem.ToString().Trim());
+					chart.Multiframetimecall(this.cboIntervalFrameFixed.SelectedItem.ToString().Trim());
 				}
 				// Splitting on runs of non-digits leaves the count first, so "15M" gives "15". The
 				// result is only read in the minute/hour branch. For "Wkl" or "Day" the first
 				// element is empty.
-				string[] array = Regex.Split(this.cboIntervalFrameFixed.SelectedItem.ToString().Trim(), "\\D+");
+				string[] intervalParts = Regex.Split(this.cboIntervalFrameFixed.SelectedItem.ToString().Trim(), "\\D+");
 				if (this.cboIntervalFrameFixed.SelectedItem.ToString() == "Wkl")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Wkl".PadLeft(4);
-					this.ChangeMonthtoyear(ctlChart.Localvarmonths);
+					this.ChangeMonthtoyear(chart.Localvarmonths);
 					this.cboDaysChartFixed.Items.Clear();
-					this.cboDaysChartFixed.Items.AddRange(ctlChart.ChartDailyMonths);
+					this.cboDaysChartFixed.Items.AddRange(chart.ChartDailyMonths);
                 }
 				else if (this.cboIntervalFrameFixed.SelectedItem.ToString() == "Mo")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Mo".PadLeft(4);
-					this.ChangeMonthtoyear(ctlChart.Localvarmonths);
+					this.ChangeMonthtoyear(chart.Localvarmonths);
 					this.cboDaysChartFixed.Items.Clear();
-					this.cboDaysChartFixed.Items.AddRange(ctlChart.ChartDailyMonths);
+					this.cboDaysChartFixed.Items.AddRange(chart.ChartDailyMonths);
 				}
 				else if (this.cboIntervalFrameFixed.SelectedItem.ToString().Contains("M") | this.cboIntervalFrameFixed.SelectedItem.ToString().Contains("H"))
 				{
@@ -641,31 +641,31 @@ namespace GALNOTIA
 						// Counts of 5 or less are padded to 4 characters, so "5M" becomes "  5M".
 						// Larger counts are shown as they are. A count that does not fit in a
 						// short throws.
-						this.cmdMTFCFixed.Properties.Text = (Convert.ToInt16(array[0]) > 5) ? this.cboIntervalFrameFixed.SelectedItem.ToString() : this.cboIntervalFrameFixed.SelectedItem.ToString().PadLeft(4);
+						this.cmdMTFCFixed.Properties.Text = (Convert.ToInt16(intervalParts[0]) > 5) ? this.cboIntervalFrameFixed.SelectedItem.ToString() : this.cboIntervalFrameFixed.SelectedItem.ToString().PadLeft(4);
 					}
 					// 0 days means intraday. Counts of 5 or less are left-padded so the label
 					// keeps its width.
-					if (ctlChart.localvardays > 5)
+					if (chart.localvardays > 5)
 					{
-						this.cmdDayFixed.Properties.Text = ctlChart.localvardays + "D";
+						this.cmdDayFixed.Properties.Text = chart.localvardays + "D";
 					}
-					else if (ctlChart.localvardays <= 5 && ctlChart.localvardays != 0)
+					else if (chart.localvardays <= 5 && chart.localvardays != 0)
 					{
-						this.cmdDayFixed.Properties.Text = ctlChart.localvardays.ToString().PadLeft(4) + "D";
+						this.cmdDayFixed.Properties.Text = chart.localvardays.ToString().PadLeft(4) + "D";
 					}
-					else if (ctlChart.localvardays == 0)
+					else if (chart.localvardays == 0)
 					{
 						this.cmdDayFixed.Properties.Text = "Intra";
 					}
 					this.cboDaysChartFixed.Items.Clear();
-					this.cboDaysChartFixed.Items.AddRange(ctlChart.ChartMinHourDays);
+					this.cboDaysChartFixed.Items.AddRange(chart.ChartMinHourDays);
 				}
 				else if (this.cboIntervalFrameFixed.SelectedItem.ToString() == "Day")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Day".PadLeft(4);
-					this.ChangeMonthtoyear(ctlChart.Localvarmonths);
+					this.ChangeMonthtoyear(chart.Localvarmonths);
 					this.cboDaysChartFixed.Items.Clear();
-					this.cboDaysChartFixed.Items.AddRange(ctlChart.ChartDailyMonths);
+					this.cboDaysChartFixed.Items.AddRange(chart.ChartDailyMonths);
 				}
 				this.cboIntervalFrameFixed.Enabled = true;
 				this.EnableToolBarItem();
@@ -679,7 +679,7 @@ namespace GALNOTIA
 		internal void AdvancedChartToolbar()
 		{
 			// An empty separator array makes Split break on whitespace.
-			string[] array = this.m_DockManager.DocumentManager.ActiveDocument.Text.Split(new char[0]);
+			string[] titleWords = this.m_DockManager.DocumentManager.ActiveDocument.Text.Split(new char[0]);
 			if (this.m_ActiveChart == null)
 			{
 				// These are the defaults shown when no chart is active.
@@ -692,43 +692,43 @@ namespace GALNOTIA
 				this.cboDaysChartFixed.Location = new Point(536, 24);
 				this.cboTechnicalAnalysisFixed.Location = new Point(654, 27);
 				this.cboPriceStyleChartFixed.Location = new Point(591, 27);
-				if (array[array.Length - 1] == "Daily")
+				if (titleWords[titleWords.Length - 1] == "Daily")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Day".PadLeft(4);
 					this.ChangeMonthtoyear(this.m_ActiveChart.Localvarmonths);
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(this.m_ActiveChart.ChartDailyMonths);
 				}
-				else if (array[array.Length - 1] == "Weekly")
+				else if (titleWords[titleWords.Length - 1] == "Weekly")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Wkl".PadLeft(4);
 					this.ChangeMonthtoyear(this.m_ActiveChart.Localvarmonths);
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(this.m_ActiveChart.ChartDailyMonths);
 				}
-				else if (array[array.Length - 1] == "Monthly")
+				else if (titleWords[titleWords.Length - 1] == "Monthly")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Mo".PadLeft(4);
 					this.ChangeMonthtoyear(this.m_ActiveChart.Localvarmonths);
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(this.m_ActiveChart.ChartDailyMonths);
 				}
-				else if (array.Length >= 3)
+				else if (titleWords.Length >= 3)
 				{
-					int num = this.m_ActiveChart.MfBarSize;
-					if (num == 0)
+					int barSize = this.m_ActiveChart.MfBarSize;
+					if (barSize == 0)
 					{
-						num = Convert.ToInt16(array[array.Length - 2]);
+						barSize = Convert.ToInt16(titleWords[titleWords.Length - 2]);
 					}
 					switch (this.m_ActiveChart.m_Periodicity)
 					{
 					case Periodicity.Minutely:
 						// Minute sizes of 5 or less are padded, so 3 becomes "  3M". For example,
 						// 15 becomes "15M".
-						this.cmdMTFCFixed.Properties.Text = ((num > 5) ? (num + "M") : (num.ToString().PadLeft(3) + "M"));
+						this.cmdMTFCFixed.Properties.Text = ((barSize > 5) ? (barSize + "M") : (barSize.ToString().PadLeft(3) + "M"));
 						break;
 					case Periodicity.Hourly:
-						this.cmdMTFCFixed.Properties.Text = num.ToString().PadLeft(4) + "H";
+						this.cmdMTFCFixed.Properties.Text = barSize.ToString().PadLeft(4) + "H";
 						break;
 					}
 					this.DisplayToolbarDaysMenu(this.m_ActiveChart.localvardays);
@@ -834,45 +834,45 @@ namespace GALNOTIA
 				}
 				else
 				{
-					int num = 0;
-					string[] array = Regex.Split(this.cboDaysChartFixed.SelectedItem.ToString().Trim(), "\\D+");
+					int daysOrMonths = 0;
+					string[] rangeParts = Regex.Split(this.cboDaysChartFixed.SelectedItem.ToString().Trim(), "\\D+");
 					// "Intra" maps to 0. Otherwise the leading digits are used, so "3Y" gives 3.
-					num = (this.cboDaysChartFixed.SelectedItem.ToString() == "Intra" ? 0 : Convert.ToInt32(array[0]));
+					daysOrMonths = (this.cboDaysChartFixed.SelectedItem.ToString() == "Intra" ? 0 : Convert.ToInt32(rangeParts[0]));
 					// For daily, weekly and monthly charts the list holds years, which are turned
 					// into months (1→12 … 5→60, 10→120). Any other number passes through
 					// unchanged.
 					if (this.m_ActiveChart.m_Periodicity == Periodicity.Daily || this.m_ActiveChart.m_Periodicity == Periodicity.Weekly || this.m_ActiveChart.m_Periodicity == Periodicity.Monthly)
 					{
-						 if (num == 1)
+						 if (daysOrMonths == 1)
 						{
-							num = 12;
+							daysOrMonths = 12;
 						}
-						else if (num == 2)
+						else if (daysOrMonths == 2)
 						{
-							num = 24;
+							daysOrMonths = 24;
 						}
-						else if (num == 3)
+						else if (daysOrMonths == 3)
 						{
-							num = 36;
+							daysOrMonths = 36;
 						}
-						else if (num == 4)
+						else if (daysOrMonths == 4)
 						{
-							num = 48;
+							daysOrMonths = 48;
 						}
-						else if (num == 5)
+						else if (daysOrMonths == 5)
 						{
-							num = 60;
+							daysOrMonths = 60;
 						}
-						else if (num == 10)
+						else if (daysOrMonths == 10)
 						{
-							num = 120;
+							daysOrMonths = 120;
 						}
 					}
 					// The chart is only reloaded when the pick differs from the trimmed button
 					// text.
 					if (this.cmdDayFixed.Properties.Text.Trim() != this.cboDaysChartFixed.SelectedItem.ToString())
 					{
-						this.m_ActiveChart.Dayschange(num);
+						this.m_ActiveChart.Dayschange(daysOrMonths);
 					}
 					// The combo is hidden and closed before the labels are rewritten.
 					this.cboDaysChartFixed.Visible = false;
@@ -881,11 +881,11 @@ namespace GALNOTIA
 					// the month count.
 					if (this.m_ActiveChart.m_Periodicity == Periodicity.Minutely || this.m_ActiveChart.m_Periodicity == Periodicity.Hourly)
 					{
-						this.DisplayToolbarDaysMenu(num);
+						this.DisplayToolbarDaysMenu(daysOrMonths);
 					}
 					else
 					{
-						this.ChangeMonthtoyear(num);
+						this.ChangeMonthtoyear(daysOrMonths);
 					}
 					this.EnableToolBarItem();
 				}
