@@ -672,7 +672,7 @@ namespace GALNOTIA
             _mtfclicked = true;
             MultiframeFlag = true;
             // The drawings of the frame left are kept under its bar size (Res\Drawings).
-            if (m_frmMain.m_ActiveChart == this) m_frmMain.SaveTemplateMtFnViesScrip();
+            if (m_frmMain.m_ActiveChart == this) m_frmMain.SaveTemplateAndDrawings();
             var oldFrame = FrameFile(m_Periodicity, m_BarSize);
             if (oldFrame != null) StockChartX1.SaveObjectTemplate(oldFrame);
 
@@ -979,7 +979,7 @@ namespace GALNOTIA
         private void ChangeScrip(Contract contract)
         {
             ChangeScripFlag = true;
-            if (m_frmMain.m_ActiveChart == this) m_frmMain.SaveTemplateMtFnViesScrip();
+            if (m_frmMain.m_ActiveChart == this) m_frmMain.SaveTemplateAndDrawings();
             ReleaseFeed();
             _contract = contract;
             if (_contract.StrSeries == null) _contract.StrSeries = "";
@@ -1465,7 +1465,7 @@ namespace GALNOTIA
                 m_Exchange, m_Symbol, m_Periodicity.ToString(), m_BarSize.ToString(CultureInfo.InvariantCulture),
                 days.ToString(CultureInfo.InvariantCulture), Chartpricestyle
             });
-            if (m_frmMain.m_ActiveChart == this) m_frmMain.SaveTemplateMtFnViesScrip();
+            if (m_frmMain.m_ActiveChart == this) m_frmMain.SaveTemplateAndDrawings();
             m_frmMain.ShowStatus("Chart saved to " + chartFile, Color.Black);
         }
 

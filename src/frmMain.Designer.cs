@@ -699,8 +699,8 @@ namespace GALNOTIA
 
         internal bool loadfromChart;
         private bool savecharttodisk;
-        private string[] _newbarsize;
-        private string[] _folderName;
+        private string[] _titleWords;
+        private string[] _timeParts;
         private string _drawingpath;
         private string _pathNamedrawing;
         private string _fileName;

@@ -96,7 +96,7 @@ namespace GALNOTIA
 			if (m_ActiveChart == null)
 				return;
 
-			// The flag is read by SaveTemplateMtFnViesScrip to choose the "LD_" save branch. The
+			// The flag is read by SaveTemplateAndDrawings to choose the "LD_" save branch. The
 			// two chart flags are cleared so the multiframe and change-scrip branches, which are
 			// checked first, are not taken.
 			savecharttodisk = true;
@@ -486,18 +486,18 @@ namespace GALNOTIA
 		/// into _drawingpath. It also splits the active document title on whitespace; its second
 		/// word is used later as a bar size.
 		/// </summary>
-		private void FolderPath()
+		private void SetDrawingPath()
 		{
 			NUIDocument doc = m_DockManager.DocumentManager.ActiveDocument;
 			// Index 1 of this title split is read in the multiframe branch, so the title must
 			// contain at least two words.
-			_newbarsize = doc.Text.Split();
+			_titleWords = doc.Text.Split();
 			var datetime = m_ActiveChart.TimeNow.ToString();
 			datetime = datetime.Replace("/", "");
 			datetime = datetime.Replace(":", "");
-			_folderName = datetime.Split();
+			_timeParts = datetime.Split();
 
-			_drawingpath = Application.StartupPath + "\\Res\\Drawings\\" + _folderName[0] + "_" + _folderName[1];
+			_drawingpath = Application.StartupPath + "\\Res\\Drawings\\" + _timeParts[0] + "_" + _timeParts[1];
 
 
 	  }
@@ -507,7 +507,7 @@ namespace GALNOTIA
 		/// save-to-disk. It then appends the added indicator list to whichever .sct path ended up
 		/// in _fileName. A failure is shown to the user.
 		/// </summary>
-		internal void SaveTemplateMtFnViesScrip()
+		internal void SaveTemplateAndDrawings()
 		{
 			if (m_ActiveChart == null) return;
 			try
@@ -517,7 +517,7 @@ namespace GALNOTIA
 
 				if (m_ActiveChart.MultiframeFlag)
 				{
-					FolderPath();
+					SetDrawingPath();
 					if (!Directory.Exists(_drawingpath))
 					{
 
@@ -540,7 +540,7 @@ namespace GALNOTIA
 					{
 						
 
-						_pathNamedrawing = _drawingpath + "\\MF_" + m_ActiveChart._contract.Exchange + "_" + m_ActiveChart._contract.Token + "_" + _newbarsize[1];
+						_pathNamedrawing = _drawingpath + "\\MF_" + m_ActiveChart._contract.Exchange + "_" + m_ActiveChart._contract.Token + "_" + _titleWords[1];
 						MasterDrawpath = _drawingpath + "\\MF_" + m_ActiveChart._contract.Exchange + "_" + m_ActiveChart._contract.Token;
 						m_ActiveChart.HorzvertlinesWrite(MasterDrawpath + ".hrz");
 						if (string.IsNullOrEmpty(_pathNamedrawing)) return;
@@ -570,7 +570,7 @@ namespace GALNOTIA
 				}
 				else if(m_ActiveChart.ChangeScripFlag)
 				{
-					FolderPath();
+					SetDrawingPath();
 					if (!Directory.Exists(_drawingpath))
 					{
 
@@ -657,7 +657,7 @@ namespace GALNOTIA
 				}  
 				// If none of the branches ran, _fileName still holds the value from an earlier
 				// save, and the indicators are appended there.
-				using (StreamWriter _testData = File.AppendText(_fileName))
+				using (StreamWriter templateFile = File.AppendText(_fileName))
 				{
 					// The block begins with the "AddedIndicatorInTemplate" marker and then has one
 					// indicator key per line. The file is only written when the map is not empty.
@@ -674,8 +674,8 @@ namespace GALNOTIA
 						{
 							filetext = filetext + addedIndicatorlist[i] + "\r\n";
 						}
-						_testData.Write(filetext);
-						_testData.Close();
+						templateFile.Write(filetext);
+						templateFile.Close();
 					}
 									  
 				}
@@ -718,7 +718,7 @@ namespace GALNOTIA
 					m_ActiveChart.StockChartX1.SaveObjectTemplate(path);
 					m_ActiveChart.HorzvertlinesWrite(path + ".hrz");
 				}
-				using (StreamWriter _testData = File.AppendText(_fileName))
+				using (StreamWriter templateFile = File.AppendText(_fileName))
 				{
 					string filetext = "\r\n";
 					filetext += "AddedIndicatorInTemplate\r\n";
@@ -733,8 +733,8 @@ namespace GALNOTIA
 						{
 							filetext = filetext + addedIndicatorlist[i] + "\r\n";
 						}
-						_testData.Write(filetext);
-						_testData.Close();
+						templateFile.Write(filetext);
+						templateFile.Close();
 					}
 
 				}
