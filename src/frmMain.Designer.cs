@@ -748,7 +748,7 @@ namespace GALNOTIA
         private void frmMain_Load(object sender, EventArgs e)
         {
             Enabled = false;
-            ChartTime();
+            ReadStartupConfiguration();
             frmMainUpdateTimetimer.Start();
             m_ctlData = new DDFDataManager { isdefaultmw = true };
             _ddfUserMktWtchDictionary["Default"] = m_ctlData;

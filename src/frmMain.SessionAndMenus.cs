@@ -21,7 +21,7 @@ namespace GALNOTIA
     {
         #region frmMain_InitToolbar
 
-        private void ChartTime()
+        private void ReadStartupConfiguration()
         {
             var url = "http://" + Global.winser + "/updater/chart1.txt";
             try
@@ -31,40 +31,40 @@ namespace GALNOTIA
                 var response = request.GetResponse();
                 var reader = new StreamReader(response.GetResponseStream());
                 var timedata = reader.ReadToEnd();
-                foreach (var d in timedata.Split())
+                foreach (var entry in timedata.Split())
                 {
-                    if (!String.IsNullOrEmpty(d))
+                    if (!String.IsNullOrEmpty(entry))
                     {
-                        var tm = d.Split(Convert.ToChar("#"));
-                        if (d.Contains("NSE"))
+                        var fields = entry.Split(Convert.ToChar("#"));
+                        if (entry.Contains("NSE"))
                         {
-                            DataApi._nsebseStartTime = tm[1];
-                            DataApi._nsebseEndTime = tm[2];
+                            DataApi._nsebseStartTime = fields[1];
+                            DataApi._nsebseEndTime = fields[2];
                         }
-                        else if (d.Contains("CDS"))
+                        else if (entry.Contains("CDS"))
                         {
-                            DataApi._cdsStartTime = tm[1];
-                            DataApi._cdsEndTime = tm[2];
+                            DataApi._cdsStartTime = fields[1];
+                            DataApi._cdsEndTime = fields[2];
                         }
-                        else if (d.Contains("MCX"))
+                        else if (entry.Contains("MCX"))
                         {
-                            DataApi._mcxStartTime = tm[1];
-                            DataApi._mcxEndTime = tm[2];
+                            DataApi._mcxStartTime = fields[1];
+                            DataApi._mcxEndTime = fields[2];
                         }
-                        else if (d.Contains("td"))
+                        else if (entry.Contains("td"))
                         {
-                            _lastdumpdate = tm[1];
+                            _lastdumpdate = fields[1];
                             ChartCurrentMarketFetchDate = DateTime.ParseExact(_lastdumpdate, "M/d/yyyy", CultureInfo.InvariantCulture);
                         }
-                        else if (d.Contains("pd"))
+                        else if (entry.Contains("pd"))
                         {
-                            _prevdumpdate = tm[1];
+                            _prevdumpdate = fields[1];
                             ChartPreviousMarketFetchDate = DateTime.ParseExact(_prevdumpdate, "M/d/yyyy", CultureInfo.InvariantCulture);
                         }
 
-                        else if (d.Contains("flush"))
+                        else if (entry.Contains("flush"))
                         {
-                            if (Convert.ToInt16(tm[1]) == 1)
+                            if (Convert.ToInt16(fields[1]) == 1)
                             {
                                 if (File.Exists(Application.StartupPath + @"\Res\Data\local.sdf"))
                                 {
@@ -72,7 +72,7 @@ namespace GALNOTIA
                                 }
 
                             }
-                            else if (Convert.ToInt16(tm[1]) == 2)
+                            else if (Convert.ToInt16(fields[1]) == 2)
                             {
                                 if (File.Exists(Application.StartupPath + @"\Res\Data\local.sdf"))
                                 {
@@ -90,7 +90,7 @@ namespace GALNOTIA
 
 
                             }
-                            else if (Convert.ToInt16(tm[1]) == 3)
+                            else if (Convert.ToInt16(fields[1]) == 3)
                             {
                                 if (File.Exists(Application.StartupPath + @"\Res\Data\local.sdf"))
                                 {
@@ -107,29 +107,29 @@ namespace GALNOTIA
                             }
 
                         }
-                        else if (d.Contains("chsrv"))
+                        else if (entry.Contains("chsrv"))
                         {
-                            Global.ChartServer = tm[1];
+                            Global.ChartServer = fields[1];
                         }
-                        else if (d.Contains("excel"))
+                        else if (entry.Contains("excel"))
                         {
 
-                            if (Convert.ToInt16(tm[1]) == 1)
+                            if (Convert.ToInt16(fields[1]) == 1)
                             {
                                 try
                                 {
                                     var files = Directory.GetFiles(Application.StartupPath + @"\ExcelTrading\");
                                     if (files.Count() > 0)
                                     {
-                                        if (File.GetLastWriteTime(files[0]) > Convert.ToDateTime(tm[2]))
+                                        if (File.GetLastWriteTime(files[0]) > Convert.ToDateTime(fields[2]))
                                         {
                                             continue;
                                         }
                                     }
                                     string fileName = Application.StartupPath + @"\Res\" + "excel.zip";
-                                    using (var fshr = new WebClient())
+                                    using (var client = new WebClient())
                                     {
-                                        fshr.DownloadFile("http://" + Global.winser + "/upload/Excel/excel.zip", fileName);
+                                        client.DownloadFile("http://" + Global.winser + "/upload/Excel/excel.zip", fileName);
                                     }
                                     foreach (var file in files)
                                     {
@@ -146,22 +146,22 @@ namespace GALNOTIA
                                 }
                             }
                         }
-                        else if (d.Contains("stocks"))
+                        else if (entry.Contains("stocks"))
                         {
-                            if (Convert.ToInt16(tm[1]) == 1)
+                            if (Convert.ToInt16(fields[1]) == 1)
                             {
                                 try
                                 {
                                     var filepath = Application.StartupPath + @"\Res\Data\Stocks\";
                                     var filePath = filepath + "Stocks.zip";
-                                    var tmpserver = Convert.ToDateTime(DateTime.ParseExact(tm[2], "M/d/yyyy", CultureInfo.InvariantCulture));
+                                    var serverDate = Convert.ToDateTime(DateTime.ParseExact(fields[2], "M/d/yyyy", CultureInfo.InvariantCulture));
                                     var nseWorkspace = new FileInfo(filepath + "NSE\\" + "Nifty50.workspace");
-                                    if (tmpserver > nseWorkspace.LastWriteTime)
+                                    if (serverDate > nseWorkspace.LastWriteTime)
                                     {
 
-                                        using (var fshr = new WebClient())
+                                        using (var client = new WebClient())
                                         {
-                                            fshr.DownloadFile("http://" + Global.winser + "/updater/new-3/Stocks.zip", filePath);
+                                            client.DownloadFile("http://" + Global.winser + "/updater/new-3/Stocks.zip", filePath);
                                         }
 
 

@@ -423,7 +423,7 @@ namespace GALNOTIA.Tests
                 Global.winser = host;
                 TestApp.Ui(() =>
                 {
-                    Call(Main, "ChartTime");
+                    Call(Main, "ReadStartupConfiguration");
                     Main.MasterExcelLoaded = false;
                     Main.DisplayExcelTrading();
                     Assert.Contains("Orders.xls", Main.mnuExcelTrading.Commands.Select(c => c.Properties.Text));
@@ -460,7 +460,7 @@ namespace GALNOTIA.Tests
             try
             {
                 Global.winser = host;
-                TestApp.Ui(() => Call(Main, "ChartTime"));
+                TestApp.Ui(() => Call(Main, "ReadStartupConfiguration"));
                 Assert.Equal("09:05", api._nsebseStartTime);
                 Assert.Equal("15:25", api._nsebseEndTime);
                 Assert.Equal("23:00", api._mcxEndTime);
@@ -475,7 +475,7 @@ namespace GALNOTIA.Tests
                 // Without a server the code's own failure path runs and nothing changes.
                 listener.Stop();
                 api._nsebseStartTime = "09:15";
-                TestApp.Ui(() => Call(Main, "ChartTime"));
+                TestApp.Ui(() => Call(Main, "ReadStartupConfiguration"));
                 Assert.Equal("09:15", api._nsebseStartTime);
                 texts = TestApp.Ui(() => Dialogs(() => Global.UpdateApp(true)));
                 Assert.Equal(new[] { "Update server not reachable." }, texts);
