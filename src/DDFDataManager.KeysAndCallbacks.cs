@@ -560,7 +560,7 @@ namespace GALNOTIA
                 m_frmMain.LoadWorkspace();
                 if (m_frmMain.UserApplicationSettings != null && m_frmMain.UserApplicationSettings.FontSettings.Layout)
                 {
-                    m_frmMain.DocforLayoutRestore();
+                    m_frmMain.RestoreLayout();
                 }
                 m_frmMain._defaultWorkSpaceNames = Directory.GetFiles(Application.StartupPath, "*default.workspace");
                 m_frmMain.LoadAllCustomMktWatch();

@@ -329,7 +329,7 @@ namespace GALNOTIA
 		/// Puts the main window back where the saved layout ("Layout": left, top, width, height and
 		/// window state) had it.
 		/// </summary>
-		public void DocforLayoutRestore()
+		public void RestoreLayout()
 		{
 			if (!File.Exists("Layout"))
 				return;
