@@ -24,7 +24,7 @@ namespace GALNOTIA
             public int Panel;
             public double YValue;
             public int thickness;
-            public Color co;
+            public Color color;
         }
 
         /// <summary>A vertical line kept by key: its panel, record, colour and weight.</summary>
@@ -33,7 +33,7 @@ namespace GALNOTIA
             public int Panel;
             public double XValue;
             public int thickness;
-            public Color co;
+            public Color color;
         }
 
         #endregion
@@ -1040,7 +1040,7 @@ namespace GALNOTIA
             for (var i = 1; i < m_BarList.Count; i++)
             {
                 if (m_BarList[i].TradeDate.Date == m_BarList[i - 1].TradeDate.Date) continue;
-                m_vertLines["newsession" + (i + 1)] = new VertLine { Panel = 0, XValue = i + 1, thickness = 1, co = Color.Gray };
+                m_vertLines["newsession" + (i + 1)] = new VertLine { Panel = 0, XValue = i + 1, thickness = 1, color = Color.Gray };
             }
             RepaintVerticalLines();
         }
@@ -1189,7 +1189,7 @@ namespace GALNOTIA
                     break;
             }
             foreach (var level in levels)
-                m_horzLines["pivot" + level.Key] = new HorzLine { Panel = 0, YValue = level.Value, thickness = 1, co = ColorTranslator.FromHtml("#cd3700") };
+                m_horzLines["pivot" + level.Key] = new HorzLine { Panel = 0, YValue = level.Value, thickness = 1, color = ColorTranslator.FromHtml("#cd3700") };
             RepaintHorizontalLines(false, false);
         }
 

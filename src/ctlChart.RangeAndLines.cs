@@ -231,12 +231,12 @@ namespace GALNOTIA
                     // Record layout is key#panel#value#colour#thickness. HorzvertlinesRead relies
                     // on these field positions. The colour is written as eight ARGB hex digits,
                     // which HorzvertlinesRead parses back as "#" + digits, named colours included.
-                    outputFile.WriteLine(k.Key + "#" + k.Value.Panel + "#" + k.Value.YValue + "#" + k.Value.co.ToArgb().ToString("x8") + "#" + k.Value.thickness);
+                    outputFile.WriteLine(k.Key + "#" + k.Value.Panel + "#" + k.Value.YValue + "#" + k.Value.color.ToArgb().ToString("x8") + "#" + k.Value.thickness);
                 }
 
                 foreach (var k in m_vertLines.ToList())
                 {
-                    outputFile.WriteLine(k.Key + "#" + k.Value.Panel + "#" + k.Value.XValue + "#" + k.Value.co.ToArgb().ToString("x8") + "#" + k.Value.thickness);
+                    outputFile.WriteLine(k.Key + "#" + k.Value.Panel + "#" + k.Value.XValue + "#" + k.Value.color.ToArgb().ToString("x8") + "#" + k.Value.thickness);
                 }
 
                 foreach (var k in ChartToolsColorDictionary.ToList())
@@ -290,7 +290,7 @@ namespace GALNOTIA
                             {
                                 Panel = (short)Convert.ToInt16(arr4[1]),
                                 YValue = Convert.ToDouble(arr4[2]),
-                                co = ColorTranslator.FromHtml("#" + arr4[3]),
+                                color = ColorTranslator.FromHtml("#" + arr4[3]),
                                 thickness = (short)Convert.ToInt16(arr4[4])
                             };
 
@@ -309,7 +309,7 @@ namespace GALNOTIA
                             {
                                 Panel = (short)Convert.ToInt16(arr4[1]),
                                 XValue = Convert.ToDouble(arr4[2]),
-                                co = ColorTranslator.FromHtml("#" + arr4[3]),
+                                color = ColorTranslator.FromHtml("#" + arr4[3]),
                                 thickness = (short)Convert.ToInt16(arr4[4])
                             };
                             RepaintVerticalLines(false);

@@ -531,7 +531,7 @@ namespace GALNOTIA
                     if (_mtfclicked) Thread.Sleep(100);
                     StockChartX1.set_ObjectSelectable(ObjectType.otHTrendLine, horzLine.Key, true);
 
-                    Color penColor = horzLine.Value.co;
+                    Color penColor = horzLine.Value.color;
                     int penThickness = horzLine.Value.thickness;
 
                     StockChartX1.set_ObjectColor(ObjectType.otHTrendLine, horzLine.Key,
@@ -565,7 +565,7 @@ namespace GALNOTIA
                     Panel = StockChartX1.CurrentPanel,
                     YValue = lastValue,
                     thickness = m_frmMain.AppSettings.ChartColorSettings.ThickChartTools,
-                    co = m_frmMain.AppSettings.ChartColorSettings.ToolColor
+                    color = m_frmMain.AppSettings.ChartColorSettings.ToolColor
                 };
 
                 Color penColor = m_frmMain.AppSettings.ChartColorSettings.ToolColor;
@@ -587,7 +587,7 @@ namespace GALNOTIA
                     Panel = StockChartX1.CurrentPanel,
                     YValue = m_Value,
                     thickness = penThickness,
-                    co = penColor
+                    color = penColor
                 };
                 StockChartX1.set_ObjectColor(ObjectType.otHTrendLine, newHorizLineKey,
                     (uint) ColorTranslator.ToOle(penColor));
@@ -636,7 +636,7 @@ namespace GALNOTIA
                         (int)vertLine.Value.XValue, vertLine.Key);
 
                     StockChartX1.set_ObjectSelectable(ObjectType.otHTrendLine, vertLine.Key, true);
-                    Color penColor = vertLine.Value.co;
+                    Color penColor = vertLine.Value.color;
                     int penThickness = vertLine.Value.thickness;
                     StockChartX1.set_ObjectColor(ObjectType.otHTrendLine, vertLine.Key,
                         (uint)ColorTranslator.ToOle(penColor));
@@ -669,7 +669,7 @@ namespace GALNOTIA
                 Panel = StockChartX1.CurrentPanel,
                 XValue = m_Record,
                 thickness = penThickness,
-                co = penColor
+                color = penColor
             };
             
             StockChartX1.set_ObjectColor(ObjectType.otHTrendLine, newVerticalLineKey,
@@ -790,14 +790,14 @@ namespace GALNOTIA
                         Panel = panelIndex,
                         YValue = 0,
                         thickness = 1,
-                        co = Color.FromArgb(255, 71, 139, 227)
+                        color = Color.FromArgb(255, 71, 139, 227)
                     };
                     m_horzLines[("hlineovers" + currentindicator)] = new HorzLine
                     {
                         Panel = panelIndex,
                         YValue = 0,
                         thickness = 1,
-                        co = Color.FromArgb(255, 71, 139, 227)
+                        color = Color.FromArgb(255, 71, 139, 227)
                     };
                 }
             }

@@ -313,10 +313,10 @@ namespace GALNOTIA.Tests
                     var other = Open(symbols[1]);
                     other.HorzvertlinesRead(file);
                     var horz = other.m_horzLines.Single(l => l.Key.StartsWith("hline")).Value;
-                    Assert.Equal(Color.Red.ToArgb(), horz.co.ToArgb());
+                    Assert.Equal(Color.Red.ToArgb(), horz.color.ToArgb());
                     Assert.Equal(settings.ThickChartTools, horz.thickness);
                     var vert = other.m_vertLines.Single(l => l.Key.StartsWith("vline")).Value;
-                    Assert.Equal(Color.Red.ToArgb(), vert.co.ToArgb());
+                    Assert.Equal(Color.Red.ToArgb(), vert.color.ToArgb());
                     Assert.Equal(chart.m_vertLines.Values.Single().XValue, vert.XValue);
                 });
             }
