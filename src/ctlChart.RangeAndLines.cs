@@ -267,31 +267,31 @@ namespace GALNOTIA
             // place.
             try
             {
-                using (StreamReader outputFile = new StreamReader(path))
+                using (StreamReader inputFile = new StreamReader(path))
                 {
-                    string str;
-                    while ((str = outputFile.ReadLine()) != null)
+                    string line;
+                    while ((line = inputFile.ReadLine()) != null)
                     {
 
-                        string[] arr4 = Regex.Split(str, "#");
+                        string[] fields = Regex.Split(line, "#");
                         // Line records are checked before "thick" and "color", so an hline or
                         // vline entry always rebuilds its line and its dictionary entries
                         // together.
-                        if (arr4[0].Contains("hline"))
+                        if (fields[0].Contains("hline"))
                         {
 
                             // The tool dictionaries are refilled from the line record itself,
                             // because HorzvertlinesWrite leaves hline and vline keys out of the
                             // colour and thickness sections.
-                            ChartToolsThicknessDictionary[arr4[0]] = (short)Convert.ToInt16(arr4[4]);
-                            ChartToolsColorDictionary[arr4[0]] = ColorTranslator.FromHtml("#" + arr4[3]);
+                            ChartToolsThicknessDictionary[fields[0]] = (short)Convert.ToInt16(fields[4]);
+                            ChartToolsColorDictionary[fields[0]] = ColorTranslator.FromHtml("#" + fields[3]);
 
-                            m_horzLines[arr4[0]] = new HorzLine()
+                            m_horzLines[fields[0]] = new HorzLine()
                             {
-                                Panel = (short)Convert.ToInt16(arr4[1]),
-                                YValue = Convert.ToDouble(arr4[2]),
-                                color = ColorTranslator.FromHtml("#" + arr4[3]),
-                                thickness = (short)Convert.ToInt16(arr4[4])
+                                Panel = (short)Convert.ToInt16(fields[1]),
+                                YValue = Convert.ToDouble(fields[2]),
+                                color = ColorTranslator.FromHtml("#" + fields[3]),
+                                thickness = (short)Convert.ToInt16(fields[4])
                             };
 
                             // Repaints after every line read, so each restored line appears as
@@ -299,28 +299,28 @@ namespace GALNOTIA
                             RepaintHorizontalLines(false, false);
 
                         }
-                        else if (arr4[0].Contains("vline"))
+                        else if (fields[0].Contains("vline"))
                         {
 
-                            ChartToolsThicknessDictionary[arr4[0]] = (short)Convert.ToInt16(arr4[4]);
-                            ChartToolsColorDictionary[arr4[0]] = ColorTranslator.FromHtml("#" + arr4[3]);
+                            ChartToolsThicknessDictionary[fields[0]] = (short)Convert.ToInt16(fields[4]);
+                            ChartToolsColorDictionary[fields[0]] = ColorTranslator.FromHtml("#" + fields[3]);
 
-                            m_vertLines[arr4[0]] = new VertLine()
+                            m_vertLines[fields[0]] = new VertLine()
                             {
-                                Panel = (short)Convert.ToInt16(arr4[1]),
-                                XValue = Convert.ToDouble(arr4[2]),
-                                color = ColorTranslator.FromHtml("#" + arr4[3]),
-                                thickness = (short)Convert.ToInt16(arr4[4])
+                                Panel = (short)Convert.ToInt16(fields[1]),
+                                XValue = Convert.ToDouble(fields[2]),
+                                color = ColorTranslator.FromHtml("#" + fields[3]),
+                                thickness = (short)Convert.ToInt16(fields[4])
                             };
                             RepaintVerticalLines(false);
                         }
-                        else if (arr4[0].Contains("thick"))
+                        else if (fields[0].Contains("thick"))
                         {
-                            ChartToolsThicknessDictionary[arr4[1]] = (short)Convert.ToInt16(arr4[2]);
+                            ChartToolsThicknessDictionary[fields[1]] = (short)Convert.ToInt16(fields[2]);
                         }
-                        else if (arr4[0].Contains("color"))
+                        else if (fields[0].Contains("color"))
                         {
-                            ChartToolsColorDictionary[arr4[1]] = ColorTranslator.FromHtml("#" + arr4[2]);
+                            ChartToolsColorDictionary[fields[1]] = ColorTranslator.FromHtml("#" + fields[2]);
                         }
                     }
                 }

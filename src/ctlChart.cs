@@ -461,15 +461,15 @@ namespace GALNOTIA
         /// follow their indicator's panel. "hline" lines keep their user colour and stay
         /// selectable.
         /// </summary>
-        public void RepaintHorizontalLines(bool userstettingsflag = false, bool indfound = false)
+        public void RepaintHorizontalLines(bool fromSettings = false, bool seriesRead = false)
         {
-            var seriesFound = indfound;
+            var seriesFound = seriesRead;
             // Iterates over a snapshot from ToList(), because "over" lines whose indicator is gone
             // are removed from m_horzLines inside the loop.
             foreach (var horzLine in m_horzLines.ToList())
             {
                 StockChartX1.RemoveObject(ObjectType.otHTrendLine, horzLine.Key);
-                if (userstettingsflag) Thread.Sleep(100);
+                if (fromSettings) Thread.Sleep(100);
                 if (horzLine.Key.Contains("pivot"))
                 {
                     // The end record is 1.2 × the last visible record, so the line runs past the
@@ -484,7 +484,7 @@ namespace GALNOTIA
                 else if (horzLine.Key.Contains("over"))
                 {
                     // GetSeries refreshes m_SeriesNamesPanel at most once per call, and callers
-                    // that have just done so pass indfound=true to skip it.
+                    // that have just done so pass seriesRead=true to skip it.
                     if (!seriesFound)
                     {
                         GetSeries();
