@@ -57,12 +57,12 @@ namespace GALNOTIA
                 StockChartX1.Symbol = symbol;
 
                 // Symbols may carry a suffix after "~"; only the part before it is kept. Substring(0,
-                // minIndex-1) also drops the character just before the "~", so "ABC_~1" becomes "ABC".
+                // tildeIndex-1) also drops the character just before the "~", so "ABC_~1" becomes "ABC".
                 // A "~" in the first position gives a length of -1, and Substring throws.
-                var minIndex = StockChartX1.Symbol.IndexOf("~", StringComparison.Ordinal);
-                if(minIndex > -1)
+                var tildeIndex = StockChartX1.Symbol.IndexOf("~", StringComparison.Ordinal);
+                if(tildeIndex > -1)
                 {
-                    StockChartX1.Symbol = StockChartX1.Symbol.Substring(0, minIndex-1);
+                    StockChartX1.Symbol = StockChartX1.Symbol.Substring(0, tildeIndex-1);
                 }
 
                 int iCellRow = 1;
@@ -110,8 +110,8 @@ namespace GALNOTIA
                     }
 
                     StockChartX1.AddSeries(StockChartX1.Symbol + ".volume", SeriesType.stVolumeSeries, panelIndex);
-                    Color colorstockchart = ColorTranslator.FromHtml("#478BE3");
-                    StockChartX1.set_SeriesColor(StockChartX1.Symbol + ".volume", ColorTranslator.ToOle(colorstockchart));
+                    Color volumeColor = ColorTranslator.FromHtml("#478BE3");
+                    StockChartX1.set_SeriesColor(StockChartX1.Symbol + ".volume", ColorTranslator.ToOle(volumeColor));
                     StockChartX1.set_SeriesWeight(StockChartX1.Symbol + ".volume", 3);
                     // Panel 1's top is moved to 80% of the control height, so the volume panel takes
                     // the bottom fifth. For example, a 500 px tall chart puts Y1 at 400.
@@ -123,10 +123,10 @@ namespace GALNOTIA
                 // Columns beyond the sixth each get their own panel and a series named "Series N",
                 // where N is the 1-based sheet column. So column 7 becomes "Series 7", and the read
                 // loop's default case uses the same name.
-                var minColumn = objSheetRange.Columns.Count - 6;
+                var customColumns = objSheetRange.Columns.Count - 6;
 
                 // add any custom columns that exist
-                for (i = 1; i <= minColumn; i++)
+                for (i = 1; i <= customColumns; i++)
                 {
                     panelIndex = StockChartX1.AddChartPanel();
                     if (panelIndex == -1)
@@ -152,19 +152,19 @@ namespace GALNOTIA
                 {
                     DateTime.TryParse(getCellValue(_objWorksheet, iCellCol, iCellRow, 3, 1), out dateTime2);
                 }
-                var rowIterator = objSheetRange.get_Offset(Type.Missing, Type.Missing).Rows.Count;
-                var colIterator = objSheetRange.get_Offset(Type.Missing, Type.Missing).Columns.Count;
+                var lastRow = objSheetRange.get_Offset(Type.Missing, Type.Missing).Rows.Count;
+                var lastColumn = objSheetRange.get_Offset(Type.Missing, Type.Missing).Columns.Count;
 
                 // Rows are always appended to the chart in ascending time order. Ascending files are
                 // read from the top down (rows 2..N). Otherwise the rows are walked from the bottom
                 // up, so the newest row in the file ends up last on the chart.
                 if (dateTime2 > dateTime1)
                 {
-                    for (i = 2; i <= rowIterator; i++)
+                    for (i = 2; i <= lastRow; i++)
                     {
                         for (int j = 1;
                             j <=
-                            colIterator;
+                            lastColumn;
                             j++)
                         {
                             if (j == 1)
@@ -234,9 +234,9 @@ namespace GALNOTIA
                 }
                 else
                 {
-                    for (i = rowIterator; i >= 2; i--)
+                    for (i = lastRow; i >= 2; i--)
                     {
-                        for (int j = 1; j <= colIterator; j++)
+                        for (int j = 1; j <= lastColumn; j++)
                         {
                             if (j == 1)
                             {
@@ -730,23 +730,23 @@ namespace GALNOTIA
             // loading from a saved chart, a random suffix from 10 to 9998 is used instead to avoid
             // clashing with restored names. The loop then bumps the suffix past names already
             // taken, in a single pass over the keys.
-            int temp = eachIndicatorCount[indicator];
+            int number = eachIndicatorCount[indicator];
             if (m_frmMain.loadfromChart)
             {
                 Random r = new Random();
-                temp = r.Next(10, 9999);
+                number = r.Next(10, 9999);
             }
 
-            if (temp >= 0)
+            if (number >= 0)
             {
-                temp++;
-                addedIndicator = " " + temp;
+                number++;
+                addedIndicator = " " + number;
                 foreach (var key in addedIndicatorMap.Keys)
                 {
                     if (key.Equals(indicator + addedIndicator))
                     {
-                        temp++;
-                        addedIndicator = " " + temp;
+                        number++;
+                        addedIndicator = " " + number;
                     }
                 }
             }
