@@ -21,49 +21,49 @@ namespace GALNOTIA
                 EnableMenuItems();
                 return;
             }
-            // Splits on runs of non-digits, so "2Y" gives arr[0] = "2". "Intra" has no digits and
+            // Splits on runs of non-digits, so "2Y" gives rangeParts[0] = "2". "Intra" has no digits and
             // is handled separately as 0.
-            var arr = Regex.Split(cboDaysChart.SelectedItem.ToString().Trim(), @"\D+");
+            var rangeParts = Regex.Split(cboDaysChart.SelectedItem.ToString().Trim(), @"\D+");
 
-            int val = cboDaysChart.SelectedItem.ToString() == "Intra"
+            int daysOrMonths = cboDaysChart.SelectedItem.ToString() == "Intra"
                 ? 0
-                : Convert.ToInt32(arr[0]);
+                : Convert.ToInt32(rangeParts[0]);
 
             // For day-or-longer bars the picker shows years, and this converts them to months: 3
             // becomes 36. Any value not listed is passed through unchanged.
             if (m_Periodicity == DataManager.Periodicity.Daily || m_Periodicity == DataManager.Periodicity.Weekly ||
                 m_Periodicity == DataManager.Periodicity.Monthly)
-                switch (val)
+                switch (daysOrMonths)
                 {
                     case 1:
-                        val = 12;
+                        daysOrMonths = 12;
                         break;
 
                     case 2:
-                        val = 24;
+                        daysOrMonths = 24;
                         break;
 
                     case 3:
-                        val = 36;
+                        daysOrMonths = 36;
                         break;
 
                     case 4:
-                        val = 48;
+                        daysOrMonths = 48;
                         break;
 
                     case 5:
-                        val = 60;
+                        daysOrMonths = 60;
                         break;
 
                     case 10:
-                        val = 120;
+                        daysOrMonths = 120;
                         break;
                 }
             // Dayschange runs only when the picked text differs from the current label, so
             // reselecting the same entry does not reload.
             if (mnuDay.Properties.Text.Trim() != cboDaysChart.SelectedItem.ToString())
             {
-                Dayschange(val);
+                Dayschange(daysOrMonths);
             }
             cboDaysChart.Visible = false;
             cboDaysChart.DroppedDown = false;
@@ -71,10 +71,10 @@ namespace GALNOTIA
             // Intraday labels are formatted by the main form from the day count. Otherwise the
             // picked text is kept and padded so it lines up in the toolbar.
             if (m_Periodicity == DataManager.Periodicity.Minutely || m_Periodicity == DataManager.Periodicity.Hourly)
-                m_frmMain.DisplayToolbarDaysMenu(val);
+                m_frmMain.DisplayToolbarDaysMenu(daysOrMonths);
             else
             {
-                mnuDay.Properties.Text = val < 100 ? cboDaysChart.SelectedItem.ToString().PadLeft(8) : cboDaysChart.SelectedItem.ToString().PadLeft(6);
+                mnuDay.Properties.Text = daysOrMonths < 100 ? cboDaysChart.SelectedItem.ToString().PadLeft(8) : cboDaysChart.SelectedItem.ToString().PadLeft(6);
             }
             EnableMenuItems();
         }

@@ -29,10 +29,10 @@ namespace GALNOTIA
             if (cboIntervalFrames.SelectedItem.ToString().Trim() != mnuMTFC.Properties.Text.Trim()) Multiframetimecall(cboIntervalFrames.SelectedItem.ToString().Trim());
             cboIntervalFrames.Enabled = true;
             // The value is taken again here because Multiframetimecall may have run in between.
-            var r = cboIntervalFrames.SelectedItem.ToString().Trim();
-            // Splitting on runs of non-digits leaves the leading number in arr[0]. For example,
-            // "15M" gives ["15", ""] and arr[0] is "15".
-            var arr = System.Text.RegularExpressions.Regex.Split(r, @"\D+");
+            var interval = cboIntervalFrames.SelectedItem.ToString().Trim();
+            // Splitting on runs of non-digits leaves the leading number in intervalParts[0]. For example,
+            // "15M" gives ["15", ""] and intervalParts[0] is "15".
+            var intervalParts = System.Text.RegularExpressions.Regex.Split(interval, @"\D+");
             // "Mo" must be tested before the plain "M" branch below, because every "Mo" item also
             // contains "M" and would otherwise be labelled as minutes.
             if (cboIntervalFrames.SelectedItem.ToString().Contains("Mo"))
@@ -61,7 +61,7 @@ namespace GALNOTIA
                     if (cboIntervalFrames.SelectedItem.ToString().Contains("H"))
                         mnuMTFC.Properties.Text = cboIntervalFrames.SelectedItem.ToString().PadLeft(5);
                     else
-                        mnuMTFC.Properties.Text = Convert.ToInt16(arr[0]) > 5 ? cboIntervalFrames.SelectedItem.ToString() : cboIntervalFrames.SelectedItem.ToString().PadLeft(5);
+                        mnuMTFC.Properties.Text = Convert.ToInt16(intervalParts[0]) > 5 ? cboIntervalFrames.SelectedItem.ToString() : cboIntervalFrames.SelectedItem.ToString().PadLeft(5);
                 }
                 m_frmMain.DisplayToolbarDaysMenu(localvardays);
                 cboDaysChart.Items.Clear();
@@ -101,16 +101,16 @@ namespace GALNOTIA
         }
 
         /// <summary>
-        /// Starts placing the drawing tool chosen by charttoolpos (1 to 19) under the given key.
+        /// Starts placing the drawing tool chosen by toolCode (1 to 19) under the given key.
         /// The tool colour and line thickness are recorded per key so they can be looked up later.
-        /// A charttoolpos outside 1 to 19 draws nothing, but the steps after the switch still run.
+        /// A toolCode outside 1 to 19 draws nothing, but the steps after the switch still run.
         /// </summary>
-        internal void DrawobjectTool(string key, int charttoolpos)
+        internal void DrawobjectTool(string key, int toolCode)
         {
             // The thickness is read once and used for both the chart call and the dictionary
             // entry.
             var objLineThickness = m_frmMain.AppSettings.ChartColorSettings.ThickChartTools;
-            switch (charttoolpos)
+            switch (toolCode)
             {
                 case 1:
                     // The trend line case handles its own colour and thickness, in both the normal
@@ -192,7 +192,7 @@ namespace GALNOTIA
             }
             // Case 1 has already applied the colour and thickness above, so repeating them here is
             // avoided.
-            if (charttoolpos == 1) return;
+            if (toolCode == 1) return;
             StockChartX1.LineColor = m_frmMain.AppSettings.ChartColorSettings.ToolColor;
             StockChartX1.GetYPixel(22, objLineThickness);
             // Keys containing "Buy", "Sell", "Exit" or "Text" (case-sensitive) get a fixed
@@ -305,14 +305,14 @@ namespace GALNOTIA
         }
 
         /// <summary>
-        /// val true spreads every drawing command flat onto the toolbar. val false folds them back
+        /// expand true spreads every drawing command flat onto the toolbar. expand false folds them back
         /// under mnuDrawCommand. expander decides whether the "&gt;&gt;" button is shown after
         /// collapsing.
         /// </summary>
-        private void ShowhideMenuItems(bool val, bool expander = true)
+        private void ShowhideMenuItems(bool expand, bool expander = true)
         {
 
-            if (val)
+            if (expand)
             {
 
                 mnuExpand.Properties.Text = "<<";
