@@ -203,14 +203,14 @@ namespace GALNOTIA
         {
             if (lstNumericVars.SelectedItem == null)
                 return;
-            string var = lstNumericVars.SelectedItem.ToString();
+            string item = lstNumericVars.SelectedItem.ToString();
             // List items have the form "tag,max,min,step", so the text before the first comma is
             // the tag.
-            int commaPos = var.IndexOf(",");
+            int commaPos = item.IndexOf(",");
             if (commaPos == -1)
                 return;
-            var = var.Substring(0, commaPos);
-            RemoveNumericVar(var);
+            item = item.Substring(0, commaPos);
+            RemoveNumericVar(item);
             UpdatePreview();
         }
 
@@ -543,10 +543,10 @@ namespace GALNOTIA
             return Regex.IsMatch(statement, Regex.Escape(tag) + @"(?!\d)");
         }
 
-        private Modulus.Evo2.Gene GetNumVarAsGene(string var)
+        private Modulus.Evo2.Gene GetNumVarAsGene(string tag)
         {
             //find gene from list
-            return _genes.Find((x) => x.Tag == var);
+            return _genes.Find((x) => x.Tag == tag);
         }
         #endregion
 
