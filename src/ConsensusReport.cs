@@ -76,7 +76,7 @@ namespace GALNOTIA
 					// Scores how one-sided an advisor is, from -1 to 1: 3 buys and 1 sell give 1 -
 					// 1/3 = 0.67, and equal counts give 0. Max is never zero here because this
 					// branch has at least one date.
-					double consensus = 1 - (double)Math.Min(e.buyDates.Count, e.sellDates.Count) / (double)Math.Max(e.buyDates.Count, e.sellDates.Count);
+					double consensus = 1 - (double)Math.Min(e.buyDates.Count, e.sellDates.Count) / Math.Max(e.buyDates.Count, e.sellDates.Count);
 					
 					//give negative consensus for sell signals
 					if (e.buyDates.Count < e.sellDates.Count) consensus *= -1;
@@ -118,7 +118,7 @@ namespace GALNOTIA
 			rtf += "}";
 			
 			// Averages the per-advisor scores, so the overall ranking stays within -1 to 1.
-			ranking = ranking / (double)_consensus.Count;
+			ranking = ranking / _consensus.Count;
 			report = rtf;
 		}
 

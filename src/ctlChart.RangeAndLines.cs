@@ -283,15 +283,15 @@ namespace GALNOTIA
                             // The tool dictionaries are refilled from the line record itself,
                             // because HorzvertlinesWrite leaves hline and vline keys out of the
                             // colour and thickness sections.
-                            ChartToolsThicknessDictionary[fields[0]] = (short)Convert.ToInt16(fields[4]);
+                            ChartToolsThicknessDictionary[fields[0]] = Convert.ToInt16(fields[4]);
                             ChartToolsColorDictionary[fields[0]] = ColorTranslator.FromHtml("#" + fields[3]);
 
                             m_horzLines[fields[0]] = new HorzLine()
                             {
-                                Panel = (short)Convert.ToInt16(fields[1]),
+                                Panel = Convert.ToInt16(fields[1]),
                                 YValue = Convert.ToDouble(fields[2]),
                                 color = ColorTranslator.FromHtml("#" + fields[3]),
-                                thickness = (short)Convert.ToInt16(fields[4])
+                                thickness = Convert.ToInt16(fields[4])
                             };
 
                             // Repaints after every line read, so each restored line appears as
@@ -302,21 +302,21 @@ namespace GALNOTIA
                         else if (fields[0].Contains("vline"))
                         {
 
-                            ChartToolsThicknessDictionary[fields[0]] = (short)Convert.ToInt16(fields[4]);
+                            ChartToolsThicknessDictionary[fields[0]] = Convert.ToInt16(fields[4]);
                             ChartToolsColorDictionary[fields[0]] = ColorTranslator.FromHtml("#" + fields[3]);
 
                             m_vertLines[fields[0]] = new VertLine()
                             {
-                                Panel = (short)Convert.ToInt16(fields[1]),
+                                Panel = Convert.ToInt16(fields[1]),
                                 XValue = Convert.ToDouble(fields[2]),
                                 color = ColorTranslator.FromHtml("#" + fields[3]),
-                                thickness = (short)Convert.ToInt16(fields[4])
+                                thickness = Convert.ToInt16(fields[4])
                             };
                             RepaintVerticalLines(false);
                         }
                         else if (fields[0].Contains("thick"))
                         {
-                            ChartToolsThicknessDictionary[fields[1]] = (short)Convert.ToInt16(fields[2]);
+                            ChartToolsThicknessDictionary[fields[1]] = Convert.ToInt16(fields[2]);
                         }
                         else if (fields[0].Contains("color"))
                         {

@@ -555,8 +555,8 @@ namespace GALNOTIA
                 // From the menu/toolbar there is no click position, so the line is placed at the
                 // value under the vertical middle of the current panel. Its tool colour and
                 // thickness are stored with it, so repaints and the .hrz file keep them.
-                var lastValue = StockChartX1.GetYValueByPixel(StockChartX1.get_PanelY2((int)StockChartX1.CurrentPanel) / 2);
-                StockChartX1.DrawTrendLine((int)StockChartX1.CurrentPanel, lastValue,
+                var lastValue = StockChartX1.GetYValueByPixel(StockChartX1.get_PanelY2(StockChartX1.CurrentPanel) / 2);
+                StockChartX1.DrawTrendLine(StockChartX1.CurrentPanel, lastValue,
                     StockChartX1.FirstVisibleRecord,
                     lastValue, (int)(StockChartX1.RecordCount * 1.2), newHorizLineKey);
                 
@@ -579,7 +579,7 @@ namespace GALNOTIA
             {
                 var penThickness = m_frmMain.AppSettings.ChartColorSettings.ThickChartTools;
                 var penColor = m_frmMain.AppSettings.ChartColorSettings.ToolColor;
-                StockChartX1.DrawTrendLine((int)StockChartX1.CurrentPanel, m_Value,
+                StockChartX1.DrawTrendLine(StockChartX1.CurrentPanel, m_Value,
                     StockChartX1.FirstVisibleRecord,
                     m_Value, (int) (StockChartX1.RecordCount * 1.2), newHorizLineKey);
                 m_horzLines[newHorizLineKey] = new HorzLine
@@ -660,7 +660,7 @@ namespace GALNOTIA
             var penColor = m_frmMain.AppSettings.ChartColorSettings.ToolColor;
             var penThickness = m_frmMain.AppSettings.ChartColorSettings.ThickChartTools;
 
-            StockChartX1.DrawTrendLine((int)StockChartX1.CurrentPanel, -987654321,
+            StockChartX1.DrawTrendLine(StockChartX1.CurrentPanel, -987654321,
                 m_Record,
                 -987654321,
                 m_Record, newVerticalLineKey);

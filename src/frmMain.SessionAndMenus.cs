@@ -154,7 +154,7 @@ namespace GALNOTIA
                                 {
                                     var filepath = Application.StartupPath + @"\Res\Data\Stocks\";
                                     var filePath = filepath + "Stocks.zip";
-                                    var serverDate = Convert.ToDateTime(DateTime.ParseExact(fields[2], "M/d/yyyy", CultureInfo.InvariantCulture));
+                                    var serverDate = DateTime.ParseExact(fields[2], "M/d/yyyy", CultureInfo.InvariantCulture);
                                     var nseWorkspace = new FileInfo(filepath + "NSE\\" + "Nifty50.workspace");
                                     if (serverDate > nseWorkspace.LastWriteTime)
                                     {
