@@ -4,6 +4,7 @@ using Nevron.GraphicsCore;
 using GALNOTIA.DataFeed;
 using GALNOTIA.Forms;
 using Newtonsoft.Json;
+using AxPiCHARTLib;
 using PiCHARTLib;
 using System;
 using System.Collections.Concurrent;
@@ -222,7 +223,7 @@ namespace GALNOTIA
                                         // are drawn in this file.
                                         if (string.IsNullOrEmpty(getCellValue(_objWorksheet, iCellCol, iCellRow, i, j)))
                                         {
-                                            value = -987654321;
+                                            value = AxStockChartX.NullValue;
                                         }
                                         StockChartX1.AppendValue("Series " + j, julianDate, value);
 
@@ -285,7 +286,7 @@ namespace GALNOTIA
                                     default:
                                         if (string.IsNullOrEmpty(getCellValue(_objWorksheet, iCellCol, iCellRow, i, j)))
                                         {
-                                            value = -987654321;
+                                            value = AxStockChartX.NullValue;
                                         }
                                         StockChartX1.AppendValue("Series " + j, julianDate, value);
                                         break;
@@ -621,18 +622,18 @@ namespace GALNOTIA
                     var pCount = StockChartX1.PanelCount;
                     StockChartX1.RemoveObject(ObjectType.otHTrendLine, vertLine.Key);
                     StockChartX1.set_ObjectSelectable(ObjectType.otHTrendLine, vertLine.Key, false);
-                    StockChartX1.DrawTrendLine(pCount -1, -987654321,
+                    StockChartX1.DrawTrendLine(pCount -1, AxStockChartX.NullValue,
                         (int)vertLine.Value.XValue,
-                        -987654321,
+                        AxStockChartX.NullValue,
                         (int)vertLine.Value.XValue, vertLine.Key);
                 }
                 else
                 {
                     StockChartX1.RemoveObject(ObjectType.otHTrendLine, vertLine.Key);
                     if (themeApplied) Thread.Sleep(100);
-                    StockChartX1.DrawTrendLine(vertLine.Value.Panel, -987654321,
+                    StockChartX1.DrawTrendLine(vertLine.Value.Panel, AxStockChartX.NullValue,
                         (int)vertLine.Value.XValue,
-                        -987654321,
+                        AxStockChartX.NullValue,
                         (int)vertLine.Value.XValue, vertLine.Key);
 
                     StockChartX1.set_ObjectSelectable(ObjectType.otHTrendLine, vertLine.Key, true);
@@ -660,9 +661,9 @@ namespace GALNOTIA
             var penColor = m_frmMain.AppSettings.ChartColorSettings.ToolColor;
             var penThickness = m_frmMain.AppSettings.ChartColorSettings.ThickChartTools;
 
-            StockChartX1.DrawTrendLine(StockChartX1.CurrentPanel, -987654321,
+            StockChartX1.DrawTrendLine(StockChartX1.CurrentPanel, AxStockChartX.NullValue,
                 m_Record,
-                -987654321,
+                AxStockChartX.NullValue,
                 m_Record, newVerticalLineKey);
             m_vertLines[newVerticalLineKey] = new VertLine
             {
