@@ -27,8 +27,8 @@ namespace GALNOTIA
 			if (m_ctlData.chartInitiated == 0)
 				return;
 
-			String _FileName = OpenDialog();
-			if (!File.Exists(_FileName))
+			String fileName = OpenDialog();
+			if (!File.Exists(fileName))
 				return;
 
 		
@@ -36,11 +36,11 @@ namespace GALNOTIA
 			// from the end: periodicity, interval, days, symbol, exchange plus a four-character
 			// extension. For example "..._Daily_5_30_ABC_NSE.ext" gives Daily, interval 5, 30
 			// days, symbol ABC, exchange NSE.
-			var FilesFullName = _FileName.Split(Convert.ToChar("_"));
-			int length = FilesFullName.Length - 1;
+			var nameFields = fileName.Split(Convert.ToChar("_"));
+			int last = nameFields.Length - 1;
 			// Fewer than six fields means the name cannot hold all five values plus its leading
 			// part, so the layout is treated as old and nothing is loaded.
-			if (FilesFullName.Length < 6)
+			if (nameFields.Length < 6)
 			{
 				MessageBox.Show("Version of the saved chart is old/improper, please save a new chart and load it from disk.", Global.AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
 				return;
@@ -48,15 +48,15 @@ namespace GALNOTIA
 			try
 			{
 				var chartSelection = new ChartSelection();
-				chartSelection.Days = Convert.ToInt32(FilesFullName[length - 2]);
-				chartSelection.Interval = Convert.ToInt16(FilesFullName[length - 3]);
-				chartSelection.Symbol = FilesFullName[length - 1];
+				chartSelection.Days = Convert.ToInt32(nameFields[last - 2]);
+				chartSelection.Interval = Convert.ToInt16(nameFields[last - 3]);
+				chartSelection.Symbol = nameFields[last - 1];
 				// Drops the last four characters of the final field, which are taken to be the dot
 				// and a three-letter extension.
-				chartSelection.Exchange = FilesFullName[length].Remove(FilesFullName[length].Length - 4);
+				chartSelection.Exchange = nameFields[last].Remove(nameFields[last].Length - 4);
 				// An unknown periodicity name matches no case and leaves the Periodicity default
 				// in place, with no error.
-				switch (FilesFullName[length - 4])
+				switch (nameFields[last - 4])
 				{
 					case "Minutely":
 						chartSelection.Periodicity = DataManager.Periodicity.Minutely;
@@ -139,10 +139,10 @@ namespace GALNOTIA
 			if (m_ActiveChart == null) return;
 			HandleDrawingsCrosshair();
 			// The tick count makes the object name unique for each drawing.
-			var templatename = "Text" + DateTime.Now.Ticks;
+			var key = "Text" + DateTime.Now.Ticks;
 			// The second argument selects which drawing tool DrawobjectTool starts. Each menu
 			// handler passes its own code.
-			m_ActiveChart.DrawobjectTool(templatename, 18);
+			m_ActiveChart.DrawobjectTool(key, 18);
 			m_ActiveChart.StockChartX1.Focus();
 		}
 		private void mnuBuySymbol_Click(object sender, CommandEventArgs e)
@@ -152,24 +152,24 @@ namespace GALNOTIA
 
 			// Trade markers are numbered by the current symbol-object count, so Buy, Sell and Exit
 			// share one counter. A name can repeat if an object is deleted and a new one is added.
-			var templatename = "Buy " + Convert.ToString(m_ActiveChart.StockChartX1.GetObjectCount(ObjectType.oblChartSym));
-			m_ActiveChart.DrawobjectTool(templatename, 15);
+			var key = "Buy " + Convert.ToString(m_ActiveChart.StockChartX1.GetObjectCount(ObjectType.oblChartSym));
+			m_ActiveChart.DrawobjectTool(key, 15);
 		}
 		private void mnuSellSymbol_Click(object sender, CommandEventArgs e)
 		{
 			if (m_ActiveChart == null) return;
 			HandleDrawingsCrosshair();
 
-			var templatename = "Sell " + Convert.ToString(m_ActiveChart.StockChartX1.GetObjectCount(ObjectType.oblChartSym));
-			m_ActiveChart.DrawobjectTool(templatename, 16);
+			var key = "Sell " + Convert.ToString(m_ActiveChart.StockChartX1.GetObjectCount(ObjectType.oblChartSym));
+			m_ActiveChart.DrawobjectTool(key, 16);
 		}
 		private void mnuExitSymbol_Click(object sender, CommandEventArgs e)
 		{
 			if (m_ActiveChart == null) return;
 			HandleDrawingsCrosshair();
 
-			var templatename = "Exit " + Convert.ToString(m_ActiveChart.StockChartX1.GetObjectCount(ObjectType.oblChartSym));
-			m_ActiveChart.DrawobjectTool(templatename, 17);
+			var key = "Exit " + Convert.ToString(m_ActiveChart.StockChartX1.GetObjectCount(ObjectType.oblChartSym));
+			m_ActiveChart.DrawobjectTool(key, 17);
 		}
 		private void mnuTrendLine_Click(object sender, CommandEventArgs e)
 		{
@@ -177,8 +177,8 @@ namespace GALNOTIA
 			HandleDrawingsCrosshair();
 			// Set for line studies only. Text and trade-marker tools leave this flag unchanged.
 			m_ActiveChart.DrawingLineStudy = true;
-			var templatename = "Trendline" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 1);
+			var key = "Trendline" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(key, 1);
 		}
 		private void mnuEllipse_Click(object sender, CommandEventArgs e)
 		{
@@ -187,8 +187,8 @@ namespace GALNOTIA
 			HandleDrawingsCrosshair();
 
 			m_ActiveChart.DrawingLineStudy = true;
-			var templatename = "Ellipse" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 2);
+			var key = "Ellipse" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(key, 2);
 
 		}
 		private void mnuSpeedLines_Click(object sender, CommandEventArgs e)
@@ -197,8 +197,8 @@ namespace GALNOTIA
 			HandleDrawingsCrosshair();
 
 			m_ActiveChart.DrawingLineStudy = true;
-			var templatename = "SpeedLines" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 3);
+			var key = "SpeedLines" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(key, 3);
 		}
 		private void mnuGannFan_Click(object sender, CommandEventArgs e)
 		{
@@ -207,25 +207,25 @@ namespace GALNOTIA
 
 			m_ActiveChart.DrawingLineStudy = true;
 
-			var templatename = "GannFan" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 4);
+			var key = "GannFan" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(key, 4);
 		}
 		private void mnuFibonacciRetracements_Click(object sender, CommandEventArgs e)
 		{
 			if (m_ActiveChart == null) return;
 			HandleDrawingsCrosshair();
 			m_ActiveChart.DrawingLineStudy = true;
-			var templatename = "FibonacciRetracement" + DateTime.Now.Ticks;
+			var key = "FibonacciRetracement" + DateTime.Now.Ticks;
 			// DrawobjectTool draws Fibonacci retracements for code 7 (6 is the fan).
-			m_ActiveChart.DrawobjectTool(templatename, 7);
+			m_ActiveChart.DrawobjectTool(key, 7);
 		}
 		private void mnuFibonacciArcs_Click(object sender, CommandEventArgs e)
 		{
 			if (m_ActiveChart == null) return;
 			HandleDrawingsCrosshair();
 			m_ActiveChart.DrawingLineStudy = true;
-			var templatename = "FibonacciArcs" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 5);
+			var key = "FibonacciArcs" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(key, 5);
 
 		}
 		private void mnuFibonacciFan_Click(object sender, CommandEventArgs e)
@@ -234,8 +234,8 @@ namespace GALNOTIA
 			HandleDrawingsCrosshair();
 
 			m_ActiveChart.DrawingLineStudy = true;
-			var templatename = "FibonacciFan" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 6);
+			var key = "FibonacciFan" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(key, 6);
 		}
 		private void mnuFibonacciTimeZones_Click(object sender, CommandEventArgs e)
 		{
@@ -244,9 +244,9 @@ namespace GALNOTIA
 
 			m_ActiveChart.DrawingLineStudy = true;
 
-			var templatename = "FibonacciTimeZones" + DateTime.Now.Ticks;
+			var key = "FibonacciTimeZones" + DateTime.Now.Ticks;
 			// Time zones are the time-cycle study, code 9 (8 draws Fibonacci circles).
-			m_ActiveChart.DrawobjectTool(templatename, 9);
+			m_ActiveChart.DrawobjectTool(key, 9);
 
 		}
 		private void mnuTironeLevels_Click(object sender, CommandEventArgs e)
@@ -254,8 +254,8 @@ namespace GALNOTIA
 			if (m_ActiveChart == null) return;
 			HandleDrawingsCrosshair();
 			m_ActiveChart.DrawingLineStudy = true;
-			var templatename = "TironeLevels" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 10);
+			var key = "TironeLevels" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(key, 10);
 		}
 		private void mnuQuadrantLines_Click(object sender, CommandEventArgs e)
 		{
@@ -263,8 +263,8 @@ namespace GALNOTIA
 			HandleDrawingsCrosshair();
 
 			m_ActiveChart.DrawingLineStudy = true;
-			var templatename = "QaudrantLines" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 11);
+			var key = "QaudrantLines" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(key, 11);
 		}
 		private void mnuRaffRegression_Click(object sender, CommandEventArgs e)
 		{
@@ -272,8 +272,8 @@ namespace GALNOTIA
 			HandleDrawingsCrosshair();
 
 			m_ActiveChart.DrawingLineStudy = true;
-			var templatename = "RaffRegression" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 12);
+			var key = "RaffRegression" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(key, 12);
 		}
 		private void mnuErrorChannels_Click(object sender, CommandEventArgs e)
 		{
@@ -281,16 +281,16 @@ namespace GALNOTIA
 			HandleDrawingsCrosshair();
 
 			m_ActiveChart.DrawingLineStudy = true;
-			var templatename = "ErrorChannels" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 13);
+			var key = "ErrorChannels" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(key, 13);
 		}
 		private void mnuRectangle_Click(object sender, CommandEventArgs e)
 		{
 			if (m_ActiveChart == null) return;
 			HandleDrawingsCrosshair();
 			m_ActiveChart.DrawingLineStudy = true;
-			var templatename = "Rectangle" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 14);
+			var key = "Rectangle" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(key, 14);
 		}
 		private void mnuFreehand_Click(object sender, CommandEventArgs e)
 		{
@@ -298,8 +298,8 @@ namespace GALNOTIA
 			HandleDrawingsCrosshair();
 
 			m_ActiveChart.DrawingLineStudy = true;
-			var templatename = "FreehandDrawings" + DateTime.Now.Ticks;
-			m_ActiveChart.DrawobjectTool(templatename, 19);
+			var key = "FreehandDrawings" + DateTime.Now.Ticks;
+			m_ActiveChart.DrawobjectTool(key, 19);
 		}
 
 
@@ -707,9 +707,9 @@ namespace GALNOTIA
 				{
 					// Only the last path segment is kept, so templates with the same file name in
 					// different folders share one drawing file.
-					var _list = _fileName.Split('\\');
-					int _num = (_list.Length - 1);
-					var path = Application.StartupPath + "\\Res\\Data\\Draw\\" + _list[_num];
+					var pathParts = _fileName.Split('\\');
+					int last = (pathParts.Length - 1);
+					var path = Application.StartupPath + "\\Res\\Data\\Draw\\" + pathParts[last];
 					if (!Directory.Exists(Application.StartupPath + "\\Res\\Data\\Draw\\"))
 					{
 						Directory.CreateDirectory(Application.StartupPath + "\\Res\\Data\\Draw\\");
