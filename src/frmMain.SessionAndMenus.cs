@@ -19,7 +19,7 @@ namespace GALNOTIA
 {
     public partial class frmMain : NForm
     {
-        #region frmMain_InitToolbar
+        #region Session
 
         private void ReadStartupConfiguration()
         {
