@@ -201,11 +201,11 @@ namespace GALNOTIA
 			if (_cancel) return;
 
 			// Alerts are matched to advisors by name, and names not in the list are ignored.
-			ExpertAdvisor ea = _expertAdvisors.Find(temp => temp.Name == alertName);
+			ExpertAdvisor ea = _expertAdvisors.Find(advisor => advisor.Name == alertName);
 			if (ea == null) return;
 
 			// One entry exists per advisor that has signalled, created on its first alert.
-			ExpertAdvisorConsensus consensus = _consensus.Find(temp => temp.expertAdvisor.Name == alertName);
+			ExpertAdvisorConsensus consensus = _consensus.Find(entry => entry.expertAdvisor.Name == alertName);
 			
 			if (consensus == null)
 			{
@@ -271,7 +271,7 @@ namespace GALNOTIA
 
 		public bool FindExpertAdvisor(string name)
 		{
-			ExpertAdvisor ea = _expertAdvisors.Find(temp => temp.Name == name);
+			ExpertAdvisor ea = _expertAdvisors.Find(advisor => advisor.Name == name);
 			return ea != null;
 		}
 		
