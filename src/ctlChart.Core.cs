@@ -59,9 +59,9 @@ namespace GALNOTIA
         private bool resyncchart = true;
 
         /// <summary>The range of a minute or hour chart in days (0 is the current session only).</summary>
-        public int localvardays = 1;
+        public int RangeDays = 1;
         /// <summary>The range of a day, week or month chart in months.</summary>
-        public int Localvarmonths = 12;
+        public int RangeMonths = 12;
         public object[] ChartDailyMonths = { "1Y", "2Y", "3Y", "4Y", "5Y", "10Y" };
         public object[] ChartMinHourDays = { "Intra", "1D", "2D", "3D", "5D", "10D", "15D", "30D" };
 
@@ -267,7 +267,7 @@ namespace GALNOTIA
         {
             var intraday = periodicity == DataManager.Periodicity.Minutely || periodicity == DataManager.Periodicity.Hourly ||
                            periodicity == DataManager.Periodicity.Secondly;
-            return BarsForRange(m_frmMain, m_Exchange, periodicity, barSize, intraday ? localvardays : Localvarmonths);
+            return BarsForRange(m_frmMain, m_Exchange, periodicity, barSize, intraday ? RangeDays : RangeMonths);
         }
 
         /// <summary>Sets the day or month range from a number of bars asked for.</summary>
@@ -279,18 +279,18 @@ namespace GALNOTIA
                 case DataManager.Periodicity.Secondly:
                 case DataManager.Periodicity.Minutely:
                 case DataManager.Periodicity.Hourly:
-                    localvardays = 1;
+                    RangeDays = 1;
                     var perDay = BarsFor(m_Periodicity, m_BarSize);
-                    localvardays = Math.Max(1, (int)Math.Round(bars / (double)perDay));
+                    RangeDays = Math.Max(1, (int)Math.Round(bars / (double)perDay));
                     break;
                 case DataManager.Periodicity.Daily:
-                    Localvarmonths = NearestMonths(bars * m_BarSize / 21.0);
+                    RangeMonths = NearestMonths(bars * m_BarSize / 21.0);
                     break;
                 case DataManager.Periodicity.Weekly:
-                    Localvarmonths = NearestMonths(bars * m_BarSize * 12 / 52.0);
+                    RangeMonths = NearestMonths(bars * m_BarSize * 12 / 52.0);
                     break;
                 default:
-                    Localvarmonths = NearestMonths(bars * m_BarSize);
+                    RangeMonths = NearestMonths(bars * m_BarSize);
                     break;
             }
         }
@@ -724,8 +724,8 @@ namespace GALNOTIA
         public void Dayschange(int val)
         {
             if (_isExcelChart || val < 0) return;
-            if (IsIntraday) localvardays = val;
-            else Localvarmonths = val == 0 ? 12 : val;
+            if (IsIntraday) RangeDays = val;
+            else RangeMonths = val == 0 ? 12 : val;
             Cursor = Cursors.WaitCursor;
             ReloadChart();
             Cursor = Cursors.Default;
@@ -750,19 +750,19 @@ namespace GALNOTIA
                 case DataManager.Periodicity.Minutely:
                 case DataManager.Periodicity.Hourly:
                     DisplayToolbarIntervalText(m_Periodicity, m_BarSize);
-                    DisplayToolbarDaysMenusettings(localvardays);
+                    DisplayToolbarDaysMenusettings(RangeDays);
                     break;
                 case DataManager.Periodicity.Weekly:
                     mnuMTFC.Properties.Text = "Wkl";
-                    ChangeMonthtoyearsettings(Localvarmonths);
+                    ChangeMonthtoyearsettings(RangeMonths);
                     break;
                 case DataManager.Periodicity.Monthly:
                     mnuMTFC.Properties.Text = " Mo";
-                    ChangeMonthtoyearsettings(Localvarmonths);
+                    ChangeMonthtoyearsettings(RangeMonths);
                     break;
                 default:
                     mnuMTFC.Properties.Text = " Day";
-                    ChangeMonthtoyearsettings(Localvarmonths);
+                    ChangeMonthtoyearsettings(RangeMonths);
                     break;
             }
             mnuPriceStyleChart.Properties.Text = PriceStyleMap[Chartpricestyle];
@@ -1458,7 +1458,7 @@ namespace GALNOTIA
             }
             var folder = Path.GetDirectoryName(Path.GetFullPath(fileName));
             var name = Path.GetFileNameWithoutExtension(fileName);
-            var days = IsIntraday ? localvardays : Localvarmonths;
+            var days = IsIntraday ? RangeDays : RangeMonths;
             var chartFile = Path.Combine(folder, name + "_" + m_Periodicity + "_" + m_BarSize + "_" + days + "_" + m_Symbol + "_" + m_Exchange + ".cht");
             File.WriteAllLines(chartFile, new[]
             {

@@ -42,14 +42,14 @@ namespace GALNOTIA
                 mnuMTFC.Properties.Text = " Mo";
                 // Monthly, weekly and daily intervals all switch the range list to months. Minute
                 // and hour intervals switch it to days.
-                m_frmMain.ChangeMonthtoyear(Localvarmonths);
+                m_frmMain.ChangeMonthtoyear(RangeMonths);
                 cboDaysChart.Items.Clear();
                 cboDaysChart.Items.AddRange(ChartDailyMonths);
             }
             else if (cboIntervalFrames.SelectedItem.ToString().Contains("Wkl"))
             {
                 mnuMTFC.Properties.Text = "Wkl";
-                m_frmMain.ChangeMonthtoyear(Localvarmonths);
+                m_frmMain.ChangeMonthtoyear(RangeMonths);
                 cboDaysChart.Items.Clear();
                 cboDaysChart.Items.AddRange(ChartDailyMonths);
             }
@@ -63,7 +63,7 @@ namespace GALNOTIA
                     else
                         mnuMTFC.Properties.Text = Convert.ToInt16(intervalParts[0]) > 5 ? cboIntervalFrames.SelectedItem.ToString() : cboIntervalFrames.SelectedItem.ToString().PadLeft(5);
                 }
-                m_frmMain.DisplayToolbarDaysMenu(localvardays);
+                m_frmMain.DisplayToolbarDaysMenu(RangeDays);
                 cboDaysChart.Items.Clear();
                 cboDaysChart.Items.AddRange(ChartMinHourDays);
             }
@@ -71,7 +71,7 @@ namespace GALNOTIA
             {
                 // "Day" is an exact match, unlike the Contains tests above.
                 mnuMTFC.Properties.Text = " Day";
-                m_frmMain.ChangeMonthtoyear(Localvarmonths);
+                m_frmMain.ChangeMonthtoyear(RangeMonths);
                 cboDaysChart.Items.Clear();
                 cboDaysChart.Items.AddRange(ChartDailyMonths);
             }

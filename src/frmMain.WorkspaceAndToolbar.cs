@@ -619,14 +619,14 @@ namespace GALNOTIA
 				if (this.cboIntervalFrameFixed.SelectedItem.ToString() == "Wkl")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Wkl".PadLeft(4);
-					this.ChangeMonthtoyear(chart.Localvarmonths);
+					this.ChangeMonthtoyear(chart.RangeMonths);
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(chart.ChartDailyMonths);
                 }
 				else if (this.cboIntervalFrameFixed.SelectedItem.ToString() == "Mo")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Mo".PadLeft(4);
-					this.ChangeMonthtoyear(chart.Localvarmonths);
+					this.ChangeMonthtoyear(chart.RangeMonths);
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(chart.ChartDailyMonths);
 				}
@@ -645,15 +645,15 @@ namespace GALNOTIA
 					}
 					// 0 days means intraday. Counts of 5 or less are left-padded so the label
 					// keeps its width.
-					if (chart.localvardays > 5)
+					if (chart.RangeDays > 5)
 					{
-						this.cmdDayFixed.Properties.Text = chart.localvardays + "D";
+						this.cmdDayFixed.Properties.Text = chart.RangeDays + "D";
 					}
-					else if (chart.localvardays <= 5 && chart.localvardays != 0)
+					else if (chart.RangeDays <= 5 && chart.RangeDays != 0)
 					{
-						this.cmdDayFixed.Properties.Text = chart.localvardays.ToString().PadLeft(4) + "D";
+						this.cmdDayFixed.Properties.Text = chart.RangeDays.ToString().PadLeft(4) + "D";
 					}
-					else if (chart.localvardays == 0)
+					else if (chart.RangeDays == 0)
 					{
 						this.cmdDayFixed.Properties.Text = "Intra";
 					}
@@ -663,7 +663,7 @@ namespace GALNOTIA
 				else if (this.cboIntervalFrameFixed.SelectedItem.ToString() == "Day")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Day".PadLeft(4);
-					this.ChangeMonthtoyear(chart.Localvarmonths);
+					this.ChangeMonthtoyear(chart.RangeMonths);
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(chart.ChartDailyMonths);
 				}
@@ -695,21 +695,21 @@ namespace GALNOTIA
 				if (titleWords[titleWords.Length - 1] == "Daily")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Day".PadLeft(4);
-					this.ChangeMonthtoyear(this.m_ActiveChart.Localvarmonths);
+					this.ChangeMonthtoyear(this.m_ActiveChart.RangeMonths);
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(this.m_ActiveChart.ChartDailyMonths);
 				}
 				else if (titleWords[titleWords.Length - 1] == "Weekly")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Wkl".PadLeft(4);
-					this.ChangeMonthtoyear(this.m_ActiveChart.Localvarmonths);
+					this.ChangeMonthtoyear(this.m_ActiveChart.RangeMonths);
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(this.m_ActiveChart.ChartDailyMonths);
 				}
 				else if (titleWords[titleWords.Length - 1] == "Monthly")
 				{
 					this.cmdMTFCFixed.Properties.Text = "Mo".PadLeft(4);
-					this.ChangeMonthtoyear(this.m_ActiveChart.Localvarmonths);
+					this.ChangeMonthtoyear(this.m_ActiveChart.RangeMonths);
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(this.m_ActiveChart.ChartDailyMonths);
 				}
@@ -731,7 +731,7 @@ namespace GALNOTIA
 						this.cmdMTFCFixed.Properties.Text = barSize.ToString().PadLeft(4) + "H";
 						break;
 					}
-					this.DisplayToolbarDaysMenu(this.m_ActiveChart.localvardays);
+					this.DisplayToolbarDaysMenu(this.m_ActiveChart.RangeDays);
 					this.cboDaysChartFixed.Items.Clear();
 					this.cboDaysChartFixed.Items.AddRange(this.m_ActiveChart.ChartMinHourDays);
 				}

@@ -806,8 +806,8 @@ namespace GALNOTIA
 				if (chart == null) return;
 				if (!opened.Contains(chart))
 				{
-					if (intraday) chart.localvardays = selection.Days;
-					else chart.Localvarmonths = selection.Days;
+					if (intraday) chart.RangeDays = selection.Days;
+					else chart.RangeMonths = selection.Days;
 					chart.UpdateChartIcon();
 					if (loadfromChart) RestoreSavedChart(chart);
 				}

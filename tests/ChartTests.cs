@@ -150,7 +150,7 @@ namespace GALNOTIA.Tests
 
                 chart.cboDaysChart.SelectedItem = "3D";
                 Click(chart, "cboDaysChart_DropDownClosed");
-                Assert.Equal(3, chart.localvardays);
+                Assert.Equal(3, chart.RangeDays);
                 Assert.Equal(225, chart.StockChartX1.RecordCount);
 
                 Main.cboIntervalFrameFixed.SelectedItem = "Day";
@@ -162,7 +162,7 @@ namespace GALNOTIA.Tests
 
                 Main.cboDaysChartFixed.SelectedItem = "2Y";
                 Click(Main, "cboDaysChartFixed_DropDownClosed");
-                Assert.Equal(24, chart.Localvarmonths);
+                Assert.Equal(24, chart.RangeMonths);
                 Assert.Equal(504, chart.StockChartX1.RecordCount);
                 Assert.Equal("    2Y", Main.cmdDayFixed.Properties.Text);
 

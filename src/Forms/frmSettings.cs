@@ -285,13 +285,13 @@ namespace GALNOTIA.Forms {
 							// last word.
 							if (d.Text.Split(new char[] { }).Last() == "Daily") {
 								((ctlChart)(d.Client)).mnuMTFC.Properties.Text = " Day";
-								((ctlChart)(d.Client)).ChangeMonthtoyearsettings(((ctlChart)(d.Client)).Localvarmonths);
+								((ctlChart)(d.Client)).ChangeMonthtoyearsettings(((ctlChart)(d.Client)).RangeMonths);
 							} else if (d.Text.Split(new char[] { }).Last() == "Weekly") {
 								((ctlChart)(d.Client)).mnuMTFC.Properties.Text = " Wkl";
-								((ctlChart)(d.Client)).ChangeMonthtoyearsettings(((ctlChart)(d.Client)).Localvarmonths);
+								((ctlChart)(d.Client)).ChangeMonthtoyearsettings(((ctlChart)(d.Client)).RangeMonths);
 							} else if (d.Text.Split(new char[] { }).Last() == "Monthly") {
 								((ctlChart)(d.Client)).mnuMTFC.Properties.Text = " Mo";
-								((ctlChart)(d.Client)).ChangeMonthtoyearsettings(((ctlChart)(d.Client)).Localvarmonths);
+								((ctlChart)(d.Client)).ChangeMonthtoyearsettings(((ctlChart)(d.Client)).RangeMonths);
 							} else if (d.Text.Split(new char[] { }).Length >= 3) {
 								// A bar size of 0 means the chart does not hold one, so it is
 								// parsed from the caption instead; for "ABC 5 Minute" this gives
@@ -301,7 +301,7 @@ namespace GALNOTIA.Forms {
 									barsize = System.Convert.ToInt16(d.Text.Split(new char[] { })[d.Text.Split(new char[] { }).Length-2]);
 								}
 								((ctlChart)(d.Client)).DisplayToolbarIntervalText(((ctlChart)(d.Client)).m_Periodicity, barsize);
-								((ctlChart)(d.Client)).DisplayToolbarDaysMenusettings(((ctlChart)(d.Client)).localvardays);
+								((ctlChart)(d.Client)).DisplayToolbarDaysMenusettings(((ctlChart)(d.Client)).RangeDays);
 							}
 							((ctlChart)(d.Client)).ChangeDaysMonthsRange(((ctlChart)(d.Client)).m_Periodicity);
 							((ctlChart)(d.Client)).mnuViewToolBar.Properties.Visible = true;
