@@ -940,8 +940,8 @@ namespace GALNOTIA
                     mnuAlertManager.Enabled = true;
                     return;
                 }
-                NUIDocument AlertManager = new NUIDocument("Alert Manager", -1, ctlAlertManager);
-                m_DockManager.DocumentManager.AddDocument(AlertManager);
+                NUIDocument alertManagerDoc = new NUIDocument("Alert Manager", -1, ctlAlertManager);
+                m_DockManager.DocumentManager.AddDocument(alertManagerDoc);
             mnuAlertManager.Enabled = true;
         }
         private void nStatusBar1_DoubleClick(object sender, EventArgs e)
@@ -955,27 +955,27 @@ namespace GALNOTIA
             if (!MasterExcelLoaded)
             {
                 DirectoryInfo di = new DirectoryInfo(Application.StartupPath + @"\ExcelTrading");
-                    var FileData = di.GetFiles("*.xls*");
-                    foreach (FileInfo fi in FileData)
+                    var workbooks = di.GetFiles("*.xls*");
+                    foreach (FileInfo fi in workbooks)
                     {
                    
-                            NCommand mnuData = new NCommand();
-                            mnuData.Properties.Text = fi.Name;
-                            mnuData.Click += new CommandEventHandler(mnu_Click);
-                            mnuExcelTrading.Commands.Add(mnuData);
+                            NCommand mnuWorkbook = new NCommand();
+                            mnuWorkbook.Properties.Text = fi.Name;
+                            mnuWorkbook.Click += new CommandEventHandler(mnuExcelTradingItem_Click);
+                            mnuExcelTrading.Commands.Add(mnuWorkbook);
                            
                     }
                 MasterExcelLoaded = true;
             }
         }
 
-        private void mnu_Click(object sender, CommandEventArgs e)
+        private void mnuExcelTradingItem_Click(object sender, CommandEventArgs e)
         {
             string dataFile;
             DirectoryInfo di = new DirectoryInfo(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\ExcelTrading");
             dataFile = di + @"\" + sender.ToString();
-            FileInfo fiDelete = new FileInfo(dataFile);
-            if(fiDelete.Exists)
+            FileInfo workbook = new FileInfo(dataFile);
+            if(workbook.Exists)
             {
                 if (Convert.ToInt16(this.m_ctlData.excelVersion()) == 0)
                 {
