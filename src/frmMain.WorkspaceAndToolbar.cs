@@ -828,7 +828,7 @@ namespace GALNOTIA
 					return;
 				}
 				// With nothing selected, only the toolbar state is refreshed.
-				if (!(this.cboDaysChartFixed.SelectedItem != null))
+				if (this.cboDaysChartFixed.SelectedItem == null)
 				{
 					this.EnableToolBarItem();
 				}
